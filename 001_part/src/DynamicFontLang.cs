@@ -1,0 +1,39 @@
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+[Serializable]
+public class DynamicFontLang : MonoBehaviour
+{
+	public TextMesh myTextMesh;
+
+	public string myText;
+
+	public bool alwaysRefleshing;
+
+	/// <summary>
+	/// The text always comes from the "Option_help" key. Without alwaysRefleshing, the component
+	/// removes itself after setting it once.
+	/// </summary>
+	public virtual void Awake()
+	{
+		myTextMesh.text = LocLang.GetLocString("Option_help");
+		if (!alwaysRefleshing)
+		{
+			Object.Destroy(this);
+		}
+	}
+
+	public virtual void Update()
+	{
+		if (alwaysRefleshing)
+		{
+			myTextMesh.text = LocLang.GetLocString("Option_help");
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

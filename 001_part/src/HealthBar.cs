@@ -1,0 +1,116 @@
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Two-layer bar. On damage the front drops at once and the back trails; on healing the back jumps
+/// and the front catches up.
+/// </summary>
+[Serializable]
+public class HealthBar : MonoBehaviour
+{
+	public Transform myTF;
+
+	public Transform followTF;
+
+	public Vector3 followTFOffset;
+
+	public float realValue;
+
+	public UISlider frontBar;
+
+	public UISlider backBar;
+
+	public float lerpSpeed;
+
+	public HealthBar()
+	{
+		lerpSpeed = 10;
+	}
+
+	public virtual void Awake()
+	{
+		backBar.sliderValue = 1f;
+		frontBar.sliderValue = 1f;
+	}
+
+	/// <summary>
+	/// Destroys itself when the followed transform is gone or both sliders reach 0.
+	/// </summary>
+	public virtual void Update()
+	{
+		if ((bool)followTF)
+		{
+			myTF.position = followTF.position + followTFOffset;
+		}
+		else
+		{
+			Object.Destroy(((Component)this).gameObject);
+		}
+		float num = backBar.sliderValue;
+		float num2 = frontBar.sliderValue;
+		if (num == 0f && num2 == 0f)
+		{
+			Object.Destroy(((Component)this).gameObject);
+		}
+		if (num != realValue)
+		{
+			// Within 5% of the target the bar snaps, since the lerp alone only approaches it; 0.96
+			// moving toward 1.0 snaps.
+			if (!(num / realValue <= 0.95f) && !(num / realValue >= 1.05f))
+			{
+				backBar.sliderValue = realValue;
+			}
+			else
+			{
+				backBar.sliderValue = Mathf.Lerp(num, realValue, lerpSpeed * Time.deltaTime);
+			}
+		}
+		if (num2 != realValue)
+		{
+			if (!(num2 / realValue <= 0.95f) && !(num2 / realValue >= 1.05f))
+			{
+				frontBar.sliderValue = realValue;
+			}
+			else
+			{
+				frontBar.sliderValue = Mathf.Lerp(num2, realValue, lerpSpeed * Time.deltaTime);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Reactivates the bar and places it on the target if it was hidden. A max of 0 is ignored, and
+	/// an unchanged ratio changes nothing.
+	/// </summary>
+	public virtual void ChangeValue(float cur, float max)
+	{
+		if (!((Component)this).gameObject.activeInHierarchy)
+		{
+			((Component)this).gameObject.SetActive(true);
+			myTF.position = followTF.position;
+		}
+		if (!(max == 0f))
+		{
+			float num = default(float);
+			num = cur / max;
+			if (!(realValue == num))
+			{
+				if (!(realValue <= num))
+				{
+					frontBar.sliderValue = num;
+				}
+				else
+				{
+					backBar.sliderValue = num;
+				}
+				realValue = num;
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum ButtonType{
+	GrabSlave,
+	BlackmailSlave,
+	BleedWhiteSlave,
+	ReleaseSlave,
+	HideOperateBtns,
+	
+
+}

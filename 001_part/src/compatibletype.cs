@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum CompatibleType
+	{
+	humanWeapon,
+	smallTurret,
+	bigTurret,
+	hugeTurret,
+	robotTurret,
+	chassis,
+	forUpgrade,
+	forSell,
+	midTurret
+	}

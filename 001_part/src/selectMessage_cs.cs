@@ -1,0 +1,110 @@
+using System;
+using UnityScript.Lang;
+
+/// <summary>
+/// Button handler that returns from the friend list to the invasion window.
+/// </summary>
+[Serializable]
+public class selectFriendListBackQinLue : UnityEngine.MonoBehaviour
+{
+    public void OnClick()
+    {
+        selectMessage.mySelectMessage.friendListBackToQinLue();
+    }
+}
+
+[Serializable]
+public class selectMessage : UnityEngine.MonoBehaviour
+{
+    /// <summary>
+    /// The last instance to run Awake wins; the back button goes through this reference.
+    /// </summary>
+    public static selectMessage mySelectMessage;
+    public UnityEngine.GameObject qinLueWindow;
+    public UnityEngine.GameObject friendListWindow;
+    public int selectid;
+    public System.Collections.Generic.List<FriendData> Datas;
+    public UnityEngine.Vector3 PvpPanelPosition;
+    public UnityEngine.Transform PvpRoot;
+    public UITable PvpRootTable;
+    public UIPanel PvpPanel;
+    public friendListDisplayer PvpPrefab;
+    public FriendData myFd;
+
+    public void Awake()
+    {
+        selectMessage.mySelectMessage = this;
+    }
+
+    public void Start()
+    {
+        // The panel's starting position is saved so each refreshed list can scroll back to the
+        // top.
+        this.PvpPanelPosition = this.PvpPanel.transform.localPosition;
+    }
+
+    public void Update()
+    {
+    }
+
+    public System.Collections.IEnumerator seizeFriend()
+    {
+        UnityEngine.WWWForm form = new UnityEngine.WWWForm();
+        NetDataHash resultHash = new NetDataHash();
+        // selectid is set but not sent. The request carries an empty form.
+        yield return this.StartCoroutine(NetDatatransformer.singleTon.SendData("occupy/get_slave_list/", form, resultHash, true));
+        if (resultHash.isValid)
+        {
+            UnityEngine.Debug.Log(resultHash.rawData);
+            this.Datas = FriendManager.singleTon.HashToFriendsNew(resultHash.hash);
+            this.StartCoroutine(this.DealSlaveList());
+            UnityEngine.Debug.Log(resultHash.rawData);
+        }
+    }
+
+    public System.Collections.IEnumerator DealSlaveList()
+    {
+        // Waits one frame before rebuilding the list.
+        yield return null;
+        friendListDisplayer newingPvpDisplayer = null;
+        foreach (UnityEngine.Transform child in this.PvpRoot)
+        {
+            // Destroy is deferred, so the old rows are still children when Reposition runs later
+            // in this frame.
+            UnityEngine.Object.Destroy(child.gameObject);
+        }
+        foreach (FriendData Data in this.Datas)
+        {
+            newingPvpDisplayer = (friendListDisplayer)UnityEngine.Object.Instantiate(this.PvpPrefab);
+            newingPvpDisplayer.transform.parent = this.PvpRoot;
+            newingPvpDisplayer.Inti(Data);
+            newingPvpDisplayer.gameObject.SetActive(true);
+        }
+        // Restores the panel position and zeroes the clip offset together. Changing only one would
+        // leave the list scrolled out of view.
+        this.PvpPanel.transform.localPosition = this.PvpPanelPosition;
+        int num = 0;
+        UnityEngine.Vector4 clipRange = this.PvpPanel.clipRange;
+        clipRange.y = (float)num;
+        this.PvpPanel.clipRange = clipRange;
+        int num1 = 0;
+        UnityEngine.Vector4 clipRange1 = this.PvpPanel.clipRange;
+        clipRange1.x = (float)num1;
+        this.PvpPanel.clipRange = clipRange1;
+        this.PvpRootTable.Reposition();
+    }
+
+    public void mySelection(int id)
+    {
+        this.qinLueWindow.SetActive(false);
+        this.friendListWindow.SetActive(true);
+        this.selectid = id;
+        this.StartCoroutine(this.seizeFriend());
+    }
+
+    public void friendListBackToQinLue()
+    {
+        this.qinLueWindow.SetActive(true);
+        this.friendListWindow.SetActive(false);
+    }
+}

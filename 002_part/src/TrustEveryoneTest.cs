@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TrustEveryoneTest : MonoBehaviour
+{
+    void Start()
+    {
+        TrustEveryoneBinding.TrustEveryone();
+    }
+}
