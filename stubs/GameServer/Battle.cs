@@ -1,0 +1,258 @@
+// Stand-in for the game's server: levels and battles — level start and result, camp chests,
+// elite battles, sweep, PvP, tax and the city map.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer {
+	public partial class Server {
+		static Dictionary<string, object> Tollgates() { return (Dictionary<string, object>)GameData.Config()["tollgate"]; }
+
+		bool LevelOpen(Player p, string level) {
+			if (!GameData.Stages.TryGetValue(GameData.StageOf(level), out string[] levels)) return false;
+			int index = Array.IndexOf(levels, level);
+			if (index < 0) return false;
+			if (index > 0) return p.Count(p.Tollgate, levels[index - 1]) > 0;
+			string stage = GameData.StageOf(level);
+			string[] prev = GameData.Stages.TryGetValue(S(int.Parse(stage) - 1), out string[] pl) ? pl : null;
+			return prev == null || p.Count(p.Tollgate, prev[prev.Length - 1]) > 0;
+		}
+
+		/// <summary>Starts a level: it must be open, with battles left today and energy for it (an elite
+		/// level also takes one of the day's elite battles); an ally fid comes back as helper.</summary>
+		object InstancePreprocess(Request r) {
+			Player p = r.Player;
+			string level = r.Field("tollgate_id");
+			if (!Tollgates().TryGetValue(level, out object t)) return Fail("TollgateNotFound");
+			if (!LevelOpen(p, level)) return Fail("TollgateLocked");
+			if (p.Count(p.LevelBattles, level) >= GameData.LevelTimes) return Fail("TimesNotEnough");
+			bool elite = (string)((Dictionary<string, object>)t)["elite"] == "1";
+			if (elite && p.EliteBattles >= 3 + 3 * p.EliteBought) return Fail("TimesNotEnough");
+			if (p.Sp < GameData.TgSpCost) return Fail("SpNotEnough");
+			p.Sp -= GameData.TgSpCost;
+			p.LevelBattles[level] = p.Count(p.LevelBattles, level) + 1;
+			if (elite) p.EliteBattles++;
+			p.Battle = level;
+			Dictionary<string, object> d = Ok(p);
+			if (r.Field("fid").Length > 0 && Players.TryGetValue(r.Field("fid"), out Player ally))
+				d["helper"] = D("uid", ally.Uid, "nickname", ally.Name, "level", S(ally.Level), "element", S(ally.Element),
+					"tank", ally.Tanks.Count > 0 ? TankWeb(ally, ally.Tanks.Keys.First()) : D(), "is_friend", p.Friends.Contains(ally.Uid) ? "true" : "false");
+			return d;
+		}
+
+		/// <summary>A unit with its parts inlined: slot key → part (as the login's package entries).</summary>
+		Dictionary<string, object> TankWeb(Player p, string tankId) {
+			Dictionary<string, object> d = new Dictionary<string, object>();
+			foreach (KeyValuePair<string, string> slot in p.Tanks[tankId])
+				if (p.Parts.TryGetValue(slot.Value, out Part part)) d[slot.Key] = part.ToWeb();
+			return d;
+		}
+
+		/// <summary>The result of the level started last: star 1..3 wins (money, exp and a drop), 0 loses.</summary>
+		object InstancePostprocess(Request r) {
+			Player p = r.Player;
+			string level = r.Field("tollgate_id");
+			if (p.Battle == null || p.Battle != level) return Fail("NoBattle");
+			p.Battle = null;
+			int star = Math.Clamp(r.Int("star"), 0, 3);
+			Dictionary<string, object> d;
+			if (star == 0) {
+				d = Ok(p);
+			} else {
+				int money = GameData.LevelMoney(level), exp = GameData.LevelExp(level);
+				p.Tollgate[level] = Math.Max(star, p.Count(p.Tollgate, level));
+				p.Money += money;
+				int levelsUp = p.AddExp(exp);
+				Part drop = p.AddPart("TANK-G01");
+				d = Ok(p);
+				d["money_add"] = S(money);
+				d["exp_add"] = S(exp);
+				if (levelsUp > 0) d["lv_up"] = S(levelsUp);
+				d["parts"] = D(drop.Id, drop.ToWeb());
+			}
+			d["tollgate"] = D(level, D("star", S(p.Count(p.Tollgate, level)), "remain", S(GameData.LevelTimes - p.Count(p.LevelBattles, level)), "phase", "1"));
+			return d;
+		}
+
+		/// <summary>A camp chest (stage, award_no 1..3) needs 3, 6 or 9 stars in the camp and is taken once.</summary>
+		object TollgateAward(Request r) {
+			Player p = r.Player;
+			string stage = r.Field("stage");
+			int no = r.Int("award_no");
+			if (!GameData.Stages.TryGetValue(stage, out string[] levels) || no < 1 || no > 3) return Fail("ParamError");
+			int stars = levels.Sum(l => p.Count(p.Tollgate, l));
+			if (stars < 3 * no) return Fail("StarNotEnough");
+			if (!p.AwardsTaken.Add("stage:" + stage + ":" + no)) return Fail("CannotReceived");
+			Dictionary<string, object> d;
+			if (no == 1) { p.Money += 500; d = Ok(p); d["money_add"] = "500"; }
+			else if (no == 2) { p.Gem += 10; d = Ok(p); d["gem_add"] = "10"; }
+			else { p.Props["UPART_1"] = p.Count(p.Props, "UPART_1") + 2; d = Ok(p); d["props"] = Counts(p.Props); }
+			return d;
+		}
+
+		/// <summary>Three more elite battles today for gems; at most VIP level + 1 purchases a day.</summary>
+		object EliteExtend(Request r) {
+			Player p = r.Player;
+			if (p.EliteBought > p.Vip) return Fail("VipLimit");
+			if (p.Gem < GameData.EliteGem) return Fail("GemNotEnough");
+			p.Gem -= GameData.EliteGem;
+			p.EliteBought++;
+			Dictionary<string, object> d = Ok(p);
+			d["elite_info"] = L(S(3 + 3 * p.EliteBought - p.EliteBattles), S(GameData.EliteGem));
+			return d;
+		}
+
+		/// <summary>Sweep income per run: the best level won so far.</summary>
+		string BestLevel(Player p) {
+			return p.Tollgate.Keys.OrderBy(k => GameData.StageOf(k).Length).ThenBy(k => k).LastOrDefault();
+		}
+
+		object MopupInfo(Request r) {
+			Player p = r.Player;
+			string best = BestLevel(p);
+			return D("rc", "0", "exp_earning", S(best == null ? 0 : GameData.LevelExp(best)), "money_earning", S(best == null ? 0 : GameData.LevelMoney(best)),
+				"sp_expend", S(GameData.TgSpCost), "remain_times", S(p.MopupTimes));
+		}
+
+		/// <summary>Runs the sweep "times" times on the best level won: energy per run, money and exp per run.</summary>
+		object Mopup(Request r) {
+			Player p = r.Player;
+			string best = BestLevel(p);
+			int times = Math.Max(1, r.Int("times"));
+			if (best == null) return Fail("TollgateLocked");
+			if (times > p.MopupTimes) return Fail("TimesNotEnough");
+			if (p.Sp < times * GameData.TgSpCost) return Fail("SpNotEnough");
+			p.Sp -= times * GameData.TgSpCost;
+			p.MopupTimes -= times;
+			int money = times * GameData.LevelMoney(best), exp = times * GameData.LevelExp(best);
+			p.Money += money;
+			p.AddExp(exp);
+			Dictionary<string, object> d = Ok(p);
+			d["money_add"] = S(money);
+			d["exp_add"] = S(exp);
+			d["remain_times"] = S(p.MopupTimes);
+			return d;
+		}
+
+		object BuyMopup(Request r) {
+			Player p = r.Player;
+			if (p.Gem < GameData.MopupGem) return Fail("GemNotEnough");
+			p.Gem -= GameData.MopupGem;
+			p.MopupTimes += Math.Max(1, r.Int("times"));
+			Dictionary<string, object> d = Ok(p);
+			d["remain_times"] = S(p.MopupTimes);
+			return d;
+		}
+
+		object MopupClearCd(Request r) {
+			Player p = r.Player;
+			if (p.Gem < GameData.EliteGem) return Fail("GemNotEnough");
+			p.Gem -= GameData.EliteGem;
+			Dictionary<string, object> d = Ok(p);
+			d["mopup_cd"] = "0";
+			return d;
+		}
+
+		/// <summary>A PvP battle starts: it takes a try and the battle energy; the win leaves a random award to take.</summary>
+		object PvpPreprocess(Request r) {
+			Player p = r.Player;
+			if (r.Path == "pvp/preprocess2/") {
+				if (p.PvpTries <= 0) return Fail("TimesNotEnough");
+				if (p.Bp < 1) return Fail("BpNotEnough");
+				p.PvpTries--;
+				p.Bp -= 1;
+			} else {
+				if (p.Sp < 5) return Fail("SpNotEnough");
+				p.Sp -= 5;
+			}
+			p.PvpAwards = new List<Dictionary<string, object>> {
+				D("type", "money", "awd", "500"), D("type", "gem", "awd", "5"), D("type", "props", "awd", "UPART_1,1"),
+			};
+			Dictionary<string, object> d = Ok(p);
+			d["pvp_award"] = D("0", p.PvpAwards[0], "1", p.PvpAwards[1], "2", p.PvpAwards[2]);
+			return d;
+		}
+
+		/// <summary>Takes the next PvP random award (recv_type once) or all left (all).</summary>
+		object PvpAward(Request r) {
+			Player p = r.Player;
+			if (p.PvpAwards == null || p.PvpAwards.Count == 0) return Fail("CannotReceived");
+			int n = r.Field("recv_type") == "all" ? p.PvpAwards.Count : 1;
+			for (int i = 0; i < n; i++) {
+				Dictionary<string, object> a = p.PvpAwards[0];
+				p.PvpAwards.RemoveAt(0);
+				string awd = (string)a["awd"];
+				if ((string)a["type"] == "money") p.Money += int.Parse(awd);
+				else if ((string)a["type"] == "gem") p.Gem += int.Parse(awd);
+				else { string[] kv = awd.Split(','); p.Props[kv[0]] = p.Count(p.Props, kv[0]) + int.Parse(kv[1]); }
+			}
+			Dictionary<string, object> d = Ok(p);
+			d["props"] = Counts(p.Props);
+			return d;
+		}
+
+		// ---- tax: each fully starred camp yields its tax and oil per hour since the last collection, up to 24 hours ----
+
+		int[] TaxDue(Player p) {
+			double hours = Math.Min(24, (DateTime.Now - p.TaxClock).TotalHours);
+			int full = GameData.Stages.Count(s => s.Value.All(l => p.Count(p.Tollgate, l) >= 3));
+			return new[] { (int)(hours * 100 * full), (int)(hours * 10 * full), 2400 * full, 240 * full };
+		}
+
+		object GetTax(Request r) {
+			Player p = r.Player;
+			int[] due = TaxDue(p);
+			return D("rc", "0", "money_tax", S(due[0]), "sp_tax", S(due[1]), "all_tax", L(S(due[2]), S(due[3])), "force", L(S(due[2] / 4), S(3 - p.Count(p.BoughtToday, "force_tax"))));
+		}
+
+		object Tax(Request r) {
+			Player p = r.Player;
+			int[] due = TaxDue(p);
+			p.Money += due[0];
+			p.Sp += due[1];
+			p.TaxClock = DateTime.Now;
+			Dictionary<string, object> d = Ok(p);
+			d["money_add"] = S(due[0]);
+			return d;
+		}
+
+		/// <summary>A forced levy: a quarter of the daily cap for gems, three times a day.</summary>
+		object ForceTax(Request r) {
+			Player p = r.Player;
+			int used = p.Count(p.BoughtToday, "force_tax");
+			if (used >= 3) return Fail("TimesNotEnough");
+			if (p.Gem < 20) return Fail("GemNotEnough");
+			p.Gem -= 20;
+			p.BoughtToday["force_tax"] = used + 1;
+			int money = TaxDue(p)[2] / 4;
+			p.Money += money;
+			Dictionary<string, object> d = Ok(p);
+			d["money_add"] = S(money);
+			return d;
+		}
+
+		// ---- city map: cities held by guilds; this stand-in has no guilds, so every city is unowned ----
+
+		static readonly string[] Cities = { "city1", "city2", "city3" };
+
+		object CityInfo(Request r) {
+			Dictionary<string, object> d = D("rc", "0");
+			foreach (string c in Cities) d[c] = L(string.Empty, "1");
+			return d;
+		}
+
+		/// <summary>A city's ranking: guilds (none) and the players by power.</summary>
+		object CityRefresh(Request r) {
+			if (!Cities.Contains(r.Field("cid"))) return Fail("ParamError");
+			List<object> users = Players.Values.OrderByDescending(x => x.Level).Take(5).Select(x => (object)L(x.Name, S(100 * x.Tanks.Count))).ToList();
+			return D("rc", "0", "guilds", L(), "users", users);
+		}
+
+		/// <summary>The opponent for a city war: the strongest other player.</summary>
+		object CityWarPrepare(Request r) {
+			Player enemy = Players.Values.Where(x => x != r.Player).OrderByDescending(x => x.Level).FirstOrDefault();
+			if (enemy == null) return Fail("NoEnemy");
+			return D("rc", "0", "infos", FriendInfo(enemy, r.Player), "enemy", BattleData(enemy));
+		}
+	}
+}

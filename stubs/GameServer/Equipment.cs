@@ -1,0 +1,295 @@
+// Stand-in for the game's server: parts — assembling units, colours, formation, upgrade,
+// evolution, stars, drivers, selling, shards, storage size and the equipment draw.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer {
+	public partial class Server {
+		static readonly Dictionary<string, string> SlotOfBase = new Dictionary<string, string> {
+			{ "Turret", "1" }, { "magazine", "2" }, { "Accessories1", "3" }, { "Accessories2", "4" }, { "Driver", "5" }, { "Artillery", "1" },
+		};
+
+		/// <summary>Ids in a list field, separated by commas (or the game's "{n}").</summary>
+		static List<string> Ids(string list) {
+			return list.Replace("{n}", ",").Split(new[] { ',', ';', '|' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToList();
+		}
+
+		Dictionary<string, string> Tank(Player p, string tankId) {
+			if (!p.Tanks.TryGetValue(tankId, out Dictionary<string, string> t)) p.Tanks[tankId] = t = new Dictionary<string, string>();
+			return t;
+		}
+
+		/// <summary>Puts the chassis pkg_id on unit tank_id (its old parts go back to storage); an empty pkg_id takes the unit apart.</summary>
+		object Assemble(Request r) {
+			Player p = r.Player;
+			string tankId = r.Field("tank_id"), chassis = r.Field("pkg_id");
+			if (chassis.Length == 0) {
+				p.Tanks.Remove(tankId);
+				return Ok(p);
+			}
+			if (!p.Parts.TryGetValue(chassis, out Part part) || part.Driver) return Fail("PartNotFound");
+			foreach (Dictionary<string, string> other in p.Tanks.Values) if (other.TryGetValue("c", out string c) && c == chassis) return Fail("PartInUse");
+			Dictionary<string, string> t = Tank(p, tankId);
+			t.Clear();
+			t["c"] = chassis;
+			if (r.Field("coat_id").Length > 0) part.Coat = r.Field("coat_id");
+			return Ok(p);
+		}
+
+		object SetCoat(Request r) {
+			Player p = r.Player;
+			if (!p.Parts.TryGetValue(r.Field("des_id"), out Part part)) return Fail("PartNotFound");
+			int cost = r.Field("coat_id") == "c1" ? 0 : 500;
+			if (p.Money < cost) return Fail("MoneyNotEnough");
+			p.Money -= cost;
+			part.Coat = r.Field("coat_id");
+			return Ok(p);
+		}
+
+		object SetFormation(Request r) {
+			r.Player.Formation = r.Field("formation").Replace("{n}", ",");
+			return Ok(r.Player);
+		}
+
+		/// <summary>Feeds parts (dis_part_list) or upgrade items (prop_id, num) into part des_id; apply false only computes.</summary>
+		object Feed(Request r, bool apply) {
+			Player p = r.Player;
+			if (!p.Parts.TryGetValue(r.Field("des_id"), out Part target)) return Fail("PartNotFound");
+			List<string> fed = Ids(r.Field("dis_part_list"));
+			int exp = 0, cost = 0;
+			foreach (string id in fed) {
+				if (id == target.Id || !p.Parts.TryGetValue(id, out Part f) || p.PartEquipped(id)) return Fail("PartNotFound");
+				exp += GameData.PartTypes[f.Type].DisExp * f.Level;
+			}
+			string prop = r.Field("prop_id");
+			if (prop.Length > 0) {
+				if (p.Count(p.Props, prop) < r.Int("num") || r.Int("num") <= 0) return Fail("PropNotEnough");
+				exp += 50 * r.Int("num");
+			}
+			cost = exp;
+			if (p.Money < cost) return Fail("MoneyNotEnough");
+			Part result = new Part { Id = target.Id, Type = target.Type, Driver = target.Driver, Level = target.Level, Exp = target.Exp + exp, Elv = target.Elv, Star = target.Star, Coat = target.Coat };
+			int max = GameData.PartTypes[target.Type].MaxLevel;
+			while (result.Level < max && result.Exp >= GameData.PartExpToNext(result.Level)) { result.Exp -= GameData.PartExpToNext(result.Level); result.Level++; }
+			if (result.Level >= max) result.Exp = 0;
+			Dictionary<string, object> d;
+			if (apply) {
+				foreach (string id in fed) p.Parts.Remove(id);
+				if (prop.Length > 0) p.Props[prop] -= r.Int("num");
+				p.Money -= cost;
+				p.Parts[target.Id] = result;
+				d = Ok(p);
+				if (prop.Length > 0) d["props"] = Counts(p.Props);
+			} else d = D("rc", "0");
+			d["part"] = result.ToWeb();
+			d["cost"] = S(cost);
+			return d;
+		}
+		object Upgrade(Request r) { return Feed(r, true); }
+		object UpgradePreview(Request r) { return Feed(r, false); }
+
+		/// <summary>Evolution takes one more part of the same type and money, and raises elv by one (up to 3).</summary>
+		object Evolve(Request r, bool apply) {
+			Player p = r.Player;
+			if (!p.Parts.TryGetValue(r.Field("des_id"), out Part target)) return Fail("PartNotFound");
+			List<Part> same = p.Parts.Values.Where(x => x.Type == target.Type && x.Id != target.Id && !p.PartEquipped(x.Id)).ToList();
+			int cost = 1000 * (target.Elv + 1);
+			Dictionary<string, object> d = apply ? null : D("rc", "0");
+			if (apply) {
+				if (target.Elv >= 3) return Fail("MaxLevel");
+				if (same.Count < 1) return Fail("PartNotEnough");
+				if (p.Money < cost) return Fail("MoneyNotEnough");
+				p.Money -= cost;
+				p.Parts.Remove(same[0].Id);
+				target.Elv++;
+				d = Ok(p);
+				d["dis_ids"] = L(same[0].Id);
+				d["part"] = target.ToWeb();
+			} else {
+				Part next = new Part { Id = target.Id, Type = target.Type, Driver = target.Driver, Level = target.Level, Exp = target.Exp, Elv = Math.Min(3, target.Elv + 1), Star = target.Star, Coat = target.Coat };
+				d["part"] = next.ToWeb();
+				d["stuff"] = D();
+				d["p_need"] = L(S(same.Count), "1");
+			}
+			d["cost"] = S(cost);
+			return d;
+		}
+		object Evolution(Request r) { return Evolve(r, true); }
+		object EvolutionPreview(Request r) { return Evolve(r, false); }
+
+		/// <summary>A star costs money and raises starlv by one, up to 5.</summary>
+		object Star(Request r, bool apply) {
+			Player p = r.Player;
+			if (!p.Parts.TryGetValue(r.Field("des_id"), out Part target)) return Fail("PartNotFound");
+			int cost = 2000 * (target.Star + 1);
+			Dictionary<string, object> d;
+			if (apply) {
+				if (target.Star >= 5) return Fail("MaxLevel");
+				if (p.Money < cost) return Fail("MoneyNotEnough");
+				p.Money -= cost;
+				target.Star++;
+				d = Ok(p);
+				d["part"] = target.ToWeb();
+			} else {
+				d = D("rc", "0");
+				d["part"] = new Part { Id = target.Id, Type = target.Type, Driver = target.Driver, Level = target.Level, Exp = target.Exp, Elv = target.Elv, Star = Math.Min(5, target.Star + 1), Coat = target.Coat }.ToWeb();
+			}
+			d["cost"] = S(cost);
+			return d;
+		}
+		object UpStar(Request r) { return Star(r, true); }
+		object UpStarPreview(Request r) { return Star(r, false); }
+
+		/// <summary>Sells the parts listed (part_id_list and/or tpkg_id_list) for their price × level; equipped parts cannot be sold.</summary>
+		object Sell(Request r) {
+			Player p = r.Player;
+			List<string> ids = Ids(r.Field("part_id_list")).Union(Ids(r.Field("tpkg_id_list"))).ToList();
+			if (ids.Count == 0 || ids.Any(id => !p.Parts.ContainsKey(id) || p.PartEquipped(id))) return Fail("PartNotFound");
+			int money = 0;
+			foreach (string id in ids) {
+				money += GameData.PartTypes[p.Parts[id].Type].SellPrice * p.Parts[id].Level;
+				p.Parts.Remove(id);
+			}
+			p.Money += money;
+			Dictionary<string, object> d = Ok(p);
+			d["money_add"] = S(money);
+			return d;
+		}
+
+		object ExtendPackage(Request r) {
+			Player p = r.Player;
+			int index = Array.IndexOf(new[] { "epkg", "tpkg", "dpkg" }, r.Field("p_type"));
+			if (index < 0) return Fail("ParamError");
+			int price = 10 * (1 + (p.PackageSize[index] - 30 + 10) / 5);
+			if (p.Gem < price) return Fail("GemNotEnough");
+			p.Gem -= price;
+			p.PackageSize[index] += 5;
+			Dictionary<string, object> d = Ok(p);
+			d["next_ext_cost"] = S(10 * (1 + (p.PackageSize[index] - 30 + 10) / 5));
+			return d;
+		}
+
+		/// <summary>Builds a part from its shards (chip_id or tchip_id) when enough are held.</summary>
+		object SynthChip(Request r) {
+			Player p = r.Player;
+			string id = r.Field("tchip_id").Length > 0 ? r.Field("tchip_id") : r.Field("chip_id");
+			if (!GameData.PartTypes.TryGetValue(id, out GameData.PartType t) || t.ChipNeed <= 0) return Fail("ChipNotFound");
+			if (p.Count(p.Chips, id) < t.ChipNeed) return Fail("ChipNotEnough");
+			p.Chips[id] -= t.ChipNeed;
+			Part part = p.AddPart(id);
+			Dictionary<string, object> d = Ok(p);
+			d["parts"] = D(part.Id, part.ToWeb());
+			d["chips"] = Counts(p.Chips);
+			return d;
+		}
+
+		/// <summary>Puts the equipment tpkg_id on unit tank_id in the slot of its base type.</summary>
+		object DriverSetup(Request r) {
+			Player p = r.Player;
+			if (!p.Parts.TryGetValue(r.Field("tpkg_id"), out Part part) || !part.Driver || p.PartEquipped(part.Id)) return Fail("PartNotFound");
+			if (!p.Tanks.ContainsKey(r.Field("tank_id"))) return Fail("TankNotFound");
+			string slot = SlotOfBase.TryGetValue(GameData.PartTypes[part.Type].Base, out string s) ? s : "1";
+			Tank(p, r.Field("tank_id"))[slot] = part.Id;
+			return Ok(p);
+		}
+
+		object DriverUnsetup(Request r) {
+			Player p = r.Player;
+			if (!p.Tanks.TryGetValue(r.Field("tank_id"), out Dictionary<string, string> t)) return Fail("TankNotFound");
+			string slot = t.FirstOrDefault(kv => kv.Value == r.Field("tpkg_id") && kv.Key != "c").Key;
+			if (slot == null) return Fail("PartNotFound");
+			t.Remove(slot);
+			return Ok(p);
+		}
+
+		/// <summary>Fills each empty slot of unit tank_id with the highest-level free part of that slot; the reply names them by slot.</summary>
+		object DriverOneKeySetup(Request r) {
+			Player p = r.Player;
+			if (!p.Tanks.TryGetValue(r.Field("tank_id"), out Dictionary<string, string> t)) return Fail("TankNotFound");
+			Dictionary<string, object> d = Ok(p);
+			foreach (Part part in p.Parts.Values.Where(x => x.Driver && !p.PartEquipped(x.Id)).OrderByDescending(x => x.Level).ToList()) {
+				string slot = SlotOfBase.TryGetValue(GameData.PartTypes[part.Type].Base, out string s) ? s : "1";
+				if (t.ContainsKey(slot)) continue;
+				t[slot] = part.Id;
+				d[slot] = part.Id;
+			}
+			return d;
+		}
+
+		/// <summary>Driver upgrade with books: prop_use "UDRV_1:n" raises the level by n.</summary>
+		object UpgradeDriver(Request r) {
+			Player p = r.Player;
+			if (!p.Parts.TryGetValue(r.Field("tpkg_id"), out Part part) || !part.Driver) return Fail("PartNotFound");
+			string[] use = r.Field("prop_use").Split(':');
+			int n = use.Length == 2 && int.TryParse(use[1], out int v) ? v : 0;
+			if (n <= 0 || p.Count(p.Props, use[0]) < n) return Fail("PropNotEnough");
+			p.Props[use[0]] -= n;
+			part.Level = Math.Min(GameData.PartTypes[part.Type].MaxLevel, part.Level + n);
+			Dictionary<string, object> d = Ok(p);
+			d["props"] = Counts(p.Props);
+			d["teqp"] = part.ToWeb();
+			return d;
+		}
+
+		/// <summary>Purify rolls a new star level for the equipment (kept pending until confirmed); each time costs money.</summary>
+		object PurifyPreview(Request r) {
+			Player p = r.Player;
+			if (!p.Parts.TryGetValue(r.Field("tpkg_id"), out Part part) || !part.Driver) return Fail("PartNotFound");
+			int times = Math.Max(1, r.Int("times")), cost = 500 * times * Math.Max(1, r.Int("lv_type"));
+			if (p.Money < cost) return Fail("MoneyNotEnough");
+			p.Money -= cost;
+			int star = new Random().Next(0, 6);
+			p.PurifyPending = new Dictionary<string, string> { { "id", part.Id }, { "star", S(star) } };
+			Dictionary<string, object> d = Ok(p);
+			d["teqp"] = new Part { Id = part.Id, Type = part.Type, Driver = true, Level = part.Level, Exp = part.Exp, Elv = part.Elv, Star = star, Coat = part.Coat }.ToWeb();
+			return d;
+		}
+
+		object PurifyConfirm(Request r) {
+			Player p = r.Player;
+			if (p.PurifyPending == null || p.PurifyPending["id"] != r.Field("tpkg_id") || !p.Parts.TryGetValue(r.Field("tpkg_id"), out Part part)) return Fail("NoPurify");
+			part.Star = int.Parse(p.PurifyPending["star"]);
+			p.PurifyPending = null;
+			Dictionary<string, object> d = Ok(p);
+			d["teqp"] = part.ToWeb();
+			return d;
+		}
+
+		/// <summary>The equipment draw: type money/money9/gem/gem9/voucher_m or a limited draw key; the
+		/// price is taken and the parts drawn come back as "1".."n" {type, awd}.</summary>
+		object Draw(Request r) {
+			Player p = r.Player;
+			string type = r.Field("type");
+			int count = 1, money = 0, gem = 0;
+			switch (type) {
+				case "money": money = 1000; break;
+				case "money9": money = 9000; count = 9; break;
+				case "gem": gem = 30; break;
+				case "gem9": gem = 270; count = 9; break;
+				case "voucher_m":
+					if (p.Count(p.Props, "VOUCHER_M") < 1) return Fail("PropNotEnough");
+					p.Props["VOUCHER_M"]--; count = 6; break;
+				default:
+					if (!LuckyDraws.Contains(type)) return Fail("ParamError");
+					int step = Math.Min(2, p.Count(p.BoughtToday, "draw:" + type));
+					gem = 30 * (step + 1);
+					p.BoughtToday["draw:" + type] = step + 1;
+					break;
+			}
+			if (p.Money < money) return Fail("MoneyNotEnough");
+			if (p.Gem < gem) return Fail("GemNotEnough");
+			p.Money -= money;
+			p.Gem -= gem;
+			Dictionary<string, object> d = Ok(p);
+			string[] pool = GameData.PartTypes.Keys.ToArray();
+			Random rnd = new Random();
+			for (int i = 1; i <= count; i++) {
+				Part part = p.AddPart(pool[rnd.Next(pool.Length)]);
+				d[S(i)] = D("type", part.Driver ? "teqps" : "parts", "awd", D(part.Id, part.ToWeb()));
+			}
+			if (type == "voucher_m") d["props"] = Counts(p.Props);
+			return d;
+		}
+	}
+}

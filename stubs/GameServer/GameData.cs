@@ -1,0 +1,122 @@
+// Stand-in for the game's server: the small fixed game data (player levels, camps and levels,
+// parts, items, shop goods) the config pull sends and the handlers use.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer {
+	public static class GameData {
+		public const int MaxLevel = 30, MaxPvpLevel = 10, SpRecover = 360, BpRecover = 1800;
+		public const int SpPrice = 20, PvpPrice = 10, MopupGem = 10, EliteGem = 20, TgSpCost = 6;
+		public const string Version = "1";
+
+		public static int ExpToNext(int level) { return level >= MaxLevel ? 0 : 100 * level; }
+		public static int PartExpToNext(int level) { return 50 * level; }
+		public static int StarExpToNext(int star) { return 100 * (star + 1); }
+
+		public class PartType {
+			public string Key, Base, Name;
+			public int Rarity, MaxLevel = 20, SellPrice = 100, DisExp = 20, ChipNeed;
+			public bool Driver;
+		}
+
+		/// <summary>Part types by key; a chassis key's prefix before "-" is its vehicle type.</summary>
+		public static readonly Dictionary<string, PartType> PartTypes = new Dictionary<string, PartType>();
+		static void Part(string key, string baseKey, int rarity, int chipNeed) {
+			PartTypes[key] = new PartType { Key = key, Base = baseKey, Name = key, Rarity = rarity, ChipNeed = chipNeed, Driver = baseKey == "Driver" };
+		}
+
+		public class ItemType { public string Key; public int Gem, DailyLimit; }
+		public static readonly Dictionary<string, ItemType> Items = new Dictionary<string, ItemType>();
+
+		/// <summary>Camps: stage key → its level ids; each level costs TgSpCost energy.</summary>
+		public static readonly Dictionary<string, string[]> Stages = new Dictionary<string, string[]> {
+			{ "1", new[] { "1_1", "1_2", "1_3" } },
+			{ "2", new[] { "2_1", "2_2", "2_3" } },
+		};
+
+		public const int LevelTimes = 10;
+		public static int LevelMoney(string level) { return 100 * int.Parse(level.Substring(level.IndexOf('_') + 1)); }
+		public static int LevelExp(string level) { return 20 * int.Parse(level.Substring(level.IndexOf('_') + 1)); }
+		public static string StageOf(string level) { return level.Substring(0, level.IndexOf('_')); }
+
+		public static readonly string[] Goods = { "GEM_60", "GEM_300", "MONTHCARD" };
+
+		static GameData() {
+			Part("TANK-T01", "Chassic", 1, 10);
+			Part("TANK-T02", "Chassic", 2, 20);
+			Part("TANK-G01", "Turret", 1, 10);
+			Part("TANK-M01", "Turret", 2, 20);
+			Part("TANK-A01", "Accessories1", 1, 10);
+			Part("DRV-D01", "Driver", 2, 10);
+			Items["UPART_1"] = new ItemType { Key = "UPART_1", Gem = 5, DailyLimit = 20 };
+			Items["UDRV_1"] = new ItemType { Key = "UDRV_1", Gem = 5, DailyLimit = 20 };
+			Items["SP_1"] = new ItemType { Key = "SP_1", Gem = 10, DailyLimit = 5 };
+			Items["VOUCHER_M"] = new ItemType { Key = "VOUCHER_M", Gem = 30, DailyLimit = 10 };
+		}
+
+		static string S(long v) { return Server.S(v); }
+
+		/// <summary>The config pull: every table PlayerData.GetNetConfig and its importers read.</summary>
+		public static Dictionary<string, object> Config() {
+			Dictionary<string, object> levels = new Dictionary<string, object>();
+			for (int lv = 0; lv <= MaxLevel; lv++)
+				levels[S(lv)] = Server.D("exp", S(ExpToNext(lv)), "pvp", S(200 * lv), "leading", S(10 + lv * 2), "package", S(30 + lv),
+					"max_friend", S(10 + lv), "sp_add", S(lv > 0 ? 10 : 0), "attack", "0", "hp", "0", "money", "0", "exp_rate", "0",
+					"pvp_leading", S(lv), "guild", S(1000 * (lv + 1)), "part_exp", S(PartExpToNext(Math.Max(lv, 1))));
+
+			Dictionary<string, object> stage = new Dictionary<string, object>(), tollgate = new Dictionary<string, object>(), award = new Dictionary<string, object>();
+			foreach (KeyValuePair<string, string[]> s in Stages) {
+				stage[s.Key] = Server.D("name", "CampName_" + s.Key, "index", S(int.Parse(s.Key) - 1), "tax", "100", "oil", "10");
+				award[s.Key] = Server.D("1", Server.D("money", "500"), "2", Server.D("gem", "10"), "3", Server.D("props", "UPART_1,2"));
+				for (int i = 0; i < s.Value.Length; i++)
+					tollgate[s.Value[i]] = Server.D("stage", s.Key, "index", S(i + 1), "name", "LevelName_" + s.Value[i], "icon", "1",
+						"elite", i == 2 ? "1" : "0", "sp", S(TgSpCost), "money", S(LevelMoney(s.Value[i])), "exp", S(LevelExp(s.Value[i])),
+						"drop", "C_TANK-T02,P_UPART_1,TANK-G01", "times", S(LevelTimes), "land", "1", "length", "1", "anchor", "0",
+						"enemy", string.Join(",", Enumerable.Repeat("TANK-T01", i + 1)), "lv", S(i + 1), "hp", "1,1.5,2", "atk", "1,1.5,2");
+			}
+
+			Dictionary<string, object> parts = new Dictionary<string, object>(), teqp = new Dictionary<string, object>();
+			foreach (PartType t in PartTypes.Values) {
+				Dictionary<string, object> d = Server.D("id", t.Key, "name", t.Name, "base", t.Base, "rarity", S(t.Rarity), "maxlv", S(t.MaxLevel),
+					"chip", S(t.ChipNeed), "price", S(t.SellPrice), "disexp", S(t.DisExp), "elv", "0", "elv_max", "3", "ebuff", "", "team", "1",
+					"drop", "muni,lucky", "initstar", "0",
+					"leading", "5", "hp", S(300 * t.Rarity), "amr", S(10 * t.Rarity), "spd", "5", "rpm", "90", "country", "1",
+					"dmg1", S(30 * t.Rarity), "spd1", "1", "rg1", "20", "jz1", "0.9", "aoe1", "0", "prc1", "0");
+				if (t.Base != "Chassic") teqp[t.Key] = d; else parts[t.Key] = d;
+			}
+
+			Dictionary<string, object> props = new Dictionary<string, object>();
+			foreach (ItemType it in Items.Values) props[it.Key] = Server.D("id", it.Key, "gem", S(it.Gem), "limit", S(it.DailyLimit));
+
+			Dictionary<string, object> vip = new Dictionary<string, object>();
+			for (int v = 0; v <= 5; v++) vip[S(v)] = S(100 * v * v);
+
+			Dictionary<string, object> daily = new Dictionary<string, object>();
+			for (int d = 1; d <= 7; d++) daily[S(d)] = Server.D("money", S(1000 * d), "gem", S(d == 7 ? 50 : 0));
+			Dictionary<string, object> lvupAward = Server.D("5", Server.D("gem", "20"), "10", Server.D("gem", "50", "props", "UPART_1:5"), "20", Server.D("gem", "100"));
+
+			string today = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "/" + DateTime.Today.AddDays(30).ToString("yyyy-MM-dd");
+			Dictionary<string, object> b = Server.D(
+				"maxlv", S(MaxLevel), "max_pvp_lv", S(MaxPvpLevel), "mopup_gem", S(MopupGem), "tg_sp_cost", S(TgSpCost), "tg_pve_gem", S(EliteGem),
+				"tg_mopup_cd", "60", "boss_sp_cost", "10", "draw_mny1", "1000", "draw_mny9", "9000", "draw_gem1", "30", "draw_gem9", "270",
+				"draw_voucher", "1", "sk_lvup_allow", "3600", "clear_upcd", "10", "mshop_gem", "20", "sk_clear_cd_gem", "5",
+				"service_info", "127.0.0.1", "ext_pkg_gem", "10,10,10", "ext_pkg_size", "5,5,5", "force_tax_gem", "20", "pvp_bp_cost", "1",
+				"pvp_clear_cd_gem", "10", "apvp_sp_cost", "5", "sp_recover", S(SpRecover), "bp_recover", S(BpRecover), "hp_power", "0.1",
+				"damage_power", "1", "missile_hp", "0.5", "unit_unlock", "1,1,1,3,5,8,10,12,15,18,20,25", "boss_finder", "0.1", "boss_mvp", "0.2",
+				"boss_killer", "0.3", "first_rchg", "1,1000", "news", "1", "recharge_actv_time", today, "first_rchg_rate", "2",
+				"inviter_code", "1", "ZCSDK", "0", "acc_consume_time", today, "actv_list", "consume", "acc_recharge_time", today);
+
+			return Server.D("base", b, "level", levels, "stage", stage, "tollgate_award", award, "tollgate", tollgate,
+				"instance", new Dictionary<string, object>(), "boss", new Dictionary<string, object>(),
+				"pvp_actv", new Dictionary<string, object>(), "robot_actv", new Dictionary<string, object>(),
+				"skill", new Dictionary<string, object>(), "pskill", new Dictionary<string, object>(),
+				"part", parts, "teqp", teqp, "suit", new Dictionary<string, object>(),
+				"coat", Server.D("c1", Server.D("color", "1,1,1", "money", "0", "vip", "0"), "c2", Server.D("color", "0.8,0.1,0.1", "money", "500", "vip", "0")), "props", props, "dailyaward", daily, "lvup_award", lvupAward,
+				"marshal_award", new Dictionary<string, object>(), "vip", vip, "vipgift", new Dictionary<string, object>(),
+				"munitions", Server.D("1", Server.D("id", "1", "type", "props", "key", "UPART_1", "num", "1", "badge", "10")),
+				"consume_award", Server.D("1", Server.D("spend", "100", "gem", "10")), "recharge_award", Server.D("1", Server.D("recharge", "60", "gem", "10")),
+				"msg", new Dictionary<string, object>(), "pvp_award_spend", Server.D("1", "10"), "purify", new Dictionary<string, object>());
+		}
+	}
+}

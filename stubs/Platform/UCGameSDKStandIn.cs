@@ -1,0 +1,84 @@
+// Stand-in for the UC game SDK (Java class com.mmt.tksj.uc.MainActivity), which the game reaches
+// through AndroidJavaObject in 002_part/src/UCGameSDKBinding.cs. Sign-in and billing are not
+// rebuilt: sign-in answers LoginSucceeded with a session id that the server stand-in's
+// platform/uc/login_check/ accepts; a payment stays unpaid unless a test's own call completes it.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class UCGameSDKStandIn
+{
+	public const string JavaClass = "com.mmt.tksj.uc.MainActivity";
+
+	public static string callbackObject;
+	public static bool floatButtonVisible;
+	public static readonly List<object[]> payRequests = new List<object[]>();
+	public static readonly List<object[]> extendData = new List<object[]>();
+
+	public static void Register()
+	{
+		callbackObject = null;
+		floatButtonVisible = false;
+		payRequests.Clear();
+		extendData.Clear();
+		Engine.RegisterJava(JavaClass, Call);
+	}
+
+	// A session id of the sign-in: "uc-" and 32 hex digits.
+	public static string NewSessionId()
+	{
+		return "uc-" + Guid.NewGuid().ToString("N");
+	}
+
+	static object Call(string method, object[] args)
+	{
+		switch (method)
+		{
+		case "Init":
+			break;
+		case "SetCallBack":
+			callbackObject = (string)args[0];
+			break;
+		case "Login":
+			Answer("LoginSucceeded", NewSessionId());
+			break;
+		case "Logout":
+			Answer("LogOutSucceeded", null);
+			break;
+		case "Exit":
+			Answer("ExitResult", "0");
+			break;
+		case "CreateFloatButton":
+		case "ShowFloatButton":
+			floatButtonVisible = true;
+			break;
+		case "DestoryFloatButton":
+			floatButtonVisible = false;
+			break;
+		case "Pay":
+			payRequests.Add(args);
+			break;
+		case "SubmitExtendData":
+			extendData.Add(args);
+			break;
+		default:
+			throw new AndroidJavaException("no method " + method + " in " + JavaClass);
+		}
+		return null;
+	}
+
+	// Only a test's own call confirms a payment: the SDK then reports it to the game.
+	public static void CompletePayment(string tradeId)
+	{
+		Answer("PaySucceeded", tradeId);
+	}
+
+	static void Answer(string message, string value)
+	{
+		if (callbackObject == null) return;
+		GameObject target = GameObject.Find(callbackObject);
+		if (target == null) return;
+		if (value == null) target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+		else target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+	}
+}
