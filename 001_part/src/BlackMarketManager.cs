@@ -235,7 +235,7 @@ public class BlackMarketManager : MonoBehaviour
 			if(newEqArray.Count==1)
 			{
 				oneCreatGroup.SetActive(true);
-				StartCoroutine(oneCreatDisplayer.Inti((object)newEqArray[0]));
+				StartCoroutine(oneCreatDisplayer.Inti((object)newEqArray[0],0));
 			}
 			else if(newEqArray.Count==6)
 			{

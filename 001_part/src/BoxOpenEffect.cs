@@ -17,8 +17,7 @@ public class BoxOpenEffect : MonoBehaviour
 	}
 	
 }
-[System.Serializable]
-public class NewParticleData
+public partial class NewParticleData
 {
 	public string[] bottomSpriteNames;
 	public GameObject ParticleSystemGameobject;

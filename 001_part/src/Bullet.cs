@@ -7,7 +7,7 @@ using Random = UnityEngine.Random;
 using Debug = UnityEngine.Debug;
 
 [Serializable]
-public class Bullet : MonoBehaviour {
+public partial class Bullet : MonoBehaviour {
 	public Transform myTF;
 	public Renderer myMat;
 	public PropAddDic myBuff;
@@ -153,6 +153,11 @@ public class Bullet : MonoBehaviour {
 	}
 
 	public virtual void Update() {
+		// A shell of the new battle (Inti with DamageData) flies by 002's part of this class.
+		if (data != null) {
+			UpdateSolidShell();
+			return;
+		}
 		if (isMissile) {
 			myFuel -= Time.deltaTime;
 			// While fuel stays above myCanHitFuel, cantHitValue is -1 and steering is reversed, so
@@ -241,6 +246,9 @@ public class Bullet : MonoBehaviour {
 	}
 
 	public virtual void OnDestroy() {
+		// Unparenting keeps the trail alive so it can fade rather than vanish with the shell.
+		if (solidBulletTrail != null)
+			solidBulletTrail.parent = null;
 		if (blockAble)
 			if (playerSide)
 				GameManager.singleTon.playerMissileList.Remove(this);

@@ -103,7 +103,7 @@ public class ChatManager : MonoBehaviour
 	/// Rebuilds the label from stored history for one group; msgType 0 reads the lobby room, 1 the
 	/// guild room, 2 private messages.
 	/// </summary>
-	public static void RefreshMessage(int msgType, bool amendPos)
+	public static void RefreshMessage(int msgType, bool amendPos = false)
 	{
 	    if(msgType == 1)
 	        JoinUnion();

@@ -24,6 +24,10 @@ public class DamageText : MonoBehaviour
 
 	public UILabel myLabel;
 
+	public UnityEngine.UI.Text myText;
+
+	public LifeBar myLifeBar;
+
 	public float textAlpha;
 
 	public Animation myAnimation;
@@ -113,6 +117,11 @@ public class DamageText : MonoBehaviour
 			myUnit.myDamageText = null;
 		}
 		myUnit = null;
+	}
+
+	public virtual void OnDestroy()
+	{
+		if ((bool)myLifeBar) myLifeBar.myTexts.Remove(this);
 	}
 
 	public virtual void Main()

@@ -63,6 +63,7 @@ public class GlobalOption : MonoBehaviour
 	public static int selectedPvpXp=0;
 	
 	public static int gameMode=0;//0= PVE, 1 = PVP Friend,2=PVP Random ,3=tutorial,4=shop
+	public static class GameMode { public const int Transport = 30; public const int Grab = 31; }//dart delivery: defend the convoy, rob a convoy
 	public static string pacticeReturn;//event ,arena, mission, outpost
 	public static CurPveEvent selectEvent;
 	public static PvpeventCampainData selectPvpEvent;

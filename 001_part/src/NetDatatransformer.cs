@@ -65,6 +65,10 @@ public class NetDatatransformer  : MonoBehaviour {
 		Debug.Log(returnHash.isValid);
 	}
 
+	public virtual System.Collections.IEnumerator SendData ( string address , object sendData , NetDataHash returnHash  )  {
+		yield return StartCoroutine(SendData(address, sendData, returnHash, true, false));
+	}
+
 	public virtual System.Collections.IEnumerator SendData ( string address , object sendData , NetDataHash returnHash , bool needAsshole  )  {
 		yield return StartCoroutine(SendData(address, sendData, returnHash, needAsshole, false));
 	}

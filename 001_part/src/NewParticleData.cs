@@ -4,7 +4,7 @@ using UnityEngine;
 /// Holds a list of emits that NewParticleManager plays together.
 /// </summary>
 [System.Serializable]
-public class NewParticleData : MonoBehaviour {
+public partial class NewParticleData : MonoBehaviour {
 	
 	public OneEmit[] myDatas;
 	

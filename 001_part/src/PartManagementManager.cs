@@ -818,8 +818,8 @@ public class PartManagementManager : MonoBehaviour
 		i = 0;
 		while (i < disassembleParts.Count)
 		{
-			j = j + disassembleParts[i].GetExpProvide();
-			k = k + disassembleParts[i].GetMoneyForExp();
+			j = (int)(j + disassembleParts[i].GetExpProvide());
+			k = (int)(k + disassembleParts[i].GetMoneyForExp());
 			i++;
 		}
 		disassembleConformInfo.text = string.Empty;
@@ -890,8 +890,8 @@ public class PartManagementManager : MonoBehaviour
 		i = 0;
 		while (i < disassembleParts.Count)
 		{
-			j = j + disassembleParts[i].GetExpProvide();
-			k = k + disassembleParts[i].GetMoneyForExp();
+			j = (int)(j + disassembleParts[i].GetExpProvide());
+			k = (int)(k + disassembleParts[i].GetMoneyForExp());
 			i++;
 		}
 		// Money is taken locally before the request. If the player cannot pay, no request is sent

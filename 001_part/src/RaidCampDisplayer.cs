@@ -1,5 +1,4 @@
 using UnityEngine;
-using excel;
 using System;
 
 [Serializable]

@@ -804,7 +804,7 @@ public class StrengthenManager : MonoBehaviour
         // The final cast to int drops any fraction of a scaled cost.
         if (PlayerData.singleTon.AddOrConsumeMoney((int)(-int.Parse(money)*costRate)) && 
             PlayerData.singleTon.AddOrConsumeGem((int)(-int.Parse(gem)*costRate)) && 
-            ItemManager.singleTon.CheckItem("EPART", (int)(int.Parse(props)*costRate), _noThisItemPrompt:true))        //消耗品的验证
+            ItemManager.singleTon.CheckItem("EPART", (int)(int.Parse(props)*costRate), askBuy:true))        //消耗品的验证
         {
             WWWForm form=new WWWForm();
             NetDataHash resultHash=new NetDataHash();
@@ -960,7 +960,7 @@ public class StrengthenManager : MonoBehaviour
         if (PlayerData.singleTon.AddOrConsumeMoney((int)-(driverBookCurCount * ItemManager.singleTon.myItemDic["UDRV_1"].effect * 15)))
         {
             // At least one book is checked even when the picked count is zero.
-            if (!ItemManager.singleTon.CheckItem("UDRV_1", Mathf.Max(1,driverBookCurCount), _noThisItemPrompt: true))//升级，司机的经验
+            if (!ItemManager.singleTon.CheckItem("UDRV_1", Mathf.Max(1,driverBookCurCount), askBuy: true))//升级，司机的经验
             {
                 // Polls the book count so the page refreshes once it changes.
                 countAutoCheckType=3;
@@ -1317,7 +1317,7 @@ public class StrengthenManager : MonoBehaviour
                         foreach (string key in mylist)
                         {
                             newIcon = GenricIcon.IntiAnIcon(upgradeMaterialTF[materialIndex]);
-                            newIcon.IntiFromWebFormat("props",key+","+upgradeMaterialHash[key]);
+                            newIcon.IntiFromWebFormat("props",key+","+upgradeMaterialHash[key],false);
                             newIcon.info.gameObject.transform.localScale=new Vector3(12f,12f,1);
                             newIcon.info.text=ItemManager.singleTon.myItemDic[key].count+"/"+upgradeMaterialHash[key];
                             // Red marks a material where fewer are owned than needed.
@@ -1331,7 +1331,7 @@ public class StrengthenManager : MonoBehaviour
                         if (resultHash.hash.ContainsKey("p_need") && resultHash.hash.ContainsKey("dis_ids"))
                         {
                             newIcon = GenricIcon.IntiAnIcon(upgradeMaterialTF[3]);
-                            newIcon.IntiFromWebFormat(selectedUpgradeTarget.myAdvanceTypeKey);
+                            newIcon.IntiFromWebFormat(selectedUpgradeTarget.myAdvanceTypeKey,false);
                             newIcon.info.gameObject.SetActive(true);
                             newIcon.info.gameObject.transform.localScale=new Vector3(12f,12f,1);
                             // p_need holds two values: index 0 is the number owned and index 1 the

@@ -9,4 +9,5 @@ grounding//正在落地
 canNotDoAnything,  //无法进行任何动作(当原地插着死亡的敌军坦克漂浮在战场中心时)
 controledByPlayer,
 waitForExplod	//等待爆炸
+,OK,Dead
 }

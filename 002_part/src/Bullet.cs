@@ -1,9 +1,7 @@
 using UnityEngine;
 
-public class Bullet : MonoBehaviour
+public partial class Bullet : MonoBehaviour
 {
-	public Transform myTF;
-
 	public bool notSolid;
 
 	public int patType;
@@ -160,7 +158,7 @@ public class Bullet : MonoBehaviour
 		}
 	}
 
-	void Update()
+	void UpdateSolidShell()
 	{
 		// Skips movement while paused, such as during the level-up or death screens.
 		if (Time.timeScale == 0)
@@ -224,15 +222,6 @@ public class Bullet : MonoBehaviour
 				Destroy(gameObject);
 				return;
 			}
-		}
-	}
-
-	void OnDestroy()
-	{
-		// Unparenting keeps the trail alive so it can fade rather than vanish with the shell.
-		if (solidBulletTrail != null)
-		{
-			solidBulletTrail.parent = null;
 		}
 	}
 

@@ -538,7 +538,7 @@ public class SFSLobbyBinding : MonoBehaviour {
 
     }
 
-    public static void InsertPrivateMessages(ArrayList priMsg,bool insertOrAdd)
+    public static void InsertPrivateMessages(ArrayList priMsg,bool insertOrAdd = false)
     {
         if (priMsg != null && privateMessages.Count < privateMessageSum)
         {

@@ -6,13 +6,10 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-	// One touch (or the mouse): where it is, how far it moved, and the object it is on.
+	// One touch (or the mouse) and the object it is on.
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
-		public Vector2 delta;
 		public GameObject current;
-		public GameObject pressed;
 	}
 
 	static readonly List<UICamera> cameras = new List<UICamera>();
@@ -57,7 +54,7 @@ public class UICamera : MonoBehaviour
 			}
 			if (!reached) return;
 		}
-		currentTouch = new MouseOrTouch { current = go, pressed = go };
+		currentTouch = new MouseOrTouch { current = go };
 		Notify(go, "OnPress", true);
 		Notify(go, "OnPress", false);
 		Notify(go, "OnClick", null);

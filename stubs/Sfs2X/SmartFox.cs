@@ -1,8 +1,8 @@
 // Stand-in for the SmartFox client (Sfs2X.SmartFox): connects to the chat lobby
 // (stubs/GameServer/ChatLobby.cs) over TCP (Sfs2X.Util.Connection), one JSON object a line each
-// way. A background thread reads the lobby's lines into a queue; ProcessEvents, on the caller's thread, applies them to the
-// client's state (user, rooms, users) and raises the events to the listeners.
-using System;
+// way. A background thread reads the lobby's lines into a queue; ProcessEvents, on the caller's
+// thread, applies them to the client's state (user, rooms, users) and raises the events to the
+// listeners.
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -91,7 +91,6 @@ namespace UnityEngine
 		}
 
 		public static Touch[] touches { get { return (Touch[])touchesNow.Clone(); } }
-		public static int touchCount { get { return touchesNow.Length; } }
 		public static Vector3 mousePosition { get { return mousePositionNow; } }
 		public static Vector3 acceleration { get { return accelerationNow; } }
 		public static Gyroscope gyro { get { return gyroscope; } }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Matrix4x4: a 4x4 transform matrix (row-major fields mRC) for
-// transform matrices and mesh bind poses.
+// Stand-in for UnityEngine.Matrix4x4: a 4x4 matrix (fields mRC, row R, column C), as the game uses it
+// for mesh bind poses.
 namespace UnityEngine
 {
 	public struct Matrix4x4
@@ -16,96 +16,6 @@ namespace UnityEngine
 				Matrix4x4 m = new Matrix4x4();
 				m.m00 = 1f; m.m11 = 1f; m.m22 = 1f; m.m33 = 1f;
 				return m;
-			}
-		}
-
-		// Translation, rotation and scale in one matrix: m = T * R * S.
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			Vector3 c0 = q * new Vector3(s.x, 0f, 0f);
-			Vector3 c1 = q * new Vector3(0f, s.y, 0f);
-			Vector3 c2 = q * new Vector3(0f, 0f, s.z);
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = c0.x; m.m10 = c0.y; m.m20 = c0.z;
-			m.m01 = c1.x; m.m11 = c1.y; m.m21 = c1.z;
-			m.m02 = c2.x; m.m12 = c2.y; m.m22 = c2.z;
-			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
-			m.m33 = 1f;
-			return m;
-		}
-
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-		{
-			Matrix4x4 r = new Matrix4x4();
-			r.m00 = a.m00 * b.m00 + a.m01 * b.m10 + a.m02 * b.m20 + a.m03 * b.m30;
-			r.m01 = a.m00 * b.m01 + a.m01 * b.m11 + a.m02 * b.m21 + a.m03 * b.m31;
-			r.m02 = a.m00 * b.m02 + a.m01 * b.m12 + a.m02 * b.m22 + a.m03 * b.m32;
-			r.m03 = a.m00 * b.m03 + a.m01 * b.m13 + a.m02 * b.m23 + a.m03 * b.m33;
-			r.m10 = a.m10 * b.m00 + a.m11 * b.m10 + a.m12 * b.m20 + a.m13 * b.m30;
-			r.m11 = a.m10 * b.m01 + a.m11 * b.m11 + a.m12 * b.m21 + a.m13 * b.m31;
-			r.m12 = a.m10 * b.m02 + a.m11 * b.m12 + a.m12 * b.m22 + a.m13 * b.m32;
-			r.m13 = a.m10 * b.m03 + a.m11 * b.m13 + a.m12 * b.m23 + a.m13 * b.m33;
-			r.m20 = a.m20 * b.m00 + a.m21 * b.m10 + a.m22 * b.m20 + a.m23 * b.m30;
-			r.m21 = a.m20 * b.m01 + a.m21 * b.m11 + a.m22 * b.m21 + a.m23 * b.m31;
-			r.m22 = a.m20 * b.m02 + a.m21 * b.m12 + a.m22 * b.m22 + a.m23 * b.m32;
-			r.m23 = a.m20 * b.m03 + a.m21 * b.m13 + a.m22 * b.m23 + a.m23 * b.m33;
-			r.m30 = a.m30 * b.m00 + a.m31 * b.m10 + a.m32 * b.m20 + a.m33 * b.m30;
-			r.m31 = a.m30 * b.m01 + a.m31 * b.m11 + a.m32 * b.m21 + a.m33 * b.m31;
-			r.m32 = a.m30 * b.m02 + a.m31 * b.m12 + a.m32 * b.m22 + a.m33 * b.m32;
-			r.m33 = a.m30 * b.m03 + a.m31 * b.m13 + a.m32 * b.m23 + a.m33 * b.m33;
-			return r;
-		}
-
-		// Transforms a point by the affine part of the matrix.
-		public Vector3 MultiplyPoint3x4(Vector3 p)
-		{
-			return new Vector3(
-				m00 * p.x + m01 * p.y + m02 * p.z + m03,
-				m10 * p.x + m11 * p.y + m12 * p.z + m13,
-				m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
-
-		// Transforms a point, with the perspective divide.
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			Vector3 r = MultiplyPoint3x4(p);
-			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			if (w == 0f) return r;
-			return r / w;
-		}
-
-		// Transforms a direction (no translation).
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
-		}
-
-		// Inverse of an affine matrix (rotation, scale and translation).
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				float det = m00 * (m11 * m22 - m12 * m21) - m01 * (m10 * m22 - m12 * m20) + m02 * (m10 * m21 - m11 * m20);
-				if (det == 0f) return new Matrix4x4();
-				float inv = 1f / det;
-				Matrix4x4 r = new Matrix4x4();
-				r.m00 = (m11 * m22 - m12 * m21) * inv;
-				r.m01 = (m02 * m21 - m01 * m22) * inv;
-				r.m02 = (m01 * m12 - m02 * m11) * inv;
-				r.m10 = (m12 * m20 - m10 * m22) * inv;
-				r.m11 = (m00 * m22 - m02 * m20) * inv;
-				r.m12 = (m02 * m10 - m00 * m12) * inv;
-				r.m20 = (m10 * m21 - m11 * m20) * inv;
-				r.m21 = (m01 * m20 - m00 * m21) * inv;
-				r.m22 = (m00 * m11 - m01 * m10) * inv;
-				r.m03 = -(r.m00 * m03 + r.m01 * m13 + r.m02 * m23);
-				r.m13 = -(r.m10 * m03 + r.m11 * m13 + r.m12 * m23);
-				r.m23 = -(r.m20 * m03 + r.m21 * m13 + r.m22 * m23);
-				r.m33 = 1f;
-				return r;
 			}
 		}
 	}

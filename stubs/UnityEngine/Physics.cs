@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 
 		// The rigidbody the collider moves with: on its own GameObject or a parent.
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }

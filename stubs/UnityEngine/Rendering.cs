@@ -260,16 +260,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])ownMaterials.Clone(); }
-			set
-			{
-				ownMaterials = value == null ? new Material[0] : (Material[])value.Clone();
-				materialsCopiedFor = 0;
-			}
-		}
-
 		// The renderer's own materials: reading them first copies the shared ones, so changes stay
 		// with this renderer.
 		public Material[] materials
@@ -311,30 +301,6 @@ namespace UnityEngine
 				materialsCopiedFor = GetInstanceID();
 			}
 		}
-
-		// World box around what is drawn: the mesh's box through the transform, or a point at the
-		// transform's position.
-		public virtual Bounds bounds
-		{
-			get
-			{
-				MeshFilter mf = GetComponent<MeshFilter>();
-				Mesh m = mf != null ? mf.sharedMesh : null;
-				return BoundsOf(m);
-			}
-		}
-
-		internal Bounds BoundsOf(Mesh m)
-		{
-			Transform t = transform;
-			if (m == null) return new Bounds(t.position, Vector3.zero);
-			Bounds local = m.bounds;
-			Vector3 e = local.extents;
-			Bounds b = new Bounds(t.TransformPoint(local.center), Vector3.zero);
-			for (int i = 0; i < 8; i++)
-				b.Encapsulate(t.TransformPoint(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-			return b;
-		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -345,8 +311,6 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh;
 		public Transform[] bones = new Transform[0];
-
-		public override Bounds bounds { get { return BoundsOf(sharedMesh); } }
 	}
 
 	public class MeshFilter : Component

@@ -62,6 +62,19 @@ namespace Boo.Lang.Runtime
 			return string.Concat(lhs, rhs);
 		}
 
+		// string + anything: concatenation with the other side's text (numbers written in the
+		// invariant culture), a null side counting as empty.
+		public static string op_Addition(string lhs, object rhs)
+		{
+			return string.Concat(lhs, (string)Coerce(rhs, typeof(string)));
+		}
+
+		// anything + string: the same concatenation with the text on the right.
+		public static string op_Addition(object lhs, string rhs)
+		{
+			return string.Concat((string)Coerce(lhs, typeof(string)), rhs);
+		}
+
 		static bool IsNumberType(Type t)
 		{
 			switch (Type.GetTypeCode(t))

@@ -1,0 +1,56 @@
+using UnityEngine;
+using System;
+using System.Collections;
+
+/// <summary>
+/// The arena: challenging a ranked player costs battle energy (pvpFuelCost) and waits out the PvP
+/// cooldown, which gems (clearCdCost) can clear.
+/// </summary>
+[System.Serializable]
+public class PvpManager : MonoBehaviour
+{
+	[System.NonSerialized]
+	public static PvpManager singleTon;
+	[System.NonSerialized]
+	public static int clearCdCost;
+	[System.NonSerialized]
+	public static int pvpFuelCost;
+	
+	private FriendData cdTarget;
+	
+	public virtual void Awake (){
+		singleTon = this;
+	}
+	
+	public virtual IEnumerator TapPvpApply (FriendData fd){
+		if(Timer.singleTon.pvpCd > 0){
+			cdTarget = fd;
+			PopupManager.SetCallBack(gameObject, "ClearCdCallBack");
+			PopupManager.CallPopupTwoButtons(string.Empty, LocLang.GetLocString("Pvp_Cooling") + " " + clearCdCost, LocLang.GetLocString("_Yes"), LocLang.GetLocString("_No"));
+			yield break;
+		}
+		if(!PlayerData.singleTon.AddOrConsumeBattleEnergy(-pvpFuelCost)) yield break;
+		WWWForm form = new WWWForm();
+		NetDataHash resultHash = new NetDataHash();
+		form.AddField("fid", fd.userID);
+		yield return StartCoroutine(NetDatatransformer.singleTon.SendData("friend/equip/", form, resultHash, true));
+		if(!resultHash.isValid) yield break;
+		fd.SetBattleData(resultHash.hash["tanks"] as Hashtable, resultHash.hash["formation"] as string, resultHash.hash);
+		GlobalOption.selectedFriend = fd;
+		// The arena has no level of its own: the battle is fought on the plain field.
+		GlobalOption.selectedLevel = new LevelData();
+		GlobalOption.gameMode = 1;
+		StartCoroutine(ApplicationLoader.singleTon.LoadLevel("MainGame"));
+	}
+	
+	public virtual IEnumerator ClearCdCallBack (string str){
+		if(str != LocLang.GetLocString("_Yes") || !PlayerData.singleTon.AddOrConsumeGem(-clearCdCost)) yield break;
+		WWWForm form = new WWWForm();
+		NetDataHash resultHash = new NetDataHash();
+		yield return StartCoroutine(NetDatatransformer.singleTon.SendData("pvp/clear_cd/", form, resultHash, true));
+		if(resultHash.isValid){
+			Timer.singleTon.pvpCd = 0;
+			yield return StartCoroutine(TapPvpApply(cdTarget));
+		}
+	}
+}

@@ -1,0 +1,45 @@
+// The host program: starts the engine stand-in, points the game at the server stand-in, loads the
+// game's first scene, taps the start button as NGUI does and prints what the screens show.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main()
+	{
+		Scenes.Setup(Environment.GetEnvironmentVariable("GAME_SERVER"));
+		Application.LoadLevel("Opening");
+		Engine.RunUntil(() => Application.loadedLevelName == "Start" && ServerSelectManager.singleTon
+			&& ServerSelectManager.singleTon.serverKeyList.Count > 0 && !string.IsNullOrEmpty(GlobalOption.playerUdid), 20f);
+		Console.WriteLine("scene: " + Application.loadedLevelName);
+		if (ServerSelectManager.singleTon == null || ServerSelectManager.singleTon.serverKeyList.Count == 0) {
+			Console.WriteLine("no server list: " + Popup());
+			return 1;
+		}
+		foreach (string key in ServerSelectManager.singleTon.serverKeyList)
+			Console.WriteLine("server " + key + ": " + ServerSelectManager.singleTon.serverDic[key].displayingName);
+		Console.WriteLine("selected: " + GameObject.Find("ServerButton").GetComponent<ServerButton>().myLabel.text);
+		Console.WriteLine("sign-in id: " + GlobalOption.playerUdid);
+
+		UICamera.Tap(GameObject.Find("GameStartButton"));
+		Engine.RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading || Popup() != null, 30f);
+		Console.WriteLine("scene: " + Application.loadedLevelName);
+		if (Popup() != null) Console.WriteLine("popup: " + Popup());
+		PlayerData player = PlayerData.singleTon;
+		Console.WriteLine("player " + player.playerId + " " + player.playerName + ": level " + player.playerLevel
+			+ ", money " + player.playerMoney + ", gems " + player.playerGem + ", energy " + (int)player.playerEnergy + "/" + player.playerEnergyMax);
+		GameObject name = GameObject.Find("PlayerName");
+		if (name) Console.WriteLine("lobby name label: " + name.GetComponent<PlayerNameDisplayer>().myLabel.text);
+		return Application.loadedLevelName == "Menu" ? 0 : 1;
+	}
+
+	// The text of the popup on screen, if any.
+	static string Popup()
+	{
+		if (!PopupManager.IsDisplaying() || !PopupManager.singleTon.curDisPlayObj) return null;
+		string text = "";
+		foreach (UILabel label in PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<UILabel>())
+			if (!string.IsNullOrEmpty(label.text)) text += "[" + label.text + "] ";
+		return text;
+	}
+}
