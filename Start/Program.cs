@@ -22,9 +22,17 @@ public static class Program
 		Console.WriteLine("sign-in id: " + GlobalOption.playerUdid);
 
 		UICamera.Tap(GameObject.Find("GameStartButton"));
-		Engine.RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading || Popup() != null, 30f);
+		Engine.RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading, 30f);
 		Console.WriteLine("scene: " + Application.loadedLevelName);
 		if (Popup() != null) Console.WriteLine("popup: " + Popup());
+		if (Application.loadedLevelName != "Menu" && PlayerData.singleTon.newUser) {
+			// A new player: the host does not play the tutorial's cut scenes and battle; it goes on
+			// to the creation screen, where the player names itself.
+			Console.WriteLine("new player: creating \"Pilot\"");
+			Scenes.CreatePlayer("Pilot");
+			Engine.RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading, 30f);
+			Console.WriteLine("scene: " + Application.loadedLevelName);
+		}
 		PlayerData player = PlayerData.singleTon;
 		Console.WriteLine("player " + player.playerId + " " + player.playerName + ": level " + player.playerLevel
 			+ ", money " + player.playerMoney + ", gems " + player.playerGem + ", energy " + (int)player.playerEnergy + "/" + player.playerEnergyMax);
@@ -40,6 +48,6 @@ public static class Program
 		string text = "";
 		foreach (UILabel label in PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<UILabel>())
 			if (!string.IsNullOrEmpty(label.text)) text += "[" + label.text + "] ";
-		return text;
+		return text == "" ? null : text;
 	}
 }

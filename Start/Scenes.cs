@@ -24,6 +24,7 @@ public static class Scenes
 		WebViewStandIn.Register();
 		Engine.RegisterScene("Opening", Opening);
 		Engine.RegisterScene("Start", StartScene);
+		Engine.RegisterScene("PlayerCreat", PlayerCreat);
 		Engine.RegisterScene("Menu", Menu);
 	}
 
@@ -39,6 +40,18 @@ public static class Scenes
 		return Make(name, parent).AddComponent<T>();
 	}
 
+	// A scene object whose fields the scene sets before its Awake runs: built inactive, filled,
+	// then activated, as a loaded scene does.
+	public static T Build<T>(string name, Action<T> fill, Transform parent = null) where T : Component
+	{
+		GameObject go = Make(name, parent);
+		go.SetActive(false);
+		T component = go.AddComponent<T>();
+		fill(component);
+		go.SetActive(true);
+		return component;
+	}
+
 	static void Opening()
 	{
 		Make<OpeningManager>("OpeningManager").waitTime = 1f;
@@ -49,22 +62,45 @@ public static class Scenes
 	{
 		if (GlobalOption.singleTon) return;
 		Make<GlobalOption>("GlobalOption");
-		Make<PlayerData>("PlayerData");
+		Build<PlayerData>("PlayerData", p => {
+			p.playerVipExpArray = new int[16];
+			p.playerVipGiftArray = new VipGift[0];
+		});
 		Make<NetDatatransformer>("NetDatatransformer");
 		Make<LocLang>("LocLang");
 		Make<ApplicationLoader>("ApplicationLoader");
-		Make<Timer>("Timer");
+		Build<Timer>("Timer", t => {
+			t.playerBuffs = new Buff[0];
+			t.freegacha = new double[2];
+		});
 		Make<UCGameSDKListener>("UCGameSDKListener");
 		Make<LevelManager>("LevelManager");
 		Make<RandomEquipManager>("RandomEquipManager");
 		Make<SupportManager>("SupportManager");
 		Make<MissionManager>("MissionManager");
-		Make<TurtManager>("TurtManager");
+		Build<TurtManager>("TurtManager", turt => {
+			turt.myCamera = Make("TurtCamera", turt.transform);
+			turt.myCamera.SetActive(false);
+			turt.selfTurt = Make<SelfTurtPosReporter>("SelfTurt", turt.transform);
+			turt.selfTurt.gameObject.SetActive(false);
+			TurtLesson lesson = new TurtLesson();
+			lesson.myIndex = "Lesson_0";
+			lesson.myBelongCamp = "FirstBattle";
+			TurtCampain camp = new TurtCampain();
+			camp.myKey = "FirstBattle";
+			camp.myTurtLessons.Add(lesson);
+			turt.myLessons.Add(lesson);
+			turt.myCamps.Add(camp);
+		});
 		Make<ItemManager>("ItemManager");
 		Make<WarningManager>("WarningManager");
 		Make<PlayerUnionData>("PlayerUnionData");
 		Make<GachaManager>("GachaManager");
-		Make<IapManager>("IapManager");
+		Make<FriendManager>("FriendManager");
+		Make<ShopManager>("ShopManager");
+		AwardDisplayer award = Make<AwardDisplayer>("AwardDisplayer");
+		award.myCamera = Make("AwardCamera", award.transform);
+		award.myCamera.SetActive(false);
 	}
 
 	static void StartScene()
@@ -83,13 +119,45 @@ public static class Scenes
 		prefab.gameObject.SetActive(false);
 		servers.serverSelectButtonPrefab = prefab;
 		servers.serverSelectGroup.SetActive(false);
-		Make<ServerButton>("ServerButton").myLabel = Make<UILabel>("Label");
+		Build<ServerButton>("ServerButton", b => b.myLabel = Make<UILabel>("Label", b.transform));
 		Make<GameStartButton>("GameStartButton");
+	}
+
+	static void PlayerCreat()
+	{
+		Build<PlayerCreatManager>("PlayerCreatManager", m => {
+			m.randomName1 = new TextAsset("Red\nIron");
+			m.randomName2 = new TextAsset("Wolf\nHawk");
+			m.dirtyWordTextAsset = new TextAsset("badword");
+			m.dirtyWords = new string[0];
+			m.factionInfo = new GameObject[3];
+			for (int i = 0; i < 3; i++) {
+				m.factionInfo[i] = Make("Faction" + i, m.transform);
+				m.factionInfo[i].AddComponent<Animation>();
+			}
+			m.factionSelectGroup = Make("FactionSelect", m.transform);
+			m.detailGroup = Make("Detail", m.transform);
+			m.nameInput = Make<UIInput>("NameInput", m.detailGroup.transform);
+			m.inviterInput = Make<UIInput>("InviterInput", m.detailGroup.transform);
+			m.nameTextMesh = Make<UILabel>("NameLabel", m.detailGroup.transform);
+		});
+	}
+
+	// The player's part on the creation screen: types a name and taps the start button, whose
+	// NGUI button message calls StartGame.
+	public static void CreatePlayer(string name)
+	{
+		if (Application.loadedLevelName != "PlayerCreat") Application.LoadLevel("PlayerCreat");
+		Engine.Run(2);
+		PlayerCreatManager creat = PlayerCreatManager.singleTon;
+		creat.nameInput.text = name;
+		creat.nameTextMesh.text = name;
+		creat.gameObject.SendMessage("StartGame");
 	}
 
 	static void Menu()
 	{
-		Make<PlayerNameDisplayer>("PlayerName").myLabel = Make<UILabel>("Label");
-		Make<PlayerIdDisplayer>("PlayerId").myLabel = Make<UILabel>("Label");
+		Build<PlayerNameDisplayer>("PlayerName", d => d.myLabel = Make<UILabel>("Label", d.transform));
+		Build<PlayerIdDisplayer>("PlayerId", d => d.myLabel = Make<UILabel>("Label", d.transform));
 	}
 }

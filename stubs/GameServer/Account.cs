@@ -39,6 +39,7 @@ namespace GameServer {
 				if (p == null) return D("new_user", "true");
 			}
 			p.Token = Guid.NewGuid().ToString("N");
+			p.LastLogin = DateTime.Now;
 			p.Regen(DateTime.Now);
 			return LoginData(p);
 		}
@@ -86,16 +87,16 @@ namespace GameServer {
 				"next_pkg_cost", L("10", "10", "10"), "leading", S(10 + 2 * p.Level), "vip", S(p.Vip), "vipexp", S(p.VipExp),
 				"pow", S(100 * p.Tanks.Count), "invite_id", p.InviteId, "register_time", p.RegisterTime.ToString("yyyy-MM-dd-HH-mm-ss"),
 				"boons_gift_actv", L(), "elo", L(S(Rank(p)), S(p.Elo)), "total_win", S(p.PvpWin), "total_lose", S(p.PvpLose),
-				"pvp_cd", "0", "free_war", "0", "gift", p.AwardsTaken.Contains("gift:1") ? "false" : "true", "newboss", "false",
+				"pvp_cd", S(Math.Max(0, (int)(p.PvpCdUntil - DateTime.Now).TotalSeconds)), "free_war", "0", "gift", p.AwardsTaken.Contains("gift:1") ? "false" : "true", "newboss", "false",
 				"drawn_num", "1", "has_drawn9", "true",
 				"package", package, "tpkg", tpkg, "tanks", tanks, "chips", Counts(p.Chips), "tchips", D(),
 				"tollgate", tollgate, "tollgate_award_info", stageAwards, "elite", L(S(3 + 3 * p.EliteBought - p.EliteBattles), S(GameData.EliteGem)), "mopup_cd", "0", "skills", D(),
 				"sub_task_progress", string.Join(",", p.TaskProgress.Select(t => t.Key + ":" + t.Value)), "formation", p.Formation,
 				"tutorial", p.Tutorial, "dailyaward", D("recv", p.DailyAwardTaken ? "true" : "false", "signtype", "1", "daily", S(p.DailyAwardDays + (p.DailyAwardTaken ? 0 : 1))),
-				"freelucky", D("1", "0", "2", "0"), "props", Counts(p.Props), "buff", D(), "continuum", L(S(p.DailyAwardDays)),
+				"freelucky", D("gem_draw_1", "0", "voucher_draw", "0"), "props", Counts(p.Props), "buff", D(), "continuum", L(S(p.DailyAwardDays), p.DailyAwardTaken ? "true" : "false"),
 				"lvup_recv", L(p.AwardsTaken.Where(a => a.StartsWith("lv:")).Select(a => (object)a.Substring(3)).ToArray()),
 				"daily_sp", L("0"), "escort", L(S(p.EscortTimes), "0"), "tax", "0", "task", "false",
-				"has_frd_apply", p.FriendApplies.Count > 0 ? "true" : "false", "new_msg", "false",
+				"has_frd_apply", p.FriendApplies.Count > 0 ? "true" : "false", "new_msg", p.NewMsg ? "true" : "false",
 				"month_card", L(), "novice_gift_status", L(NoviceStatus(p)));
 			if (p.PendingRecharge) {
 				d["rechg"] = "1";

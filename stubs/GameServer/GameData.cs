@@ -42,6 +42,13 @@ namespace GameServer {
 
 		public static readonly string[] Goods = { "GEM_60", "GEM_300", "MONTHCARD" };
 
+		/// <summary>The medal exchange: goods key → award type, content ("id,count" for props), medals, exchanges a day.</summary>
+		public static readonly Dictionary<string, (string tp, string v, int price, int limit)> Munitions = new Dictionary<string, (string, string, int, int)> {
+			{ "1", ("props", "UPART_1,1", 10, 5) }, { "2", ("money", "5000", 20, 3) }, { "3", ("parts", "TANK-M01", 100, 1) },
+		};
+		/// <summary>The report keys the server sends (user/msg/).</summary>
+		static readonly string[] MsgKeys = { "friend_invite", "pvp_defend_lose", "pvp_defend_win", "escort_robbed" };
+
 		static GameData() {
 			Part("TANK-T01", "Chassic", 1, 10);
 			Part("TANK-T02", "Chassic", 2, 20);
@@ -96,6 +103,11 @@ namespace GameServer {
 			for (int d = 1; d <= 7; d++) daily[S(d)] = Server.D("money", S(1000 * d), "gem", S(d == 7 ? 50 : 0));
 			Dictionary<string, object> lvupAward = Server.D("5", Server.D("gem", "20"), "10", Server.D("gem", "50", "props", "UPART_1:5"), "20", Server.D("gem", "100"));
 
+			Dictionary<string, object> munitions = new Dictionary<string, object>(), msg = new Dictionary<string, object>(), vipgift = new Dictionary<string, object>();
+			foreach (var m in Munitions) munitions[m.Key] = Server.D("tp", m.Value.tp, "v", m.Value.v, "price", S(m.Value.price), "limit", S(m.Value.limit));
+			foreach (string k in MsgKeys) msg[k] = Server.D("title", "Msg_" + k + "_Title", "text", "Msg_" + k, "button", "Msg_Go", "scene", k.StartsWith("friend") ? "Menu" : "MainGame");
+			for (int v = 1; v <= 5; v++) vipgift[S(v)] = Server.D("tp1", "gem", "v1", S(20 * v), "tp2", "money", "v2", S(5000 * v));
+
 			string today = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "/" + DateTime.Today.AddDays(30).ToString("yyyy-MM-dd");
 			Dictionary<string, object> b = Server.D(
 				"maxlv", S(MaxLevel), "max_pvp_lv", S(MaxPvpLevel), "mopup_gem", S(MopupGem), "tg_sp_cost", S(TgSpCost), "tg_pve_gem", S(EliteGem),
@@ -113,10 +125,11 @@ namespace GameServer {
 				"skill", new Dictionary<string, object>(), "pskill", new Dictionary<string, object>(),
 				"part", parts, "teqp", teqp, "suit", new Dictionary<string, object>(),
 				"coat", Server.D("c1", Server.D("color", "1,1,1", "money", "0", "vip", "0"), "c2", Server.D("color", "0.8,0.1,0.1", "money", "500", "vip", "0")), "props", props, "dailyaward", daily, "lvup_award", lvupAward,
-				"marshal_award", new Dictionary<string, object>(), "vip", vip, "vipgift", new Dictionary<string, object>(),
-				"munitions", Server.D("1", Server.D("id", "1", "type", "props", "key", "UPART_1", "num", "1", "badge", "10")),
-				"consume_award", Server.D("1", Server.D("spend", "100", "gem", "10")), "recharge_award", Server.D("1", Server.D("recharge", "60", "gem", "10")),
-				"msg", new Dictionary<string, object>(), "pvp_award_spend", Server.D("1", "10"), "purify", new Dictionary<string, object>());
+				"marshal_award", new Dictionary<string, object>(), "vip", vip, "vipgift", vipgift,
+				"munitions", munitions,
+				"consume_award", Server.D("100", Server.L(Server.L("money", "1000")), "500", Server.L(Server.L("money", "5000"))),
+				"recharge_award", Server.D("60", Server.L(Server.L("gem", "10")), "300", Server.L(Server.L("gem", "50"))),
+				"msg", msg, "pvp_award_spend", Server.D("all", "30", "once", Server.L("0", "10", "20")), "purify", new Dictionary<string, object>());
 		}
 	}
 }
