@@ -17,6 +17,7 @@ namespace GameServer {
 		int MissionCount(Player p, string count) {
 			if (count == "level") return p.Level;
 			if (count == "stars") return p.Tollgate.Values.Sum();
+			if (count == "pvp") return p.PvpWin;
 			return p.LevelBattles.Values.Sum();
 		}
 
@@ -127,6 +128,101 @@ namespace GameServer {
 			d["props"] = Counts(p.Props);
 			d["novice_gift_status"] = L(NoviceStatus(p));
 			return d;
+		}
+
+		// ---- the random daily task: one drawn task at a time; free or paid redraws, more tasks for gems ----
+
+		static readonly Dictionary<string, (int target, string count, string link)> RandomTasks = new Dictionary<string, (int, string, string)> {
+			{ "r_1", (3, "battles", "LevelSelect") }, { "r_2", (2, "pvp", "Menu") }, { "r_3", (3, "stars", "LevelSelect") },
+		};
+
+		void DrawRandomTask(Player p) {
+			p.RandomTask = RandomTasks.Keys.ElementAt(Random.Shared.Next(RandomTasks.Count));
+			p.RandomRarity = Random.Shared.Next(3);
+			p.RandomBase = MissionCount(p, RandomTasks[p.RandomTask].count);
+		}
+
+		/// <summary>The task's award: money 500 × (rarity + 1), plus 5 gems × rarity.</summary>
+		static (int money, int gem) RandomAward(Player p) { return (500 * (p.RandomRarity + 1), 5 * p.RandomRarity); }
+
+		Dictionary<string, object> RandomState(Player p, Dictionary<string, object> d) {
+			if (p.RandomTask == null) DrawRandomTask(p);
+			var t = RandomTasks[p.RandomTask];
+			(int money, int gem) = RandomAward(p);
+			Dictionary<string, object> award = D("tp1", "money", "v1", S(money));
+			if (gem > 0) { award["tp2"] = "gem"; award["v2"] = S(gem); }
+			d["task_id"] = p.RandomTask;
+			d["task"] = D("info", "RandomTask_" + p.RandomTask, "count", L(S(Math.Min(t.target, MissionCount(p, t.count) - p.RandomBase)), S(t.target)),
+				"award", award, "link", L("4", t.link));
+			d["rarity"] = S(p.RandomRarity);
+			d["free"] = S(p.RandomFree);
+			d["remain"] = S(p.RandomRemain);
+			return d;
+		}
+
+		object RandomInfo(Request r) { return RandomState(r.Player, D("rc", "0")); }
+
+		/// <summary>value "1" uses a free redraw, "0" pays 10 gems.</summary>
+		object RandomRefresh(Request r) {
+			Player p = r.Player;
+			if (r.Field("value") == "1") {
+				if (p.RandomFree <= 0) return Fail("TimesNotEnough");
+				p.RandomFree--;
+			} else {
+				if (p.Gem < 10) return Fail("GemNotEnough");
+				p.Gem -= 10;
+				p.ConsumeTotal += 10;
+			}
+			DrawRandomTask(p);
+			return RandomState(p, Ok(p));
+		}
+
+		/// <summary>One more task today for 20 gems.</summary>
+		object RandomMore(Request r) {
+			Player p = r.Player;
+			if (p.Gem < 20) return Fail("GemNotEnough");
+			p.Gem -= 20;
+			p.ConsumeTotal += 20;
+			p.RandomRemain++;
+			return RandomState(p, Ok(p));
+		}
+
+		/// <summary>The award of the finished task value; the next task is drawn and shown.</summary>
+		object RandomAwardRecv(Request r) {
+			Player p = r.Player;
+			if (p.RandomTask == null || r.Field("value") != p.RandomTask) return Fail("TaskNotFound");
+			var t = RandomTasks[p.RandomTask];
+			if (MissionCount(p, t.count) - p.RandomBase < t.target) return Fail("TaskNotFinished");
+			if (p.RandomRemain <= 0) return Fail("TimesNotEnough");
+			(int money, int gem) = RandomAward(p);
+			p.Money += money;
+			p.Gem += gem;
+			p.RandomRemain--;
+			DrawRandomTask(p);
+			Dictionary<string, object> d = Ok(p);
+			d["money_add"] = S(money);
+			if (gem > 0) d["gem_add"] = S(gem);
+			return RandomState(p, d);
+		}
+
+		// ---- reports and gifts ----
+
+		/// <summary>A report: [time, message key of the config's "msg", parameters].</summary>
+		static void AddMsg(Player to, string key, Dictionary<string, object> parameters) {
+			to.Messages.Insert(0, L(DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss"), key, parameters));
+			to.NewMsg = true;
+		}
+
+		object UserMsg(Request r) {
+			r.Player.NewMsg = false;
+			return D("rc", "0", "list", r.Player.Messages.Take(30).ToList());
+		}
+
+		/// <summary>The gifts not taken yet (the one inbox gift user/receive/gift/ gives).</summary>
+		object GiftList(Request r) {
+			Dictionary<string, object> gifts = new Dictionary<string, object>();
+			if (!r.Player.AwardsTaken.Contains("gift:1")) gifts["1"] = D("gift", L("gem", "50"), "info", "Gift_Welcome");
+			return D("rc", "0", "gifts", gifts);
 		}
 
 		// ---- feedback: the player's messages, each as [time, sender, text] ----

@@ -157,6 +157,7 @@ namespace GameServer {
 		object PvpPreprocess(Request r) {
 			Player p = r.Player;
 			if (r.Path == "pvp/preprocess2/") {
+				if (DateTime.Now < p.PvpCdUntil) return Fail("InCd");
 				if (p.PvpTries <= 0) return Fail("TimesNotEnough");
 				if (p.Bp < 1) return Fail("BpNotEnough");
 				p.PvpTries--;
@@ -188,6 +189,55 @@ namespace GameServer {
 			}
 			Dictionary<string, object> d = Ok(p);
 			d["props"] = Counts(p.Props);
+			return d;
+		}
+
+		/// <summary>A PvP result against fid (arena, PvP event, robot event): a win moves score (elo) from the
+		/// loser to the winner and gives PvP exp and medals (badge); the arena then cools down 10 minutes.
+		/// The opponent gets a report.</summary>
+		object PvpPostprocess(Request r) {
+			Player p = r.Player;
+			if (!Players.TryGetValue(r.Field("fid"), out Player f) || f == p) return Fail("UserNotFound");
+			bool win = r.Field("win") == "1", arena = r.Path == "pvp/postprocess2/", robot = r.Path == "pvp/actv/pvp_robot_postprocess2/";
+			int elo = robot ? 0 : 16, badge = win ? 10 : 2;
+			p.Elo += win ? elo : -elo;
+			f.Elo += win ? -elo : elo;
+			if (win) p.PvpWin++; else p.PvpLose++;
+			if (robot && win) p.RobotScore += 10;
+			p.Badge += badge;
+			p.PvpExp += win ? 20 : 5;
+			while (p.PvpLevel < GameData.MaxPvpLevel && p.PvpExp >= 200 * p.PvpLevel) p.PvpExp -= 200 * p.PvpLevel++;
+			if (arena) p.PvpCdUntil = DateTime.Now.AddMinutes(10);
+			if (!robot) AddMsg(f, win ? "pvp_defend_lose" : "pvp_defend_win", D("uname", L(p.Name)));
+			Dictionary<string, object> d = Ok(p);
+			d["elo"] = S(p.Elo);
+			d["rank"] = S(Rank(p));
+			d["pvp_exp"] = S(p.PvpExp);
+			d["pvp_level"] = S(p.PvpLevel);
+			d["pvp_cd"] = S(Math.Max(0, (int)(p.PvpCdUntil - DateTime.Now).TotalSeconds));
+			return d;
+		}
+
+		/// <summary>Clears the arena cooldown for base.pvp_clear_cd_gem gems.</summary>
+		object PvpClearCd(Request r) {
+			Player p = r.Player;
+			if (DateTime.Now >= p.PvpCdUntil) return Fail("NotInCd");
+			if (p.Gem < 10) return Fail("GemNotEnough");
+			p.Gem -= 10;
+			p.ConsumeTotal += 10;
+			p.PvpCdUntil = DateTime.MinValue;
+			Dictionary<string, object> d = Ok(p);
+			d["pvp_cd"] = "0";
+			return d;
+		}
+
+		/// <summary>The world boss: money by the damage dealt (a tenth of it, 5000 at most).</summary>
+		object BossPostprocess(Request r) {
+			Player p = r.Player;
+			int money = Math.Clamp(r.Int("damage") / 10, 0, 5000);
+			p.Money += money;
+			Dictionary<string, object> d = Ok(p);
+			d["money_add"] = S(money);
 			return d;
 		}
 
@@ -248,11 +298,30 @@ namespace GameServer {
 			return D("rc", "0", "guilds", L(), "users", users);
 		}
 
-		/// <summary>The opponent for a city war: the strongest other player.</summary>
+		/// <summary>The opponent for a city war: the strongest other player; the war takes 2 battle energy.</summary>
 		object CityWarPrepare(Request r) {
-			Player enemy = Players.Values.Where(x => x != r.Player).OrderByDescending(x => x.Level).FirstOrDefault();
+			Player p = r.Player;
+			Player enemy = Players.Values.Where(x => x != p).OrderByDescending(x => x.Level).FirstOrDefault();
 			if (enemy == null) return Fail("NoEnemy");
-			return D("rc", "0", "infos", FriendInfo(enemy, r.Player), "enemy", BattleData(enemy));
+			if (p.Bp < 2) return Fail("BpNotEnough");
+			p.Bp -= 2;
+			p.Battle = "city:" + enemy.Uid;
+			Dictionary<string, object> d = Ok(p);
+			d["infos"] = FriendInfo(enemy, p);
+			d["enemy"] = BattleData(enemy);
+			return d;
+		}
+
+		/// <summary>The result of the city war prepared last: a win gives 1000 money and 5 medals.</summary>
+		object CityWarPostprocess(Request r) {
+			Player p = r.Player;
+			if (p.Battle == null || !p.Battle.StartsWith("city:")) return Fail("NoBattle");
+			p.Battle = null;
+			bool win = r.Field("win") == "1";
+			if (win) { p.Money += 1000; p.Badge += 5; }
+			Dictionary<string, object> d = Ok(p);
+			if (win) d["money_add"] = "1000";
+			return d;
 		}
 	}
 }

@@ -69,6 +69,17 @@ namespace GameServer {
 		public int GuildDkp;
 		/// <summary>The random awards left to take after a PvP battle.</summary>
 		public List<Dictionary<string, object>> PvpAwards;
+		public DateTime LastLogin = DateTime.Now, PvpCdUntil = DateTime.MinValue;
+		public int RobotScore;
+		/// <summary>Labour: factory index ("0".."2") → uid of the slave working there; Owner = uid of the player holding this one ("" = free).</summary>
+		public readonly Dictionary<string, string> Slaves = new Dictionary<string, string>();
+		public string Owner = string.Empty;
+		/// <summary>Labour history (occupy/history/) and reports (user/msg/), newest first; NewMsg until the reports are read.</summary>
+		public readonly List<object> History = new List<object>(), Messages = new List<object>();
+		public bool NewMsg;
+		/// <summary>The random daily task: its key, rarity, the count it started from, free redraws and tasks left today.</summary>
+		public string RandomTask;
+		public int RandomRarity, RandomBase, RandomFree = 2, RandomRemain = 3;
 
 		/// <summary>Energy and battle energy regain one point per GameData.SpRecover / BpRecover seconds
 		/// up to the cap; a new day resets the daily counts.</summary>
@@ -81,7 +92,7 @@ namespace GameServer {
 			}
 			if (now.Date != Day) {
 				Day = now.Date;
-				PvpTries = 5; PvpBought = 0; SpBought = 0; MopupTimes = 10; EliteBought = 0; EscortTimes = 0; RobTimes = 0;
+				PvpTries = 5; PvpBought = 0; SpBought = 0; MopupTimes = 10; EliteBought = 0; EscortTimes = 0; RobTimes = 0; RandomFree = 2; RandomRemain = 3;
 				BoughtToday.Clear();
 				LevelBattles.Clear();
 				EliteBattles = 0;

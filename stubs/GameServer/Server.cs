@@ -232,14 +232,24 @@ namespace GameServer {
 			Add("pvp/actv/pvp_preprocess2/", true, PvpPreprocess);
 			Add("pvp/actv/pvp_robot_preprocess2/", true, PvpPreprocess);
 			Add("pvp/recv_award/", true, PvpAward);
+			Add("pvp/postprocess2/", true, PvpPostprocess);
+			Add("pvp/actv/pvp_postprocess2/", true, PvpPostprocess);
+			Add("pvp/actv/pvp_robot_postprocess2/", true, PvpPostprocess);
+			Add("pvp/clear_cd/", true, PvpClearCd);
+			Add("boss/postprocess/", true, BossPostprocess);
 			Add("tollgate/tax/", true, Tax);
 			Add("tollgate/get_tax/", true, GetTax);
 			Add("tollgate/force_tax/", true, ForceTax);
 			Add("city/info/", true, CityInfo);
 			Add("city/refresh/", true, CityRefresh);
 			Add("city/war/prepare/", true, CityWarPrepare);
+			Add("city/war/postprocess/", true, CityWarPostprocess);
 			// Friends, escort, slaves, guild
 			Add("friend/equip/", true, FriendEquip);
+			Add("friend/helpers/", true, FriendHelpers);
+			Add("friend/list/", true, FriendList);
+			Add("friend/invite/", true, FriendInvite);
+			Add("friend/remove/", true, FriendRemove);
 			Add("userFriendStruts/getUserFriendInfo.action", true, StrutsFriendList);
 			Add("userFriendStruts/insertUserFriend", true, StrutsInsertFriend);
 			Add("userFriendStruts/updateUserFriend", true, StrutsUpdateFriend);
@@ -250,8 +260,15 @@ namespace GameServer {
 			Add("escort/rob_list/", true, EscortRobList);
 			Add("escort/attack_finish/", true, EscortAttackFinish);
 			Add("escort/assist/", true, EscortAssist);
+			Add("escort/postprocess/", true, EscortPostprocess);
 			Add("occupy/get_slave_list/", true, SlaveList);
 			Add("occupy/help_slave/", true, HelpSlave);
+			Add("occupy/info/", true, OccupyInfo);
+			Add("occupy/blackmail/", true, OccupyBlackmail);
+			Add("occupy/bleed_white/", true, OccupyBleedWhite);
+			Add("occupy/release/", true, OccupyRelease);
+			Add("occupy/history/", true, OccupyHistory);
+			Add("occupy/postprocess/", true, OccupyPostprocess);
 			Add("guild/supply/", true, GuildSupply);
 			Add("guild/alms/", true, GuildAlms);
 			// Missions and activities
@@ -259,6 +276,13 @@ namespace GameServer {
 			Add("task/award/", true, TaskAward);
 			Add("mission/get_daily_mission/", true, DailyMissionList);
 			Add("mission/daily_mission_award/", true, DailyMissionAward);
+			Add("mission/random/info/", true, RandomInfo);
+			Add("mission/random/refresh/", true, RandomRefresh);
+			Add("mission/random/more/", true, RandomMore);
+			Add("mission/random/award/", true, RandomAwardRecv);
+			Add("user/msg/", true, UserMsg);
+			Add("user/gift/list/", true, GiftList);
+			Add("munitions/exchange/", true, MunitionsExchange);
 			Add("activity/level/recv_award/", true, LevelAward);
 			Add("activity/recharge/acc_state/", true, RechargeState);
 			Add("activity/recharge/award/", true, RechargeAward);

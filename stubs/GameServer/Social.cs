@@ -6,10 +6,12 @@ using System.Linq;
 
 namespace GameServer {
 	public partial class Server {
-		/// <summary>Another player as friend, ally and opponent lists show them.</summary>
+		/// <summary>Another player as friend, ally and opponent lists show them (FriendData.ImportFriendDataNew);
+		/// always nested in a reply, never at its top level, where the game would apply it to the player.</summary>
 		Dictionary<string, object> FriendInfo(Player f, Player viewer) {
 			return D("uid", f.Uid, "nickname", f.Name, "level", S(f.Level), "element", S(f.Element), "job", S(f.Job),
-				"all_power", S(Power(f)), "pvp_level", S(f.PvpLevel), "elo", S(f.Elo), "vip", S(f.Vip),
+				"all_power", S(Power(f)), "help_power", S(Power(f) / 4), "pvp_level", S(f.PvpLevel), "elo", L(S(Rank(f)), S(f.Elo)),
+				"role", f.Owner.Length > 0 ? "1" : "0", "robot_score", S(f.RobotScore), "last_login", S((long)(DateTime.Now - f.LastLogin).TotalSeconds),
 				"is_friend", viewer != null && viewer.Friends.Contains(f.Uid) ? "true" : "false");
 		}
 
@@ -24,8 +26,7 @@ namespace GameServer {
 
 		object FriendEquip(Request r) {
 			if (!Players.TryGetValue(r.Field("fid"), out Player f)) return Fail("UserNotFound");
-			Dictionary<string, object> d = FriendInfo(f, r.Player);
-			foreach (KeyValuePair<string, object> kv in BattleData(f)) d[kv.Key] = kv.Value;
+			Dictionary<string, object> d = BattleData(f);
 			d["rc"] = "0";
 			return d;
 		}
@@ -127,6 +128,31 @@ namespace GameServer {
 			return d;
 		}
 
+		/// <summary>An escort battle against fid: a robber of the player's running transport is driven off by
+		/// a win; otherwise fid's running transport is robbed (a quarter of its award, three robberies a day).</summary>
+		object EscortPostprocess(Request r) {
+			Player p = r.Player;
+			if (!Players.TryGetValue(r.Field("fid"), out Player f)) return Fail("UserNotFound");
+			bool win = r.Field("win") == "1";
+			int money = 0;
+			if (p.EscortRobbers.Contains(f.Uid)) {
+				if (win) p.EscortRobbers.Remove(f.Uid);
+			} else {
+				if (f.EscortStart == null || f.EscortRobbers.Contains(p.Uid)) return Fail("NoTransport");
+				if (p.RobTimes >= RobMax) return Fail("TimesNotEnough");
+				p.RobTimes++;
+				if (win) {
+					f.EscortRobbers.Add(p.Uid);
+					money = EscortMoney / 4;
+					AddMsg(f, "escort_robbed", D("uname", L(p.Name), "money", L(S(money))));
+				}
+			}
+			p.Money += money;
+			Dictionary<string, object> d = Ok(p);
+			if (money > 0) d["money_add"] = S(money);
+			return d;
+		}
+
 		/// <summary>A friend (fid) helps against the robber eid: the robber is driven off and the helper earns a share.</summary>
 		object EscortAssist(Request r) {
 			Player p = r.Player;
@@ -141,20 +167,150 @@ namespace GameServer {
 		// ---- slaves (labour): the players this one may take; the whole reply is the list by uid ----
 
 		object SlaveList(Request r) {
-			Dictionary<string, object> d = D("rc", "0");
-			foreach (Player f in Players.Values.Where(x => x != r.Player && x.Level <= r.Player.Level + 5)) d[f.Uid] = FriendInfo(f, r.Player);
+			Dictionary<string, object> list = new Dictionary<string, object>();
+			foreach (Player f in Players.Values.Where(x => x != r.Player && x.Level <= r.Player.Level + 5 && x.Owner != r.Player.Uid)) list[f.Uid] = FriendInfo(f, r.Player);
+			return D("rc", "0", "list", list);
+		}
+
+		/// <summary>A captured player asks friend fid for help, once a day per friend: the friend's history
+		/// gets the request (code 9) naming the owner to fight.</summary>
+		object HelpSlave(Request r) {
+			Player p = r.Player;
+			if (!Players.TryGetValue(r.Field("fid"), out Player f) || !p.Friends.Contains(f.Uid)) return Fail("UserNotFound");
+			if (p.Owner.Length == 0) return Fail("NotSlave");
+			if (!p.AwardsTaken.Add("daily:help:" + f.Uid)) return Fail("CannotReceived");
+			f.History.Insert(0, D("code", "9", "infos", L(p.Name), "element", S(p.Element), "save", p.Owner, "uids", L(p.Uid)));
+			return Ok(p);
+		}
+
+		const int Factories = 3;
+
+		/// <summary>The factories' slaves by factory index (absent = empty).</summary>
+		Dictionary<string, object> SlavesWeb(Player p) {
+			Dictionary<string, object> d = new Dictionary<string, object>();
+			foreach (KeyValuePair<string, string> s in p.Slaves) if (Players.TryGetValue(s.Value, out Player f)) d[s.Key] = FriendInfo(f, p);
 			return d;
 		}
 
-		/// <summary>Helps a friend who is someone's slave: a small money award once a day per friend.</summary>
-		object HelpSlave(Request r) {
+		/// <summary>A labour history entry: code, names (infos) and the first one's portrait.</summary>
+		static void AddHistory(Player to, int code, Player who, string second = null) {
+			to.History.Insert(0, D("code", S(code), "infos", second == null ? L(who.Name) : L(who.Name, second), "element", S(who.Element)));
+		}
+
+		void FreeSlave(Player slave) {
+			if (Players.TryGetValue(slave.Owner, out Player owner))
+				foreach (string k in owner.Slaves.Where(s => s.Value == slave.Uid).Select(s => s.Key).ToList()) owner.Slaves.Remove(k);
+			slave.Owner = string.Empty;
+		}
+
+		object OccupyInfo(Request r) { return D("rc", "0", "slaves", SlavesWeb(r.Player)); }
+
+		object OccupyHistory(Request r) { return D("rc", "0", "list", r.Player.History.Take(30).ToList()); }
+
+		/// <summary>The slave in factory index; with the gain added to the reply (money 100 × the slave's level).</summary>
+		object SlaveOperation(Request r, Func<Player, Player, int> operate) {
 			Player p = r.Player;
-			if (!Players.ContainsKey(r.Field("fid"))) return Fail("UserNotFound");
-			if (!p.AwardsTaken.Add("daily:help:" + r.Field("fid"))) return Fail("CannotReceived");
-			p.Money += 200;
+			if (!p.Slaves.TryGetValue(r.Field("index"), out string uid) || !Players.TryGetValue(uid, out Player slave)) return Fail("NoSlave");
+			int money = operate(p, slave);
+			if (money < 0) return Fail("CannotReceived");
+			p.Money += money;
 			Dictionary<string, object> d = Ok(p);
-			d["money_add"] = "200";
+			if (money > 0) d["money_add"] = S(money);
+			d["slaves"] = SlavesWeb(p);
 			return d;
+		}
+
+		/// <summary>Blackmail: once a day per slave.</summary>
+		object OccupyBlackmail(Request r) {
+			return SlaveOperation(r, (p, slave) => p.AwardsTaken.Add("daily:blackmail:" + slave.Uid) ? 100 * slave.Level : -1);
+		}
+
+		/// <summary>Bleeding white: three times the blackmail at once, and the slave goes free.</summary>
+		object OccupyBleedWhite(Request r) {
+			return SlaveOperation(r, (p, slave) => {
+				FreeSlave(slave);
+				AddHistory(p, 25, slave); AddHistory(slave, 16, p);
+				return 300 * slave.Level;
+			});
+		}
+
+		object OccupyRelease(Request r) {
+			return SlaveOperation(r, (p, slave) => {
+				FreeSlave(slave);
+				AddHistory(p, 24, slave); AddHistory(slave, 15, p);
+				return 0;
+			});
+		}
+
+		/// <summary>A labour battle against fid: against the own owner a revolt; against the owner of a friend
+		/// who asked for help a rescue; otherwise a capture into the first free factory (taken from the
+		/// slave's former owner, if any).</summary>
+		object OccupyPostprocess(Request r) {
+			Player p = r.Player;
+			if (!Players.TryGetValue(r.Field("fid"), out Player f) || f == p) return Fail("UserNotFound");
+			bool win = r.Field("win") == "1";
+			Player rescued = f.Slaves.Values.Where(u => p.Friends.Contains(u) && Players.ContainsKey(u)).Select(u => Players[u]).FirstOrDefault();
+			if (f.Uid == p.Owner) {
+				if (win) FreeSlave(p);
+				AddHistory(p, win ? 10 : 11, f); AddHistory(f, win ? 34 : 35, p);
+			} else if (rescued != null && p.History.OfType<Dictionary<string, object>>().Any(h => (string)h["code"] == "9" && h.TryGetValue("save", out object s) && (string)s == f.Uid)) {
+				if (win) FreeSlave(rescued);
+				AddHistory(p, win ? 18 : 19, f, rescued.Name); AddHistory(rescued, win ? 20 : 21, p, f.Name); AddHistory(f, win ? 36 : 37, p, rescued.Name);
+			} else {
+				string index = Enumerable.Range(0, Factories).Select(i => S(i)).FirstOrDefault(i => !p.Slaves.ContainsKey(i));
+				if (index == null) return Fail("FactoryFull");
+				if (!win) { AddHistory(p, 27, f); AddHistory(f, 5, p); }
+				else {
+					if (Players.TryGetValue(f.Owner, out Player old)) { AddHistory(p, 28, old, f.Name); AddHistory(f, 17, p, old.Name); AddHistory(old, 31, p, f.Name); }
+					else { AddHistory(p, 26, f); AddHistory(f, 6, p); }
+					FreeSlave(f);
+					p.Slaves[index] = f.Uid;
+					f.Owner = p.Uid;
+				}
+			}
+			Dictionary<string, object> d = Ok(p);
+			d["slaves"] = SlavesWeb(p);
+			return d;
+		}
+
+		// ---- friends: list, helpers, invite (an invite to a player who invited this one makes both friends), remove ----
+
+		Dictionary<string, object> Table(IEnumerable<string> uids, Player viewer) {
+			Dictionary<string, object> d = new Dictionary<string, object>();
+			foreach (string u in uids) if (Players.TryGetValue(u, out Player f)) d[u] = FriendInfo(f, viewer);
+			return d;
+		}
+
+		object FriendList(Request r) { return D("rc", "0", "list", Table(r.Player.Friends, r.Player), "apply", Table(r.Player.FriendApplies, r.Player)); }
+
+		/// <summary>Allies for a PvE battle: friends first, then other players, five at most.</summary>
+		object FriendHelpers(Request r) {
+			Player p = r.Player;
+			return D("rc", "0", "list", Table(p.Friends.Concat(Players.Keys.Where(u => u != p.Uid && !p.Friends.Contains(u))).Take(5), p));
+		}
+
+		object FriendInvite(Request r) {
+			Player p = r.Player;
+			if (r.Field("fid") == p.Uid || !Players.TryGetValue(r.Field("fid"), out Player f)) return Fail("UserNotFound");
+			if (p.Friends.Contains(f.Uid)) return Fail("AlreadyFriend");
+			if (p.Friends.Count >= 10 + p.Level) return Fail("FriendNumLimited");
+			if (p.FriendApplies.Remove(f.Uid)) {
+				if (f.Friends.Count >= 10 + f.Level) return Fail("OtherFriendNumLimited");
+				p.Friends.Add(f.Uid);
+				f.Friends.Add(p.Uid);
+				f.FriendApplies.Remove(p.Uid);
+			} else if (!f.FriendApplies.Contains(p.Uid)) {
+				f.FriendApplies.Add(p.Uid);
+				AddMsg(f, "friend_invite", D("uname", L(p.Name)));
+			}
+			return Ok(p);
+		}
+
+		object FriendRemove(Request r) {
+			Player p = r.Player;
+			if (!p.Friends.Remove(r.Field("fid"))) return Fail("FriendNotFound");
+			if (Players.TryGetValue(r.Field("fid"), out Player f)) f.Friends.Remove(p.Uid);
+			return Ok(p);
 		}
 
 		// ---- guild hall: supply every 8 hours, alms every 4 hours ----
