@@ -92,7 +92,7 @@ namespace GameServer {
 				"package", package, "tpkg", tpkg, "tanks", tanks, "chips", Counts(p.Chips), "tchips", D(),
 				"tollgate", tollgate, "tollgate_award_info", stageAwards, "elite", L(S(3 + 3 * p.EliteBought - p.EliteBattles), S(GameData.EliteGem)), "mopup_cd", "0", "skills", D(),
 				"sub_task_progress", string.Join(",", p.TaskProgress.Select(t => t.Key + ":" + t.Value)), "formation", p.Formation,
-				"tutorial", p.Tutorial, "dailyaward", D("recv", p.DailyAwardTaken ? "true" : "false", "signtype", "1", "daily", S(p.DailyAwardDays + (p.DailyAwardTaken ? 0 : 1))),
+				"tutorial", p.Tutorial, "dailyaward", D("recv", p.DailyAwardTaken ? "true" : "false", "signtype", "1", "daily", S(p.DailyAwardTaken ? p.DailyAwardDays : p.DailyAwardDays % GameData.DailyAwardDays + 1)),
 				"freelucky", D("gem_draw_1", "0", "voucher_draw", "0"), "props", Counts(p.Props), "buff", D(), "continuum", L(S(p.DailyAwardDays), p.DailyAwardTaken ? "true" : "false"),
 				"lvup_recv", L(p.AwardsTaken.Where(a => a.StartsWith("lv:")).Select(a => (object)a.Substring(3)).ToArray()),
 				"daily_sp", L("0"), "escort", L(S(p.EscortTimes), "0"), "tax", "0", "task", "false",
@@ -167,8 +167,9 @@ namespace GameServer {
 			Player p = r.Player;
 			if (p.DailyAwardTaken) return Fail("CannotReceived");
 			p.DailyAwardTaken = true;
-			p.DailyAwardDays = p.DailyAwardDays % 7 + 1;
-			int money = 1000 * p.DailyAwardDays, gem = p.DailyAwardDays == 7 ? 50 : 0;
+			p.DailyAwardDays = p.DailyAwardDays % GameData.DailyAwardDays + 1;
+			var award = GameData.DailyAward(p.DailyAwardDays);
+			int money = award.type == "money" ? award.amount : 0, gem = award.type == "gem" ? award.amount : 0;
 			p.Money += money;
 			p.Gem += gem;
 			Dictionary<string, object> d = Ok(p);

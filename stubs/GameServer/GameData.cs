@@ -36,6 +36,9 @@ namespace GameServer {
 		};
 
 		public const int LevelTimes = 10;
+		/// <summary>The sign-in calendar: day n gives 1000 × n money, each seventh day 50 gems instead.</summary>
+		public const int DailyAwardDays = 28;
+		public static (string type, int amount) DailyAward(int day) { return day % 7 == 0 ? ("gem", 50) : ("money", 1000 * day); }
 		public static int LevelMoney(string level) { return 100 * int.Parse(level.Substring(level.IndexOf('_') + 1)); }
 		public static int LevelExp(string level) { return 20 * int.Parse(level.Substring(level.IndexOf('_') + 1)); }
 		public static string StageOf(string level) { return level.Substring(0, level.IndexOf('_')); }
@@ -100,7 +103,7 @@ namespace GameServer {
 			for (int v = 0; v <= 5; v++) vip[S(v)] = S(100 * v * v);
 
 			Dictionary<string, object> daily = new Dictionary<string, object>();
-			for (int d = 1; d <= 7; d++) daily[S(d)] = Server.D("money", S(1000 * d), "gem", S(d == 7 ? 50 : 0));
+			for (int d = 1; d <= DailyAwardDays; d++) daily[S(d)] = Server.D("c_dtype", DailyAward(d).type, "c_dawd", S(DailyAward(d).amount));
 			Dictionary<string, object> lvupAward = Server.D("5", Server.D("gem", "20"), "10", Server.D("gem", "50", "props", "UPART_1:5"), "20", Server.D("gem", "100"));
 
 			Dictionary<string, object> munitions = new Dictionary<string, object>(), msg = new Dictionary<string, object>(), vipgift = new Dictionary<string, object>();

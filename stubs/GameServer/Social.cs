@@ -178,6 +178,7 @@ namespace GameServer {
 			Player p = r.Player;
 			if (!Players.TryGetValue(r.Field("fid"), out Player f) || !p.Friends.Contains(f.Uid)) return Fail("UserNotFound");
 			if (p.Owner.Length == 0) return Fail("NotSlave");
+			if (p.Owner == f.Uid) return Fail("IsOwner");
 			if (!p.AwardsTaken.Add("daily:help:" + f.Uid)) return Fail("CannotReceived");
 			f.History.Insert(0, D("code", "9", "infos", L(p.Name), "element", S(p.Element), "save", p.Owner, "uids", L(p.Uid)));
 			return Ok(p);
