@@ -204,10 +204,13 @@ public class PopupManager : MonoBehaviour
 
 	public static void Call (PopupCall call) {
 		Inti();
-		call.callBackObj = callBackObj;
-		call.callBackMethod = callBackMethod;
-		callBackObj = null;
-		callBackMethod = string.Empty;
+		// A spinner has no buttons: the callback set before it is kept for the popup after it.
+		if(call.kind != "Asshole") {
+			call.callBackObj = callBackObj;
+			call.callBackMethod = callBackMethod;
+			callBackObj = null;
+			callBackMethod = string.Empty;
+		}
 		singleTon.Enqueue(call);
 	}
 

@@ -1,0 +1,170 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// J3 lobby status, J4 popups, J5 language, J6 options and account settings.
+public class LobbyTests : GameTest
+{
+	public LobbyTests(ServerFixture f) : base(f) { }
+
+	// Taps the button of the popup on screen whose name is buttonName.
+	static void TapPopupButton(string buttonName)
+	{
+		foreach (PopupButton button in PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<PopupButton>())
+			if (button.buttonName == buttonName) { Tap(button.gameObject); return; }
+		Assert.Fail("no popup button " + buttonName + " in: " + PopupText());
+	}
+
+	// An option button as the options window holds it: the component and its caption mesh.
+	static T Option<T>(string name, System.Action<T, TextMesh> join) where T : Component
+	{
+		return Scenes.Build<T>(name, o => join(o, Scenes.Make<TextMesh>("Caption", o.transform)));
+	}
+
+	[Fact]
+	public void LobbyRegeneratesEnergyAndShowsTheBadges()
+	{
+		LoginToMenu();
+		BadgeDisplayer badge = Scenes.Build<BadgeDisplayer>("Badge", b => b.myTextMesh = Scenes.Make<UILabel>("Label", b.transform));
+		PlayerData.singleTon.playerBadge = 7;
+		PlayerData.singleTon.playerEnergy = PlayerData.singleTon.playerEnergyMax - 1;
+		double before = PlayerData.singleTon.playerEnergy;
+		Engine.RunFor(60f);
+		Assert.Equal("勛  7", badge.myTextMesh.text);
+		Assert.InRange(PlayerData.singleTon.playerEnergy - before, 60f * Timer.energyPreSecond * 0.9f, 60f * Timer.energyPreSecond * 1.1f);
+		Assert.InRange(Timer.singleTon.timeToNextEnergyPoint, 1, 1f / Timer.energyPreSecond);
+	}
+
+	[Fact]
+	public void BuyingAPvpTryAsksThePriceAndTheServerAddsTheTry()
+	{
+		LoginToMenu();
+		Timer timer = Timer.singleTon;
+		int tries = timer.pvpRemainTime, gems = ServerPlayer().Gem, serverTries = ServerPlayer().PvpTries;
+		timer.StartCoroutine(timer.TryBuyingPvpCount());
+		Assert.True(RunUntil(() => PopupText() != null && PopupText().Contains("Add Battletimes")));
+		Assert.Contains("Add Battletimes " + timer.buyPvpGemCount, PopupText());
+		Assert.True(timer.buyPvpGemCount > 0);
+		TapPopupButton(LocLang.GetLocString("_Yes"));
+		Assert.True(RunUntil(() => ServerPlayer().PvpTries == serverTries + 1));
+		Assert.Equal(tries + 1, timer.pvpRemainTime);
+		Assert.Equal("" + (tries + 1), timer.pvpRemainTimeToSting);
+		Assert.Equal(gems - timer.buyPvpGemCount, ServerPlayer().Gem);
+	}
+
+	[Fact]
+	public void APvpTryWithTooFewGemsOffersGemsAndBuysNothing()
+	{
+		LoginToMenu();
+		Timer timer = Timer.singleTon;
+		int tries = timer.pvpRemainTime;
+		PlayerData.singleTon.playerGem = 0;
+		timer.StartCoroutine(timer.TryBuyingPvpCount());
+		Assert.True(RunUntil(() => PopupText() != null && PopupText().Contains("Add Battletimes")));
+		TapPopupButton(LocLang.GetLocString("_Yes"));
+		Engine.Run(5);
+		Assert.Contains(LocLang.GetLocString("Iap_GemLowInfo"), PopupText());
+		Assert.Equal(tries, timer.pvpRemainTime);
+		Assert.Null(server.LastRequest("user/buy_pvp/"));
+	}
+
+	[Fact]
+	public void PopupsWaitTheirTurnAndTheSpinnerGivesWay()
+	{
+		LoginToMenu();
+		PopupManager.CallAsshole("");
+		PlayerData.singleTon.playerEnergy = PlayerData.singleTon.playerEnergyMax;
+		PlayerData.singleTon.PlayerWantToRefill();
+		PlayerData.singleTon.PopLowBadge();
+		Engine.Run(2);
+		Assert.Equal(LocLang.GetLocString("Iap_FuelFull") + " | " + LocLang.GetLocString("_Confirm"), PopupText());
+		TapPopupButton("OK");
+		Engine.Run(2);
+		Assert.Contains(LocLang.GetLocString("Badge_Low"), PopupText());
+		TapPopupButton("OK");
+		Engine.Run(2);
+		Assert.Null(PopupText());
+	}
+
+	[Fact]
+	public void SwitchingLanguageRelabelsTheScreenAndIsSaved()
+	{
+		LoginToMenu();
+		GlobalOption.langIndex = 0;
+		Engine.Run(1);
+		UILabel label = Scenes.Make<UILabel>("YesLabel");
+		label.gameObject.SetActive(false);
+		NGUILang lang = label.gameObject.AddComponent<NGUILang>();
+		lang.myTextMesh = label;
+		lang.myText = "_Yes";
+		lang.newType = true;
+		lang.alwaysRefleshing = true;
+		label.gameObject.SetActive(true);
+		LangOption option = Option<LangOption>("LangOption", (o, m) => o.myMesh = m);
+		Engine.Run(1);
+		Assert.Equal("Yes", label.text);
+		Assert.Equal("English", option.myMesh.text);
+		Tap(option.gameObject);
+		Engine.Run(1);
+		Assert.Equal(1, GlobalOption.langIndex);
+		Assert.Equal(1, PlayerPrefs.GetInt("langIndex"));
+		Assert.Equal("是", label.text);
+		Assert.Equal("中文", option.myMesh.text);
+		Assert.Equal("服务器列表", LocLang.GetLocString("StartGame_ServerList"));
+	}
+
+	[Fact]
+	public void OptionButtonsToggleTheSettingsAndSaveThem()
+	{
+		LoginToMenu();
+		GlobalOption.enableSound = true;
+		GlobalOption.leftPad = false;
+		GlobalOption.graphicLevel = 1;
+		GlobalOption.enableDamageNum = true;
+		GlobalOption.enableMusic = true;
+		AudioManager audio = Scenes.Build<AudioManager>("AudioManager", a => a.musicSource = Scenes.Make<AudioSource>("Music", a.transform));
+		MusicOption music = Option<MusicOption>("MusicOption", (o, m) => o.myMesh = m);
+		SoundOption sound = Option<SoundOption>("SoundOption", (o, m) => o.myMesh = m);
+		PadPosOption pad = Option<PadPosOption>("PadPosOption", (o, m) => o.myMesh = m);
+		GraphicOption graphic = Option<GraphicOption>("GraphicOption", (o, m) => o.myMesh = m);
+		DamageNumOption damage = Option<DamageNumOption>("DamageNumOption", (o, m) => o.myMesh = m);
+		foreach (Component c in new Component[] { sound, music, pad, graphic, damage }) Tap(c.gameObject);
+		Engine.Run(1);
+		Assert.Equal(LocLang.GetLocString("Option_Sound_OFF"), sound.myMesh.text);
+		Assert.Equal(LocLang.GetLocString("Option_Music_OFF"), music.myMesh.text);
+		Assert.True(audio.musicSource.mute);
+		Assert.Equal(LocLang.GetLocString("PadPosOption_LeftPad"), pad.myMesh.text);
+		Assert.Equal(LocLang.GetLocString("Option_Graphicdetail_low"), graphic.myMesh.text);
+		Assert.Equal(LocLang.GetLocString("Option_Music_OFF"), damage.myMesh.text);
+		Assert.Equal(0, PlayerPrefs.GetInt("enableSound"));
+		Assert.Equal(0, PlayerPrefs.GetInt("enableMusic"));
+		Assert.Equal(1, PlayerPrefs.GetInt("leftPad"));
+		Assert.Equal(0, PlayerPrefs.GetInt("graphicLevel"));
+		Assert.Equal(0, PlayerPrefs.GetInt("enableDamageNum"));
+	}
+
+	[Fact]
+	public void AccountButtonsOpenTheirWindowsAndLogoutReturnsToStart()
+	{
+		LoginToMenu();
+		StaticUIManager ui = Scenes.Build<StaticUIManager>("StaticUIManager", s => {
+			s.changePsdWindow = Scenes.Make("ChangePsdWindow", s.transform);
+			s.registerWindow = Scenes.Make("RegisterWindow", s.transform);
+			s.emailWindow = Scenes.Make("EmailWindow", s.transform);
+			foreach (GameObject w in new[] { s.changePsdWindow, s.registerWindow, s.emailWindow }) w.SetActive(false);
+		});
+		GlobalOption.playerEmail = string.Empty;
+		AccountOption account = Option<AccountOption>("AccountOption", (o, m) => o.myMesh = m);
+		BindEmailButton email = Option<BindEmailButton>("BindEmailButton", (o, m) => o.myMesh = m);
+		Engine.Run(1);
+		Assert.Equal("绑定账号", account.myMesh.text);
+		Assert.Equal("绑定邮箱", email.myMesh.text);
+		Tap(account.gameObject);
+		Tap(email.gameObject);
+		Assert.True(ui.registerWindow.activeSelf);
+		Assert.False(ui.changePsdWindow.activeSelf);
+		Assert.True(ui.emailWindow.activeSelf);
+		Tap(Scenes.Make<LogoutButton>("LogoutButton").gameObject);
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Start" && !ApplicationLoader.loading));
+	}
+}
