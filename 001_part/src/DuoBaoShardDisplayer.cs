@@ -143,8 +143,8 @@ public class DuoBaoShardDisplayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Asks the server to combine this shard; on success shows the first resulting equipment, adds
-	/// all of them to the player, then returns to the shard list.
+	/// Asks the server to combine this shard; on success shows the first resulting equipment (the
+	/// reply's parts reach the player through NetDatatransformer), then returns to the shard list.
 	/// </summary>
 	public IEnumerator  ConfirmChange ()
 	{
@@ -161,8 +161,6 @@ public class DuoBaoShardDisplayer : MonoBehaviour
 			{
 				PopupManager.SetCallBack (null, string.Empty);
 				PopupManager.CallEquipDisplayer (newEqArray [0], "OK");
-				
-				PlayerData.singleTon.AddEquipList (newEqArray);
 			}
 			DuoBaoManager.singleTon.GotoShardShow2();
 

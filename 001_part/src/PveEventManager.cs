@@ -47,6 +47,12 @@ public class PveEventManager : MonoBehaviour
 		GlobalOption.selectEvent = pveEvent;
 		GlobalOption.selectedLevel = pveEvent.myLevelData;
 		GlobalOption.selectedLevelDiffcult = 0;
+		// The event entry that started this sits in the event list, which is hidden now: the ally
+		// list runs on the manager.
+		StartCoroutine(StartAllieSelect());
+	}
+	
+	public virtual IEnumerator StartAllieSelect (){
 		eventSelectRoot.SetActive(false);
 		allieSelectRoot.SetActive(true);
 		yield return StartCoroutine(FriendManager.singleTon.GetHelpersNew());

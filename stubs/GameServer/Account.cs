@@ -84,7 +84,7 @@ namespace GameServer {
 				"sp", S((int)p.Sp), "maxsp", S(p.MaxSp), "bp", S((int)p.Bp), "maxbp", S(p.MaxBp),
 				"money", S(p.Money), "gem", S(p.Gem), "badge", S(p.Badge),
 				"pkg_size", L(S(p.PackageSize[0]), S(p.PackageSize[1]), S(p.PackageSize[2])),
-				"next_pkg_cost", L("10", "10", "10"), "leading", S(10 + 2 * p.Level), "vip", S(p.Vip), "vipexp", S(p.VipExp),
+				"next_pkg_cost", L(S(ExtendCost(p, 0)), S(ExtendCost(p, 1)), S(ExtendCost(p, 2))), "leading", S(10 + 2 * p.Level), "vip", S(p.Vip), "vipexp", S(p.VipExp),
 				"pow", S(100 * p.Tanks.Count), "invite_id", p.InviteId, "register_time", p.RegisterTime.ToString("yyyy-MM-dd-HH-mm-ss"),
 				"boons_gift_actv", L(), "elo", L(S(Rank(p)), S(p.Elo)), "total_win", S(p.PvpWin), "total_lose", S(p.PvpLose),
 				"pvp_cd", S(Math.Max(0, (int)(p.PvpCdUntil - DateTime.Now).TotalSeconds)), "free_war", "0", "gift", p.AwardsTaken.Contains("gift:1") ? "false" : "true", "newboss", "false",
@@ -97,7 +97,8 @@ namespace GameServer {
 				"lvup_recv", L(p.AwardsTaken.Where(a => a.StartsWith("lv:")).Select(a => (object)a.Substring(3)).ToArray()),
 				"daily_sp", L("0"), "escort", L(S(p.EscortTimes), "0"), "tax", "0", "task", "false",
 				"has_frd_apply", p.FriendApplies.Count > 0 ? "true" : "false", "new_msg", p.NewMsg ? "true" : "false",
-				"month_card", L(), "novice_gift_status", L(NoviceStatus(p)));
+				"month_card", L(), "novice_gift_status", L(NoviceStatus(p)),
+				"consume_actv", D("spend", S(p.ConsumeTotal), "recv", L(p.AwardsTaken.Where(a => a.StartsWith("spend:")).Select(a => (object)a.Substring(6)).ToArray())));
 			if (p.PendingRecharge) {
 				d["rechg"] = "1";
 				p.PendingRecharge = false;
@@ -173,7 +174,7 @@ namespace GameServer {
 			p.Money += money;
 			p.Gem += gem;
 			Dictionary<string, object> d = Ok(p);
-			d["money_add"] = S(money);
+			if (money > 0) d["money_add"] = S(money);
 			if (gem > 0) d["gem_add"] = S(gem);
 			return d;
 		}

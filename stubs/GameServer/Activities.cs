@@ -26,15 +26,22 @@ namespace GameServer {
 			foreach (var m in list) {
 				if (p.AwardsTaken.Contains(prefix + m.Key)) continue;
 				int cur = Math.Min(m.Value.target, MissionCount(p, m.Value.count));
-				Dictionary<string, object> award = D("money", S(m.Value.money));
-				if (m.Value.gem > 0) award["gem"] = S(m.Value.gem);
+				Dictionary<string, object> award = D("tp1", "money", "v1", S(m.Value.money));
+				if (m.Value.gem > 0) { award["tp2"] = "gem"; award["v2"] = S(m.Value.gem); }
 				(cur >= m.Value.target ? done : doing)[m.Key] = D("info", "Mission_" + m.Key, "count", L(S(cur), S(m.Value.target)),
 					"award", award, "link", L("0", string.Empty));
 			}
 			return D("rc", "0", "doing", doing, "finished", done);
 		}
 		object TaskList(Request r) { return MissionList(r.Player, Missions, "task:"); }
-		object DailyMissionList(Request r) { return MissionList(r.Player, DailyMissions, "daily:task:"); }
+		/// <summary>The daily missions sit at the top level of the reply, keyed by mission id.</summary>
+		object DailyMissionList(Request r) {
+			Dictionary<string, object> list = (Dictionary<string, object>)MissionList(r.Player, DailyMissions, "daily:task:");
+			Dictionary<string, object> d = D("rc", "0");
+			foreach (string part in new[] { "doing", "finished" })
+				foreach (var m in (Dictionary<string, object>)list[part]) d[m.Key] = m.Value;
+			return d;
+		}
 
 		/// <summary>A finished mission's award, taken once.</summary>
 		object MissionAward(Player p, Dictionary<string, (int target, string count, int money, int gem)> list, string prefix, string id) {

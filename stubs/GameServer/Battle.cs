@@ -19,18 +19,21 @@ namespace GameServer {
 		}
 
 		/// <summary>Starts a level: it must be open, with battles left today and energy for it (an elite
-		/// level also takes one of the day's elite battles); an ally fid comes back as helper.</summary>
+		/// level also takes one of the day's elite battles); an ally fid comes back as helper. With boss_id
+		/// (a boss event) the level is one of the config's "boss" levels and costs the boss energy.</summary>
 		object InstancePreprocess(Request r) {
 			Player p = r.Player;
 			string level = r.Field("tollgate_id");
-			if (!Tollgates().TryGetValue(level, out object t)) return Fail("TollgateNotFound");
-			if (!LevelOpen(p, level)) return Fail("TollgateLocked");
-			if (p.Count(p.LevelBattles, level) >= GameData.LevelTimes) return Fail("TimesNotEnough");
-			bool elite = (string)((Dictionary<string, object>)t)["elite"] == "1";
+			bool boss = r.Field("boss_id").Length > 0;
+			if (!(boss ? (Dictionary<string, object>)GameData.Config()["boss"] : Tollgates()).TryGetValue(level, out object t)) return Fail("TollgateNotFound");
+			if (!boss && !LevelOpen(p, level)) return Fail("TollgateLocked");
+			if (!boss && p.Count(p.LevelBattles, level) >= GameData.LevelTimes) return Fail("TimesNotEnough");
+			bool elite = !boss && (string)((Dictionary<string, object>)t)["elite"] == "1";
 			if (elite && p.EliteBattles >= 3 + 3 * p.EliteBought) return Fail("TimesNotEnough");
-			if (p.Sp < GameData.TgSpCost) return Fail("SpNotEnough");
-			p.Sp -= GameData.TgSpCost;
-			p.LevelBattles[level] = p.Count(p.LevelBattles, level) + 1;
+			int cost = boss ? GameData.BossSpCost : GameData.TgSpCost;
+			if (p.Sp < cost) return Fail("SpNotEnough");
+			p.Sp -= cost;
+			if (!boss) p.LevelBattles[level] = p.Count(p.LevelBattles, level) + 1;
 			if (elite) p.EliteBattles++;
 			p.Battle = level;
 			Dictionary<string, object> d = Ok(p);
@@ -134,11 +137,13 @@ namespace GameServer {
 			return d;
 		}
 
+		/// <summary>More sweeps: base.mopup_gem gems each.</summary>
 		object BuyMopup(Request r) {
 			Player p = r.Player;
-			if (p.Gem < GameData.MopupGem) return Fail("GemNotEnough");
-			p.Gem -= GameData.MopupGem;
-			p.MopupTimes += Math.Max(1, r.Int("times"));
+			int times = Math.Max(1, r.Int("times"));
+			if (p.Gem < GameData.MopupGem * times) return Fail("GemNotEnough");
+			p.Gem -= GameData.MopupGem * times;
+			p.MopupTimes += times;
 			Dictionary<string, object> d = Ok(p);
 			d["remain_times"] = S(p.MopupTimes);
 			return d;

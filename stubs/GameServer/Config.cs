@@ -58,7 +58,7 @@ namespace GameServer {
 		/// to the folder holding 001_part, outside bin/obj).</summary>
 		static string FindRepoFile(string name) {
 			DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-			while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "001_part"))) dir = dir.Parent;
+			while (dir != null && (!Directory.Exists(Path.Combine(dir.FullName, "001_part")) || dir.FullName.Contains(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar))) dir = dir.Parent;
 			if (dir == null) return null;
 			return Directory.EnumerateFiles(dir.FullName, name, SearchOption.AllDirectories)
 				.FirstOrDefault(f => !f.Contains(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar) &&

@@ -157,16 +157,23 @@ namespace GameServer {
 			return d;
 		}
 
+		static readonly int[] FirstPackageSize = new Player().PackageSize;
+
+		/// <summary>Gems for the next 5 places of storage index: 10 for the first extension, 10 more for each one after.</summary>
+		static int ExtendCost(Player p, int index) {
+			return 10 * (1 + (p.PackageSize[index] - FirstPackageSize[index]) / 5);
+		}
+
 		object ExtendPackage(Request r) {
 			Player p = r.Player;
 			int index = Array.IndexOf(new[] { "epkg", "tpkg", "dpkg" }, r.Field("p_type"));
 			if (index < 0) return Fail("ParamError");
-			int price = 10 * (1 + (p.PackageSize[index] - 30 + 10) / 5);
+			int price = ExtendCost(p, index);
 			if (p.Gem < price) return Fail("GemNotEnough");
 			p.Gem -= price;
 			p.PackageSize[index] += 5;
 			Dictionary<string, object> d = Ok(p);
-			d["next_ext_cost"] = S(10 * (1 + (p.PackageSize[index] - 30 + 10) / 5));
+			d["next_ext_cost"] = S(ExtendCost(p, index));
 			return d;
 		}
 

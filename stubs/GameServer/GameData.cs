@@ -7,7 +7,7 @@ using System.Linq;
 namespace GameServer {
 	public static class GameData {
 		public const int MaxLevel = 30, MaxPvpLevel = 10, SpRecover = 360, BpRecover = 1800;
-		public const int SpPrice = 20, PvpPrice = 10, MopupGem = 10, EliteGem = 20, TgSpCost = 6;
+		public const int SpPrice = 20, PvpPrice = 10, MopupGem = 10, EliteGem = 20, TgSpCost = 6, BossSpCost = 10;
 		public const string Version = "1";
 
 		public static int ExpToNext(int level) { return level >= MaxLevel ? 0 : 100 * level; }
@@ -73,7 +73,8 @@ namespace GameServer {
 			for (int lv = 0; lv <= MaxLevel; lv++)
 				levels[S(lv)] = Server.D("exp", S(ExpToNext(lv)), "pvp", S(200 * lv), "leading", S(10 + lv * 2), "package", S(30 + lv),
 					"max_friend", S(10 + lv), "sp_add", S(lv > 0 ? 10 : 0), "attack", "0", "hp", "0", "money", "0", "exp_rate", "0",
-					"pvp_leading", S(lv), "guild", S(1000 * (lv + 1)), "part_exp", S(PartExpToNext(Math.Max(lv, 1))));
+					"pvp_leading", S(lv), "guild", S(1000 * (lv + 1)), "part_exp", S(PartExpToNext(Math.Max(lv, 1))),
+					"spl_badge", S(SupplyBadge(lv)), "spl_sp", S(SupplySp(lv)), "max_mber", S(10 + 5 * lv));
 
 			Dictionary<string, object> stage = new Dictionary<string, object>(), tollgate = new Dictionary<string, object>(), award = new Dictionary<string, object>();
 			foreach (KeyValuePair<string, string[]> s in Stages) {
@@ -97,14 +98,14 @@ namespace GameServer {
 			}
 
 			Dictionary<string, object> props = new Dictionary<string, object>();
-			foreach (ItemType it in Items.Values) props[it.Key] = Server.D("id", it.Key, "gem", S(it.Gem), "limit", S(it.DailyLimit));
+			foreach (ItemType it in Items.Values) props[it.Key] = Server.D("id", it.Key, "coin", "gem", "price", S(it.Gem), "incr", new List<object> { "0", S(it.Gem) });
 
 			Dictionary<string, object> vip = new Dictionary<string, object>();
 			for (int v = 0; v <= 5; v++) vip[S(v)] = S(100 * v * v);
 
 			Dictionary<string, object> daily = new Dictionary<string, object>();
 			for (int d = 1; d <= DailyAwardDays; d++) daily[S(d)] = Server.D("c_dtype", DailyAward(d).type, "c_dawd", S(DailyAward(d).amount));
-			Dictionary<string, object> lvupAward = Server.D("5", Server.D("gem", "20"), "10", Server.D("gem", "50", "props", "UPART_1:5"), "20", Server.D("gem", "100"));
+			Dictionary<string, object> lvupAward = Server.D("5", Server.L(Server.L("gem", "20")), "10", Server.L(Server.L("gem", "50"), Server.L("props", "UPART_1,5")), "20", Server.L(Server.L("gem", "100")));
 
 			Dictionary<string, object> munitions = new Dictionary<string, object>(), msg = new Dictionary<string, object>(), vipgift = new Dictionary<string, object>();
 			foreach (var m in Munitions) munitions[m.Key] = Server.D("tp", m.Value.tp, "v", m.Value.v, "price", S(m.Value.price), "limit", S(m.Value.limit));
@@ -114,7 +115,7 @@ namespace GameServer {
 			string today = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "/" + DateTime.Today.AddDays(30).ToString("yyyy-MM-dd");
 			Dictionary<string, object> b = Server.D(
 				"maxlv", S(MaxLevel), "max_pvp_lv", S(MaxPvpLevel), "mopup_gem", S(MopupGem), "tg_sp_cost", S(TgSpCost), "tg_pve_gem", S(EliteGem),
-				"tg_mopup_cd", "60", "boss_sp_cost", "10", "draw_mny1", "1000", "draw_mny9", "9000", "draw_gem1", "30", "draw_gem9", "270",
+				"tg_mopup_cd", "60", "boss_sp_cost", S(BossSpCost), "draw_mny1", "1000", "draw_mny9", "9000", "draw_gem1", "30", "draw_gem9", "270",
 				"draw_voucher", "1", "sk_lvup_allow", "3600", "clear_upcd", "10", "mshop_gem", "20", "sk_clear_cd_gem", "5",
 				"service_info", "127.0.0.1", "ext_pkg_gem", "10,10,10", "ext_pkg_size", "5,5,5", "force_tax_gem", "20", "pvp_bp_cost", "1",
 				"pvp_clear_cd_gem", "10", "apvp_sp_cost", "5", "sp_recover", S(SpRecover), "bp_recover", S(BpRecover), "hp_power", "0.1",
@@ -123,7 +124,9 @@ namespace GameServer {
 				"inviter_code", "1", "ZCSDK", "0", "acc_consume_time", today, "actv_list", "consume", "acc_recharge_time", today);
 
 			return Server.D("base", b, "level", levels, "stage", stage, "tollgate_award", award, "tollgate", tollgate,
-				"instance", new Dictionary<string, object>(), "boss", new Dictionary<string, object>(),
+				"instance", new Dictionary<string, object>(),
+				"boss", Server.D("boss_1", Server.D("name", "BossName_1", "boss_lv", "10", "land", "1", "length", "1", "anchor", "0",
+					"enemy", "TANK-T02", "lv", "10", "hp", "1,1,1", "atk", "1,1,1")),
 				"pvp_actv", new Dictionary<string, object>(), "robot_actv", new Dictionary<string, object>(),
 				"skill", new Dictionary<string, object>(), "pskill", new Dictionary<string, object>(),
 				"part", parts, "teqp", teqp, "suit", new Dictionary<string, object>(),
@@ -132,7 +135,18 @@ namespace GameServer {
 				"munitions", munitions,
 				"consume_award", Server.D("100", Server.L(Server.L("money", "1000")), "500", Server.L(Server.L("money", "5000"))),
 				"recharge_award", Server.D("60", Server.L(Server.L("gem", "10")), "300", Server.L(Server.L("gem", "50"))),
-				"msg", msg, "pvp_award_spend", Server.D("all", "30", "once", Server.L("0", "10", "20")), "purify", new Dictionary<string, object>());
+				"msg", msg, "pvp_award_spend", Server.D("all", "30", "once", Server.L("0", "10", "20")), "purify", new Dictionary<string, object>(),
+				"guild", Server.D("unlock_lv", "10", "maxlv", S(MaxLevel), "create_cost", "gem100,money10000", "invest_money", "10000,10", "invest_gem", "100,10",
+					"spl_time", S(SupplyHours), "spl_dkp", S(SupplyDkp)),
+				"alms", Server.D("1", AlmsConfig(Alms[1]), "2", AlmsConfig(Alms[2]), "3", AlmsConfig(Alms[3])), "tech", new Dictionary<string, object>());
 		}
+
+		// ---- guild hall: supply (every SupplyHours, costs SupplyDkp contribution, pays badge and energy by guild level) and alms
+		// (1 pays money, 2 and 3 gems; each adds guild exp and contribution) ----
+		public const int SupplyHours = 8, SupplyDkp = 10;
+		public static int SupplyBadge(int guildLevel) { return 10 * guildLevel; }
+		public static int SupplySp(int guildLevel) { return 5 * guildLevel; }
+		public static readonly (bool gem, int cost, int exp, int dkp)[] Alms = { default, (false, 1000, 10, 10), (true, 20, 30, 30), (true, 200, 300, 300) };
+		static Dictionary<string, object> AlmsConfig((bool gem, int cost, int exp, int dkp) a) { return Server.D("cost", S(a.cost), "exp", S(a.exp), "dkp", S(a.dkp)); }
 	}
 }

@@ -12,7 +12,8 @@ namespace GameServer {
 		public int Exp;
 		public int Elv;
 		public int Star;
-		public string Coat = string.Empty;
+		// A new part wears the config's first coat, "c1" (the free one).
+		public string Coat = "c1";
 
 		/// <summary>The part as the login's "package"/"tpkg" and the replies' "parts"/"part" carry it.</summary>
 		public Dictionary<string, object> ToWeb() {

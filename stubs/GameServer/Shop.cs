@@ -10,13 +10,13 @@ namespace GameServer {
 		object StorageCanBuy(Request r) {
 			Player p = r.Player;
 			if (!GameData.Items.TryGetValue(r.Field("prop_id"), out GameData.ItemType it)) return Fail("PropNotFound");
-			return D("rc", "0", "can_buy", S(it.DailyLimit), "bought", S(p.Count(p.BoughtToday, it.Key)));
+			return D("rc", "0", "can_buy", S(it.DailyLimit - p.Count(p.BoughtToday, it.Key)), "bought", S(p.Count(p.BoughtToday, it.Key)));
 		}
 
 		object StorageBoughtInfo(Request r) {
 			Player p = r.Player;
 			Dictionary<string, object> con = new Dictionary<string, object>();
-			foreach (GameData.ItemType it in GameData.Items.Values) con[it.Key] = L(S(p.Count(p.BoughtToday, it.Key)), S(it.DailyLimit));
+			foreach (GameData.ItemType it in GameData.Items.Values) con[it.Key] = L(S(p.Count(p.BoughtToday, it.Key)), S(it.DailyLimit - p.Count(p.BoughtToday, it.Key)));
 			return D("rc", "0", "bought_info", D("con", con));
 		}
 

@@ -80,7 +80,7 @@ namespace GameServer {
 			bool running = p.EscortStart != null;
 			return D("rc", "0", "transport_award", D("award_money", S(EscortMoney)), "cur_transport_times", S(EscortMax - p.EscortTimes),
 				"cur_rob_times", S(RobMax - p.RobTimes), "max_rob_times", S(RobMax), "transport_scale", "0",
-				"attack_finished", (running && DateTime.Now - p.EscortStart.Value >= TimeSpan.FromMinutes(30)) ? "true" : "false",
+				"attack_finished", (!running || DateTime.Now - p.EscortStart.Value >= TimeSpan.FromMinutes(30)) ? "true" : "false",
 				"attack_uids", Robbers(p));
 		}
 
@@ -314,32 +314,48 @@ namespace GameServer {
 			return Ok(p);
 		}
 
-		// ---- guild hall: supply every 8 hours, alms every 4 hours ----
+		// ---- guild hall: the stand-in's one guild; supply every GameData.SupplyHours for contribution (dkp),
+		// alms every 4 hours (priced as config "alms": 1 money, 2 and 3 gems) ----
+
+		int guildExp;
+
+		/// <summary>The guild's level: its total exp reaches config level's "guild" (1000 × (level + 1)) to rise.</summary>
+		int GuildLevel() {
+			int lv = 1;
+			while (lv < GameData.MaxLevel && guildExp >= 1000 * (lv + 1)) lv++;
+			return lv;
+		}
 
 		object GuildSupply(Request r) {
 			Player p = r.Player;
 			if (DateTime.Now < p.SupplyClock) return Fail("InCd");
-			p.SupplyClock = DateTime.Now.AddHours(8);
-			p.Money += 1000;
+			if (p.GuildDkp < GameData.SupplyDkp) return Fail("DkpNotEnough");
+			p.GuildDkp -= GameData.SupplyDkp;
+			p.SupplyClock = DateTime.Now.AddHours(GameData.SupplyHours);
+			p.Badge += GameData.SupplyBadge(GuildLevel());
+			p.Sp += GameData.SupplySp(GuildLevel());
 			Dictionary<string, object> d = Ok(p);
-			d["money_add"] = "1000";
-			d["supply"] = S(8 * 3600);
+			d["dkp"] = S(p.GuildDkp);
+			d["supply"] = S(GameData.SupplyHours * 3600);
 			return d;
 		}
 
 		object GuildAlms(Request r) {
 			Player p = r.Player;
-			int id = Math.Max(1, r.Int("alms_id"));
-			int cost = 1000 * id;
+			int id = r.Int("alms_id");
+			if (id < 1 || id >= GameData.Alms.Length) return Fail("ParamError");
+			var alms = GameData.Alms[id];
 			if (DateTime.Now < p.AlmsClock) return Fail("InCd");
-			if (p.Money < cost) return Fail("MoneyNotEnough");
-			p.Money -= cost;
+			if (alms.gem ? p.Gem < alms.cost : p.Money < alms.cost) return Fail(alms.gem ? "GemNotEnough" : "MoneyNotEnough");
+			if (alms.gem) { p.Gem -= alms.cost; p.ConsumeTotal += alms.cost; } else p.Money -= alms.cost;
 			p.AlmsClock = DateTime.Now.AddHours(4);
-			p.GuildDkp += 10 * id;
+			p.GuildDkp += alms.dkp;
+			guildExp += alms.exp;
 			Dictionary<string, object> d = Ok(p);
 			d["next"] = S(4 * 3600);
-			d["gexp"] = S(Players.Values.Sum(x => x.GuildDkp));
-			d["dkp_chg"] = S(10 * id);
+			d["gexp"] = S(guildExp);
+			d["dkp"] = S(p.GuildDkp);
+			d["dkp_chg"] = S(alms.dkp);
 			d["dkp_rank"] = Players.Values.OrderByDescending(x => x.GuildDkp).Take(3).Select(x => (object)D("name", x.Name, "dkp", S(x.GuildDkp))).ToList();
 			return d;
 		}

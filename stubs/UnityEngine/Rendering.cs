@@ -138,7 +138,8 @@ namespace UnityEngine
 			return true;
 		}
 
-		// The pixels as a PNG file (RGBA, 8 bits a channel).
+		// The pixels as a PNG file (RGBA, 8 bits a channel), stored without compression: a blank
+		// stand-in picture keeps the file size of its pixels, as a real picture would.
 		public byte[] EncodeToPNG()
 		{
 			Color32[] px = Pixels();
@@ -153,7 +154,7 @@ namespace UnityEngine
 				WriteChunk(png, "IHDR", header);
 				using (MemoryStream raw = new MemoryStream())
 				{
-					using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
+					using (ZLibStream z = new ZLibStream(raw, CompressionLevel.NoCompression, true))
 					{
 						byte[] row = new byte[1 + width * 4];
 						// PNG rows run from the top; the texture's from the bottom.

@@ -1,0 +1,367 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J11 strengthen a part, J12 parts warehouse, J13 assemble a unit, J33 shard snatch.
+public class EquipmentTests : GameTest
+{
+	public EquipmentTests(ServerFixture f) : base(f) { }
+
+	// ---- small builders: the scene objects these screens hold ----
+
+	static GameObject Go(string name, Transform parent)
+	{
+		return Scenes.Make(name, parent);
+	}
+
+	static T Add<T>(string name, Transform parent) where T : Component
+	{
+		return Scenes.Make<T>(name, parent);
+	}
+
+	static UILabel[] Labels(string name, int count, Transform parent)
+	{
+		return Enumerable.Range(0, count).Select(i => Add<UILabel>(name + i, parent)).ToArray();
+	}
+
+	static GameObject[] Gos(string name, int count, Transform parent)
+	{
+		return Enumerable.Range(0, count).Select(i => Go(name + i, parent)).ToArray();
+	}
+
+	// The hidden icon every list clones its icons from.
+	static void IconTemplate()
+	{
+		Scenes.Build<GenricIcon>("GenricIconTemplate", g => {
+			g.iconBG = Add<UITexture>("IconBG", g.transform);
+			g.icon = Add<UITexture>("Icon", g.transform);
+			g.info = Add<UILabel>("Info", g.transform);
+		});
+	}
+
+	// The items the scene's item manager lists (the server's item keys).
+	static void ShopItems()
+	{
+		foreach (string key in new[] { "UPART_1", "UDRV_1", "SP_1", "VOUCHER_M" })
+			ItemManager.singleTon.myItems.Add(new ConsumeItem { key = key });
+		ItemManager.singleTon.Inti();
+	}
+
+	// Taps the button of the popup on screen that answers with this name.
+	static void AnswerPopup(string button)
+	{
+		PopupButton tap = PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<PopupButton>().First(b => b.buttonName == button);
+		UICamera.Tap(tap.gameObject);
+	}
+
+	// True once the game sent this address and shows a popup other than the waiting spinner.
+	bool SentAndShows(string path)
+	{
+		return server.LastRequest(path) != null && PopupManager.singleTon && PopupManager.singleTon.curCall != null && PopupManager.singleTon.curCall.kind != "Asshole";
+	}
+
+	string Sent()
+	{
+		return string.Join(",", server.RequestLog.Skip(server.RequestLog.Count - 3).Select(r => r.Path)) + " popup: " + PopupText();
+	}
+
+	static EquipInstance ClientPart(string id)
+	{
+		return PlayerData.singleTon.GetAllParts(true, null).FirstOrDefault(e => e.webId == id);
+	}
+
+	string ServerPartId(string type)
+	{
+		return ServerPlayer().Parts.Values.First(p => p.Type == type).Id;
+	}
+
+	// ---- J11: strengthen a part (driver upgrade with books) ----
+
+	static StrengthenManager StrengthenScreen()
+	{
+		return Scenes.Build<StrengthenManager>("StrengthenManager", s => {
+			Transform t = s.transform;
+			s.myRoot = Go("Root", t);
+			s.myCamera = Add<Camera>("Camera", t);
+			s.background = Gos("Background", 2, t);
+			s.RootGroups = Gos("RootGroup", 5, t);
+			s.upgradeDisassemblePanel = Add<UIPanel>("DisassemblePanel", t);
+			s.upgradeResultPanel = Add<UIPanel>("ResultPanel", t);
+			s.equipStars = Gos("EquipStar", 5, t);
+			s.driverStars = Gos("DriverStar", 5, t);
+			s.driverStars[1].transform.localPosition = new Vector3(30, 0, 0);
+			s.driverName = Add<UILabel>("DriverName", t);
+			s.driverIconPicture = Add<UITexture>("DriverIcon", t);
+			s.driverIconPicture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+			s.driverInfo1 = Labels("DriverInfo1_", 6, t);
+			s.driverInfo2 = Labels("DriverInfo2_", 6, t);
+			s.driverUpgradeJiantou = Gos("DriverArrow", 6, t);
+			s.driverSurBookNum = Add<UILabel>("BooksOwned", t);
+			s.driverCurBookNum = Add<UILabel>("BooksUsed", t);
+			s.driverXHJQ = Add<UILabel>("DriverCost", t);
+			GameObject anim = Go("UpgradeAnim", t);
+			anim.SetActive(false);
+			anim.AddComponent<Animation>();
+			UpgradeAnimListener listener = anim.AddComponent<UpgradeAnimListener>();
+			listener.lightObject = Go("Light", anim.transform);
+			listener.lightObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent Colored"));
+			listener.cameraBloom = anim.AddComponent<FastBloom>();
+			s.upgradeAnimSpt = listener;
+		});
+	}
+
+	[Fact]
+	public void DriverUpgradeUsesBooksAndRaisesTheDriverLevelAsTheServerComputed()
+	{
+		LoginToMenu();
+		ServerPlayer().Level = 5;
+		ServerPlayer().Props["UDRV_1"] = 3;
+		PlayerData.singleTon.playerLevel = 5;
+		ShopItems();
+		ItemManager.singleTon.SetItemsCount(new Hashtable { { "UDRV_1", "3" } }, false);
+		EquipInstance driver = ClientPart(ServerPartId("DRV-D01"));
+		StrengthenManager screen = StrengthenScreen();
+		Engine.Step();
+
+		screen.UpgradeDriver(driver);
+		Assert.True(RunUntil(() => screen.driverSurBookNum.text == "3" && screen.driverCurBookNum.text == "1"));
+		Assert.True(screen.RootGroups[2].activeSelf);
+		screen.gameObject.SendMessage("ConfirmUpgradeDriver");
+		Assert.True(RunUntil(() => screen.driverSurBookNum.text == "2" && !UICamera.noFuckingControl), Sent());
+
+		Assert.Equal("UDRV_1:1", server.LastRequest("equip/teqp/upgrade_driver/").Form["prop_use"]);
+		Assert.Equal(2, ServerPlayer().Parts[driver.webId].Level);
+		Assert.Equal(2, driver.myLevel);
+		Assert.EndsWith("2", screen.driverInfo1[0].text);
+		Assert.Equal(2, ItemManager.singleTon.myItemDic["UDRV_1"].count);
+	}
+
+	// ---- J12: parts warehouse (sell, extend storage) ----
+
+	static PartManagementManager WarehouseSellScreen(int stroageType)
+	{
+		IconTemplate();
+		PartManagementManager.spOrder = 1;
+		PartManagementManager.stroageType = stroageType;
+		return Scenes.Build<PartManagementManager>("PartManagementManager", m => {
+			Transform t = m.transform;
+			m.titleLabel1 = Add<UILabel>("Title1", t);
+			m.titleLabel2 = Add<UILabel>("Title2", t);
+			m.titleLabel3 = Add<UILabel>("Title3", t);
+			m.stroageDisplayer = Scenes.Build<WarehouseCountDisplayer>("Count", d => d.myTextMesh = Add<UILabel>("Label", d.transform), t);
+			m.stroageDisplayer2 = Scenes.Build<WarehouseCountDisplayer>("Count2", d => d.myTextMesh = Add<UILabel>("Label", d.transform), t);
+			m.shardIcon = Gos("ShardIcon", 3, t);
+			m.sellRoot = Go("SellRoot", t);
+			m.upgradeTargetRootGO = Go("UpgradeTargetRoot", t);
+			m.exchangeRootGO = Go("ExchangeRoot", t);
+			m.labelGroup = Go("LabelGroup", t);
+			m.sellTipGroup = Go("SellTip", m.sellRoot.transform);
+			m.SellConfirmGroup = Go("SellConfirm", m.sellRoot.transform);
+			m.SellConfirmButtonLabel = Add<UILabel>("SellConfirmLabel", m.SellConfirmGroup.transform);
+			m.sellConformInfo = Add<TextMesh>("SellInfo", m.SellConfirmGroup.transform);
+			m.SellRootPanel = Add<UIPanel>("SellPanel", m.sellRoot.transform);
+			m.upgradeTargetPanel = Add<UIPanel>("UpgradeTargetPanel", t);
+			m.exchangeRootPanel = Add<UIPanel>("ExchangePanel", t);
+			m.sellPartRootTable = Add<UITable>("SellTable", m.SellRootPanel.transform);
+			m.sellPartRoot = m.sellPartRootTable.transform;
+			GameObject row = Go("SellPart", t);
+			row.SetActive(false);
+			row.AddComponent<BoxCollider>();
+			SellPartDisplayer d2 = row.AddComponent<SellPartDisplayer>();
+			d2.myTF = row.transform;
+			d2.myHideWidgets = new UIWidget[0];
+			d2.myIconAnchor = Go("IconAnchor", row.transform).transform;
+			d2.nameLabel = Add<UILabel>("Name", row.transform);
+			d2.priceLabel = Add<UILabel>("Price", row.transform);
+			d2.levelLabel = Add<UILabel>("Level", row.transform);
+			d2.infoLabel = Labels("Info", 3, row.transform);
+			d2.bg = Add<UISprite>("Bg", row.transform);
+			d2.bg.spriteName = "newButton_part";
+			d2.btnBg = Gos("ButtonBg", 2, row.transform);
+			m.SellPartPrefab = d2;
+		});
+	}
+
+	[Fact]
+	public void SellingADriverFromTheBarracksRemovesItAndPaysItsPrice()
+	{
+		LoginToMenu();
+		string driverId = ServerPartId("DRV-D01");
+		int money = ServerPlayer().Money;
+		PartManagementManager screen = WarehouseSellScreen(2);
+		Assert.True(RunUntil(() => screen.sellPartRoot.childCount == 1 && screen.stroageDisplayer.myTextMesh.text.EndsWith("1/10")));
+		SellPartDisplayer row = screen.sellPartRoot.GetChild(0).GetComponent<SellPartDisplayer>();
+		Assert.Equal(driverId, row.myEquip.webId);
+
+		Tap(row.gameObject);
+		Assert.Equal(new[] { row.myEquip }, screen.sellParts);
+		Assert.EndsWith("100", screen.sellConformInfo.text);
+		screen.gameObject.SendMessage("ConfirmSell");
+		Assert.True(RunUntil(() => SentAndShows("equip/teqp/sell/")), Sent());
+
+		Assert.Equal(driverId, server.LastRequest("equip/teqp/sell/").Form["tpkg_id_list"]);
+		Assert.False(ServerPlayer().Parts.ContainsKey(driverId));
+		Assert.Equal(money + 100, ServerPlayer().Money);
+		Assert.Equal(money + 100, PlayerData.singleTon.playerMoney);
+		Assert.Null(ClientPart(driverId));
+		Assert.True(RunUntil(() => screen.sellPartRoot.childCount == 0 && screen.stroageDisplayer.myTextMesh.text.EndsWith("0/10")));
+	}
+
+	[Fact]
+	public void ExtendingTheGarageTakesTheShownGemsAndAddsPlaces()
+	{
+		LoginToMenu();
+		int gem = ServerPlayer().Gem, max = PlayerData.singleTon.GetPlayerPartsMax(0), price = PlayerData.extendPrice[0];
+		Tap(Scenes.Make<ExtendStroage>("ExtendButton").gameObject);
+		Assert.True(RunUntil(() => PopupText() != null));
+		AnswerPopup(LocLang.GetLocString("_Yes"));
+		Assert.True(RunUntil(() => PlayerData.singleTon.GetPlayerPartsMax(0) > max), Sent());
+
+		Assert.Equal("epkg", server.LastRequest("equip/extpkg/").Form["p_type"]);
+		Assert.Equal(gem - price, ServerPlayer().Gem);
+		Assert.Equal(gem - price, PlayerData.singleTon.playerGem);
+		Assert.Equal(max + PlayerData.extendSize[0], PlayerData.singleTon.GetPlayerPartsMax(0));
+		Assert.Equal(ServerPlayer().PackageSize[0], PlayerData.singleTon.GetPlayerPartsMax(0));
+		Assert.True(PlayerData.extendPrice[0] > price);
+	}
+
+	[Fact]
+	public void ExtendingWithoutEnoughGemsSendsNothing()
+	{
+		LoginToMenu();
+		ServerPlayer().Gem = 0;
+		PlayerData.singleTon.playerGem = 0;
+		int max = PlayerData.singleTon.GetPlayerPartsMax(0);
+		Tap(Scenes.Make<ExtendStroage>("ExtendButton").gameObject);
+		Assert.True(RunUntil(() => PopupText() != null));
+		AnswerPopup(LocLang.GetLocString("_Yes"));
+		// The game's gem-low popup, which offers the top-up.
+		Assert.True(RunUntil(() => PopupManager.singleTon.curCall != null && PopupManager.singleTon.curCall.callBackMethod == "TestAddGem"));
+		Engine.RunFor(1f);
+
+		Assert.Null(server.LastRequest("equip/extpkg/"));
+		Assert.Equal(max, PlayerData.singleTon.GetPlayerPartsMax(0));
+		Assert.Equal(30, ServerPlayer().PackageSize[0]);
+	}
+
+	// ---- J13: assemble a unit (one-key equip) ----
+
+	static UnityAssemblyManager AssemblyScreen()
+	{
+		IconTemplate();
+		return Scenes.Build<UnityAssemblyManager>("UnityAssemblyManager", a => {
+			Transform t = a.transform;
+			a.unitSelectRoot = Go("UnitSelectRoot", t);
+			a.unitAssemblyRoot = Go("UnitAssemblyRoot", t);
+			a.unitChangePartRoot = Go("UnitChangePartRoot", t);
+			a.unitChangePartRoot.SetActive(false);
+			a.SelectablePartRootPanel = Add<UIPanel>("SelectablePanel", a.unitChangePartRoot.transform);
+			a.selectablePartRootTable = Add<UITable>("SelectableTable", a.SelectablePartRootPanel.transform);
+			a.selectablePartRoot = a.selectablePartRootTable.transform;
+			GameObject unit = Go("UnitBase", t);
+			unit.SetActive(false);
+			a.unitBasePrefab = unit.AddComponent<Unit>();
+			a.displayPosition = Go("DisplayPosition", t).transform;
+			a.unitCreatPosition = Go("UnitCreatPosition", t).transform;
+			a.myTagDisplayer = Add<UnitTagDisplayer>("Tags", t);
+			a.starAnchor = Go("StarAnchor", t).transform;
+			a.flagAnchor = Go("FlagAnchor", t).transform;
+			a.meshBGAnchor = Go("MeshBGAnchor", t).transform;
+			a.equipingPartDisplayers = Enumerable.Range(0, 6).Select(i => Scenes.Build<EquipingPartDisplayer>("Slot" + i, d => {
+				d.myIndex = i;
+				d.lockSprite = Go("Lock", d.transform);
+				d.nameLabel = Add<UILabel>("Name", d.transform);
+				d.levelLabel = Add<UILabel>("Level", d.transform);
+				d.infoLabels = Labels("Info", 3, d.transform);
+				d.namelabelFixer = Add<AutoSinkFixer>("NameFixer", d.transform);
+				d.namelabelFixer.myLabel = d.nameLabel;
+				d.unEquipButton = Go("UnEquip", d.transform);
+				d.myIcon = Add<GenricIcon>("Icon", d.transform);
+				d.myNullIcon = Go("NullIcon", d.transform);
+			}, a.unitAssemblyRoot.transform)).ToArray();
+			a.uitPropDisplayer = Labels("Prop", 8, a.unitAssemblyRoot.transform);
+			a.uitEBuffDisplayer = Labels("EBuff", 3, a.unitAssemblyRoot.transform);
+		});
+	}
+
+	[Fact]
+	public void OneKeyEquipPutsTheLooseDriverOnTheUnit()
+	{
+		LoginToMenu();
+		string driverId = ServerPartId("DRV-D01");
+		UnityAssemblyManager screen = AssemblyScreen();
+		screen.curUnitEditing = PlayerData.singleTon.playerUnits[0];
+		screen.curUnitIndex = 0;
+		Engine.Step();
+
+		screen.gameObject.SendMessage("OneClickEquip");
+		Assert.True(RunUntil(() => screen.curUnitEditing.myParts.Count > 5 && screen.curUnitEditing.myParts[5]), "one key: " + PopupText());
+
+		Assert.Equal(driverId, ServerPlayer().Tanks["0"]["5"]);
+		Assert.Equal(driverId, screen.curUnitEditing.myParts[5].webId);
+		Assert.Empty(PlayerData.singleTon.GetAllParts(false, "Driver"));
+		Assert.Equal(screen.curUnitEditing.myParts[5].RefleshNguiColorName(false), screen.equipingPartDisplayers[5].nameLabel.text);
+	}
+
+	// ---- J33: shard snatch (combine shards into a part) ----
+
+	static DuoBaoManager ShardSnatchScreen(string path)
+	{
+		IconTemplate();
+		DuoBaoManager.in_ToDuoBaoPath = path;
+		DuoBaoManager.attackScreenReturn = false;
+		return Scenes.Build<DuoBaoManager>("DuoBaoManager", m => {
+			Transform t = m.transform;
+			m.shardShowRoot = Go("ShardShow", t);
+			m.qiangDuoRoot = Go("QiangDuo", t);
+			m.shardDisplayRootTable = Add<UITable>("ShardTable", m.shardShowRoot.transform);
+			m.shardDisplayRoot = m.shardDisplayRootTable.transform;
+			GameObject card = Go("ShardCard", t);
+			card.SetActive(false);
+			DuoBaoShardDisplayer d = card.AddComponent<DuoBaoShardDisplayer>();
+			d.myTF = card.transform;
+			d.iconBG = Add<UITexture>("IconBG", card.transform);
+			d.icon = Add<UITexture>("Icon", card.transform);
+			d.nameLabel = Add<UILabel>("Name", card.transform);
+			d.infoLabel1 = Add<UILabel>("Owned", card.transform);
+			d.infoLabel2 = Add<UILabel>("Need", card.transform);
+			GameObject combine = Go("Combine", card.transform);
+			combine.AddComponent<BoxCollider>();
+			d.heChengButtonLabel = Add<UILabel>("Label", combine.transform);
+			d.qingDuoButtonLabel = Add<UILabel>("SnatchLabel", Go("Snatch", card.transform).transform);
+			d.bg = Add<UISprite>("Bg", card.transform);
+			m.shardDisplayPrefab = d;
+		});
+	}
+
+	[Fact]
+	public void CombiningEnoughShardsBuildsThePart()
+	{
+		LoginToMenu();
+		ServerPlayer().Chips["TANK-G01"] = 12;
+		PlayerData.singleTon.SetShardsCount(new Hashtable { { "TANK-G01", "12" } });
+		int parts = ServerPlayer().Parts.Count;
+		// The turret stats the scene's part library lists.
+		RandomEquipManager.singleTon.baseDataDic["Turret"].basicProps = new[] { new BaseProp { key = "damage1" } };
+		DuoBaoManager screen = ShardSnatchScreen("Turret");
+		Engine.Run(2);
+		DuoBaoShardDisplayer card = screen.shardDisplayRoot.GetComponentsInChildren<DuoBaoShardDisplayer>().First(c => c.myShard.myShardIndex == "TANK-G01");
+		Assert.True(card.heChengButtonLabel.transform.parent.collider.enabled);
+		Assert.EndsWith("12", card.infoLabel1.text);
+
+		card.gameObject.SendMessage("OnClickButHeCheng");
+		Assert.True(RunUntil(() => SentAndShows("equip/synth_tchip/")), Sent());
+
+		Assert.Equal("TANK-G01", server.LastRequest("equip/synth_tchip/").Form["tchip_id"]);
+		Assert.Equal(2, ServerPlayer().Chips["TANK-G01"]);
+		Assert.Equal(parts + 1, ServerPlayer().Parts.Count);
+		string newId = ServerPlayer().Parts.Keys.Last();
+		Assert.Single(PlayerData.singleTon.playerParts, e => e.webId == newId);
+		Assert.Contains(ClientPart(newId).RefleshName(), PopupText());
+		Assert.Equal(2, PlayerData.singleTon.partShardsDic["TANK-G01"].myShardCount);
+		Engine.Run(2);
+		card = screen.shardDisplayRoot.GetComponentsInChildren<DuoBaoShardDisplayer>().First(c => c.myShard.myShardIndex == "TANK-G01");
+		Assert.False(card.heChengButtonLabel.transform.parent.collider.enabled);
+	}
+}

@@ -1,0 +1,468 @@
+// Campaign map, elite levels, sweep, PvP arena: the level screens built as their scenes hold them,
+// driven by taps and button messages, checked against what the game computed and the server got.
+using System;
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests : GameTest
+{
+	public LevelTests(ServerFixture f) : base(f) { }
+
+	static UILabel Label(string name, Transform parent) { return Scenes.Make<UILabel>(name, parent); }
+
+	// A prefab of the scene: an inactive object holding the component, filled before it is copied.
+	static T Prefab<T>(string name, Transform parent, Action<T> fill) where T : Component
+	{
+		GameObject go = Scenes.Make(name, parent);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		fill(c);
+		return c;
+	}
+
+	static LevelDisplayer LevelPrefab(string name, Transform parent)
+	{
+		return Prefab<LevelDisplayer>(name, parent, d => {
+			d.myTF = d.transform;
+			d.nameLabel = Label("Name", d.myTF);
+			d.attackCostLabel = Label("Cost", d.myTF);
+			d.incomeLabel = Label("Income", d.myTF);
+			d.myProgressLabel = Label("Progress", d.myTF);
+			d.halfStar = Scenes.Make<UIFilledSprite>("HalfStar", d.myTF);
+			d.eIcons = new Transform[0];
+		});
+	}
+
+	static BattleAllieDisplayer AlliePrefab(Transform parent)
+	{
+		return Prefab<BattleAllieDisplayer>("AllieDisplayer", parent, d => {
+			d.myTF = d.transform;
+			d.avatarSprite = Scenes.Make<UISprite>("Avatar", d.myTF);
+			d.nameLabel = Label("Name", d.myTF);
+			d.infoLabel1 = Label("Info1", d.myTF);
+			d.infoLabel2 = Label("Info2", d.myTF);
+			d.infoLabel3 = Label("Info3", d.myTF);
+			d.myReporter = Scenes.Make<TurtPosReporter>("Reporter", d.myTF);
+			d.myReporter.enabled = false;
+		});
+	}
+
+	static void RegisterLevelSelect()
+	{
+		// A fresh game: no camp was opened before (the static outlives the engine reset).
+		LevelSelectManager.selectCamp = null;
+		Engine.RegisterScene("LevelSelect", () => Scenes.Build<LevelSelectManager>("LevelSelectManager", m => {
+			Transform t = m.transform;
+			m.maskCamera = Scenes.Make<Camera>("MaskCamera", t);
+			m.campSelectRoot = Scenes.Make("CampSelect", t);
+			m.campDisplayRootTable = Scenes.Make<UITable>("CampTable", m.campSelectRoot.transform);
+			m.campDisplayRoot = m.campDisplayRootTable.transform;
+			m.campDisplayPrefab = Prefab<CampDisplayer>("CampDisplayer", t, d => {
+				d.myTF = d.transform;
+				d.nameLabel = Label("Name", d.myTF);
+				d.occupyLabel = Label("Occupy", d.myTF);
+				d.attackCostLabel = Label("Tax", d.myTF);
+				d.incomeLabel = Label("Oil", d.myTF);
+				d.myReporter = Scenes.Make<TurtPosReporter>("Reporter", d.myTF);
+				d.myReporter.enabled = false;
+			});
+			m.levelSelectRoot = Scenes.Make("LevelSelect", t);
+			m.levelDisplayRootTable = Scenes.Make<UITable>("LevelTable", m.levelSelectRoot.transform);
+			m.levelDisplayRoot = m.levelDisplayRootTable.transform;
+			m.levelDisplayDragPanel = Scenes.Make<UIDraggablePanel>("LevelPanel", m.levelSelectRoot.transform);
+			m.levelDisplayPrefab = LevelPrefab("LevelDisplayer", t);
+			m.campAwardDisplayer = Scenes.Build<CampAwardDisplayer>("CampAward", a => {
+				a.awardIcons = new UISprite[3];
+				a.awardProgressBar = new UISprite[3];
+				a.statRequirLabel = new UILabel[3];
+				for (int i = 0; i < 3; i++) {
+					a.awardIcons[i] = Scenes.Make<UISprite>("Box" + i, a.transform);
+					a.awardProgressBar[i] = Scenes.Make<UISprite>("Bar" + i, a.transform);
+					a.statRequirLabel[i] = Label("Need" + i, a.transform);
+				}
+				a.statLabel = Label("Stat", a.transform);
+			}, m.levelSelectRoot.transform);
+			m.allieSelectRoot = Scenes.Make("AllieSelect", t);
+			m.allieDisplayRootTable = Scenes.Make<UITable>("AllieTable", m.allieSelectRoot.transform);
+			m.allieDisplayRoot = m.allieDisplayRootTable.transform;
+			m.allieDisplayPrefab = AlliePrefab(t);
+		}));
+	}
+
+	static void TapPopupButton(string text)
+	{
+		Assert.True(PopupManager.IsDisplaying(), "no popup");
+		Transform button = PopupManager.singleTon.curDisPlayObj.transform.Find("Button" + text);
+		Assert.NotNull(button);
+		Tap(button.gameObject);
+	}
+
+	// The boot's "server error, retry" popup for the language pack (static/cli/SLZHExtLang.txt is
+	// absent from the repo, so the server answers 404) stays over the lobby: put it away.
+	static void CloseBootPopup()
+	{
+		while (PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.callBackMethod == "RetryServerList") {
+			PopupManager.singleTon.CloseCurrent();
+			PopupManager.singleTon.ShowNext();
+		}
+	}
+
+	// Another account on the server, so that the ally and opponent lists are never empty.
+	void EnsureSecondPlayer()
+	{
+		if (server.Players.Count >= 2) return;
+		LoginToMenu("Wingman");
+		Engine.Reset();
+		GlobalOption.playerUdid = string.Empty;
+		GlobalOption.usingPlayerAccount = false;
+		Scenes.Setup(server.BaseUrl);
+	}
+
+	// The award window the sweep and chests pop, as the award scene object holds it.
+	static void FillAwardWindow()
+	{
+		AwardDisplayer award = AwardDisplayer.singleTon;
+		if (award.windowPrefab) return;
+		award.windowPrefab = Prefab<AwardWindow>("AwardWindow", award.transform, w => {
+			Transform t = w.transform;
+			w.root0 = Scenes.Make("Root0", t).transform;
+			w.root1 = Scenes.Make("Root1", w.root0).transform;
+			w.root2 = Scenes.Make("Root2", w.root1).transform;
+			w.root3 = Scenes.Make("Root3", w.root2).transform;
+			w.root4 = Scenes.Make("Root4", w.root3).transform;
+			w.bgTexture = Scenes.Make("Bg", t).transform;
+			w.titleLabel = Label("Title", w.root4);
+			w.titleTexture = Scenes.Make<UITexture>("TitleTexture", w.root4);
+			w.textLabel = new[] { Label("Text0", w.root3), Label("Text1", w.root3) };
+			w.expBarGroup = Scenes.Make("ExpBar", w.root2);
+			w.expBar = Scenes.Make<UISlider>("Slider", w.expBarGroup.transform);
+			w.expBarText = Label("ExpText", w.expBarGroup.transform);
+			w.expBarGroup.SetActive(false);
+			w.itemsGroup = Scenes.Make("Items", w.root1);
+			w.itemsBg = Scenes.Make("ItemsBg", w.itemsGroup.transform).transform;
+			w.itemsPanel = Scenes.Make<UIPanel>("ItemsPanel", w.itemsGroup.transform);
+			w.itemsAnchor = Scenes.Make("ItemsAnchor", w.itemsPanel.transform).transform;
+			w.itemDragPanel = Scenes.Make<UIDraggablePanel>("ItemsDrag", w.itemsGroup.transform);
+			w.gameTip = Label("Tip", w.itemsGroup.transform);
+			w.itemsGroup.SetActive(false);
+			w.confirmButtonGroup = Scenes.Make("Confirm", w.root0);
+			w.confirmButtonCollider = Scenes.Make<BoxCollider>("ConfirmButton", w.confirmButtonGroup.transform);
+			w.confirmButtonText = Label("ConfirmText", w.confirmButtonGroup.transform);
+			w.victoryButton = Scenes.Make("Victory", w.confirmButtonGroup.transform);
+			w.loseButton = Scenes.Make("Lose", w.confirmButtonGroup.transform);
+		});
+		GameObject levelUp = Scenes.Make("LevelUpRoot", award.transform);
+		award.levelupWindowGroup = Scenes.Make("LevelUpWindow", levelUp.transform);
+		award.levelupWindowText = Scenes.Make<TextMesh>("LevelUpText", award.levelupWindowGroup.transform);
+		levelUp.SetActive(false);
+	}
+
+	[Fact]
+	public void CampaignMapListsCampsAndLevelsAndStartsALevelWithAnAlly()
+	{
+		EnsureSecondPlayer();
+		LoginToMenu();
+		RegisterLevelSelect();
+		Application.LoadLevel("LevelSelect");
+		LevelSelectManager manager = LevelSelectManager.singleTon;
+		Assert.True(RunUntil(() => manager.campDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		CampDisplayer camp = manager.campDisplayRoot.GetChild(0).GetComponent<CampDisplayer>();
+		CampainData first = LevelManager.singleTon.myCampains[0];
+		Assert.Same(first, camp.myCamp);
+		Assert.Equal("0/" + first.thisCampTotalProgress, camp.occupyLabel.text);
+
+		Tap(camp.gameObject);
+		Assert.True(RunUntil(() => manager.levelSelectRoot.activeSelf && manager.levelDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		Assert.False(manager.campSelectRoot.activeSelf);
+		Assert.Equal("0/" + first.thisCampTotalProgress, manager.campAwardDisplayer.statLabel.text);
+		Assert.Equal("box00", manager.campAwardDisplayer.awardIcons[0].spriteName);
+		LevelDisplayer level = manager.levelDisplayRoot.GetChild(0).GetComponent<LevelDisplayer>();
+		Assert.Equal("1_1", level.myLevel.levelIndex);
+		Assert.StartsWith("1 - 1", level.nameLabel.text);
+
+		double energy = PlayerData.singleTon.playerEnergy;
+		level.gameObject.SendMessage("OnClickToBattle");
+		Assert.True(RunUntil(() => manager.allieDisplayRoot.childCount > 0));
+		BattleAllieDisplayer allie = manager.allieDisplayRoot.GetChild(0).GetComponent<BattleAllieDisplayer>();
+		Assert.Equal(allie.myFd.nickName, allie.nameLabel.text);
+		allie.gameObject.SendMessage("OnClickBut1");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), PopupText());
+
+		var form = server.LastRequest("instance/preprocess/").Form;
+		Assert.Equal("1_1", form["tollgate_id"]);
+		Assert.Equal(allie.myFd.userID, form["fid"]);
+		Assert.Same(level.myLevel, GlobalOption.selectedLevel);
+		Assert.Same(allie.myFd, GlobalOption.selectedFriend);
+		Assert.InRange(PlayerData.singleTon.playerEnergy, energy - level.myLevel.levelEnergyCost - 0.5, energy - level.myLevel.levelEnergyCost + 0.5);
+		Assert.InRange(ServerPlayer().Sp, PlayerData.singleTon.playerEnergy - 0.5, PlayerData.singleTon.playerEnergy + 0.5);
+	}
+
+	[Fact]
+	public void EliteLevelsCountTheDaysBattlesAndBuyMore()
+	{
+		LoginToMenu();
+		Engine.RegisterScene("Elite", () => {
+			Scenes.Build<EliteLevelManager>("EliteLevelManager", m => {
+				Transform t = m.transform;
+				m.campSelectRoot = Scenes.Make("CampSelect", t);
+				m.campDisplayPanel = Scenes.Make<UIPanel>("CampPanel", m.campSelectRoot.transform);
+				m.campDisplayDragPanel = m.campDisplayPanel.gameObject.AddComponent<UIDraggablePanel>();
+				m.campDisplayRootTable = Scenes.Make<UITable>("CampTable", m.campDisplayPanel.transform);
+				m.campDisplayRoot = m.campDisplayRootTable.transform;
+				m.levelSelectRoot = Scenes.Make("LevelSelect", t);
+				m.levelDisplayPanel = Scenes.Make<UIPanel>("LevelPanel", m.levelSelectRoot.transform);
+				m.allieSelectRoot = Scenes.Make("AllieSelect", t);
+				m.allieDisplayPanel = Scenes.Make<UIPanel>("AlliePanel", m.allieSelectRoot.transform);
+				m.allieDisplayRootTable = Scenes.Make<UITable>("AllieTable", m.allieDisplayPanel.transform);
+				m.allieDisplayRoot = m.allieDisplayRootTable.transform;
+				m.levelDisplayPrefab = LevelPrefab("EliteDisplayer", t);
+				m.levelNullDisplayPrefab = LevelPrefab("EliteNullDisplayer", t);
+				m.levelNullDisplayPrefab.isNull = true;
+				m.allieDisplayPrefab = AlliePrefab(t);
+			});
+			Scenes.Build<EliteCounter>("EliteCounter", c => {
+				c.counterLabel = Label("Counter", c.transform);
+				c.purchaseButton = Scenes.Make("PurchaseButton", c.transform);
+			});
+		});
+		Application.LoadLevel("Elite");
+		EliteLevelManager manager = GameObject.Find("EliteLevelManager").GetComponent<EliteLevelManager>();
+		EliteCounter counter = GameObject.Find("EliteCounter").GetComponent<EliteCounter>();
+		Assert.True(RunUntil(() => manager.campDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		// The first elite level waits for the camp's normal levels: one locked entry.
+		LevelDisplayer locked = manager.campDisplayRoot.GetChild(0).GetComponent<LevelDisplayer>();
+		Assert.Equal(1, manager.campDisplayRoot.childCount);
+		Assert.True(locked.isNull);
+		Assert.Contains(LocLang.GetLocString(LevelManager.singleTon.myCampains[0].GetCampName()), locked.attackCostLabel.text);
+		Assert.Equal(LocLang.GetLocString("Level_EliteBattleCounter").Replace("{amount}", "3"), counter.counterLabel.text);
+		Assert.False(counter.purchaseButton.activeSelf);
+
+		// The day's elite battles are used up (as the server counts them).
+		ServerPlayer().EliteBattles = 3;
+		LevelManager.singleTon.eliteLevelBattleRemains = 0;
+		Engine.Step();
+		Assert.Equal(LocLang.GetLocString("Level_EliteBattleOver"), counter.counterLabel.text);
+		Assert.True(counter.purchaseButton.activeSelf);
+		int gem = PlayerData.singleTon.playerGem;
+		int cost = LevelManager.singleTon.eliteLevelPurchaseCost;
+		Assert.True(cost > 0);
+		CloseBootPopup();
+		counter.gameObject.SendMessage("Purchase");
+		Engine.Step();
+		TapPopupButton(LocLang.GetLocString("Level_EliteBattleOverPurchaseWindowBuy"));
+		Assert.True(RunUntil(() => server.LastRequest("tollgate/pve/elite_extend/") != null && LevelManager.singleTon.eliteLevelBattleRemains > 0));
+		Engine.Step();
+		Assert.Equal(3, LevelManager.singleTon.eliteLevelBattleRemains);
+		Assert.Equal(gem - cost, PlayerData.singleTon.playerGem);
+		Assert.Equal(ServerPlayer().Gem, PlayerData.singleTon.playerGem);
+		Assert.Equal(1, ServerPlayer().EliteBought);
+		Assert.Equal(LocLang.GetLocString("Level_EliteBattleCounter").Replace("{amount}", "3"), counter.counterLabel.text);
+		Assert.False(counter.purchaseButton.activeSelf);
+	}
+
+	[Fact]
+	public void SweepRunsAWonLevelSeveralTimes()
+	{
+		LoginToMenu();
+		FillAwardWindow();
+		ServerPlayer().Tollgate["1_1"] = 3;
+		SearchManager search = Scenes.Build<SearchManager>("SearchManager", s => {
+			Transform t = s.transform;
+			s.searchLabel = Label("Times", t);
+			s.searchLeftLabel = Label("Left", t);
+			s.searchIncomeLabel_1 = Label("Oil", t);
+			s.searchIncomeLabel_2 = Label("Money", t);
+			s.searchIncomeLabel_3 = Label("Exp", t);
+			s.searchResultPanel = Scenes.Make<UIPanel>("ResultPanel", t);
+			s.searchResultTable = Scenes.Make<UITable>("ResultTable", s.searchResultPanel.transform);
+			s.searchResultGo = s.searchResultPanel.gameObject;
+		});
+		Assert.True(RunUntil(() => search.timesLeft > 0));
+		Assert.Equal(10, search.timesLeft);
+		Assert.True(search.oneTimeMoney > 0);
+		Assert.EndsWith("\n" + search.oneTimeMoney, search.searchIncomeLabel_2.text);
+
+		search.gameObject.SendMessage("SearchTimeAdd");
+		Assert.Equal("2", search.searchLabel.text);
+		Assert.EndsWith("\n" + 2 * search.oneTimeMoney, search.searchIncomeLabel_2.text);
+		int money = PlayerData.singleTon.playerMoney;
+		double energy = PlayerData.singleTon.playerEnergy;
+		search.gameObject.SendMessage("StartSearch");
+		Assert.True(RunUntil(() => search.timesLeft == 8));
+		Assert.Equal("2", server.LastRequest("tollgate/mopup/").Form["times"]);
+		Assert.Equal(8, ServerPlayer().MopupTimes);
+		Assert.Equal(money + 2 * search.oneTimeMoney, PlayerData.singleTon.playerMoney);
+		Assert.InRange(PlayerData.singleTon.playerEnergy, energy - 2 * search.oneTimeFuel - 0.5, energy - 2 * search.oneTimeFuel + 0.5);
+		Assert.Equal("1", search.searchLabel.text);
+		Assert.Equal(LocLang.GetLocString("SearchManager_Time").Replace("{0}", "8"), search.searchLeftLabel.text);
+		Assert.True(AwardDisplayer.singleTon.curWindow);
+	}
+
+	[Fact]
+	public void ArenaShowsAnOpponentAndChallengesIt()
+	{
+		EnsureSecondPlayer();
+		LoginToMenu();
+		GameServer.Player other = null;
+		foreach (GameServer.Player p in server.Players.Values) if (p.Uid != PlayerData.singleTon.playerId) other = p;
+		Engine.RegisterScene("Pvp", () => {
+			Scenes.Make<PvpManager>("PvpManager");
+			Scenes.Build<PvpDisplayer>("PvpDisplayer", d => {
+				Transform t = d.transform;
+				d.avatarSprite = Scenes.Make<UISprite>("Avatar", t);
+				d.nameLabel = Label("Name", t);
+				d.infoLabel1 = Label("Info1", t);
+				d.infoLabel2 = Label("Info2", t);
+				d.infoLabel3 = Label("Info3", t);
+				d.costLabel = Label("Cost", t);
+				d.rankLabel = Label("Rank", t);
+			});
+		});
+		Application.LoadLevel("Pvp");
+		Engine.Step();
+		// A row of the ranking with the day's award by rank.
+		Hashtable row = new Hashtable { { "nickname", other.Name }, { "element", "1" }, { "level", "3" }, { "all_power", "5400" },
+			{ "elo", new UnityScript.Lang.Array { "7", "1200" } } };
+		FriendData fd = new FriendData();
+		fd.ImportFriendDataNew(other.Uid, row);
+		FriendManager.singleTon.newResultReward = new Hashtable { { "1-10", new UnityScript.Lang.Array { new UnityScript.Lang.Array { "badge", "50" } } },
+			{ "11-50", new UnityScript.Lang.Array { new UnityScript.Lang.Array { "badge", "30" } } } };
+		PvpDisplayer displayer = GameObject.Find("PvpDisplayer").GetComponent<PvpDisplayer>();
+		displayer.Inti(fd);
+		Assert.Equal(other.Name, displayer.nameLabel.text);
+		Assert.Equal(LocLang.GetLocString("Pvp_Ranking") + "\n7", displayer.rankLabel.text);
+		Assert.EndsWith("50", displayer.infoLabel2.text);
+		Assert.Equal("00000007", displayer.gameObject.name);
+
+		displayer.gameObject.SendMessage("OnClickBut1");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), PopupText());
+		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);
+		Assert.Equal(1, GlobalOption.gameMode);
+		Assert.Same(fd, GlobalOption.selectedFriend);
+	}
+
+	[Fact]
+	public void BossEventShowsTheBossAndStartsTheFight()
+	{
+		EnsureSecondPlayer();
+		LoginToMenu();
+		Engine.RegisterScene("PveEventLevelSelect", () => {
+			Scenes.Build<PveEventManager>("PveEventManager", m => {
+				m.eventSelectRoot = Scenes.Make("EventSelect", m.transform);
+				m.allieSelectRoot = Scenes.Make("AllieSelect", m.transform);
+				m.allieDisplayRootTable = Scenes.Make<UITable>("AllieTable", m.allieSelectRoot.transform);
+				m.allieDisplayRoot = m.allieDisplayRootTable.transform;
+				m.allieDisplayPrefab = AlliePrefab(m.transform);
+			});
+		});
+		Application.LoadLevel("PveEventLevelSelect");
+		Engine.Step();
+		PveEventManager manager = PveEventManager.singleTon;
+		PveEventDisplayer displayer = Scenes.Build<PveEventDisplayer>("PveEventDisplayer", d => {
+			Transform t = d.transform;
+			d.nameLabel = Label("Name", t);
+			d.finderLabel = Label("Finder", t);
+			d.damageLabel = Label("Damage", t);
+			d.leftLabel = Label("Left", t);
+			d.costLabel = Label("Cost", t);
+			d.battleButtonSprite = Scenes.Make<UISprite>("Button", t);
+			d.battleTypeLabel = Label("Type", t);
+			d.addScoreLabel = Label("Score", t);
+		}, manager.eventSelectRoot.transform);
+		// A boss this player found: its event row as the event list gives it.
+		CurPveEvent boss = new CurPveEvent();
+		boss.Inti(PlayerData.singleTon.playerId + "_1", new Hashtable { { "id", "boss_1" }, { "escape", "3600" }, { "unit", "" },
+			{ "finder", new UnityScript.Lang.Array { PlayerData.singleTon.playerId, PlayerData.singleTon.playerName } }, { "hurt", new Hashtable() }, { "share", "false" } });
+		displayer.Inti(boss);
+		Engine.Step();
+		LevelData level = LevelManager.singleTon.myEventLevelDic["boss_1"];
+		Assert.Equal(LocLang.GetLocString("Boss_Finder") + "\n" + PlayerData.singleTon.playerName, displayer.finderLabel.text);
+		Assert.Equal(LocLang.GetLocString("Boss_Fight"), displayer.battleTypeLabel.text);
+		Assert.Equal(LocLang.GetLocString("Boss_Cost").Replace("{num}", "" + LevelManager.eventCost), displayer.costLabel.text);
+		Assert.EndsWith("10", displayer.nameLabel.text);
+		Assert.StartsWith(LocLang.GetLocString("Boss_EscapeIn"), displayer.leftLabel.text);
+
+		double energy = PlayerData.singleTon.playerEnergy;
+		displayer.gameObject.SendMessage("OnClickBut1");
+		Assert.True(RunUntil(() => manager.allieDisplayRoot.childCount > 0));
+		Assert.False(manager.eventSelectRoot.activeSelf);
+		BattleAllieDisplayer allie = manager.allieDisplayRoot.GetChild(0).GetComponent<BattleAllieDisplayer>();
+		allie.gameObject.SendMessage("OnClickBut1");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), PopupText());
+		var form = server.LastRequest("instance/preprocess/").Form;
+		Assert.Equal("boss_1", form["tollgate_id"]);
+		Assert.Equal(boss.mykey, form["boss_id"]);
+		Assert.Equal(allie.myFd.userID, form["fid"]);
+		Assert.Equal(3, GlobalOption.gameMode);
+		Assert.Same(boss, GlobalOption.selectEvent);
+		Assert.Same(level, GlobalOption.selectedLevel);
+		Assert.InRange(PlayerData.singleTon.playerEnergy, energy - LevelManager.eventCost - 0.5, energy - LevelManager.eventCost + 0.5);
+	}
+
+	static int Requests(GameServer.Server server, string path) { return server.RequestLog.FindAll(x => x.Path == path).Count; }
+
+	[Fact]
+	public void LevelStartRefusesWithoutBattlesLeftToday()
+	{
+		LoginToMenu();
+		CloseBootPopup();
+		RegisterLevelSelect();
+		Application.LoadLevel("LevelSelect");
+		LevelSelectManager manager = LevelSelectManager.singleTon;
+		Assert.True(RunUntil(() => manager.campDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		Tap(manager.campDisplayRoot.GetChild(0).gameObject);
+		Assert.True(RunUntil(() => manager.levelDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		LevelDisplayer level = manager.levelDisplayRoot.GetChild(0).GetComponent<LevelDisplayer>();
+		int starts = Requests(server, "instance/preprocess/");
+
+		level.myLevel.theLevelBattleCountsRemain = 0;
+		level.gameObject.SendMessage("OnClickToBattle");
+		Engine.Step();
+		Assert.Equal(LocLang.GetLocString("SearchManager_NoTimeLeft"), PopupManager.singleTon.curTextLabel.text);
+		TapPopupButton("OK");
+
+		Assert.True(manager.levelSelectRoot.activeSelf);
+		Assert.False(manager.allieSelectRoot.activeSelf);
+		Assert.NotSame(level.myLevel, GlobalOption.selectedLevel);
+		Assert.Equal(starts, Requests(server, "instance/preprocess/"));
+	}
+
+	[Fact]
+	public void SweepWithNoRunsLeftRefusesAndBuysTenMoreForGems()
+	{
+		LoginToMenu();
+		CloseBootPopup();
+		ServerPlayer().Tollgate["1_1"] = 3;
+		ServerPlayer().MopupTimes = 0;
+		SearchManager search = Scenes.Build<SearchManager>("SearchManager", s => {
+			Transform t = s.transform;
+			s.searchLabel = Label("Times", t);
+			s.searchLeftLabel = Label("Left", t);
+			s.searchIncomeLabel_1 = Label("Oil", t);
+			s.searchIncomeLabel_2 = Label("Money", t);
+			s.searchIncomeLabel_3 = Label("Exp", t);
+			s.searchResultPanel = Scenes.Make<UIPanel>("ResultPanel", t);
+		});
+		Assert.True(RunUntil(() => search.oneTimeMoney > 0));
+		Assert.Equal(LocLang.GetLocString("SearchManager_Time").Replace("{0}", "0"), search.searchLeftLabel.text);
+		int sweeps = Requests(server, "tollgate/mopup/");
+		search.gameObject.SendMessage("StartSearch");
+		Engine.Step();
+		Assert.Equal(LocLang.GetLocString("SearchManager_NoTimeLeft"), PopupManager.singleTon.curTextLabel.text);
+		TapPopupButton("OK");
+		Assert.Equal(sweeps, Requests(server, "tollgate/mopup/"));
+
+		int gem = PlayerData.singleTon.playerGem;
+		int cost = (int)Mathf.Ceil(SearchManager.buyTimeCost * 10);
+		search.gameObject.SendMessage("ClickBuySearchTime");
+		Engine.Step();
+		Assert.Contains("" + cost, PopupManager.singleTon.curTextLabel.text);
+		TapPopupButton(LocLang.GetLocString("_Yes"));
+		Assert.True(RunUntil(() => search.timesLeft == 10));
+		Assert.Equal("10", server.LastRequest("tollgate/buy_mopup/").Form["times"]);
+		Assert.Equal(gem - cost, PlayerData.singleTon.playerGem);
+		Assert.Equal(gem - cost, ServerPlayer().Gem);
+		Assert.Equal(LocLang.GetLocString("SearchManager_Time").Replace("{0}", "10"), search.searchLeftLabel.text);
+	}
+}

@@ -1,0 +1,375 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests : GameTest
+{
+	public ShopTests(ServerFixture f) : base(f) { }
+
+	static int buyers;
+	static readonly string[] ItemKeys = { "UPART_1", "UDRV_1", "SP_1", "VOUCHER_M" };
+
+	// The items ItemManager holds as its inspector lists them (server items, used on the server),
+	// set before login (as LoginToMenu logs in) so the config's prices and the login's counts reach
+	// them.
+	void LoginWithItems()
+	{
+		BootToStart();
+		foreach (string key in ItemKeys)
+			ItemManager.singleTon.myItems.Add(new ConsumeItem { key = key, canPurchase = true, canUse = true, useScene = string.Empty });
+		ItemManager.singleTon.Inti();
+		LoginFromStart();
+	}
+
+	// LoginToMenu's steps after the boot.
+	void LoginFromStart()
+	{
+		Tap(GameObject.Find("GameStartButton"));
+		Assert.True(RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading), "login: " + PopupText());
+		if (Application.loadedLevelName != "Menu") Scenes.CreatePlayer("Buyer" + (++buyers));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading), "create: " + PopupText());
+	}
+
+	static UILabel Label(string name, Transform parent)
+	{
+		return Scenes.Make<UILabel>(name, parent);
+	}
+
+	// The item box screen with one box (the item of key) that reports itself when shown.
+	static ItemUIManager OpenItemBox(string key)
+	{
+		ItemUIManager box = Scenes.Build<ItemUIManager>("ItemUIManager", m => {
+			m.firstGroupOfType = new[] { Scenes.Make<ItemDisplayerGroup>("Group0", m.transform) };
+			m.page = Label("Page", m.transform);
+			m.curCountLabel = Label("Count", m.transform);
+			m.myItemNameLabel = Label("Name", m.transform);
+			m.myItemInfoLabel = Label("Info", m.transform);
+			m.purchaseButton = Scenes.Make("BuyButton", m.transform);
+			m.showInfoButton = Scenes.Make("InfoButton", m.transform);
+			m.useButton = Scenes.Make("UseButton", m.transform);
+			m.useSupplies = Scenes.Make("UseSupplies", m.transform);
+			m.useSuppliesBGTexture = Scenes.Make<UITexture>("UseTexture", m.useSupplies.transform);
+			m.useSuppliesLabel = Label("UseLabel", m.useSupplies.transform);
+			m.useSupplies.SetActive(false);
+		});
+		Scenes.Make<ItemSelectedForItemBox>("Selected", box.transform);
+		Scenes.Build<ItemDisplayerForItemBox>("Box_" + key, b => {
+			b.myKey = key;
+			b.autoReport = true;
+			b.myTexture = Scenes.Make<UITexture>("Texture", b.transform);
+			b.myLabel = Label("Label", b.transform);
+		}, box.firstGroupOfType[0].transform);
+		return box;
+	}
+
+	static T Popup<T>() where T : Component
+	{
+		return PopupManager.IsDisplaying() ? PopupManager.singleTon.curDisPlayObj.GetComponent<T>() : null;
+	}
+
+	static void TapPopupButton(string method)
+	{
+		Tap(PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<PopupButton>().First(b => b.methodName == method).gameObject);
+	}
+
+	[Fact]
+	public void ItemBoxBuysItemsForTheGemsOfTheConfigPriceWithinTheDayLimit()
+	{
+		LoginWithItems();
+		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
+		int owned = item.count, gems = PlayerData.singleTon.playerGem;
+		ItemUIManager box = OpenItemBox("UPART_1");
+		Assert.Same(item, box.myCurItem);
+		Assert.True(box.purchaseButton.activeSelf);
+		Assert.True(RunUntil(() => server.LastRequest("storage/bought_info/") != null && item.todayCanbuy > 0));
+
+		box.gameObject.SendMessage("BuyItem");
+		Assert.True(RunUntil(() => Popup<PopupBuyItem>() != null), "buy window: " + PopupText());
+		TapPopupButton("Add");
+		TapPopupButton("Add");
+		PopupBuyItem window = Popup<PopupBuyItem>();
+		Assert.EndsWith(" 15", window.totalPriceLabel.text);
+		int limit = item.todayCanbuy;
+		TapPopupButton("Confirm");
+		Assert.True(RunUntil(() => item.count == owned + 3), "bought: " + PopupText());
+
+		Assert.Equal("3", server.LastRequest("storage/buy/").Form["num"]);
+		Assert.Equal(gems - 15, ServerPlayer().Gem);
+		Assert.Equal(ServerPlayer().Gem, PlayerData.singleTon.playerGem);
+		Assert.Equal(limit - 3, item.todayCanbuy);
+	}
+
+	// The hidden icon template GenricIcon.IntiAnIcon clones.
+	static void IconTemplate()
+	{
+		Scenes.Build<GenricIcon>("GenricIcon", g => {
+			g.iconBG = Scenes.Make<UITexture>("BG", g.transform);
+			g.icon = Scenes.Make<UITexture>("Icon", g.transform);
+			g.info = Label("Info", g.transform);
+		});
+	}
+
+	// The medal shop screen: one row (a copy of the inactive row prefab) per goods of the config.
+	static AmmShopUIManager OpenMedalShop()
+	{
+		IconTemplate();
+		AmmShopUIManager shop = Scenes.Build<AmmShopUIManager>("AmmShopUIManager", m => {
+			m.itemRoot = Scenes.Make("Items", m.transform).transform;
+			m.itemRootTable = m.itemRoot.gameObject.AddComponent<UITable>();
+			m.itemPrefab = Scenes.Build<AmmItemDisplayer>("AmmItem", d => {
+				d.myTF = d.transform;
+				d.myIconAnchor = Scenes.Make("IconAnchor", d.transform).transform;
+				d.nameLabel = Label("Name", d.transform);
+				d.infoLabel1 = Label("Info1", d.transform);
+				d.infoLabel2 = Label("Info2", d.transform);
+			}, m.transform);
+			m.itemPrefab.gameObject.SetActive(false);
+		});
+		Engine.Step();
+		return shop;
+	}
+
+	static AmmItemDisplayer MedalRow(AmmShopUIManager shop, string key)
+	{
+		return shop.itemRoot.Find(key).GetComponent<AmmItemDisplayer>();
+	}
+
+	[Fact]
+	public void MedalShopExchangesMedalsForTheGoodsOfTheConfig()
+	{
+		LoginWithItems();
+		ServerPlayer().Badge = 25;
+		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
+		int owned = item.count;
+		AmmShopUIManager shop = OpenMedalShop();
+		Assert.Equal(ShopManager.singleTon.ammItems.Count, shop.itemRoot.childCount);
+		AmmItemDisplayer row = MedalRow(shop, "1");
+		Assert.Same(item, row.myIcon.myItem);
+		Assert.EndsWith(" 10", row.infoLabel2.text);
+
+		row.gameObject.SendMessage("GoGet");
+		Assert.True(RunUntil(() => row.myAmmItem.todayBrought == 1), "exchange: " + PopupText());
+		Engine.Step();
+		Assert.Equal("1", server.LastRequest("munitions/exchange/").Form["key"]);
+		Assert.Equal(15, ServerPlayer().Badge);
+		Assert.Equal(15, PlayerData.singleTon.playerBadge);
+		Assert.Equal(owned + 1, item.count);
+		Assert.EndsWith("1/5", row.infoLabel1.text);
+	}
+
+	// The top-up screen: the first-charge offer, a package and the store with its inactive goods
+	// button prefab.
+	static IapManager OpenStoreScene()
+	{
+		IconTemplate();
+		Scenes.Build<ShouChongLibao>("ShouChongLibao", g => {
+			g.titleLabel = Label("Title", g.transform);
+			g.chongzhi = Label("Charge", g.transform);
+			g.iconAnchor = new Transform[0];
+			g.icon = new GenricIcon[0];
+			g.myTF = Scenes.Make("Window", g.transform);
+		});
+		Scenes.Build<NewPackage>("NewPackage", g => {
+			g.num = 1;
+			g.myKey = "GEM_300";
+			g.titleLabel = Label("Title", g.transform);
+			g.btnLabel = Label("Price", g.transform);
+			g.iconAnchor = new Transform[0];
+			g.icon = new GenricIcon[0];
+			g.iconinfoLabel = new UILabel[0];
+		});
+		return Scenes.Build<IapManager>("IapManager", m => {
+			m.myRoot = Scenes.Make("Root", m.transform);
+			m.iapPanel = Scenes.Make<UIPanel>("Panel", m.myRoot.transform);
+			m.iapRootTable = Scenes.Make<UITable>("Table", m.iapPanel.transform);
+			m.iapRoot = m.iapRootTable.transform;
+			m.iapPrefab = Scenes.Build<IapButton>("IapButton", b => {
+				b.myTF = b.transform;
+				b.monthCardGroup = Scenes.Make("MonthCard", b.transform);
+				b.nomalIapGroup = Scenes.Make("Normal", b.transform);
+				b.gemAmountLabel = Label("Amount", b.transform);
+				b.gemPriceLabel = Label("Price", b.transform);
+				b.gemGiftInfoLabel = Label("GiftInfo", b.transform);
+				b.gemGiftLabel = Label("Gift", b.transform);
+				b.firstTimeLabel = Label("First", b.transform);
+				b.myIcon = Scenes.Make<UISprite>("Icon", b.transform);
+				b.myJianLabel = Scenes.Make<UISprite>("Jian", b.transform);
+				b.mymonth = Scenes.Make<UISprite>("Month", b.transform);
+			}, m.iapRoot);
+			m.iapPrefab.gameObject.SetActive(false);
+			m.loserGroup = Scenes.Make("Loser", m.myRoot.transform);
+			m.normalGroup = Scenes.Make("Normal", m.myRoot.transform);
+			m.winnerGroup = Scenes.Make("Winner", m.myRoot.transform);
+			m.normalIconAnchor = new Transform[0];
+			m.normalIcon = new GenricIcon[0];
+			m.myRoot.SetActive(false);
+		});
+	}
+
+	[Fact]
+	public void TopUpGeneratesAnUnpaidOrderAndCreditsGemsOnlyOncePaid()
+	{
+		BootToStart();
+		PlayerData.singleTon.playerVipGiftArray = Enumerable.Range(0, 6).Select(v => new VipGift { serverKey = v.ToString() }).ToArray();
+		LoginFromStart();
+		int gems = PlayerData.singleTon.playerGem;
+		IapManager store = OpenStoreScene();
+		Assert.True(RunUntil(() => NewPackage.singleTon.btnLabel.text.StartsWith("30 ")), "package: " + PopupText());
+
+		Tap(Scenes.Make<IapOpenButton>("IapOpenButton").gameObject);
+		Assert.True(RunUntil(() => store.myRoot.activeSelf), "store: " + PopupText());
+		IapButton[] buttons = store.iapRoot.GetComponentsInChildren<IapButton>().Where(b => b.gameObject.activeSelf).ToArray();
+		Assert.Equal(new[] { "GEM_60", "GEM_300", "MONTHCARD" }, buttons.Select(b => b.myItem.myKey));
+		Assert.Equal("x60", buttons[0].gemAmountLabel.text);
+
+		Tap(buttons[0].gameObject);
+		Assert.True(RunUntil(() => UCGameSDKStandIn.payRequests.Count == 1), "order: " + PopupText());
+		GameServer.Order order = server.Orders.Single(o => o.Uid == PlayerData.singleTon.playerId);
+		Assert.Equal("GEM_60", order.GoodsId);
+		Assert.Equal(order.Id, UCGameSDKStandIn.payRequests[0][4]);
+		Assert.Equal(6f, UCGameSDKStandIn.payRequests[0][0]);
+		Engine.RunFor(10);
+		Assert.False(order.Paid);
+		Assert.Equal(gems, ServerPlayer().Gem);
+		Assert.Equal(gems, PlayerData.singleTon.playerGem);
+
+		Assert.True(server.ConfirmPayment(order.Id));
+		UCGameSDKStandIn.CompletePayment(order.Id);
+		Assert.True(RunUntil(() => PlayerData.singleTon.playerGem == gems + 60), "paid: " + PopupText());
+		Assert.False(NewPackage.singleTon.gameObject.activeSelf);
+	}
+
+	// The black market screen: its build buttons and views, and the limited-draw list with its
+	// inactive button prefab.
+	static BlackMarketManager OpenBlackMarket()
+	{
+		return Scenes.Build<BlackMarketManager>("BlackMarketManager", m => {
+			m.UIStaff = new[] { Scenes.Make("UI", m.transform) };
+			m.animationStaff = new[] { Scenes.Make("Anim", m.transform) };
+			m.animationStaff[0].SetActive(false);
+			m.buyMoreButton = Scenes.Make("BuyMore", m.animationStaff[0].transform);
+			m.returnButton = Scenes.Make("Return", m.animationStaff[0].transform);
+			m.openAllButton = Scenes.Make("OpenAll", m.animationStaff[0].transform);
+			m.buyItemPanel = Scenes.Make<UIPanel>("LimitPanel", m.UIStaff[0].transform);
+			m.buyItemRootTable = Scenes.Make<UITable>("LimitTable", m.buyItemPanel.transform);
+			m.buyItemRoot = m.buyItemRootTable.transform;
+			m.buyItemPrefab = Scenes.Make<LimitTimeBuildEquipButton>("LimitButton", m.transform);
+			m.buyItemPrefab.myLabel = Label("Cost", m.buyItemPrefab.transform);
+			m.buyItemPrefab.iconBG = Scenes.Make<UITexture>("Picture", m.buyItemPrefab.transform);
+			m.buyItemPrefab.gameObject.SetActive(false);
+			m.oneCreatGroup = Scenes.Make("OneCreat", m.animationStaff[0].transform);
+			m.oneCreatGroup.SetActive(false);
+			m.mutiCreatGroup = Scenes.Make("MutiCreat", m.animationStaff[0].transform);
+			m.sixCreatGroup = Scenes.Make("SixCreat", m.animationStaff[0].transform);
+			m.mutiCreatDisplayer = new CreatDisplayer[0];
+			m.sixCreatDisplayer = new CreatDisplayer[0];
+			m.oneCreatDisplayer = Scenes.Build<CreatDisplayer>("Crate", c => {
+				c.flyinAnimName = "FlyIn";
+				c.stopAnimName = "Stop";
+				c.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "FlyIn", length = 0.5f };
+				c.iconGroup = Scenes.Make("IconGroup", c.transform);
+				c.didogroup = Scenes.Make("Box", c.transform);
+				c.iconAnchor = Scenes.Make("IconAnchor", c.iconGroup.transform).transform;
+				c.nameLabel = Label("Name", c.transform);
+				c.flash = new GameObject[0];
+			}, m.oneCreatGroup.transform);
+		});
+	}
+
+	[Fact]
+	public void BlackMarketListsTheLimitedDrawsWithTheirDownloadedPictures()
+	{
+		LoginToMenu();
+		BlackMarketManager market = OpenBlackMarket();
+		Assert.True(RunUntil(() => market.buyItemRoot.gameObject.activeSelf), "limited draws: " + PopupText());
+		LimitTimeBuildEquipButton[] buttons = market.buyItemRoot.GetComponentsInChildren<LimitTimeBuildEquipButton>();
+		Assert.Equal(new[] { "LIMIT1_1", "LIMIT2_1" }, buttons.Select(b => b.myItem.myItem.myID).OrderBy(id => id));
+		Assert.All(buttons, b => Assert.Equal("30", b.myLabel.text));
+		Assert.All(buttons, b => Assert.True(b.iconBG.material.mainTexture && b.iconBG.material.mainTexture == b.myItem.myPic));
+		Assert.Null(PopupText());
+	}
+
+	[Fact]
+	public void BlackMarketBuildsAPartForMoneyAndRevealsItInTheCrate()
+	{
+		LoginToMenu();
+		IconTemplate();
+		Scenes.Make<StaticUIManager>("StaticUIManager");
+		BlackMarketManager market = OpenBlackMarket();
+		Assert.True(RunUntil(() => market.buyItemRoot.gameObject.activeSelf), "limited draws: " + PopupText());
+		int money = PlayerData.singleTon.playerMoney, parts = PlayerData.singleTon.playerParts.Count;
+		BuildEqButton build = Scenes.Make<BuildEqButton>("BuildMoney1", market.UIStaff[0].transform);
+
+		Tap(build.gameObject);
+		Assert.True(RunUntil(() => market.animationStaff[0].activeSelf && market.youCanContinue == 0 && market.returnButton.activeSelf), "draw: " + PopupText());
+		Assert.Equal("money", server.LastRequest("equip/draw/").Form["type"]);
+		Assert.Equal(money - BlackMarketManager.equipPrice[0], ServerPlayer().Money);
+		Assert.Equal(ServerPlayer().Money, PlayerData.singleTon.playerMoney);
+		Assert.Equal(parts + 1, PlayerData.singleTon.playerParts.Count);
+		EquipInstance part = PlayerData.singleTon.playerParts[parts];
+		Assert.Same(part, market.oneCreatDisplayer.myIcon.myItem);
+		Assert.False(market.UIStaff[0].activeSelf);
+
+		market.gameObject.SendMessage("ReturnFromAnim");
+		Assert.True(RunUntil(() => market.UIStaff[0].activeSelf && !market.oneCreatGroup.activeSelf && !ApplicationLoader.loading));
+	}
+
+	// Opens the buy window of the item box for UPART_1 (or whatever the day's allowance gives).
+	ItemUIManager AskToBuyUpart()
+	{
+		ItemUIManager box = OpenItemBox("UPART_1");
+		Assert.True(RunUntil(() => server.LastRequest("storage/bought_info/") != null));
+		Engine.Step();
+		box.gameObject.SendMessage("BuyItem");
+		Assert.True(RunUntil(() => server.LastRequest("storage/can_buy/") != null && PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind != "Asshole"), "ask: " + PopupText());
+		return box;
+	}
+
+	[Fact]
+	public void ItemBuyBeyondTheGemsOffersTopUpAndBuysNothing()
+	{
+		LoginWithItems();
+		ServerPlayer().Gem = 12;
+		PlayerData.singleTon.playerGem = 12;
+		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
+		int owned = item.count;
+		AskToBuyUpart();
+		TapPopupButton("ToMax");
+		TapPopupButton("Confirm");
+		Assert.True(RunUntil(() => PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind == "Buttons"));
+		Assert.Equal("TestAddGem", PopupManager.singleTon.curCall.callBackMethod);
+		Engine.RunFor(2);
+		Assert.Null(server.LastRequest("storage/buy/"));
+		Assert.Equal(owned, item.count);
+		Assert.Equal(12, ServerPlayer().Gem);
+	}
+
+	[Fact]
+	public void ItemBuyAtTheDayLimitOffersVipInsteadOfTheBuyWindow()
+	{
+		LoginWithItems();
+		ServerPlayer().BoughtToday["UPART_1"] = 20;
+		AskToBuyUpart();
+		Assert.Equal(0, ItemManager.singleTon.myItemDic["UPART_1"].todayCanbuy);
+		Assert.Null(Popup<PopupBuyItem>());
+		Assert.Equal("ConfirmGetVIP", PopupManager.singleTon.curCall.callBackMethod);
+	}
+
+	[Fact]
+	public void MedalExchangeWithTooFewMedalsIsRefusedAndChangesNothing()
+	{
+		LoginWithItems();
+		ServerPlayer().Badge = 5;
+		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
+		int owned = item.count;
+		AmmShopUIManager shop = OpenMedalShop();
+		AmmItemDisplayer row = MedalRow(shop, "1");
+		row.gameObject.SendMessage("GoGet");
+		Assert.True(RunUntil(() => server.LastRequest("munitions/exchange/") != null && PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind != "Asshole"), "refused: " + PopupText());
+		Assert.Equal(LocLang.GetLocString("Badge_Low"), PopupManager.singleTon.curCall.text);
+		Engine.RunFor(1);
+		Assert.Equal(0, row.myAmmItem.todayBrought);
+		Assert.Equal(5, ServerPlayer().Badge);
+		Assert.Equal(owned, item.count);
+	}
+}

@@ -1,0 +1,540 @@
+using System.Collections.Generic;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Entities;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
+using UnityEngine;
+using Xunit;
+
+public class SocialTests : GameTest
+{
+	public SocialTests(ServerFixture f) : base(f) { }
+
+	// A second chat user outside the game: a raw SmartFox client in the lobby room, recording
+	// what reaches it.
+	sealed class RawChatUser
+	{
+		public readonly SmartFox sfs = new SmartFox(false);
+		public readonly List<string> publicMessages = new List<string>();
+		public readonly List<string> extensionMessages = new List<string>();
+		public bool loggedIn, joined;
+
+		public RawChatUser(int port, string name)
+		{
+			sfs.AddEventListener(SFSEvent.CONNECTION, e => sfs.Send(new LoginRequest(name, string.Empty, "BasicExamples")));
+			sfs.AddEventListener(SFSEvent.LOGIN, e => { loggedIn = true; sfs.Send(new JoinRoomRequest("TheLobby", string.Empty, -1)); });
+			sfs.AddEventListener(SFSEvent.ROOM_JOIN, e => joined = true);
+			sfs.AddEventListener(SFSEvent.PUBLIC_MESSAGE, e => publicMessages.Add((string)e.Params["message"]));
+			sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e => extensionMessages.Add(((SFSObject)e.Params["params"]).GetUtfString("msg")));
+			sfs.Connect("127.0.0.1", port);
+		}
+
+		public bool Pump(System.Func<bool> done)
+		{
+			sfs.ProcessEvents();
+			return done();
+		}
+	}
+
+	// The chat window as the lobby scene holds it, hidden until opened.
+	static ChatManager BuildChat()
+	{
+		return Scenes.Build<ChatManager>("ChatManager", c => {
+			c.myRoot = Scenes.Make("ChatRoot");
+			c.myCamera = Scenes.Make<Camera>("ChatCamera", c.myRoot.transform);
+			c.myLabelPanel = Scenes.Make<UIPanel>("ChatPanel", c.myRoot.transform);
+			c.myLabel = Scenes.Make<UILabel>("ChatLabel", c.myLabelPanel.transform);
+			c.myInput = Scenes.Make<UIInput>("ChatInput", c.myRoot.transform);
+			c.nickNameObj = Scenes.Make("NickName", c.myRoot.transform);
+			c.nickNameInput = Scenes.Make<UIInput>("NickNameInput", c.nickNameObj.transform);
+			c.dirtyWordTextAsset = new TextAsset("badword,worse");
+		});
+	}
+
+	static int otherPlayers;
+
+	// Another player the server knows, who plays on another device.
+	GameServer.Player OtherPlayer(string name)
+	{
+		GameServer.Player p = new GameServer.Player { Uid = "77" + (++otherPlayers).ToString("D4"), Name = name, Token = "other", Level = 3 };
+		server.Players[p.Uid] = p;
+		return p;
+	}
+
+	// Taps the button of the popup on screen that answers with this name.
+	static void AnswerPopup(string button)
+	{
+		PopupButton tap = System.Array.Find(PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<PopupButton>(), b => b.buttonName == button);
+		Tap(tap.gameObject);
+	}
+
+	static T Child<T>(Transform parent, string name) where T : Component
+	{
+		return Scenes.Make<T>(name, parent);
+	}
+
+	[Fact]
+	public void ChatLobbyPublicAndPrivateMessagesReachTheirAddressees()
+	{
+		LoginToMenu("ChatA");
+		Scenes.Make<SFSLobbyEventListener>("SFSLobbyEventListener");
+		ChatManager chat = BuildChat();
+		Assert.True(RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby")), "game client did not join the lobby room");
+
+		RawChatUser bob = new RawChatUser(server.ChatPort, "ChatB");
+		RawChatUser eve = new RawChatUser(server.ChatPort, "ChatE");
+		Assert.True(RunUntil(() => bob.Pump(() => bob.joined) && eve.Pump(() => eve.joined)));
+
+		// Bob speaks in the world room; the open chat window shows it with his VIP tag.
+		ChatManager.OpenChat(0);
+		Room lobby = bob.sfs.JoinedRooms[0];
+		bob.sfs.Send(new PublicMessageRequest("0\r\t\n{n}pubMsg{n}ChatB{n}2{n}hello pilots", null, lobby));
+		Assert.True(RunUntil(() => chat.myLabel.text.Contains("hello pilots")));
+		Assert.Contains("[ffff00][VIP2][-][8888ff]ChatB:[-]hello pilots", chat.myLabel.text);
+
+		// The player speaks in the world room; both other users hear it.
+		chat.myInput.text = "hi all";
+		chat.gameObject.SendMessage("Send");
+		Assert.Equal(string.Empty, chat.myInput.text);
+		Assert.True(RunUntil(() => bob.Pump(() => bob.publicMessages.Exists(m => m.EndsWith("{n}pubMsg{n}ChatA{n}0{n}hi all")))
+			&& eve.Pump(() => eve.publicMessages.Exists(m => m.Contains("hi all")))));
+		Assert.True(RunUntil(() => chat.myLabel.text.Contains("ChatA:[-]hi all")));
+
+		// A private line to Bob reaches Bob only.
+		chat.SelectGroup(2);
+		chat.nickNameInput.text = "ChatB";
+		chat.myInput.text = "psst";
+		chat.gameObject.SendMessage("Send");
+		Assert.True(RunUntil(() => bob.Pump(() => bob.extensionMessages.Contains("{n}priMsg{n}ChatA{n}ChatB{n}psst"))));
+		Engine.Run(30);
+		eve.sfs.ProcessEvents();
+		Assert.Empty(eve.extensionMessages);
+
+		// Bob answers privately; the player's private tab shows it.
+		SFSObject answer = new SFSObject();
+		answer.PutUtfString("msg", "{n}priMsg{n}ChatB{n}ChatA{n}roger");
+		answer.PutUtfString("nickname", "ChatA");
+		bob.sfs.Send(new ExtensionRequest("privateMessage", answer));
+		Assert.True(RunUntil(() => chat.myLabel.text.Contains("roger")));
+		Assert.Equal(2, chat.curGroup);
+		bob.sfs.KillConnection();
+		eve.sfs.KillConnection();
+	}
+
+	[Fact]
+	public void FriendsListShowsFriendsAndInvitersRemovesAFriendAndInvitesAnInviter()
+	{
+		LoginToMenu("Amy");
+		GameServer.Player amy = ServerPlayer();
+		GameServer.Player bob = OtherPlayer("Bob"), cid = OtherPlayer("Cid");
+		amy.Friends.Add(bob.Uid);
+		bob.Friends.Add(amy.Uid);
+		amy.FriendApplies.Add(cid.Uid);
+		cid.Tanks["0"] = new System.Collections.Generic.Dictionary<string, string> { ["c"] = cid.AddPart("TANK-T01").Id };
+
+		InviterDisplayer inviters = Scenes.Build<InviterDisplayer>("Inviters", d => d.myTextMesh = Child<UILabel>(d.transform, "Label"));
+		FriendUIManager screen = Scenes.Build<FriendUIManager>("FriendUIManager", m => {
+			m.friendRoot = Scenes.Make("FriendRoot", m.transform).transform;
+			m.friendRootTable = m.friendRoot.gameObject.AddComponent<UITable>();
+			FriendRemoveDisplayer row = Scenes.Make<FriendRemoveDisplayer>("FriendRow", m.transform);
+			row.avatarSprite = Child<UISprite>(row.transform, "Avatar");
+			row.nameLabel = Child<UILabel>(row.transform, "Name");
+			row.infoLabel1 = Child<UILabel>(row.transform, "Info1");
+			row.infoLabel2 = Child<UILabel>(row.transform, "Info2");
+			row.infoLabel3 = Child<UILabel>(row.transform, "Info3");
+			row.lastLogicLabel = Child<UILabel>(row.transform, "LastLogin");
+			row.gameObject.SetActive(false);
+			m.friendPrefab = row;
+		});
+		Assert.True(RunUntil(() => screen.friendRoot.childCount == 1));
+		FriendRemoveDisplayer bobRow = screen.friendRoot.GetChild(0).GetComponent<FriendRemoveDisplayer>();
+		Assert.Equal("Bob", bobRow.nameLabel.text);
+		Assert.EndsWith("\n3", bobRow.infoLabel1.text);
+		Engine.Step();
+		Assert.StartsWith("1", inviters.myTextMesh.text);
+		Assert.True(FriendManager.newFriendInvite);
+
+		// The row's remove button: the server drops the friendship both ways and the row goes.
+		bobRow.gameObject.SendMessage("OnClickBut2");
+		Assert.True(RunUntil(() => screen.friendRoot.childCount == 0));
+		Assert.Equal(bob.Uid, server.LastRequest("friend/remove/").Form["fid"]);
+		Assert.DoesNotContain(bob.Uid, amy.Friends);
+		Assert.DoesNotContain(amy.Uid, bob.Friends);
+		Assert.Empty(FriendManager.singleTon.friendList);
+
+		// The inviter's army panel offers a friend invite outside the friends scene; accepting makes both friends.
+		FriendUnitsDisplayer units = Scenes.Build<FriendUnitsDisplayer>("FriendUnitsDisplayer", d => {
+			d.container = Scenes.Make("Container", d.transform);
+			d.nameDisplayer = Child<TextMesh>(d.container.transform, "Name");
+			d.actionButton = Scenes.Make("ActionButton", d.container.transform);
+			d.actionButtonLabel = Child<UILabel>(d.actionButton.transform, "Label");
+			d.unitPos = new Transform[0];
+			d.unitPowerBar = new BattlePowerMetor[0];
+			d.unitPoses = new FriendUnitPos[0];
+		});
+		FriendData cidData = FriendManager.singleTon.inviterList[0];
+		Assert.Equal("Cid", cidData.nickName);
+		units.StartCoroutine(units.Inti(cidData));
+		Assert.True(RunUntil(() => units.actionButton.activeSelf));
+		Assert.True(cidData.bp > 0);
+		Assert.EndsWith(LocLang.GetLocString("yao_zdl") + cidData.bp, units.nameDisplayer.text);
+		Assert.Equal(LocLang.GetLocString("FriendUnitsDisplayer_Friends"), units.actionButtonLabel.text);
+		units.StartCoroutine(units.ActionButtonClick());
+		Assert.True(RunUntil(() => !units.actionButton.activeSelf));
+		Assert.Equal(cid.Uid, server.LastRequest("friend/invite/").Form["fid"]);
+		Assert.Contains(cid.Uid, amy.Friends);
+		Assert.Contains(amy.Uid, cid.Friends);
+	}
+
+	static Transform[] Points(Transform parent, string name, int count)
+	{
+		Transform[] points = new Transform[count];
+		for (int i = 0; i < count; i++) points[i] = Scenes.Make(name + i, parent).transform;
+		return points;
+	}
+
+	static GameObject[] Panels(Transform parent, string name, int count)
+	{
+		GameObject[] panels = new GameObject[count];
+		for (int i = 0; i < count; i++) panels[i] = Scenes.Make(name + i, parent);
+		return panels;
+	}
+
+	static UILabel[] Labels(Transform parent, string name, int count)
+	{
+		UILabel[] labels = new UILabel[count];
+		for (int i = 0; i < count; i++) labels[i] = Child<UILabel>(parent, name + i);
+		return labels;
+	}
+
+	// The dart delivery scene: panels, labels, the convoy track, car models and the car button prefab.
+	static DartDeliveryManager BuildDartDelivery()
+	{
+		Scenes.Build<UnitMeshBG>("UnitMeshBG", bg => bg.meshBGName = Child<UISprite>(bg.transform, "Sprite"));
+		return Scenes.Build<DartDeliveryManager>("DartDeliveryManager", m => {
+			Transform t = m.transform;
+			m.transportGroups = Panels(t, "Transport", 3);
+			m.assaultGroups = Panels(t, "Assault", 2);
+			m.transportAnimGroup = Scenes.Make("TransportAnim", t);
+			m.transportAnimGroup.AddComponent<Animation>();
+			m.battleRank = Child<UILabel>(t, "BattleRank");
+			m.transportReward = Child<UILabel>(t, "Reward");
+			m.transportReward2 = Child<UILabel>(t, "Reward2");
+			m.surplusTransportTimes = Child<UILabel>(t, "TransportTimes");
+			m.surplusAssaultTimes = Child<UILabel>(t, "AssaultTimes");
+			m.tiShi = Child<UILabel>(t, "Hint");
+			m.goBtns = Panels(t, "Go", 2);
+			m.goBtns[1].SetActive(false);
+			m.meshBGAnchor = Scenes.Make("MeshBG", t).transform;
+			m.carPics = Points(t, "CarPic", 2);
+			m.carmodel = Points(t, "CarModel", 2);
+			m.carPic2 = Scenes.Make("CarPic2", t).transform;
+			m.carAnchor = Scenes.Make("CarAnchor", t).transform;
+			m.transportTF = Scenes.Make("TransportTF", t).transform;
+			m.transportGrps = Scenes.Make("TransportGrps", t).transform;
+			m.tankPic = Scenes.Make("Tank", t).transform;
+			m.tankStartPoint = Scenes.Make("TankStart", t).transform;
+			m.tankEndPoint = Scenes.Make("TankEnd", t).transform;
+			m.tankEndPoint.position = new Vector3(400, 0, 0);
+			m.progressBarPic = Child<UISprite>(t, "Progress");
+			m.snowFieldPic = Child<MeshRenderer>(t, "SnowField");
+			m.snowFieldPic.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+			m.touxiangPics = new UISprite[3];
+			for (int i = 0; i < 3; i++) m.touxiangPics[i] = Child<UISprite>(t, "Avatar" + i);
+			m.userInfos = Labels(t, "UserInfo", 9);
+			m.cheLiangInfo = Panels(t, "CarInfo", 1);
+			m.jieBiaoBtnGray = Panels(t, "RobGray", 1);
+			m.carRoot = Scenes.Make("CarRoot", t).transform;
+			CarBtnPrefab car = Scenes.Make<CarBtnPrefab>("CarButton", t);
+			car.carPic = Scenes.Make("Pic", car.transform).transform;
+			car.carPics = m.carPics;
+			car.zhunXing = Scenes.Make("Aim", car.transform);
+			car.startPoint = Points(t, "CarStart", 3);
+			car.endPoint = Scenes.Make("CarEnd", t).transform;
+			car.endPoint.position = new Vector3(0, 0, 50);
+			car.gameObject.SetActive(false);
+			m.carData = car;
+		});
+	}
+
+	[Fact]
+	public void DartDeliveryRunsAConvoyToItsAwardAndShowsCarsToRob()
+	{
+		GameServer.Player bob = OtherPlayer("Bob");
+		bob.EscortStart = System.DateTime.Now;
+		LoginToMenu("Dart");
+		PlayerPrefs.DeleteAll();
+		DartDeliveryManager dart = BuildDartDelivery();
+		Assert.True(RunUntil(() => dart.surplusAssaultTimes.text == "3/3"));
+		Assert.Equal("銭 2000", dart.transportReward.text);
+		Assert.EndsWith(" 3", dart.surplusTransportTimes.text);
+		Assert.True(dart.transportGroups[0].activeSelf);
+		Assert.Contains(CarBtnPrefab.surplusCars, c => c.carLevel == 1);
+
+		// The go button starts a convoy; with no robbers it runs to the end and the award is paid.
+		int money = ServerPlayer().Money;
+		dart.gameObject.SendMessage("StartTransport");
+		Assert.True(RunUntil(() => dart.transportGroups[1].activeSelf));
+		Assert.Equal(1, ServerPlayer().EscortTimes);
+		Assert.EndsWith(" 2", dart.surplusTransportTimes.text);
+		Assert.True(RunUntil(() => (PopupText() ?? string.Empty).Contains(" +2000"), 60));
+		Assert.Equal(money + 2000, ServerPlayer().Money);
+		Assert.Equal(money + 2000, PlayerData.singleTon.playerMoney);
+		Assert.Equal(400f, dart.tankPic.position.x, 3);
+
+		// OK on the award popup brings back the start panel.
+		AnswerPopup("OK");
+		Assert.True(RunUntil(() => PopupText() == null && dart.transportGroups[0].activeSelf));
+
+		// The rob tab lets cars drive by; pressing Bob's car shows him as the target.
+		dart.SelectGroup(1);
+		Assert.True(dart.assaultGroups[0].activeSelf);
+		CarBtnPrefab bobCar = null;
+		Assert.True(RunUntil(() => (bobCar = System.Array.Find(dart.carRoot.GetComponentsInChildren<CarBtnPrefab>(), c => !CarBtnPrefab.surplusCars.Contains(c))) != null, 30));
+		bobCar.OnPress(true);
+		Assert.Equal("Bob", dart.userInfos[6].text);
+		Assert.EndsWith("500", dart.userInfos[8].text);
+		Assert.True(dart.cheLiangInfo[0].activeSelf);
+		Assert.False(dart.jieBiaoBtnGray[0].activeSelf);
+	}
+
+	static TaxManager BuildTax()
+	{
+		return Scenes.Build<TaxManager>("TaxManager", m => {
+			Transform t = m.transform;
+			m.taxGroup = Scenes.Make("TaxGroup", t);
+			m.taxGroup.SetActive(false);
+			m.canNolmalGroup = Scenes.Make("CanTax", m.taxGroup.transform);
+			m.cantNormalGroup = Scenes.Make("CantTax", m.taxGroup.transform);
+			m.canWarGroup = Scenes.Make("CanWarTax", m.taxGroup.transform);
+			m.cantWarGroup = Scenes.Make("CantWarTax", m.taxGroup.transform);
+			m.taxMaxLabel1 = Child<UILabel>(t, "MaxMoney");
+			m.taxMaxLabel2 = Child<UILabel>(t, "MaxFuel");
+			m.taxCurLabel1 = Child<UILabel>(t, "CurMoney");
+			m.taxCurLabel2 = Child<UILabel>(t, "CurFuel");
+			m.warTaxLabel = Child<UILabel>(t, "WarTax");
+			m.warTaxTimeLabel = Child<UILabel>(t, "WarTaxTimes");
+			m.warTaxInfoLabel = Child<UILabel>(t, "WarTaxInfo");
+			m.taxButton = Scenes.Make("TaxButton", t);
+			m.warTaxButton = Scenes.Make("WarTaxButton", t);
+			m.taxAnim = Scenes.Make("TaxAnim", t);
+		});
+	}
+
+	[Fact]
+	public void TaxCollectsWhatFullyStarredCampsYieldAndForcedLevyCostsGems()
+	{
+		LoginToMenu("Taxman");
+		GameServer.Player p = ServerPlayer();
+		foreach (string level in new[] { "1_1", "1_2", "1_3" }) p.Tollgate[level] = 3;
+		p.TaxClock = System.DateTime.Now.AddHours(-2);
+		p.Level = 12;
+		PlayerData.singleTon.playerLevel = 12;
+		TaxManager tax = BuildTax();
+		Assert.True(RunUntil(() => tax.taxGroup.activeSelf));
+		Assert.Equal("200", tax.taxCurLabel1.text);
+		Assert.Equal("20", tax.taxCurLabel2.text);
+		Assert.Equal("/2400", tax.taxMaxLabel1.text);
+		Assert.Equal("600", tax.warTaxLabel.text);
+		Assert.True(tax.canNolmalGroup.activeSelf);
+		Assert.True(tax.canWarGroup.activeSelf);
+
+		// Collect: the server pays the due tax and the panel turns to its empty view.
+		int money = p.Money;
+		tax.gameObject.SendMessage("GetTax");
+		Assert.True(RunUntil(() => tax.cantNormalGroup.activeSelf));
+		Assert.Equal(money + 200, p.Money);
+		Assert.Equal(p.Money, PlayerData.singleTon.playerMoney);
+
+		// Forced levy: costs the configured gems, pays a quarter of the cap and uses one of three.
+		int gem = p.Gem;
+		tax.gameObject.SendMessage("GetWarTax");
+		Assert.True(RunUntil(() => tax.watTaxMTime == 2));
+		Assert.Equal(20, TaxManager.forceTaxPrice);
+		Assert.Equal(gem - 20, p.Gem);
+		Assert.Equal(money + 800, p.Money);
+		Assert.Equal(p.Gem, PlayerData.singleTon.playerGem);
+		Assert.Equal("3", server.LastRequest("tollgate/force_tax/").Form["remain"]);
+	}
+
+	static SlaveDisplayer SlaveRowPrefab(Transform parent)
+	{
+		SlaveDisplayer row = Scenes.Make<SlaveDisplayer>("SlaveRow", parent);
+		row.avatarSprite = Child<UISprite>(row.transform, "Avatar");
+		row.nameLabel = Child<UILabel>(row.transform, "Name");
+		row.infoLabel1 = Child<UILabel>(row.transform, "Info1");
+		row.infoLabel2 = Child<UILabel>(row.transform, "Info2");
+		row.infoLabel3 = Child<UILabel>(row.transform, "Info3");
+		row.line2 = Scenes.Make("Line2", row.transform);
+		row.costLabel = Child<UILabel>(row.transform, "Cost");
+		row.attackLabel = Child<UILabel>(row.transform, "Attack");
+		row.btnGo = Child<BoxCollider>(row.transform, "Go");
+		row.gameObject.SetActive(false);
+		return row;
+	}
+
+	// The labour screen: three factories with grab and operate buttons, the list panel, and the
+	// capture target window.
+	static GrabSlaveManager BuildGrabSlave()
+	{
+		Scenes.Build<selectMessage>("SelectMessage", m => {
+			m.qinLueWindow = Scenes.Make("QinLue", m.transform);
+			m.friendListWindow = Scenes.Make("FriendList", m.transform);
+			m.friendListWindow.SetActive(false);
+			m.PvpPanel = Child<UIPanel>(m.friendListWindow.transform, "Panel");
+			m.PvpRoot = Scenes.Make("Root", m.PvpPanel.transform).transform;
+			m.PvpRootTable = m.PvpRoot.gameObject.AddComponent<UITable>();
+			friendListDisplayer row = Scenes.Make<friendListDisplayer>("TargetRow", m.transform);
+			row.avatarSprite = Child<UISprite>(row.transform, "Avatar");
+			row.nameLabel = Child<UILabel>(row.transform, "Name");
+			row.infoLabel1 = Child<UILabel>(row.transform, "Info1");
+			row.infoLabel2 = Child<UILabel>(row.transform, "Info2");
+			row.infoLabel3 = Child<UILabel>(row.transform, "Info3");
+			row.costLabel = Child<UILabel>(row.transform, "Cost");
+			row.attackLabel = Child<UILabel>(row.transform, "Attack");
+			row.gameObject.SetActive(false);
+			m.PvpPrefab = row;
+		});
+		return Scenes.Build<GrabSlaveManager>("GrabSlaveManager", m => {
+			Transform t = m.transform;
+			m.groupRoots = Panels(t, "Group", 3);
+			m.factoryLabels = Labels(m.groupRoots[0].transform, "Factory", 3);
+			m.grabButtons = new GameObject[3];
+			m.operateButtons = new GameObject[3];
+			for (int i = 0; i < 3; i++) {
+				GrabSlaveOperate grab = Child<GrabSlaveOperate>(m.groupRoots[0].transform, "Grab" + i);
+				grab.btnType = ButtonType.GrabSlave;
+				grab.factoryIndex = i;
+				m.grabButtons[i] = grab.gameObject;
+				m.operateButtons[i] = Scenes.Make("Operate" + i, m.groupRoots[0].transform);
+				GrabSlaveOperate blackmail = Child<GrabSlaveOperate>(m.operateButtons[i].transform, "Blackmail");
+				blackmail.btnType = ButtonType.BlackmailSlave;
+				blackmail.factoryIndex = i;
+			}
+			m.listRoot = Scenes.Make("ListRoot", t).transform;
+			m.listRootTable = m.listRoot.gameObject.AddComponent<UITable>();
+			m.helpPrefab = SlaveRowPrefab(t);
+		});
+	}
+
+	[Fact]
+	public void GrabSlaveShowsFactoriesBlackmailsASlaveListsTargetsAndAsksAFriendForHelp()
+	{
+		LoginToMenu("Lord");
+		GameServer.Player p = ServerPlayer();
+		GameServer.Player sam = OtherPlayer("Sam"), fay = OtherPlayer("Fay"), oz = OtherPlayer("Oz");
+		p.Slaves["0"] = sam.Uid;
+		sam.Owner = p.Uid;
+		GrabSlaveManager labour = BuildGrabSlave();
+		Assert.True(RunUntil(() => labour.factoryLabels[0].text == "Sam"));
+		Assert.True(labour.operateButtons[0].activeSelf);
+		Assert.False(labour.grabButtons[0].activeSelf);
+		Assert.True(labour.grabButtons[1].activeSelf);
+
+		// Blackmail the slave of factory 0: 100 money a slave level.
+		int money = p.Money;
+		Tap(labour.operateButtons[0].transform.Find("Blackmail").gameObject);
+		Assert.True(RunUntil(() => p.Money == money + 300));
+		Assert.True(RunUntil(() => PlayerData.singleTon.playerMoney == money + 300));
+		Assert.Equal("0", server.LastRequest("occupy/blackmail/").Form["index"]);
+
+		// The grab button of an empty factory lists the players to capture, not the own slave.
+		Tap(labour.grabButtons[1]);
+		Assert.Equal(1, GrabSlaveManager.clickedGrabFactoryIndex);
+		Transform targets = selectMessage.mySelectMessage.PvpRoot;
+		Assert.True(RunUntil(() => targets.childCount > 0 && System.Array.Exists(targets.GetComponentsInChildren<friendListDisplayer>(), r => r.nameLabel.text == "Fay")));
+		Assert.True(selectMessage.mySelectMessage.friendListWindow.activeSelf);
+		Assert.DoesNotContain(targets.GetComponentsInChildren<friendListDisplayer>(), r => r.nameLabel.text == "Sam");
+
+		// Captured by Oz, the player asks friend Fay for help from the help tab.
+		p.Owner = oz.Uid;
+		p.Friends.Add(fay.Uid);
+		fay.Friends.Add(p.Uid);
+		labour.StartCoroutine(labour.SelectGroup(2));
+		Assert.True(RunUntil(() => labour.listRoot.childCount == 1));
+		SlaveDisplayer fayRow = labour.listRoot.GetChild(0).GetComponent<SlaveDisplayer>();
+		Assert.Equal("Fay", fayRow.nameLabel.text);
+		fayRow.gameObject.SendMessage("OnClickBut1");
+		Assert.True(RunUntil(() => !fayRow.btnGo.enabled));
+		Assert.Equal("已求救", fayRow.attackLabel.text);
+		Assert.Equal(fay.Uid, server.LastRequest("occupy/help_slave/").Form["fid"]);
+		Assert.Single(fay.History);
+	}
+
+	// The guild hall scene: the build (alms) and supply panels, with the two tab buttons.
+	static daTing BuildGuildHall()
+	{
+		return Scenes.Build<daTing>("DaTing", d => {
+			Transform t = d.transform;
+			d.build = Scenes.Make("Build", t);
+			d.buJi = Scenes.Make("Supply", t);
+			foreach (System.Reflection.FieldInfo f in typeof(daTing).GetFields())
+				if (f.FieldType == typeof(UILabel)) f.SetValue(d, Child<UILabel>(t, f.Name));
+			for (int i = 0; i < 3; i++) {
+				d.bu_picture[i] = Scenes.Make("BuildButton" + i, d.build.transform);
+				d.bu_picture[i].AddComponent<BoxCollider>();
+				d.bu_font[i] = Child<UILabel>(d.bu_picture[i].transform, "Label");
+			}
+			d.bj_buttonLingt = Scenes.Make("SupplyButton", d.buJi.transform);
+			d.bj_buttonHui = Scenes.Make("SupplyButtonGray", d.buJi.transform);
+			for (int tab = 1; tab <= 2; tab++) {
+				daTingSelectButtonClick b = Child<daTingSelectButtonClick>(t, "Tab" + tab);
+				b.button = tab;
+				b.bgSelect = Child<UISprite>(b.transform, "Bg");
+				b.lable = Child<UILabel>(b.transform, "Label");
+			}
+		});
+	}
+
+	[Fact]
+	public void GuildHallAlmsPaysTheConfiguredPriceAndSupplySpendsContribution()
+	{
+		LoginToMenu("Guildy");
+		GameServer.Player p = ServerPlayer();
+		// What the guild screens (not in this code) would have loaded on joining a guild.
+		PlayerUnionData union = PlayerUnionData.singleTon;
+		union.playerUnionId = "G1";
+		union.playerUnionLevel = 1;
+		union.playerUnionExp = 0;
+		union.playerUnionAlmsCD = -1;
+		union.playerUnionSupplyCD = -1;
+		UnityScript.Lang.Array rank = new UnityScript.Lang.Array();
+		rank.Add(new System.Collections.Hashtable { ["name"] = "Gus", ["dkp"] = "50" });
+		PlayerUnionData.unionInfo = new System.Collections.Hashtable { ["dkp_rank"] = rank };
+
+		daTing hall = BuildGuildHall();
+		Engine.Step();
+		Assert.True(hall.build.activeSelf);
+		Assert.Equal("銭1000[-]", hall.bu_label1000.text);
+		Assert.Equal("鑚 20[-]", hall.bu_label20.text);
+		Assert.Equal("1.Gus\n", hall.bu_paiHangList.text);
+
+		// Alms of the first kind: the configured money goes, contribution and guild exp come.
+		int money = p.Money;
+		hall.gameObject.SendMessage("BuildValue", 1);
+		Assert.True(RunUntil(() => union.playerUnionAlmsID == 1));
+		Assert.Equal(money - 1000, p.Money);
+		Assert.Equal(p.Money, PlayerData.singleTon.playerMoney);
+		Assert.Equal(10, p.GuildDkp);
+		Assert.Equal(10, union.playerUnionDkp);
+		Assert.Contains("Guildy", hall.bu_paiHangList.text);
+		Assert.All(hall.bu_picture, b => Assert.False(b.GetComponent<Collider>().enabled));
+		Assert.True(union.playerUnionAlmsCD > 3600);
+
+		// The supply tab: the reward of guild level 1; claiming spends the contribution.
+		Tap(GameObject.Find("Tab2"));
+		Assert.True(hall.buJi.activeSelf);
+		Assert.Equal("10", hall.bj_label2.text);
+		Assert.Equal("5", hall.bj_label2_1.text);
+		Assert.True(hall.bj_buttonLingt.activeSelf);
+		int badge = p.Badge;
+		hall.gameObject.SendMessage("BuJiButtonClick");
+		Assert.True(RunUntil(() => hall.bj_buttonHui.activeSelf));
+		Assert.False(hall.bj_buttonLingt.activeSelf);
+		Assert.Equal(badge + 10, p.Badge);
+		Assert.Equal(0, p.GuildDkp);
+		Assert.Equal(0, union.playerUnionDkp);
+		Assert.Equal(p.Badge, PlayerData.singleTon.playerBadge);
+	}
+}
