@@ -64,7 +64,8 @@ public static class Scenes
 		Make<GlobalOption>("GlobalOption");
 		Build<PlayerData>("PlayerData", p => {
 			p.playerVipExpArray = new int[16];
-			p.playerVipGiftArray = new VipGift[0];
+			p.playerVipGiftArray = new VipGift[6];
+			for (int v = 0; v < 6; v++) p.playerVipGiftArray[v] = new VipGift { serverKey = v.ToString() };
 		});
 		Make<NetDatatransformer>("NetDatatransformer");
 		Make<LocLang>("LocLang");
@@ -92,7 +93,10 @@ public static class Scenes
 			turt.myLessons.Add(lesson);
 			turt.myCamps.Add(camp);
 		});
-		Make<ItemManager>("ItemManager");
+		Build<ItemManager>("ItemManager", items => {
+			foreach (string key in new[] { "UPART_1", "UDRV_1", "SP_1", "VOUCHER_M" })
+				items.myItems.Add(new ConsumeItem { key = key, canPurchase = true, canUse = true, useScene = string.Empty });
+		});
 		Make<WarningManager>("WarningManager");
 		Make<PlayerUnionData>("PlayerUnionData");
 		Make<GachaManager>("GachaManager");

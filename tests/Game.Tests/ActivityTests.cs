@@ -21,20 +21,6 @@ public class ActivityTests : GameTest
 		});
 	}
 
-	// Logs in with the items the scene's item manager lists (the server's item keys), so award
-	// icons of items find them.
-	void LoginWithItems()
-	{
-		BootToStart();
-		foreach (string key in new[] { "UPART_1", "UDRV_1", "SP_1", "VOUCHER_M" })
-			ItemManager.singleTon.myItems.Add(new ConsumeItem { key = key });
-		ItemManager.singleTon.Inti();
-		Tap(GameObject.Find("GameStartButton"));
-		Assert.True(RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading));
-		if (Application.loadedLevelName != "Menu") Scenes.CreatePlayer("Items" + (++itemPlayers));
-		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
-	}
-	static int itemPlayers;
 
 	static void TapPopupButton(string buttonName)
 	{
@@ -284,7 +270,7 @@ public class ActivityTests : GameTest
 	[Fact]
 	public void LevelUpAwardOfAReachedLevelIsClaimedOnce()
 	{
-		LoginWithItems();
+		LoginToMenu();
 		ServerPlayer().Level = 5;
 		PlayerData.singleTon.playerLevel = 5;
 		ChongJiJiangLiMessage window = LevelAwardWindow();
@@ -316,7 +302,7 @@ public class ActivityTests : GameTest
 	[Fact]
 	public void SevenDayGiftOfTheFirstDayIsReceivedAndLaterDaysStayLocked()
 	{
-		LoginWithItems();
+		LoginToMenu();
 		IconTemplate();
 		RecruitsPackage.GetInfoList = true;
 		RecruitsPackage window = Scenes.Build<RecruitsPackage>("RecruitsPackage", m => {
@@ -378,7 +364,7 @@ public class ActivityTests : GameTest
 	[Fact]
 	public void HappeningsHubShowsTheListedActivityAndItsConsumeAwardIsClaimed()
 	{
-		LoginWithItems();
+		LoginToMenu();
 		// The player spends 100 gems on 20 part upgrade items in the item shop's buy window.
 		ItemManager.singleTon.PlayerWantToBuyItem("UPART_1", false);
 		Assert.True(RunUntil(() => PopupManager.IsDisplaying() && PopupManager.singleTon.curDisPlayObj.GetComponent<PopupBuyItem>()));

@@ -41,13 +41,6 @@ public class EquipmentTests : GameTest
 	}
 
 	// The items the scene's item manager lists (the server's item keys).
-	static void ShopItems()
-	{
-		foreach (string key in new[] { "UPART_1", "UDRV_1", "SP_1", "VOUCHER_M" })
-			ItemManager.singleTon.myItems.Add(new ConsumeItem { key = key });
-		ItemManager.singleTon.Inti();
-	}
-
 	// Taps the button of the popup on screen that answers with this name.
 	static void AnswerPopup(string button)
 	{
@@ -118,7 +111,6 @@ public class EquipmentTests : GameTest
 		ServerPlayer().Level = 5;
 		ServerPlayer().Props["UDRV_1"] = 3;
 		PlayerData.singleTon.playerLevel = 5;
-		ShopItems();
 		ItemManager.singleTon.SetItemsCount(new Hashtable { { "UDRV_1", "3" } }, false);
 		EquipInstance driver = ClientPart(ServerPartId("DRV-D01"));
 		StrengthenManager screen = StrengthenScreen();

@@ -56,7 +56,7 @@ public abstract class GameTest
 	// creation screen; ends in the lobby.
 	protected void LoginToMenu(string name = null)
 	{
-		BootToStart();
+		if (Application.loadedLevelName != "Start" || string.IsNullOrEmpty(GlobalOption.playerUdid)) BootToStart();
 		Tap(GameObject.Find("GameStartButton"));
 		Assert.True(RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading), "login: " + PopupText());
 		if (Application.loadedLevelName != "Menu") {

@@ -6,30 +6,6 @@ public class ShopTests : GameTest
 {
 	public ShopTests(ServerFixture f) : base(f) { }
 
-	static int buyers;
-	static readonly string[] ItemKeys = { "UPART_1", "UDRV_1", "SP_1", "VOUCHER_M" };
-
-	// The items ItemManager holds as its inspector lists them (server items, used on the server),
-	// set before login (as LoginToMenu logs in) so the config's prices and the login's counts reach
-	// them.
-	void LoginWithItems()
-	{
-		BootToStart();
-		foreach (string key in ItemKeys)
-			ItemManager.singleTon.myItems.Add(new ConsumeItem { key = key, canPurchase = true, canUse = true, useScene = string.Empty });
-		ItemManager.singleTon.Inti();
-		LoginFromStart();
-	}
-
-	// LoginToMenu's steps after the boot.
-	void LoginFromStart()
-	{
-		Tap(GameObject.Find("GameStartButton"));
-		Assert.True(RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading), "login: " + PopupText());
-		if (Application.loadedLevelName != "Menu") Scenes.CreatePlayer("Buyer" + (++buyers));
-		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading), "create: " + PopupText());
-	}
-
 	static UILabel Label(string name, Transform parent)
 	{
 		return Scenes.Make<UILabel>(name, parent);
@@ -75,7 +51,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void ItemBoxBuysItemsForTheGemsOfTheConfigPriceWithinTheDayLimit()
 	{
-		LoginWithItems();
+		LoginToMenu();
 		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
 		int owned = item.count, gems = PlayerData.singleTon.playerGem;
 		ItemUIManager box = OpenItemBox("UPART_1");
@@ -137,7 +113,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void MedalShopExchangesMedalsForTheGoodsOfTheConfig()
 	{
-		LoginWithItems();
+		LoginToMenu();
 		ServerPlayer().Badge = 25;
 		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
 		int owned = item.count;
@@ -209,9 +185,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void TopUpGeneratesAnUnpaidOrderAndCreditsGemsOnlyOncePaid()
 	{
-		BootToStart();
-		PlayerData.singleTon.playerVipGiftArray = Enumerable.Range(0, 6).Select(v => new VipGift { serverKey = v.ToString() }).ToArray();
-		LoginFromStart();
+		LoginToMenu();
 		int gems = PlayerData.singleTon.playerGem;
 		IapManager store = OpenStoreScene();
 		Assert.True(RunUntil(() => NewPackage.singleTon.btnLabel.text.StartsWith("30 ")), "package: " + PopupText());
@@ -328,7 +302,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void ItemBuyBeyondTheGemsOffersTopUpAndBuysNothing()
 	{
-		LoginWithItems();
+		LoginToMenu();
 		ServerPlayer().Gem = 12;
 		PlayerData.singleTon.playerGem = 12;
 		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
@@ -347,7 +321,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void ItemBuyAtTheDayLimitOffersVipInsteadOfTheBuyWindow()
 	{
-		LoginWithItems();
+		LoginToMenu();
 		ServerPlayer().BoughtToday["UPART_1"] = 20;
 		AskToBuyUpart();
 		Assert.Equal(0, ItemManager.singleTon.myItemDic["UPART_1"].todayCanbuy);
@@ -358,7 +332,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void MedalExchangeWithTooFewMedalsIsRefusedAndChangesNothing()
 	{
-		LoginWithItems();
+		LoginToMenu();
 		ServerPlayer().Badge = 5;
 		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
 		int owned = item.count;

@@ -462,6 +462,21 @@ public class SocialTests : GameTest
 		Assert.Single(fay.History);
 	}
 
+	// What the guild screens (not in this code) would have loaded on joining a guild.
+	static PlayerUnionData JoinGuild()
+	{
+		PlayerUnionData union = PlayerUnionData.singleTon;
+		union.playerUnionId = "G1";
+		union.playerUnionLevel = 1;
+		union.playerUnionExp = 0;
+		union.playerUnionAlmsCD = -1;
+		union.playerUnionSupplyCD = -1;
+		UnityScript.Lang.Array rank = new UnityScript.Lang.Array();
+		rank.Add(new System.Collections.Hashtable { ["name"] = "Gus", ["dkp"] = "50" });
+		PlayerUnionData.unionInfo = new System.Collections.Hashtable { ["dkp_rank"] = rank };
+		return union;
+	}
+
 	// The guild hall scene: the build (alms) and supply panels, with the two tab buttons.
 	static daTing BuildGuildHall()
 	{
@@ -492,17 +507,7 @@ public class SocialTests : GameTest
 	{
 		LoginToMenu("Guildy");
 		GameServer.Player p = ServerPlayer();
-		// What the guild screens (not in this code) would have loaded on joining a guild.
-		PlayerUnionData union = PlayerUnionData.singleTon;
-		union.playerUnionId = "G1";
-		union.playerUnionLevel = 1;
-		union.playerUnionExp = 0;
-		union.playerUnionAlmsCD = -1;
-		union.playerUnionSupplyCD = -1;
-		UnityScript.Lang.Array rank = new UnityScript.Lang.Array();
-		rank.Add(new System.Collections.Hashtable { ["name"] = "Gus", ["dkp"] = "50" });
-		PlayerUnionData.unionInfo = new System.Collections.Hashtable { ["dkp_rank"] = rank };
-
+		PlayerUnionData union = JoinGuild();
 		daTing hall = BuildGuildHall();
 		Engine.Step();
 		Assert.True(hall.build.activeSelf);
@@ -536,5 +541,53 @@ public class SocialTests : GameTest
 		Assert.Equal(0, p.GuildDkp);
 		Assert.Equal(0, union.playerUnionDkp);
 		Assert.Equal(p.Badge, PlayerData.singleTon.playerBadge);
+	}
+
+	[Fact]
+	public void ChatBlocksListedWordsAndTellsWhenTheAddresseeIsNotOnline()
+	{
+		LoginToMenu("ChatC");
+		Scenes.Make<SFSLobbyEventListener>("SFSLobbyEventListener");
+		ChatManager chat = BuildChat();
+		Assert.True(RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby")));
+		ChatManager.OpenChat(0);
+
+		chat.myInput.text = "you worse pilot";
+		chat.gameObject.SendMessage("Send");
+		Assert.Contains(LocLang.GetLocString("Chat_MessageIllegal"), PopupText());
+		Assert.Equal("you worse pilot", chat.myInput.text);
+		Engine.Run(30);
+		Assert.Empty(SFSLobbyBinding.GetPublicMessages("TheLobby", 50));
+		AnswerPopup("OK");
+
+		chat.SelectGroup(2);
+		chat.nickNameInput.text = "Nobody";
+		chat.myInput.text = "anyone?";
+		chat.gameObject.SendMessage("Send");
+		Assert.True(RunUntil(() => chat.myLabel.text.Contains("[888888]" + LocLang.GetLocString("Dou_Addon_Dou_NotOnLine") + "[-]")));
+	}
+
+	[Fact]
+	public void LockedTaxAndUnaffordableAlmsSendNoRequest()
+	{
+		LoginToMenu("Poor");
+		int requests = server.RequestLog.Count;
+		BuildTax();
+		Engine.Run(10);
+		Assert.NotNull(PopupText());
+		AnswerPopup("OK");
+		Engine.Run(10);
+
+		JoinGuild();
+		daTing hall = BuildGuildHall();
+		Engine.Step();
+		int gem = ServerPlayer().Gem;
+		Assert.True(gem < 200);
+		hall.gameObject.SendMessage("BuildValue", 3);
+		Engine.Run(10);
+		Assert.NotNull(PopupText());
+		Assert.DoesNotContain(server.RequestLog.GetRange(requests, server.RequestLog.Count - requests), r => r.Path == "tollgate/get_tax/" || r.Path == "guild/alms/");
+		Assert.Equal(gem, ServerPlayer().Gem);
+		Assert.Equal(0, PlayerUnionData.singleTon.playerUnionAlmsID);
 	}
 }
