@@ -38,6 +38,8 @@ public static class Program
 			+ ", money " + player.playerMoney + ", gems " + player.playerGem + ", energy " + (int)player.playerEnergy + "/" + player.playerEnergyMax);
 		GameObject name = GameObject.Find("PlayerName");
 		if (name) Console.WriteLine("lobby name label: " + name.GetComponent<PlayerNameDisplayer>().myLabel.text);
+		Engine.RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby"), 10f);
+		Console.WriteLine("chat: " + (SFSLobbyBinding.IsJoinedRoom("TheLobby") ? "joined TheLobby" : "not connected"));
 		return Application.loadedLevelName == "Menu" ? 0 : 1;
 	}
 

@@ -161,6 +161,8 @@ public static class Scenes
 
 	static void Menu()
 	{
+		// The chat listener is kept across scenes once the lobby has made it.
+		if (!GameObject.Find("SFSLobbyEventListener")) Make<SFSLobbyEventListener>("SFSLobbyEventListener");
 		Build<PlayerNameDisplayer>("PlayerName", d => d.myLabel = Make<UILabel>("Label", d.transform));
 		Build<PlayerIdDisplayer>("PlayerId", d => d.myLabel = Make<UILabel>("Label", d.transform));
 	}

@@ -78,7 +78,6 @@ public class SocialTests : GameTest
 	public void ChatLobbyPublicAndPrivateMessagesReachTheirAddressees()
 	{
 		LoginToMenu("ChatA");
-		Scenes.Make<SFSLobbyEventListener>("SFSLobbyEventListener");
 		ChatManager chat = BuildChat();
 		Assert.True(RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby")), "game client did not join the lobby room");
 
@@ -547,7 +546,6 @@ public class SocialTests : GameTest
 	public void ChatBlocksListedWordsAndTellsWhenTheAddresseeIsNotOnline()
 	{
 		LoginToMenu("ChatC");
-		Scenes.Make<SFSLobbyEventListener>("SFSLobbyEventListener");
 		ChatManager chat = BuildChat();
 		Assert.True(RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby")));
 		ChatManager.OpenChat(0);
