@@ -114,9 +114,9 @@ public class BlackMarketManager : MonoBehaviour
 		}
 		else if(levelIndex==2)
 		{
-			// A pending free gem draw skips the charge only while no first draw remains at level
-			// 2.
-			if(equipHaveFirstDraw[2]==0&&Timer.singleTon.freegacha[0]>0)
+			// A free gem draw (its timer run out) skips the charge only while no first draw remains
+			// at level 2.
+			if(equipHaveFirstDraw[2]==0&&!(Timer.singleTon.freegacha[0]>0))
 			{	
 				key = "gem";
 				purchaseNeedManualOpen = false;
@@ -151,7 +151,7 @@ public class BlackMarketManager : MonoBehaviour
 		{
 			// A free voucher draw takes priority; the voucher check runs only when none is
 			// available.
-			if(Timer.singleTon.freegacha[1]>0||ItemManager.singleTon.CheckItem("VOUCHER_M",equipPrice[4],true))
+			if(!(Timer.singleTon.freegacha[1]>0)||ItemManager.singleTon.CheckItem("VOUCHER_M",equipPrice[4],true))
 			{	
 				key = "voucher_m";
 				purchaseNeedManualOpen = false;

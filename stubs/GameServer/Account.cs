@@ -93,7 +93,7 @@ namespace GameServer {
 				"tollgate", tollgate, "tollgate_award_info", stageAwards, "elite", L(S(3 + 3 * p.EliteBought - p.EliteBattles), S(GameData.EliteGem)), "mopup_cd", "0", "skills", D(),
 				"sub_task_progress", string.Join(",", p.TaskProgress.Select(t => t.Key + ":" + t.Value)), "formation", p.Formation,
 				"tutorial", p.Tutorial, "dailyaward", D("recv", p.DailyAwardTaken ? "true" : "false", "signtype", "1", "daily", S(p.DailyAwardTaken ? p.DailyAwardDays : p.DailyAwardDays % GameData.DailyAwardDays + 1)),
-				"freelucky", D("gem_draw_1", "0", "voucher_draw", "0"), "props", Counts(p.Props), "buff", D(), "continuum", L(S(p.DailyAwardDays), p.DailyAwardTaken ? "true" : "false"),
+				"freelucky", FreeLucky(p), "sp_cost", L(S(GameData.SpPrice), S(2 * GameData.SpPrice)), "props", Counts(p.Props), "buff", D(), "continuum", L(S(p.DailyAwardDays), p.DailyAwardTaken ? "true" : "false"),
 				"lvup_recv", L(p.AwardsTaken.Where(a => a.StartsWith("lv:")).Select(a => (object)a.Substring(3)).ToArray()),
 				"daily_sp", L("0"), "escort", L(S(p.EscortTimes), "0"), "tax", "0", "task", "false",
 				"has_frd_apply", p.FriendApplies.Count > 0 ? "true" : "false", "new_msg", p.NewMsg ? "true" : "false",

@@ -288,7 +288,7 @@ namespace GameServer {
 
 		// ---- city map: cities held by guilds; this stand-in has no guilds, so every city is unowned ----
 
-		static readonly string[] Cities = { "city1", "city2", "city3" };
+		static readonly string[] Cities = GameData.Cities.Keys.ToArray();
 
 		object CityInfo(Request r) {
 			Dictionary<string, object> d = D("rc", "0");

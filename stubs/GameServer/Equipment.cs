@@ -57,10 +57,11 @@ namespace GameServer {
 			Player p = r.Player;
 			if (!p.Parts.TryGetValue(r.Field("des_id"), out Part target)) return Fail("PartNotFound");
 			List<string> fed = Ids(r.Field("dis_part_list"));
-			int exp = 0, cost = 0;
+			int exp = 0, cost = 0, starExp = 0;
 			foreach (string id in fed) {
 				if (id == target.Id || !p.Parts.TryGetValue(id, out Part f) || p.PartEquipped(id)) return Fail("PartNotFound");
 				exp += GameData.PartTypes[f.Type].DisExp * f.Level;
+				if (f.Type == target.Type) starExp += GameData.PartTypes[f.Type].DisExp * f.Level;
 			}
 			string prop = r.Field("prop_id");
 			if (prop.Length > 0) {
@@ -69,7 +70,8 @@ namespace GameServer {
 			}
 			cost = exp;
 			if (p.Money < cost) return Fail("MoneyNotEnough");
-			Part result = new Part { Id = target.Id, Type = target.Type, Driver = target.Driver, Level = target.Level, Exp = target.Exp + exp, Elv = target.Elv, Star = target.Star, Coat = target.Coat };
+			Part result = new Part { Id = target.Id, Type = target.Type, Driver = target.Driver, Level = target.Level, Exp = target.Exp + exp, Elv = target.Elv, Star = target.Star, Coat = target.Coat,
+				StarExp = Math.Min(GameData.StarExpToNext(target.Star), target.StarExp + starExp) };
 			int max = GameData.PartTypes[target.Type].MaxLevel;
 			while (result.Level < max && result.Exp >= GameData.PartExpToNext(result.Level)) { result.Exp -= GameData.PartExpToNext(result.Level); result.Level++; }
 			if (result.Level >= max) result.Exp = 0;
@@ -118,7 +120,7 @@ namespace GameServer {
 		object Evolution(Request r) { return Evolve(r, true); }
 		object EvolutionPreview(Request r) { return Evolve(r, false); }
 
-		/// <summary>A star costs money and raises starlv by one, up to 5.</summary>
+		/// <summary>A star needs full star exp, costs money and raises starlv by one, up to 5.</summary>
 		object Star(Request r, bool apply) {
 			Player p = r.Player;
 			if (!p.Parts.TryGetValue(r.Field("des_id"), out Part target)) return Fail("PartNotFound");
@@ -126,9 +128,11 @@ namespace GameServer {
 			Dictionary<string, object> d;
 			if (apply) {
 				if (target.Star >= 5) return Fail("MaxLevel");
+				if (target.StarExp < GameData.StarExpToNext(target.Star)) return Fail("StarExpNotEnough");
 				if (p.Money < cost) return Fail("MoneyNotEnough");
 				p.Money -= cost;
 				target.Star++;
+				target.StarExp = 0;
 				d = Ok(p);
 				d["part"] = target.ToWeb();
 			} else {
@@ -272,11 +276,16 @@ namespace GameServer {
 			switch (type) {
 				case "money": money = 1000; break;
 				case "money9": money = 9000; count = 9; break;
-				case "gem": gem = 30; break;
+				case "gem":
+					if (p.FreeGemDrawAt <= DateTime.Now) p.FreeGemDrawAt = DateTime.Now.AddHours(GameData.FreeDrawHours);
+					else gem = 30;
+					break;
 				case "gem9": gem = 270; count = 9; break;
 				case "voucher_m":
+					count = 6;
+					if (p.FreeVoucherDrawAt <= DateTime.Now) { p.FreeVoucherDrawAt = DateTime.Now.AddHours(GameData.FreeDrawHours); break; }
 					if (p.Count(p.Props, "VOUCHER_M") < 1) return Fail("PropNotEnough");
-					p.Props["VOUCHER_M"]--; count = 6; break;
+					p.Props["VOUCHER_M"]--; break;
 				default:
 					if (!LuckyDraws.Contains(type)) return Fail("ParamError");
 					int step = Math.Min(2, p.Count(p.BoughtToday, "draw:" + type));
@@ -296,7 +305,14 @@ namespace GameServer {
 				d[S(i)] = D("type", part.Driver ? "teqps" : "parts", "awd", D(part.Id, part.ToWeb()));
 			}
 			if (type == "voucher_m") d["props"] = Counts(p.Props);
+			d["freelucky"] = FreeLucky(p);
 			return d;
+		}
+
+		/// <summary>Seconds until the next free gem draw and free voucher draw (0 = free now), as Timer.SetFreeGachaTime reads them.</summary>
+		static Dictionary<string, object> FreeLucky(Player p) {
+			return D("gem_draw_1", S(Math.Max(0, Math.Ceiling((p.FreeGemDrawAt - DateTime.Now).TotalSeconds))),
+				"voucher_draw", S(Math.Max(0, Math.Ceiling((p.FreeVoucherDrawAt - DateTime.Now).TotalSeconds))));
 		}
 	}
 }

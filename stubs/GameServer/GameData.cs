@@ -7,6 +7,7 @@ using System.Linq;
 namespace GameServer {
 	public static class GameData {
 		public const int MaxLevel = 30, MaxPvpLevel = 10, SpRecover = 360, BpRecover = 1800;
+		public const int FreeDrawHours = 24;
 		public const int SpPrice = 20, PvpPrice = 10, MopupGem = 10, EliteGem = 20, TgSpCost = 6, BossSpCost = 10;
 		public const string Version = "1";
 
@@ -61,7 +62,10 @@ namespace GameServer {
 			Part("DRV-D01", "Driver", 2, 10);
 			Items["UPART_1"] = new ItemType { Key = "UPART_1", Gem = 5, DailyLimit = 20 };
 			Items["UDRV_1"] = new ItemType { Key = "UDRV_1", Gem = 5, DailyLimit = 20 };
-			Items["SP_1"] = new ItemType { Key = "SP_1", Gem = 10, DailyLimit = 5 };
+			Items["SP1"] = new ItemType { Key = "SP1", Gem = 10, DailyLimit = 5 };
+			Items["SP2"] = new ItemType { Key = "SP2", Gem = 20, DailyLimit = 5 };
+			Items["BP1"] = new ItemType { Key = "BP1", Gem = 10, DailyLimit = 5 };
+			Items["BP2"] = new ItemType { Key = "BP2", Gem = 20, DailyLimit = 5 };
 			Items["VOUCHER_M"] = new ItemType { Key = "VOUCHER_M", Gem = 30, DailyLimit = 10 };
 		}
 
@@ -92,8 +96,8 @@ namespace GameServer {
 				Dictionary<string, object> d = Server.D("id", t.Key, "name", t.Name, "base", t.Base, "rarity", S(t.Rarity), "maxlv", S(t.MaxLevel),
 					"chip", S(t.ChipNeed), "price", S(t.SellPrice), "disexp", S(t.DisExp), "elv", "0", "elv_max", "3", "ebuff", "", "team", "1",
 					"drop", "muni,lucky", "initstar", "0",
-					"leading", "5", "hp", S(300 * t.Rarity), "amr", S(10 * t.Rarity), "spd", "5", "rpm", "90", "country", "1",
-					"dmg1", S(30 * t.Rarity), "spd1", "1", "rg1", "20", "jz1", "0.9", "aoe1", "0", "prc1", "0");
+					"leading", "5", "hp", t.Base == "Chassic" ? S(300 * t.Rarity) : "0.1", "amr", S(10 * t.Rarity), "spd", "5", "rpm", "90", "country", "1",
+					"dmg1", S(30 * t.Rarity), "spd1", "1", "rpm1", "90", "rg1", "20", "jz1", "0.9", "aoe1", "0", "prc1", S(10 * t.Rarity));
 				if (t.Base != "Chassic") teqp[t.Key] = d; else parts[t.Key] = d;
 			}
 
@@ -138,8 +142,16 @@ namespace GameServer {
 				"msg", msg, "pvp_award_spend", Server.D("all", "30", "once", Server.L("0", "10", "20")), "purify", new Dictionary<string, object>(),
 				"guild", Server.D("unlock_lv", "10", "maxlv", S(MaxLevel), "create_cost", "gem100,money10000", "invest_money", "10000,10", "invest_gem", "100,10",
 					"spl_time", S(SupplyHours), "spl_dkp", S(SupplyDkp)),
-				"alms", Server.D("1", AlmsConfig(Alms[1]), "2", AlmsConfig(Alms[2]), "3", AlmsConfig(Alms[3])), "tech", new Dictionary<string, object>());
+				"alms", Server.D("1", AlmsConfig(Alms[1]), "2", AlmsConfig(Alms[2]), "3", AlmsConfig(Alms[3])), "tech", new Dictionary<string, object>(),
+				"city", Cities);
 		}
+
+		/// <summary>The city map (contralMap, initialCityMes): code (its second character picks the picture) → name, occupation
+		/// award (awd_type money/gem/badge, awd) and earning ("s" + amount, "t"/"c" + fraction shown as a percentage).</summary>
+		public static readonly Dictionary<string, object> Cities = Server.D(
+			"c1", Server.D("name", "Jingzhou", "awd_type", "money", "awd", "5000", "earning", "s500"),
+			"c2", Server.D("name", "Xiangyang", "awd_type", "gem", "awd", "50", "earning", "t0.15"),
+			"c3", Server.D("name", "Changsha", "awd_type", "badge", "awd", "30", "earning", "c0.1"));
 
 		// ---- guild hall: supply (every SupplyHours, costs SupplyDkp contribution, pays badge and energy by guild level) and alms
 		// (1 pays money, 2 and 3 gems; each adds guild exp and contribution) ----

@@ -12,6 +12,8 @@ namespace GameServer {
 		public int Exp;
 		public int Elv;
 		public int Star;
+		/// <summary>Star exp, from parts of the same template fed to this one (up-star needs the full amount).</summary>
+		public int StarExp;
 		// A new part wears the config's first coat, "c1" (the free one).
 		public string Coat = "c1";
 
@@ -20,7 +22,7 @@ namespace GameServer {
 			GameData.PartType t = GameData.PartTypes[Type];
 			return Server.D("id", Type, "lv", Server.S(Level), "maxlv", Server.S(t.MaxLevel), "exp", Server.S(Exp),
 				"nextexp", Server.S(Level >= t.MaxLevel ? 0 : GameData.PartExpToNext(Level) - Exp), "elv", Server.S(Elv),
-				"starlv", Server.S(Star), "starexp", "0", "nextstarexp", Server.S(GameData.StarExpToNext(Star)),
+				"starlv", Server.S(Star), "starexp", Server.S(StarExp), "nextstarexp", Server.S(GameData.StarExpToNext(Star)),
 				"price", Server.S(t.SellPrice * Level), "disexp", Server.S(t.DisExp * Level), "coat", Coat);
 		}
 	}
@@ -71,6 +73,8 @@ namespace GameServer {
 		/// <summary>The random awards left to take after a PvP battle.</summary>
 		public List<Dictionary<string, object>> PvpAwards;
 		public DateTime LastLogin = DateTime.Now, PvpCdUntil = DateTime.MinValue;
+		/// <summary>When the next free gem draw and free voucher draw come (MinValue = now).</summary>
+		public DateTime FreeGemDrawAt = DateTime.MinValue, FreeVoucherDrawAt = DateTime.MinValue;
 		public int RobotScore;
 		/// <summary>Labour: factory index ("0".."2") → uid of the slave working there; Owner = uid of the player holding this one ("" = free).</summary>
 		public readonly Dictionary<string, string> Slaves = new Dictionary<string, string>();

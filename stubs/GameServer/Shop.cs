@@ -45,7 +45,8 @@ namespace GameServer {
 			int num = r.Int("num");
 			if (num <= 0 || p.Count(p.Props, key) < num) return Fail("PropNotEnough");
 			p.Props[key] -= num;
-			if (key == "SP_1") p.Sp += 50 * num;
+			if (key == "SP1" || key == "SP2") p.Sp += (key == "SP1" ? 50 : 100) * num;
+			if (key == "BP1" || key == "BP2") p.Bp += (key == "BP1" ? 5 : 10) * num;
 			Dictionary<string, object> d = Ok(p);
 			d["props"] = Counts(p.Props);
 			return d;

@@ -101,7 +101,204 @@ public class EquipmentTests : GameTest
 			listener.lightObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent Colored"));
 			listener.cameraBloom = anim.AddComponent<FastBloom>();
 			s.upgradeAnimSpt = listener;
+			TankPages(s);
 		});
+	}
+
+	static UILabel[][] LabelRows(string name, int rows, int count, Transform parent)
+	{
+		return Enumerable.Range(0, rows).Select(r => Labels(name + r + "_", count, parent)).ToArray();
+	}
+
+	static Transform[] Anchors(string name, int count, Transform parent)
+	{
+		return Gos(name, count, parent).Select(g => g.transform).ToArray();
+	}
+
+	static UIFilledSprite[] Bars(string name, int count, Transform parent)
+	{
+		return Enumerable.Range(0, count).Select(i => Add<UIFilledSprite>(name + i, parent)).ToArray();
+	}
+
+	// The tank pages (level-up with parts, evolution, stars): a blank unit model (no part models),
+	// and the star, flag and rarity icons the screens clone.
+	static void TankPages(StrengthenManager s)
+	{
+		Transform t = s.transform;
+		IconTemplate();
+		Scenes.Build<UnitStarIcon>("UnitStarIcon", i => i.stars = Enumerable.Range(0, 5).Select(n => Add<UISprite>("Star" + n, i.transform)).ToArray());
+		Scenes.Build<UnitFlagIcon>("UnitFlagIcon", i => i.flag = Add<UISprite>("Flag", i.transform));
+		Scenes.Build<UnitMeshBG>("UnitMeshBG", i => i.meshBGName = Add<UISprite>("Bg", i.transform));
+		GameObject unit = Go("UnitBase", t);
+		unit.SetActive(false);
+		s.unitBasePrefab = unit.AddComponent<Unit>();
+		s.StrengthenGroup = Go("StrengthenGroup", t);
+		s.StrengthenDownGroup = Gos("DownGroup", 2, t);
+		s.equipSelectGroup = Go("EquipSelect", t);
+		s.itemUpgradeGroup = Go("ItemUpgrade", t);
+		s.jiaHaoBtn = Go("Plus", t);
+		s.infoGroups = Gos("InfoGroup", 2, t);
+		s.QiangHuaBtn = Gos("QiangHua", 2, t);
+		s.unitPos = Go("UnitPos", t).transform;
+		s.starAnchor = Go("StarAnchor", t).transform;
+		s.flagAnchor = Go("FlagAnchor", t).transform;
+		s.meshBGAnchor = Go("MeshBGAnchor", t).transform;
+		s.levelBar = Bars("LevelBar", 2, t);
+		s.starBar = Bars("StarBar", 2, t);
+		s.equipInfos = Labels("EquipInfo", 8, t);
+		s.equipUpgradeInfos = Labels("EquipUpgradeInfo", 15, t);
+		s.tankUpgradeJiantou = Gos("TankArrow", 5, t);
+		s.upgradeResultTable = Add<UITable>("ResultTable", s.upgradeResultPanel.transform);
+		s.upgradeResultRoot = s.upgradeResultTable.transform;
+		GameObject row = Go("ResultRow", t);
+		row.SetActive(false);
+		StrengthenResultDisplayer r = row.AddComponent<StrengthenResultDisplayer>();
+		r.myTF = row.transform;
+		r.myHideWidgets = new UIWidget[0];
+		r.myIconAnchor = Go("IconAnchor", row.transform).transform;
+		r.nameLabel = Add<UILabel>("Name", row.transform);
+		r.infoLabel1 = Add<UILabel>("Info1", row.transform);
+		r.infoLabel2 = Add<UILabel>("Info2", row.transform);
+		r.infoLabel3 = Add<UILabel>("Info3", row.transform);
+		r.evolutionIcon = Add<UISprite>("Evolution", row.transform);
+		s.upgradeResultPrefab = r;
+		// evolution page
+		s.upgradeGroups = Gos("EvolveGroup", 2, t);
+		s.upgradeUnitPos = Go("EvolveUnitPos", t).transform;
+		s.upgradeResultUnitPos = Go("EvolveResultUnitPos", t).transform;
+		s.upgradeLevelBar = Bars("EvolveLevelBar", 3, t);
+		s.upgradeStarsBar = Bars("EvolveStarBar", 3, t);
+		s.upgradeTankName = Labels("EvolveName", 3, t);
+		UILabel[][] evolve = LabelRows("EvolveInfo", 3, 12, t);
+		s.upgradeInfo1 = evolve[0];
+		s.upgradeInfo2 = evolve[1];
+		s.upgradeInfo3 = evolve[2];
+		s.upgradeJiantou1 = Gos("EvolveArrowA", 8, t);
+		s.upgradeJiantou2 = Gos("EvolveArrowB", 8, t);
+		s.upgradeNeedMoney = Add<UILabel>("EvolveCost", t);
+		s.upgradeMaterialTF = Anchors("Material", 4, t);
+		s.upgradestarAnchor = Anchors("EvolveStarAnchor", 3, t);
+		s.upgradeFlagAnchor = Anchors("EvolveFlagAnchor", 2, t);
+		s.upgradeMeshBGAnchor = Anchors("EvolveMeshAnchor", 2, t);
+		// star page
+		s.upstarGroups = Gos("StarGroup", 2, t);
+		s.upstarUnitPos = Go("StarUnitPos", t).transform;
+		s.upstarResultUnitPos = Go("StarResultUnitPos", t).transform;
+		s.upstarLevelBar = Bars("StarLevelBar", 3, t);
+		s.upstarBar = Bars("StarStarBar", 3, t);
+		s.upstarTankName = Labels("StarName", 3, t);
+		UILabel[][] star = LabelRows("StarInfo", 3, 12, t);
+		s.upstarInfo1 = star[0];
+		s.upstarInfo2 = star[1];
+		s.upstarInfo3 = star[2];
+		s.upstarJiantou1 = Gos("StarArrowA", 8, t);
+		s.upstarJiantou2 = Gos("StarArrowB", 8, t);
+		s.upstarNeedMoney = Add<UILabel>("StarCost", t);
+		s.upstarAnchor = Anchors("StarStarAnchor", 3, t);
+		s.upstarFlagAnchor = Anchors("StarFlagAnchor", 2, t);
+		s.upstarMeshBGAnchor = Anchors("StarMeshAnchor", 2, t);
+	}
+
+	// A part the player gets: made by the server, imported by the game as its replies are.
+	EquipInstance GivePart(string type, int level = 1)
+	{
+		GameServer.Part part = ServerPlayer().AddPart(type);
+		part.Level = level;
+		Hashtable web = new Hashtable();
+		foreach (var kv in part.ToWeb()) web[kv.Key] = kv.Value;
+		var parts = RandomEquipManager.ImportEquips(new Hashtable { { part.Id, web } });
+		PlayerData.singleTon.AddEquipList(parts);
+		return parts[0];
+	}
+
+	EquipInstance UnitChassis()
+	{
+		return PlayerData.singleTon.playerUnits[0].myParts[0];
+	}
+
+	[Fact]
+	public void FeedingAPartPreviewsThenRaisesTheTankLevel()
+	{
+		LoginToMenu();
+		ServerPlayer().Level = 5;
+		PlayerData.singleTon.playerLevel = 5;
+		EquipInstance target = UnitChassis(), fed = GivePart("TANK-T02", 3);
+		StrengthenManager screen = StrengthenScreen();
+		Engine.Step();
+
+		screen.UpgradeTank(target);
+		Assert.True(RunUntil(() => screen.equipInfos[1].text.EndsWith("1")), Sent());
+		Assert.True(screen.DisPart(fed));
+		screen.RefleshUpgradeInfo();
+		Assert.True(RunUntil(() => server.LastRequest("equip/upgrade/preview/") != null && screen.equipUpgradeInfos[2].text != ""), Sent());
+		Assert.Equal(fed.webId, server.LastRequest("equip/upgrade/preview/").Form["dis_part_list"]);
+		Assert.Equal(1, ServerPlayer().Parts[target.webId].Level);
+		string gain = screen.equipUpgradeInfos[2].text;
+
+		screen.gameObject.SendMessage("ConfirmDis");
+		Assert.True(RunUntil(() => server.LastRequest("equip/upgrade/") != null && screen.disassembleParts.Count == 0 && !UICamera.noFuckingControl), Sent());
+		int level = ServerPlayer().Parts[target.webId].Level;
+		Assert.Equal("+" + (level - 1), gain);
+		Assert.False(ServerPlayer().Parts.ContainsKey(fed.webId));
+		Assert.Equal(level, target.myLevel);
+		Assert.Null(ClientPart(fed.webId));
+		Assert.EndsWith("" + level, screen.equipInfos[1].text);
+	}
+
+	[Fact]
+	public void FeedingASameKindPartFillsTheStarsAndTheStarGoesUp()
+	{
+		LoginToMenu();
+		ServerPlayer().Level = 10;
+		PlayerData.singleTon.playerLevel = 10;
+		EquipInstance target = UnitChassis(), fed = GivePart("TANK-T01", 5);
+		int money = ServerPlayer().Money;
+		StrengthenManager screen = StrengthenScreen();
+		Engine.Step();
+		screen.UpgradeTank(target);
+		Assert.True(RunUntil(() => screen.equipInfos[1].text != ""));
+		Assert.False(target.CouldStarUp());
+		Assert.True(screen.DisPart(fed));
+		screen.gameObject.SendMessage("ConfirmDis");
+		Assert.True(RunUntil(() => server.LastRequest("equip/upgrade/") != null && screen.disassembleParts.Count == 0 && !UICamera.noFuckingControl), Sent());
+		Assert.True(target.CouldStarUp());
+		Assert.Equal("100%", screen.equipInfos[3].text);
+
+		screen.StarUP();
+		Assert.True(RunUntil(() => screen.upstarNeedMoney.text.EndsWith(" 2000")), Sent());
+		Assert.True(screen.RootGroups[4].activeSelf);
+		screen.gameObject.SendMessage("ConfirmStarUpTank");
+		Assert.True(RunUntil(() => server.LastRequest("equip/upstar/") != null && !UICamera.noFuckingControl && screen.upstarGroups[1].activeSelf), Sent());
+
+		Assert.Equal(1, ServerPlayer().Parts[target.webId].Star);
+		Assert.Equal(1, target.starLevel);
+		Assert.Equal(ServerPlayer().Money, PlayerData.singleTon.playerMoney);
+		// 100 for the fed part's exp, 2000 for the first star
+		Assert.Equal(money - 100 - 2000, ServerPlayer().Money);
+		Assert.False(target.CouldStarUp());
+	}
+
+	[Fact]
+	public void EvolvingATankUsesASpareOfTheSameKind()
+	{
+		LoginToMenu();
+		EquipInstance target = UnitChassis(), spare = GivePart("TANK-T01");
+		int money = ServerPlayer().Money;
+		StrengthenManager screen = StrengthenScreen();
+		Engine.Step();
+
+		screen.EvolveTank(target);
+		Assert.True(RunUntil(() => screen.upgradeNeedMoney.text.EndsWith(" 1000")), Sent());
+		Assert.True(screen.RootGroups[3].activeSelf);
+		screen.gameObject.SendMessage("ConfirmEvolveTank");
+		Assert.True(RunUntil(() => server.LastRequest("equip/evolution/") != null && !UICamera.noFuckingControl && screen.upgradeGroups[1].activeSelf), Sent());
+
+		Assert.Equal(1, ServerPlayer().Parts[target.webId].Elv);
+		Assert.False(ServerPlayer().Parts.ContainsKey(spare.webId));
+		Assert.Equal(money - 1000, ServerPlayer().Money);
+		Assert.Equal(money - 1000, PlayerData.singleTon.playerMoney);
+		Assert.Equal(1, target.evolutionLevel);
+		Assert.Null(ClientPart(spare.webId));
 	}
 
 	[Fact]

@@ -98,16 +98,6 @@ public class LevelTests : GameTest
 		Tap(button.gameObject);
 	}
 
-	// The boot's "server error, retry" popup for the language pack (static/cli/SLZHExtLang.txt is
-	// absent from the repo, so the server answers 404) stays over the lobby: put it away.
-	static void CloseBootPopup()
-	{
-		while (PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.callBackMethod == "RetryServerList") {
-			PopupManager.singleTon.CloseCurrent();
-			PopupManager.singleTon.ShowNext();
-		}
-	}
-
 	// Another account on the server, so that the ally and opponent lists are never empty.
 	void EnsureSecondPlayer()
 	{
@@ -247,7 +237,6 @@ public class LevelTests : GameTest
 		int gem = PlayerData.singleTon.playerGem;
 		int cost = LevelManager.singleTon.eliteLevelPurchaseCost;
 		Assert.True(cost > 0);
-		CloseBootPopup();
 		counter.gameObject.SendMessage("Purchase");
 		Engine.Step();
 		TapPopupButton(LocLang.GetLocString("Level_EliteBattleOverPurchaseWindowBuy"));
@@ -406,7 +395,6 @@ public class LevelTests : GameTest
 	public void LevelStartRefusesWithoutBattlesLeftToday()
 	{
 		LoginToMenu();
-		CloseBootPopup();
 		RegisterLevelSelect();
 		Application.LoadLevel("LevelSelect");
 		LevelSelectManager manager = LevelSelectManager.singleTon;
@@ -432,7 +420,6 @@ public class LevelTests : GameTest
 	public void SweepWithNoRunsLeftRefusesAndBuysTenMoreForGems()
 	{
 		LoginToMenu();
-		CloseBootPopup();
 		ServerPlayer().Tollgate["1_1"] = 3;
 		ServerPlayer().MopupTimes = 0;
 		SearchManager search = Scenes.Build<SearchManager>("SearchManager", s => {
