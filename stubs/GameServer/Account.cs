@@ -93,7 +93,7 @@ namespace GameServer {
 				"tollgate", tollgate, "tollgate_award_info", stageAwards, "elite", L(S(3 + 3 * p.EliteBought - p.EliteBattles), S(GameData.EliteGem)), "mopup_cd", "0", "skills", D(),
 				"sub_task_progress", string.Join(",", p.TaskProgress.Select(t => t.Key + ":" + t.Value)), "formation", p.Formation,
 				"tutorial", p.Tutorial, "dailyaward", D("recv", p.DailyAwardTaken ? "true" : "false", "signtype", "1", "daily", S(p.DailyAwardTaken ? p.DailyAwardDays : p.DailyAwardDays % GameData.DailyAwardDays + 1)),
-				"freelucky", FreeLucky(p), "sp_cost", L(S(GameData.SpPrice), S(2 * GameData.SpPrice)), "props", Counts(p.Props), "buff", D(), "continuum", L(S(p.DailyAwardDays), p.DailyAwardTaken ? "true" : "false"),
+				"freelucky", FreeLucky(p), "props", Counts(p.Props), "buff", D(), "continuum", L(S(p.DailyAwardDays), p.DailyAwardTaken ? "true" : "false"),
 				"lvup_recv", L(p.AwardsTaken.Where(a => a.StartsWith("lv:")).Select(a => (object)a.Substring(3)).ToArray()),
 				"daily_sp", L("0"), "escort", L(S(p.EscortTimes), "0"), "tax", "0", "task", "false",
 				"has_frd_apply", p.FriendApplies.Count > 0 ? "true" : "false", "new_msg", p.NewMsg ? "true" : "false",
@@ -114,11 +114,12 @@ namespace GameServer {
 
 		int Rank(Player p) { return 1 + Players.Values.Count(x => x.Elo > p.Elo); }
 
-		/// <summary>Buys half or full energy for gems.</summary>
+		/// <summary>Buys half or full energy for gems; the day's first buy is free (the game shows a price of 0 as
+		/// "first time free" until a reply's sp_cost gives the prices of the next buys).</summary>
 		object BuySp(Request r) {
 			Player p = r.Player;
 			bool full = r.Field("buy_type") == "full";
-			int price = full ? 2 * GameData.SpPrice : GameData.SpPrice;
+			int price = p.SpBought == 0 ? 0 : full ? 2 * GameData.SpPrice : GameData.SpPrice;
 			if (p.Gem < price) return Fail("GemNotEnough");
 			p.Gem -= price;
 			// Full fills the tank; half adds half a tank.

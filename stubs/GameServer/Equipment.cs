@@ -20,7 +20,7 @@ namespace GameServer {
 			return t;
 		}
 
-		/// <summary>Puts the chassis pkg_id on unit tank_id (its old parts go back to storage); an empty pkg_id takes the unit apart.</summary>
+		/// <summary>Puts the chassis pkg_id on unit tank_id (the old chassis goes back to storage, the other parts stay on); an empty pkg_id takes the unit apart.</summary>
 		object Assemble(Request r) {
 			Player p = r.Player;
 			string tankId = r.Field("tank_id"), chassis = r.Field("pkg_id");
@@ -31,7 +31,6 @@ namespace GameServer {
 			if (!p.Parts.TryGetValue(chassis, out Part part) || part.Driver) return Fail("PartNotFound");
 			foreach (Dictionary<string, string> other in p.Tanks.Values) if (other.TryGetValue("c", out string c) && c == chassis) return Fail("PartInUse");
 			Dictionary<string, string> t = Tank(p, tankId);
-			t.Clear();
 			t["c"] = chassis;
 			if (r.Field("coat_id").Length > 0) part.Coat = r.Field("coat_id");
 			return Ok(p);

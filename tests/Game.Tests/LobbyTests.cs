@@ -167,4 +167,92 @@ public class LobbyTests : GameTest
 		Tap(Scenes.Make<LogoutButton>("LogoutButton").gameObject);
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Start" && !ApplicationLoader.loading));
 	}
+
+	// The buy-energy choice as the game labels it (it compares the tapped label with this).
+	static string FuelChoice(int amount, int price)
+	{
+		return LocLang.GetLocString("Iap_FuelLowItemAndPrice").Replace("{fuelnum}", "" + amount).Replace("{gemnum}", "" + price).Replace("(0金条)", "(首次免费)");
+	}
+
+	[Fact]
+	public void BuyingEnergyIsFreeOnceADayThenCostsTheServersPrice()
+	{
+		LoginToMenu();
+		GameServer.Player p = ServerPlayer();
+		p.Sp = 10;
+		PlayerData.singleTon.playerEnergy = 10;
+		int gems = p.Gem;
+		PlayerData.singleTon.StartCoroutine(PlayerData.singleTon.ComfirmRefill(FuelChoice(PlayerData.halfFuelAmount, PlayerData.halfFuelPrice)));
+		Assert.True(RunUntil(() => server.LastRequest("user/buy_sp/") != null && p.Sp > 11 && PlayerData.singleTon.playerEnergy > 11));
+		Assert.Equal("half", server.LastRequest("user/buy_sp/").Form["buy_type"]);
+		Assert.Equal(gems, p.Gem);
+		Assert.InRange(PlayerData.singleTon.playerEnergy, (int)p.Sp, (int)p.Sp + 1);
+		Assert.True(PlayerData.halfFuelPrice > 0 && PlayerData.fuelPrice > PlayerData.halfFuelPrice);
+
+		PlayerData.singleTon.StartCoroutine(PlayerData.singleTon.ComfirmRefill(FuelChoice(PlayerData.fuelAmount, PlayerData.fuelPrice)));
+		Assert.True(RunUntil(() => p.Gem < gems && PlayerData.singleTon.playerGem == p.Gem));
+		Assert.Equal("full", server.LastRequest("user/buy_sp/").Form["buy_type"]);
+		Assert.Equal(gems - PlayerData.fuelPrice, p.Gem);
+		Assert.Equal(p.MaxSp, (int)PlayerData.singleTon.playerEnergy);
+	}
+
+	[Fact]
+	public void ANewDayBringsBackTheSignInAwardTheDismissedBadgesAndTheLevelBattles()
+	{
+		LoginToMenu();
+		Scenes.Make<QianDaoJiangLiMessage>("QianDaoJiangLiMessage");
+		QianDaoJiangLiMessage.continuum[1] = "true";
+		WarningManager.AddWarning("MissionManager");
+		WarningManager.RemoveWarning("MissionManager");
+		LevelData level = LevelManager.singleTon.myLevelDic["1_1"];
+		level.theLevelBattleCountsRemain = 0;
+		// The clock moves in 10 s steps: two at most in 11 s (still 23:59:55), three at least in 32 s.
+		System.DateTime evening = new System.DateTime(2026, 3, 1, 23, 59, 35);
+		Timer.serverTimeToLocalTime = evening;
+		Timer.lastFrameServerTimeToLocalTime = evening;
+		Engine.RunFor(11f);
+		Assert.Equal(0, level.theLevelBattleCountsRemain);
+		Assert.False(WarningManager.CheckWarning("MissionManager"));
+
+		Engine.RunFor(21f);
+		Assert.Equal("2026-03-02", Timer.singleTon.serverTimeStr);
+		Assert.Equal("false", QianDaoJiangLiMessage.continuum[1]);
+		Assert.True(WarningManager.CheckWarning("qiandao"));
+		Assert.True(WarningManager.CheckWarning("MissionManager"));
+		Assert.Equal(level.dailyBattleCounts, level.theLevelBattleCountsRemain);
+		Assert.True(level.dailyBattleCounts > 0);
+	}
+
+	[Fact]
+	public void TheMarqueeFliesTheServersMessagesInTurn()
+	{
+		LoginToMenu();
+		HeadTextManager marquee = Scenes.Build<HeadTextManager>("HeadTextManager", m => {
+			m.birthPos = Scenes.Make("Birth", m.transform).transform;
+			m.birthPos.localPosition = new Vector3(400, 0, 0);
+			m.deathPos = Scenes.Make("Death", m.transform).transform;
+			m.deathPos.localPosition = new Vector3(-400, 0, 0);
+			m.itemPrefab = Scenes.Build<HeadTextItem>("HeadTextItem", i => {
+				i.myTF = i.transform;
+				i.myLabel = Scenes.Make<UILabel>("Label", i.transform);
+				i.myCol = i.gameObject.AddComponent<BoxCollider>();
+				i.myFlySpeed = 300;
+			}, m.transform);
+			m.itemPrefab.gameObject.SetActive(false);
+		});
+		HeadTextManager.PushJson("{\"type\":\"sys\",\"msg\":\"Servers restart at three\"}");
+		HeadTextManager.PushJson("{\"type\":\"sys\",\"msg\":\"Double money today\"}");
+		Engine.Step();
+		HeadTextItem first = marquee.lastItem;
+		Assert.Equal("Double money today", first.myLabel.text);
+		Assert.True(first.gameObject.activeSelf);
+		float start = first.myTF.localPosition.x;
+		Engine.Step();
+		Assert.True(first.myTF.localPosition.x < start);
+
+		Assert.True(RunUntil(() => marquee.lastItem != first, 20f));
+		Assert.Equal("Servers restart at three", marquee.lastItem.myLabel.text);
+		Assert.True(first.canFlyNext);
+		Assert.True(RunUntil(() => !first, 20f));
+	}
 }

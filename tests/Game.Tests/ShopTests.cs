@@ -346,4 +346,32 @@ public class ShopTests : GameTest
 		Assert.Equal(5, ServerPlayer().Badge);
 		Assert.Equal(owned, item.count);
 	}
+
+	[Fact]
+	public void FreeGemDrawCostsNoGemsAndItsTimerThenCountsDown()
+	{
+		LoginToMenu();
+		IconTemplate();
+		Scenes.Make<StaticUIManager>("StaticUIManager");
+		ServerPlayer().Gem = 0;
+		PlayerData.singleTon.playerGem = 0;
+		ServerPlayer().Level = 4;
+		PlayerData.singleTon.playerLevel = 4;
+		BlackMarketManager market = OpenBlackMarket();
+		NewFreeGacha badge = Scenes.Build<NewFreeGacha>("NewFreeGacha", g => g.myRenderer = g.gameObject.AddComponent<MeshRenderer>());
+		Assert.True(RunUntil(() => market.buyItemRoot.gameObject.activeSelf), "limited draws: " + PopupText());
+		Assert.Equal(0, Timer.singleTon.freegacha[0]);
+		Assert.True(badge.myRenderer.enabled);
+		int parts = PlayerData.singleTon.playerParts.Count;
+
+		Tap(Scenes.Build<BuildEqButton>("BuildGem1", b => b.myIndex = 2, market.UIStaff[0].transform).gameObject);
+		Assert.True(RunUntil(() => PlayerData.singleTon.playerParts.Count == parts + 1), "free draw: " + PopupText());
+		Assert.Equal("gem", server.LastRequest("equip/draw/").Form["type"]);
+		Assert.Equal(0, ServerPlayer().Gem);
+		Assert.Equal(0, PlayerData.singleTon.playerGem);
+		double left = Timer.singleTon.freegacha[0];
+		Assert.InRange(left, 23 * 3600, 24 * 3600);
+		Engine.RunFor(5f);
+		Assert.InRange(left - Timer.singleTon.freegacha[0], 4.5, 5.5);
+	}
 }

@@ -588,4 +588,91 @@ public class SocialTests : GameTest
 		Assert.Equal(gem, ServerPlayer().Gem);
 		Assert.Equal(0, PlayerUnionData.singleTon.playerUnionAlmsID);
 	}
+
+	// The city map as the city hall scene holds it: three cities, the info and war windows, the
+	// ranking labels and the three style tabs.
+	static contralMap BuildCityMap(int style)
+	{
+		contralMap.style = style;
+		return Scenes.Build<contralMap>("ContralMap", m => {
+			Transform t = m.transform;
+			m.camera1 = Child<Camera>(t, "MapCamera");
+			m.screenTargetObj = Scenes.Make("Target", t).transform;
+			m.cityObjs = new[] { Scenes.Make("c1", t), Scenes.Make("c2", t), Scenes.Make("c3", t) };
+			m.cityMessageObj = Scenes.Make("CityMessage", t).transform;
+			m.cityMesWindow = Scenes.Make("CityMesWindow", t);
+			m.cityWarWindow = Scenes.Make("CityWarWindow", t);
+			m.drawObj = Scenes.Make("Draw", t);
+			m.citySummary = Scenes.Make("Summary", t).transform;
+			foreach (System.Reflection.FieldInfo f in typeof(contralMap).GetFields())
+				if (f.FieldType == typeof(UILabel)) f.SetValue(m, Child<UILabel>(t, f.Name));
+			m.citysLab = Labels(t, "Guild", 5);
+			m.citysLabValue = Labels(t, "GuildScore", 5);
+			m.usersLab = Labels(t, "User", 5);
+			m.usersLabValue = Labels(t, "UserScore", 5);
+			m.AninMess = Labels(t, "AnimLabel", 6);
+			m.aniObj = Scenes.Make("Ani", t);
+			m.animBj = Scenes.Make("AniBg", t);
+			m.zuo_avatarSprite = Child<UISprite>(t, "LeftAvatar");
+			m.you_avatarSprite = Child<UISprite>(t, "RightAvatar");
+			m.styleTexureL = Panels(t, "TabOff", 3);
+			m.styleTexure = Panels(t, "TabOn", 3);
+			m.styleWindow = Panels(t, "StyleWindow", 3);
+			m.sttack = Scenes.Make("Attack", t);
+			m.minWindowBg = Scenes.Make("MinWindowBg", t);
+		});
+	}
+
+	[Fact]
+	public void CityMapShowsTheCitiesTheirAwardsAndRankingAndSwitchesTabs()
+	{
+		LoginToMenu();
+		JoinGuild().playerUnionName = "Iron Wolves";
+		initialCityMes hall = Scenes.Build<initialCityMes>("CityHall", h => {
+			h.cityStr = new[] { "c1", "c2", "c3" };
+			h.cityLabel = Labels(h.transform, "CityName", 3);
+			h.cityGongHui = Labels(h.transform, "CityHolder", 3);
+			h.cityPicObj = new UITexture[3];
+			for (int i = 0; i < 3; i++) {
+				h.cityPicObj[i] = Child<UITexture>(h.transform, "CityPic" + i);
+				h.cityPicObj[i].material = new Material(Shader.Find("Unlit/Texture"));
+			}
+			h.cityPic = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+		});
+		Assert.True(RunUntil(() => hall.cityLabel[2].text != ""), "city hall: " + PopupText());
+		Assert.Equal(LocLang.GetLocString("CityName_c1"), hall.cityLabel[0].text);
+		Assert.Equal(LocLang.GetLocString("CityName_c3"), hall.cityLabel[2].text);
+		Assert.Equal("[ffff00]", hall.cityGongHui[1].text);
+		Assert.Same(hall.cityPic[1], hall.cityPicObj[1].material.mainTexture);
+
+		GameServer.Player top = OtherPlayer("Warlord");
+		top.Level = 999;
+		contralMap map = BuildCityMap(2);
+		Engine.Step();
+		Assert.True(map.cityWarWindow.activeSelf);
+		Assert.False(map.cityMesWindow.activeSelf);
+		map.gameObject.SendMessage("CitySelect", "c1");
+		Assert.True(RunUntil(() => map.cityLevel.text == "LV1" && map.usersLab[0].text == "Warlord"), "city: " + PopupText());
+		Assert.Equal("c1", server.LastRequest("city/refresh/").Form["cid"]);
+		Assert.Equal(LocLang.GetLocString("yao_chengShiWeiZhanLing"), map.gongHuiNameLable.text);
+		Assert.Equal("Jingzhou" + LocLang.GetLocString("yao_zhanlingJL"), map.cityMesShowLable_1.text);
+		Assert.Equal(LocLang.GetLocString("yao_zhanLingMS1").Replace("{1}", "5000"), map.cityMesShowLable_2.text);
+		Assert.Equal(LocLang.GetLocString("yao_zhanLingMS4").Replace("{1}", "500"), map.cityMesShowLable_3.text);
+		Assert.True(map.sttack.activeSelf);
+
+		int refreshes = server.RequestLog.FindAll(r => r.Path == "city/refresh/").Count;
+		map.gameObject.SendMessage("refershOnClick");
+		Engine.Run(3);
+		Assert.Equal(refreshes, server.RequestLog.FindAll(r => r.Path == "city/refresh/").Count);
+		Engine.RunFor(2.5f);
+		map.gameObject.SendMessage("refershOnClick");
+		Assert.True(RunUntil(() => server.RequestLog.FindAll(r => r.Path == "city/refresh/").Count == refreshes + 1));
+
+		selectStyle tab = Child<selectStyle>(map.transform, "Tab2");
+		tab.style = 2;
+		Tap(tab.gameObject);
+		Assert.True(map.styleWindow[2].activeSelf && map.styleTexure[2].activeSelf && !map.styleTexureL[2].activeSelf);
+		Assert.False(map.styleWindow[0].activeSelf || map.styleTexure[0].activeSelf);
+		Assert.True(map.styleTexureL[0].activeSelf);
+	}
 }
