@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// The campaign map: camps, then the levels of the chosen camp, then an ally, then the battle;
@@ -125,22 +126,7 @@ public class LevelSelectManager : MonoBehaviour
 		levelSelectRoot.SetActive(false);
 		allieSelectRoot.SetActive(true);
 		StartCoroutine(ApplicationLoader.singleTon.FinishLoadingAnim());
-		yield return StartCoroutine(FriendManager.singleTon.GetHelpersNew());
-		foreach(Transform child in allieDisplayRoot) Destroy(child.gameObject);
-		yield return null;
-		if(FriendManager.singleTon.newResultFriendList.Count > 0){
-			for(int i = 0; i < FriendManager.singleTon.newResultFriendList.Count; i++){
-				BattleAllieDisplayer newAllie = Instantiate(allieDisplayPrefab) as BattleAllieDisplayer;
-				newAllie.myTF.parent = allieDisplayRoot;
-				newAllie.Inti(FriendManager.singleTon.newResultFriendList[i]);
-				newAllie.gameObject.SetActive(true);
-				StartCoroutine(newAllie.SetFirst());
-			}
-			allieDisplayRootTable.Reposition();
-		}else{
-			PopupManager.SetCallBack(gameObject, "NoAllieConfirm");
-			PopupManager.CallPopupTwoButtons(string.Empty, LocLang.GetLocString("Pve_Nosupport"), LocLang.GetLocString("_Yes"), LocLang.GetLocString("_No"));
-		}
+		yield return StartCoroutine(LevelSelectManager.ListAllies(this, allieDisplayRoot, allieDisplayRootTable, allieDisplayPrefab, true));
 	}
 	
 	public virtual void NoAllieConfirm (string str){
@@ -155,24 +141,56 @@ public class LevelSelectManager : MonoBehaviour
 	/// Asks the server to open the battle (with the ally when one is chosen), then loads it.
 	/// </summary>
 	public virtual IEnumerator ToBattle (FriendData allie){
-		if(!PlayerData.singleTon.AddOrConsumeEnergy(-GlobalOption.selectedLevel.levelEnergyCost)) yield break;
 		WWWForm form = new WWWForm();
+		form.AddField("diff", GlobalOption.selectedLevelDiffcult);
+		yield return StartCoroutine(LevelSelectManager.StartBattle(this, allie, form, 0));
+	}
+	
+	/// <summary>
+	/// Lists the helpers the server offers under root; with none, asks the owner (NoAllieConfirm)
+	/// whether to fight alone. The raid and boss screens list their allies the same way.
+	/// </summary>
+	public static IEnumerator ListAllies (MonoBehaviour owner, Transform root, UITable table, BattleAllieDisplayer prefab, bool setFirst){
+		yield return owner.StartCoroutine(FriendManager.singleTon.GetHelpersNew());
+		foreach(Transform child in root) Destroy(child.gameObject);
+		yield return null;
+		List<FriendData> helpers = FriendManager.singleTon.newResultFriendList;
+		if(helpers.Count > 0){
+			for(int i = 0; i < helpers.Count; i++){
+				BattleAllieDisplayer newAllie = Instantiate(prefab) as BattleAllieDisplayer;
+				newAllie.myTF.parent = root;
+				newAllie.Inti(helpers[i]);
+				newAllie.gameObject.SetActive(true);
+				if(setFirst) owner.StartCoroutine(newAllie.SetFirst());
+			}
+			table.Reposition();
+		}else{
+			PopupManager.SetCallBack(owner.gameObject, "NoAllieConfirm");
+			PopupManager.CallPopupTwoButtons(string.Empty, LocLang.GetLocString("Pve_Nosupport"), LocLang.GetLocString("_Yes"), LocLang.GetLocString("_No"));
+		}
+	}
+	
+	/// <summary>
+	/// Asks the server to open the selected level's battle with the form's fields (and the ally
+	/// when one is chosen), then loads it in gameMode.
+	/// </summary>
+	public static IEnumerator StartBattle (MonoBehaviour owner, FriendData allie, WWWForm form, int gameMode){
+		if(!PlayerData.singleTon.AddOrConsumeEnergy(-GlobalOption.selectedLevel.levelEnergyCost)) yield break;
 		NetDataHash resultHash = new NetDataHash();
 		if(allie != null){
 			form.AddField("fid", allie.userID);
 			FriendManager.singleTon.RemoveFriendFromCache(allie);
 		}
 		form.AddField("tollgate_id", GlobalOption.selectedLevel.levelIndex);
-		form.AddField("diff", GlobalOption.selectedLevelDiffcult);
-		yield return StartCoroutine(NetDatatransformer.singleTon.SendData("instance/preprocess/", form, resultHash, true));
+		yield return owner.StartCoroutine(NetDatatransformer.singleTon.SendData("instance/preprocess/", form, resultHash, true));
 		if(!resultHash.isValid) yield break;
 		if(allie != null && resultHash.hash["helper"] is Hashtable){
 			allie.SetSupportData((resultHash.hash["helper"] as Hashtable)["tank"] as Hashtable, resultHash.hash["helper"] as Hashtable);
 			allie.isAllie = !((resultHash.hash["helper"] as Hashtable)["is_friend"] as string).Contains("false");
 		}
 		GlobalOption.selectedFriend = allie;
-		GlobalOption.gameMode = 0;
-		StartCoroutine(ApplicationLoader.singleTon.LoadLevel("MainGame"));
+		GlobalOption.gameMode = gameMode;
+		owner.StartCoroutine(ApplicationLoader.singleTon.LoadLevel("MainGame"));
 	}
 	
 	/// <summary>

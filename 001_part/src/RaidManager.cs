@@ -79,21 +79,7 @@ public class RaidManager : MonoBehaviour
 	public virtual IEnumerator StartAllieSelect (){
 		levelSelectRoot.SetActive(false);
 		allieSelectRoot.SetActive(true);
-		yield return StartCoroutine(FriendManager.singleTon.GetHelpersNew());
-		foreach(Transform child in allieDisplayRoot) Destroy(child.gameObject);
-		yield return null;
-		if(FriendManager.singleTon.newResultFriendList.Count > 0){
-			for(int i = 0; i < FriendManager.singleTon.newResultFriendList.Count; i++){
-				BattleAllieDisplayer newAllie = Instantiate(allieDisplayPrefab) as BattleAllieDisplayer;
-				newAllie.myTF.parent = allieDisplayRoot;
-				newAllie.Inti(FriendManager.singleTon.newResultFriendList[i]);
-				newAllie.gameObject.SetActive(true);
-			}
-			allieDisplayRootTable.Reposition();
-		}else{
-			PopupManager.SetCallBack(gameObject, "NoAllieConfirm");
-			PopupManager.CallPopupTwoButtons(string.Empty, LocLang.GetLocString("Pve_Nosupport"), LocLang.GetLocString("_Yes"), LocLang.GetLocString("_No"));
-		}
+		yield return StartCoroutine(LevelSelectManager.ListAllies(this, allieDisplayRoot, allieDisplayRootTable, allieDisplayPrefab, false));
 	}
 	
 	public virtual void NoAllieConfirm (string str){
@@ -105,22 +91,7 @@ public class RaidManager : MonoBehaviour
 	}
 	
 	public virtual IEnumerator ToBattle (FriendData allie){
-		if(!PlayerData.singleTon.AddOrConsumeEnergy(-GlobalOption.selectedLevel.levelEnergyCost)) yield break;
 		WWWForm form = new WWWForm();
-		NetDataHash resultHash = new NetDataHash();
-		if(allie != null){
-			form.AddField("fid", allie.userID);
-			FriendManager.singleTon.RemoveFriendFromCache(allie);
-		}
-		form.AddField("tollgate_id", GlobalOption.selectedLevel.levelIndex);
-		yield return StartCoroutine(NetDatatransformer.singleTon.SendData("instance/preprocess/", form, resultHash, true));
-		if(!resultHash.isValid) yield break;
-		if(allie != null && resultHash.hash["helper"] is Hashtable){
-			allie.SetSupportData((resultHash.hash["helper"] as Hashtable)["tank"] as Hashtable, resultHash.hash["helper"] as Hashtable);
-			allie.isAllie = !((resultHash.hash["helper"] as Hashtable)["is_friend"] as string).Contains("false");
-		}
-		GlobalOption.selectedFriend = allie;
-		GlobalOption.gameMode = 2;
-		StartCoroutine(ApplicationLoader.singleTon.LoadLevel("MainGame"));
+		yield return StartCoroutine(LevelSelectManager.StartBattle(this, allie, form, 2));
 	}
 }
