@@ -94,7 +94,7 @@ public static class Scenes
 			turt.myCamps.Add(camp);
 		});
 		Build<ItemManager>("ItemManager", items => {
-			foreach (string key in new[] { "UPART_1", "UDRV_1", "SP1", "SP2", "BP1", "BP2", "VOUCHER_M" })
+			foreach (string key in new[] { "UPART_1", "UDRV_1", "EPART", "SP1", "SP2", "BP1", "BP2", "VOUCHER_M" })
 				items.myItems.Add(new ConsumeItem { key = key, canPurchase = true, canUse = true, useScene = string.Empty });
 		});
 		Make<WarningManager>("WarningManager");

@@ -70,7 +70,7 @@ namespace GameServer {
 			cost = exp;
 			if (p.Money < cost) return Fail("MoneyNotEnough");
 			Part result = new Part { Id = target.Id, Type = target.Type, Driver = target.Driver, Level = target.Level, Exp = target.Exp + exp, Elv = target.Elv, Star = target.Star, Coat = target.Coat,
-				StarExp = Math.Min(GameData.StarExpToNext(target.Star), target.StarExp + starExp) };
+				StarExp = Math.Min(GameData.StarExpToNext(target.Star), target.StarExp + starExp), Purified = target.Purified };
 			int max = GameData.PartTypes[target.Type].MaxLevel;
 			while (result.Level < max && result.Exp >= GameData.PartExpToNext(result.Level)) { result.Exp -= GameData.PartExpToNext(result.Level); result.Level++; }
 			if (result.Level >= max) result.Exp = 0;
@@ -242,24 +242,41 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>Purify rolls a new star level for the equipment (kept pending until confirmed); each time costs money.</summary>
+		/// <summary>Purify (lv_type = a tier of the config's "purify", times refines at once) charges the tier's
+		/// cost and rolls new dmg, hp, amr, prc for the equipment, kept pending until confirmed.</summary>
 		object PurifyPreview(Request r) {
 			Player p = r.Player;
 			if (!p.Parts.TryGetValue(r.Field("tpkg_id"), out Part part) || !part.Driver) return Fail("PartNotFound");
-			int times = Math.Max(1, r.Int("times")), cost = 500 * times * Math.Max(1, r.Int("lv_type"));
-			if (p.Money < cost) return Fail("MoneyNotEnough");
-			p.Money -= cost;
-			int star = new Random().Next(0, 6);
-			p.PurifyPending = new Dictionary<string, string> { { "id", part.Id }, { "star", S(star) } };
+			if (!GameData.Purify.TryGetValue(r.Field("lv_type"), out var tier)) return Fail("ParamError");
+			int times = Math.Max(1, r.Int("times"));
+			// Several at once are charged at the bulk rate, as the config tells the game.
+			double rate = times > 1 ? times * tier.Sale : times;
+			int money = (int)(tier.Money * rate), gem = (int)(tier.Gem * rate), props = (int)(tier.Props * rate);
+			if (p.Money < money) return Fail("MoneyNotEnough");
+			if (p.Gem < gem) return Fail("GemNotEnough");
+			if (p.Count(p.Props, "EPART") < props) return Fail("PropNotEnough");
+			p.Money -= money;
+			p.Gem -= gem;
+			p.Props["EPART"] = p.Count(p.Props, "EPART") - props;
+			GameData.PartType t = GameData.PartTypes[part.Type];
+			double[] stats = (double[])(part.Purified ?? GameData.PurifyBase(t)).Clone(), limit = GameData.PurifyLimit(t);
+			Random rnd = new Random();
+			for (int n = 0; n < times; n++)
+				for (int i = 0; i < stats.Length; i++)
+					stats[i] = Math.Round(Math.Clamp(stats[i] + limit[i] * tier.Step * (rnd.NextDouble() * 2 - 1), 0, limit[i]), i < 2 ? 3 : 1);
+			p.PurifyPending = new Dictionary<string, string> { { "id", part.Id } };
+			for (int i = 0; i < stats.Length; i++) p.PurifyPending[GameData.PurifyKeys[i]] = S(stats[i]);
 			Dictionary<string, object> d = Ok(p);
-			d["teqp"] = new Part { Id = part.Id, Type = part.Type, Driver = true, Level = part.Level, Exp = part.Exp, Elv = part.Elv, Star = star, Coat = part.Coat }.ToWeb();
+			d["props"] = Counts(p.Props);
+			d["teqp"] = new Part { Id = part.Id, Type = part.Type, Driver = true, Level = part.Level, Exp = part.Exp, Elv = part.Elv, Star = part.Star,
+				StarExp = part.StarExp, Coat = part.Coat, Purified = stats }.ToWeb();
 			return d;
 		}
 
 		object PurifyConfirm(Request r) {
 			Player p = r.Player;
 			if (p.PurifyPending == null || p.PurifyPending["id"] != r.Field("tpkg_id") || !p.Parts.TryGetValue(r.Field("tpkg_id"), out Part part)) return Fail("NoPurify");
-			part.Star = int.Parse(p.PurifyPending["star"]);
+			part.Purified = GameData.PurifyKeys.Select(k => double.Parse(p.PurifyPending[k], System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 			p.PurifyPending = null;
 			Dictionary<string, object> d = Ok(p);
 			d["teqp"] = part.ToWeb();

@@ -67,7 +67,20 @@ namespace GameServer {
 			Items["BP1"] = new ItemType { Key = "BP1", Gem = 10, DailyLimit = 5 };
 			Items["BP2"] = new ItemType { Key = "BP2", Gem = 20, DailyLimit = 5 };
 			Items["VOUCHER_M"] = new ItemType { Key = "VOUCHER_M", Gem = 30, DailyLimit = 10 };
+			Items["EPART"] = new ItemType { Key = "EPART", Gem = 5, DailyLimit = 20 };
 		}
+
+		/// <summary>Purify tiers (config "purify"): cost of one refine (gem, money, EPART items), the rate
+		/// several refines at once are charged at, and how far one refine moves a stat (share of its limit).</summary>
+		public static readonly Dictionary<string, (int Gem, int Money, int Props, double Sale, double Step)> Purify =
+			new Dictionary<string, (int, int, int, double, double)> {
+				{ "elementary", (0, 500, 1, 0.9, 0.1) }, { "intermediate", (10, 0, 2, 0.9, 0.2) }, { "advanced", (30, 0, 3, 0.9, 0.3) },
+			};
+
+		/// <summary>An equipment's purified stats dmg, hp (multipliers), amr, prc: the template's values and their limits.</summary>
+		public static double[] PurifyBase(PartType t) { return new[] { 0, 0.1, 10.0 * t.Rarity, 0 }; }
+		public static double[] PurifyLimit(PartType t) { return new[] { 0.5, 0.5, 20.0 * t.Rarity, 20.0 * t.Rarity }; }
+		public static readonly string[] PurifyKeys = { "dmg", "hp", "amr", "prc" };
 
 		static string S(long v) { return Server.S(v); }
 
@@ -98,7 +111,10 @@ namespace GameServer {
 					"drop", "muni,lucky", "initstar", "0",
 					"leading", "5", "hp", t.Base == "Chassic" ? S(300 * t.Rarity) : "0.1", "amr", S(10 * t.Rarity), "spd", "5", "rpm", "90", "country", "1",
 					"dmg1", S(30 * t.Rarity), "spd1", "1", "rpm1", "90", "rg1", "20", "jz1", "0.9", "aoe1", "0", "prc1", S(10 * t.Rarity));
-				if (t.Base != "Chassic") teqp[t.Key] = d; else parts[t.Key] = d;
+				if (t.Base != "Chassic") {
+					for (int i = 0; i < PurifyKeys.Length; i++) d[PurifyKeys[i] + "_lim"] = Server.S(PurifyLimit(t)[i]);
+					teqp[t.Key] = d;
+				} else parts[t.Key] = d;
 			}
 
 			Dictionary<string, object> props = new Dictionary<string, object>();
@@ -139,7 +155,8 @@ namespace GameServer {
 				"munitions", munitions,
 				"consume_award", Server.D("100", Server.L(Server.L("money", "1000")), "500", Server.L(Server.L("money", "5000"))),
 				"recharge_award", Server.D("60", Server.L(Server.L("gem", "10")), "300", Server.L(Server.L("gem", "50"))),
-				"msg", msg, "pvp_award_spend", Server.D("all", "30", "once", Server.L("0", "10", "20")), "purify", new Dictionary<string, object>(),
+				"msg", msg, "pvp_award_spend", Server.D("all", "30", "once", Server.L("0", "10", "20")), "purify", Purify.ToDictionary(kv => kv.Key, kv => (object)Server.D("gem", S(kv.Value.Gem), "money", S(kv.Value.Money),
+					"props", "EPART," + kv.Value.Props, "large_num_sale", Server.S(kv.Value.Sale))),
 				"guild", Server.D("unlock_lv", "10", "maxlv", S(MaxLevel), "create_cost", "gem100,money10000", "invest_money", "10000,10", "invest_gem", "100,10",
 					"spl_time", S(SupplyHours), "spl_dkp", S(SupplyDkp)),
 				"alms", Server.D("1", AlmsConfig(Alms[1]), "2", AlmsConfig(Alms[2]), "3", AlmsConfig(Alms[3])), "tech", new Dictionary<string, object>(),

@@ -14,16 +14,20 @@ namespace GameServer {
 		public int Star;
 		/// <summary>Star exp, from parts of the same template fed to this one (up-star needs the full amount).</summary>
 		public int StarExp;
+		/// <summary>Equipment's purified dmg, hp, amr, prc (null = the template's, GameData.PurifyBase).</summary>
+		public double[] Purified;
 		// A new part wears the config's first coat, "c1" (the free one).
 		public string Coat = "c1";
 
 		/// <summary>The part as the login's "package"/"tpkg" and the replies' "parts"/"part" carry it.</summary>
 		public Dictionary<string, object> ToWeb() {
 			GameData.PartType t = GameData.PartTypes[Type];
-			return Server.D("id", Type, "lv", Server.S(Level), "maxlv", Server.S(t.MaxLevel), "exp", Server.S(Exp),
+			Dictionary<string, object> d = Server.D("id", Type, "lv", Server.S(Level), "maxlv", Server.S(t.MaxLevel), "exp", Server.S(Exp),
 				"nextexp", Server.S(Level >= t.MaxLevel ? 0 : GameData.PartExpToNext(Level) - Exp), "elv", Server.S(Elv),
 				"starlv", Server.S(Star), "starexp", Server.S(StarExp), "nextstarexp", Server.S(GameData.StarExpToNext(Star)),
 				"price", Server.S(t.SellPrice * Level), "disexp", Server.S(t.DisExp * Level), "coat", Coat);
+			if (Purified != null) for (int i = 0; i < GameData.PurifyKeys.Length; i++) d[GameData.PurifyKeys[i]] = Server.S(Purified[i]);
+			return d;
 		}
 	}
 

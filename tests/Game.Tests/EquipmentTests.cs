@@ -102,7 +102,33 @@ public class EquipmentTests : GameTest
 			listener.cameraBloom = anim.AddComponent<FastBloom>();
 			s.upgradeAnimSpt = listener;
 			TankPages(s);
+			PurifyPage(s);
 		});
+	}
+
+	// The equipment refine (purify) page: the tier picker, the arm that works on the icon, stat bars.
+	static void PurifyPage(StrengthenManager s)
+	{
+		Transform t = s.transform;
+		s.SophisticatedType = new[] { "elementary", "intermediate", "advanced" };
+		Scenes.Build<SophisticatedArms>("Tiers", a => {
+			a.mylabel = Add<UILabel>("Cost", a.transform);
+			a.myTexture = Enumerable.Range(0, 3).Select(i => Add<UISprite>("Tier" + i, a.transform)).ToArray();
+		}, t);
+		GameObject arm = Go("MechArm", t);
+		arm.SetActive(false);
+		s.myMechArm = arm.AddComponent<MechArm>();
+		s.myMechArm.rightArmAnim = Add<Animation>("RightArm", arm.transform);
+		s.myMechArm.leftArmAnim = Add<Animation>("LeftArm", arm.transform);
+		s.myMechArm.myPat = Add<ParticleEmitter>("Sparks", arm.transform);
+		s.equipName = Add<UILabel>("EquipName", t);
+		s.equipIconPicture = Add<UITexture>("EquipIcon", t);
+		s.equipIconPicture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+		s.equipInfo1Bar = Bars("PurifyBar", 4, t);
+		s.equipInfo1 = Labels("PurifyInfo", 4, t);
+		s.equipUpdateInfo = Labels("PurifyChange", 4, t);
+		s.equipUpdate = Go("PurifyChanges", t);
+		s.equipBtn = Gos("PurifyButtons", 2, t);
 	}
 
 	static UILabel[][] LabelRows(string name, int rows, int count, Transform parent)
@@ -279,6 +305,40 @@ public class EquipmentTests : GameTest
 	}
 
 	[Fact]
+	public void PurifyingADriverShowsTheRolledStatsAndKeepsThemWhenSaved()
+	{
+		LoginToMenu();
+		ServerPlayer().Props["EPART"] = 5;
+		ItemManager.singleTon.SetItemsCount(new Hashtable { { "EPART", "5" } }, false);
+		EquipInstance driver = ClientPart(ServerPartId("DRV-D01"));
+		int money = ServerPlayer().Money;
+		StrengthenManager screen = StrengthenScreen();
+		Engine.Step();
+
+		screen.UpgradeEquip(driver);
+		Assert.True(RunUntil(() => screen.RootGroups[1].activeSelf && screen.equipInfo1[2].text == "20/40"), screen.equipInfo1[2].text);
+		Assert.EndsWith("500", SophisticatedArms.singleTon.mylabel.text);
+		screen.gameObject.SendMessage("ConfirmUpgradeEquip1");
+		Assert.True(RunUntil(() => screen.equipBtn[1].activeSelf && !screen.myMechArm.gameObject.activeSelf), Sent());
+
+		Assert.Equal("elementary", server.LastRequest("equip/teqp/purify_preview/").Form["lv_type"]);
+		Assert.Equal(money - 500, ServerPlayer().Money);
+		Assert.Equal(money - 500, PlayerData.singleTon.playerMoney);
+		Assert.Equal(4, ServerPlayer().Props["EPART"]);
+		Assert.Equal(4, ItemManager.singleTon.myItemDic["EPART"].count);
+		float armor = float.Parse(ServerPlayer().PurifyPending["amr"], System.Globalization.CultureInfo.InvariantCulture);
+		Assert.Equal(armor == 20 ? "" : (armor - 20).ToString("+0.00;-0.00"), screen.equipUpdateInfo[2].text);
+		Assert.Equal(20, driver.GetPropStandard("Armor_add"));
+
+		screen.gameObject.SendMessage("SaveEquipInfo");
+		Assert.True(RunUntil(() => server.LastRequest("equip/teqp/purify_confirm/") != null && screen.equipBtn[0].activeSelf), Sent());
+		Assert.Equal(armor, (float)ServerPlayer().Parts[driver.webId].Purified[2]);
+		Assert.Equal(armor, driver.GetPropStandard("Armor_add"));
+		Assert.Equal(armor + "/40", screen.equipInfo1[2].text);
+		Assert.False(screen.equipUpdate.activeSelf);
+	}
+
+	[Fact]
 	public void EvolvingATankUsesASpareOfTheSameKind()
 	{
 		LoginToMenu();
@@ -328,10 +388,10 @@ public class EquipmentTests : GameTest
 
 	// ---- J12: parts warehouse (sell, extend storage) ----
 
-	static PartManagementManager WarehouseSellScreen(int stroageType)
+	static PartManagementManager WarehouseSellScreen(int stroageType, int order = 1)
 	{
 		IconTemplate();
-		PartManagementManager.spOrder = 1;
+		PartManagementManager.spOrder = order;
 		PartManagementManager.stroageType = stroageType;
 		return Scenes.Build<PartManagementManager>("PartManagementManager", m => {
 			Transform t = m.transform;
@@ -369,7 +429,84 @@ public class EquipmentTests : GameTest
 			d2.bg.spriteName = "newButton_part";
 			d2.btnBg = Gos("ButtonBg", 2, row.transform);
 			m.SellPartPrefab = d2;
+			UpgradePages(m);
 		});
+	}
+
+	// The warehouse's upgrade pages: target, parts to take apart, result.
+	static void UpgradePages(PartManagementManager m)
+	{
+		Transform t = m.transform;
+		m.modeSelectRoot = Go("ModeSelect", t);
+		m.upgradeDisassembleRootGO = Go("DisassembleRoot", t);
+		m.upgradeResultRootGO = Go("ResultRoot", t);
+		m.haveUpgradeTargetGroup = Go("HaveTarget", t);
+		m.haveNoUpgradeTargetGroup = Go("NoTarget", t);
+		m.upgradeModeSelectGroup = Go("UpgradeMode", t);
+		m.partUpgradeGroup = Go("PartUpgrade", t);
+		m.itemUpgradeGroup = Go("ItemUpgrade", t);
+		m.upgradeDisassembleNoPartGroup = Go("NoPart", t);
+		m.upgradeDisassemblePartGroup = Go("PartGroup", t);
+		m.canUpgradeGroup = Go("CanUpgrade", t);
+		m.cantUpgradeGroup = Go("CantUpgrade", t);
+		m.disassembleConformInfo = Add<TextMesh>("DisInfo", t);
+		m.upgradeDisassembleTotalXpLabel = Add<TextMesh>("DisXp", t);
+		m.upgradeDisassembleTotalCostLabel = Add<TextMesh>("DisCost", t);
+		m.upgradeResultTotalXpLabel = Add<TextMesh>("ResultXp", t);
+		m.upgradeResultTotalCostLabel = Add<TextMesh>("ResultCost", t);
+		m.upgradeEmulatior = Scenes.Build<UpgradeEmulator>("Emulator", e => {
+			e.myTF = e.transform;
+			e.iconBG = Add<UITexture>("IconBG", e.transform);
+			e.icon = Add<UITexture>("Icon", e.transform);
+			e.nameLabel = Add<UILabel>("Name", e.transform);
+			e.infoLabel = Add<UILabel>("Info", e.transform);
+			e.myPanel = Go("Panel", e.transform);
+			e.part_yes_group = Go("Yes", e.transform);
+			e.part_no_group = Go("No", e.transform);
+		}, t);
+		m.upgradeDisassemblePanel = Add<UIPanel>("DisPanel", m.upgradeDisassembleRootGO.transform);
+		m.upgradeDisassembleTable = Add<UITable>("DisTable", m.upgradeDisassemblePanel.transform);
+		m.upgradeDisassembleRoot = m.upgradeDisassembleTable.transform;
+		m.upgradeResultPanel = Add<UIPanel>("ResultPanel", m.upgradeResultRootGO.transform);
+		m.upgradeResultTable = Add<UITable>("ResultTable", m.upgradeResultPanel.transform);
+		m.upgradeResultRoot = m.upgradeResultTable.transform;
+		GameObject row = Go("DisRow", t);
+		row.SetActive(false);
+		row.AddComponent<BoxCollider>();
+		DisassemblyPartDisplayer d = row.AddComponent<DisassemblyPartDisplayer>();
+		d.myTF = row.transform;
+		d.myHideWidgets = new UIWidget[0];
+		d.iconBG = Add<UITexture>("IconBG", row.transform);
+		d.icon = Add<UITexture>("Icon", row.transform);
+		d.nameLabel = Add<UILabel>("Name", row.transform);
+		d.infoLabel1 = Add<UILabel>("Info1", row.transform);
+		d.infoLabel2 = Add<UILabel>("Info2", row.transform);
+		d.infoLabel3 = Add<UILabel>("Info3", row.transform);
+		d.bg = Add<UISprite>("Bg", row.transform);
+		d.bg.spriteName = "newButton_part";
+		d.evolutionIcon = Add<UISprite>("Evolution", row.transform);
+		m.upgradeDisassemblePrefab = d;
+		GameObject result = Go("ResultRow", t);
+		result.SetActive(false);
+		DisassemblyResultDisplayer r = result.AddComponent<DisassemblyResultDisplayer>();
+		r.myTF = result.transform;
+		r.myHideWidgets = new UIWidget[0];
+		r.iconBG = Add<UITexture>("IconBG", result.transform);
+		r.icon = Add<UITexture>("Icon", result.transform);
+		r.nameLabel = Add<UILabel>("Name", result.transform);
+		r.infoLabel1 = Add<UILabel>("Info1", result.transform);
+		r.infoLabel2 = Add<UILabel>("Info2", result.transform);
+		r.infoLabel3 = Add<UILabel>("Info3", result.transform);
+		r.evolutionIcon = Add<UISprite>("Evolution", result.transform);
+		m.upgradeResultPrefab = r;
+		GameObject anim = Go("UpgradeAnim", t);
+		anim.SetActive(false);
+		anim.AddComponent<Animation>();
+		UpgradeAnimListener listener = anim.AddComponent<UpgradeAnimListener>();
+		listener.lightObject = Go("Light", anim.transform);
+		listener.lightObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent Colored"));
+		listener.cameraBloom = anim.AddComponent<FastBloom>();
+		m.upgradeAnimSpt = listener;
 	}
 
 	[Fact]
@@ -395,6 +532,41 @@ public class EquipmentTests : GameTest
 		Assert.Equal(money + 100, PlayerData.singleTon.playerMoney);
 		Assert.Null(ClientPart(driverId));
 		Assert.True(RunUntil(() => screen.sellPartRoot.childCount == 0 && screen.stroageDisplayer.myTextMesh.text.EndsWith("0/10")));
+	}
+
+	[Fact]
+	public void TakingAPartApartFeedsItsExpToTheTarget()
+	{
+		LoginToMenu();
+		ServerPlayer().Level = 5;
+		PlayerData.singleTon.playerLevel = 5;
+		EquipInstance fed = GivePart("TANK-T02", 3);
+		EquipInstance target = PlayerData.singleTon.playerUnits[0].myParts[0];
+		// The chassis stats the scene's part library lists.
+		RandomEquipManager.singleTon.baseDataDic["Chassic"].basicProps = new[] { new BaseProp { key = "HP", name = "HP {value}" } };
+		PartManagementManager.spEquip = target;
+		PartManagementManager screen = WarehouseSellScreen(0, 2);
+		Assert.True(RunUntil(() => screen.upgradeResultRootGO.activeSelf && screen.upgradeEmulatior.nameLabel.text != ""));
+
+		screen.StartCoroutine(screen.StartUpgradDisassemble());
+		Assert.True(RunUntil(() => screen.upgradeDisassembleRoot.childCount > 0 && screen.upgradeDisassembleRoot.GetChild(0).GetComponent<DisassemblyPartDisplayer>().intied));
+		DisassemblyPartDisplayer row = screen.upgradeDisassembleRoot.GetComponentsInChildren<DisassemblyPartDisplayer>().Single(r => r.myEquip == fed);
+		Assert.Equal(1, screen.upgradeDisassembleRoot.childCount);
+		Tap(row.gameObject);
+		Assert.Equal(new[] { fed }, screen.disassembleParts);
+		Assert.EndsWith("60", screen.upgradeDisassembleTotalXpLabel.text);
+		screen.StartUpgradeResult(false);
+		Assert.True(RunUntil(() => server.LastRequest("equip/upgrade/preview/") != null && screen.upgradeResultRoot.childCount == 1), Sent());
+		Assert.Contains("→ 2/", screen.upgradeEmulatior.infoLabel.text);
+
+		screen.gameObject.SendMessage("ConfirmDis");
+		Assert.True(RunUntil(() => server.LastRequest("equip/upgrade/") != null && screen.disassembleParts.Count == 0 && !UICamera.noFuckingControl), Sent());
+		Assert.Equal(fed.webId, server.LastRequest("equip/upgrade/").Form["dis_part_list"]);
+		Assert.False(ServerPlayer().Parts.ContainsKey(fed.webId));
+		Assert.Equal(2, ServerPlayer().Parts[target.webId].Level);
+		Assert.Equal(2, target.myLevel);
+		Assert.Null(ClientPart(fed.webId));
+		Assert.Equal(0, screen.upgradeResultRoot.childCount);
 	}
 
 	[Fact]
@@ -491,6 +663,97 @@ public class EquipmentTests : GameTest
 		Assert.Equal(driverId, screen.curUnitEditing.myParts[5].webId);
 		Assert.Empty(PlayerData.singleTon.GetAllParts(false, "Driver"));
 		Assert.Equal(screen.curUnitEditing.myParts[5].RefleshNguiColorName(false), screen.equipingPartDisplayers[5].nameLabel.text);
+	}
+
+	UnityAssemblyManager EditFirstUnit()
+	{
+		UnityAssemblyManager screen = AssemblyScreen();
+		screen.menu = Gos("Menu", 2, screen.transform);
+		screen.btn = Gos("MenuButton", 2, screen.transform);
+		screen.back = Go("Back", screen.transform);
+		screen.curUnitEditing = PlayerData.singleTon.playerUnits[0];
+		screen.curUnitIndex = 0;
+		Engine.Step();
+		screen.ResetData();
+		return screen;
+	}
+
+	[Fact]
+	public void PuttingOnAndTakingOffADriverIsSentForThatUnit()
+	{
+		LoginToMenu();
+		EquipInstance driver = ClientPart(ServerPartId("DRV-D01"));
+		UnityAssemblyManager screen = EditFirstUnit();
+
+		// The part picker of the driver slot, the driver tapped in it.
+		screen.selectingPartIndex = 5;
+		screen.StartCoroutine(screen.ChangePart(driver));
+		Assert.True(RunUntil(() => server.LastRequest("equip/teqp/setup/") != null && ServerPlayer().Tanks["0"].ContainsKey("5")), Sent());
+		Assert.Equal("0", server.LastRequest("equip/teqp/setup/").Form["tank_id"]);
+		Assert.Equal(driver.webId, ServerPlayer().Tanks["0"]["5"]);
+		Assert.Same(driver, screen.curUnitEditing.myParts[5]);
+		Assert.Empty(PlayerData.singleTon.GetAllParts(false, "Driver"));
+		Assert.Equal(driver.RefleshNguiColorName(false), screen.equipingPartDisplayers[5].nameLabel.text);
+
+		UnequipPart off = Add<UnequipPart>("UnEquip5", screen.equipingPartDisplayers[5].transform);
+		off.gameObject.AddComponent<BoxCollider>();
+		off.myIndex = 5;
+		Tap(off.gameObject);
+		Assert.True(RunUntil(() => server.LastRequest("equip/teqp/unsetup/") != null && !ServerPlayer().Tanks["0"].ContainsKey("5")), Sent());
+		Assert.Equal(driver.webId, server.LastRequest("equip/teqp/unsetup/").Form["tpkg_id"]);
+		Assert.Null(screen.curUnitEditing.myParts[5]);
+		Assert.Equal(new[] { driver }, PlayerData.singleTon.GetAllParts(false, "Driver"));
+	}
+
+	[Fact]
+	public void PaintingTheUnitSendsTheChosenCoatAndPaysForIt()
+	{
+		LoginToMenu();
+		int money = ServerPlayer().Money;
+		EquipInstance chassis = UnitChassis();
+		UnityAssemblyManager screen = EditFirstUnit();
+
+		screen.StartCoroutine(screen.MoveToObj());
+		Engine.RunFor(0.5f);
+		// The colour menu it slid in.
+		Scenes.Make<ChooseColor>("ColorMenu", screen.menu[1].transform);
+		ColorBtn red = Add<ColorBtn>("Red", screen.menu[1].transform);
+		red.gameObject.AddComponent<BoxCollider>();
+		red.myKey = "c2";
+		Assert.Equal("c1", ChooseColor.singleTon.myKey);
+		Tap(red.gameObject);
+		Assert.Equal("c2", screen.newColor.key);
+		screen.SaveColor();
+		Assert.True(RunUntil(() => server.LastRequest("equip/set_coat/") != null && screen.back.activeSelf), Sent());
+
+		Assert.Equal(chassis.webId, server.LastRequest("equip/set_coat/").Form["des_id"]);
+		Assert.Equal("c2", server.LastRequest("equip/set_coat/").Form["coat_id"]);
+		Assert.Equal("c2", ServerPlayer().Parts[chassis.webId].Coat);
+		Assert.Equal(money - PlayerData.singleTon.ColorDic["c2"].cost, ServerPlayer().Money);
+		Assert.Equal(ServerPlayer().Money, PlayerData.singleTon.playerMoney);
+	}
+
+	[Fact]
+	public void PuttingAnotherChassisOnTheUnitKeepsItsOtherParts()
+	{
+		LoginToMenu();
+		EquipInstance old = UnitChassis(), chassis = GivePart("TANK-T02");
+		string turret = ServerPlayer().Tanks["0"]["1"];
+		UnityAssemblyManager screen = EditFirstUnit();
+		screen.SelectColor(PlayerData.singleTon.ColorDic["c1"]);
+
+		screen.selectingPartIndex = 0;
+		screen.StartCoroutine(screen.ChangePart(chassis));
+		Assert.True(RunUntil(() => server.LastRequest("equip/assemble/") != null && ServerPlayer().Tanks["0"]["c"] == chassis.webId), Sent());
+
+		Assert.Equal("0", server.LastRequest("equip/assemble/").Form["tank_id"]);
+		Assert.Equal("c1", server.LastRequest("equip/assemble/").Form["coat_id"]);
+		Assert.Equal(turret, ServerPlayer().Tanks["0"]["1"]);
+		Assert.Same(chassis, screen.curUnitEditing.myParts[0]);
+		Assert.Equal(turret, screen.curUnitEditing.myParts[1].webId);
+		Assert.Contains(old, PlayerData.singleTon.GetAllParts(false, "Chassic"));
+		Assert.DoesNotContain(chassis, PlayerData.singleTon.GetAllParts(false, "Chassic"));
+		Assert.Equal(chassis.RefleshNguiColorName(false), screen.equipingPartDisplayers[0].nameLabel.text);
 	}
 
 	// ---- J33: shard snatch (combine shards into a part) ----
