@@ -36,7 +36,7 @@ public class BossInviteWindow : MonoBehaviour
 				num++;
 				continue;
 			}
-			break;
+			num++;
 		}
 		// {num} receives the count beyond the displayers, and {0} receives the count filled.
 		if (num > myInviterDisplayer.Length)

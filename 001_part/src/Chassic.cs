@@ -12,15 +12,11 @@ public class Chassic : MonoBehaviour
 	public float myRadius = 1;
 	public float myHp;
 	public float myMaxHP;
-	public bool forDisplay;
-	public EquipInstance myPart;
 	
 	/// <summary>
 	/// Sets the model up for showing only (no battle); the part, when given, sets its hit points.
 	/// </summary>
 	public virtual void IntiForDisplay (bool display, EquipInstance part){
-		forDisplay = display;
-		myPart = part;
 		if(part) myHp = part.GetProp("HP");
 	}
 	

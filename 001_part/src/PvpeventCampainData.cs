@@ -8,13 +8,9 @@ using System.Collections;
 [System.Serializable]
 public class PvpeventCampainData
 {
-	public string myKey;
-	public string eventName;
 	public bool isRobot;
 	
 	public virtual void IntiFromWeb (string key, Hashtable hash, bool robot){
-		myKey = key;
 		isRobot = robot;
-		eventName = hash.ContainsKey("name") ? hash["name"] as string : "PvpEventName_" + key;
 	}
 }

@@ -9,11 +9,9 @@ using System.Collections;
 public class RaidLevelData : LevelData
 {
 	public int myDiff = 1;
-	public string myRaidCampKey;
 	
 	public virtual void IntiFromWeb (string key, Hashtable hash, string campKey){
 		IntiFromWeb(key, hash);
-		myRaidCampKey = campKey;
 		if(hash.ContainsKey("diff")) int.TryParse(hash["diff"] as string, out myDiff);
 		if(!hash.ContainsKey("times")) theLevelBattleCountsRemain = -1;
 		theLevelPlayable = true;

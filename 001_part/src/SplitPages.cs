@@ -8,10 +8,8 @@ using UnityEngine;
 public class SplitPages : MonoBehaviour
 {
 	public GameObject[] pageLights;
-	public int curPage;
 
 	public virtual void SetPage (int page) {
-		curPage = page;
 		for(int i = 0; i < pageLights.Length; i++)
 			pageLights[i].SetActive(i == page);
 	}

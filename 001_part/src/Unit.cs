@@ -18,8 +18,6 @@ public class Unit : MonoBehaviour
 	public Transform myTF;
 	public UnitStat myStat;
 	public bool playerSide;
-	public int mySide;
-	public int myFaction;
 	public UnitData myUnitData;
 	public int myRarity;
 	public Chassic chassicSpt;
@@ -49,7 +47,6 @@ public class Unit : MonoBehaviour
 			return false;
 
 		myUnitData = data;
-		myFaction = faction;
 		myRarity = data.GetRarity();
 
 		Transform chassicTF = ((GameObject)Instantiate(chassicModel)).transform;
@@ -99,7 +96,6 @@ public class Unit : MonoBehaviour
 		if (!myTF)
 			myTF = transform;
 		playerSide = isPlayer;
-		mySide = side;
 		myStat = UnitStat.moveToBattleField;
 		chassicSpt.myMaxHP = chassicSpt.GetHp();
 

@@ -179,11 +179,14 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>Takes the next PvP random award (recv_type once) or all left (all).</summary>
+		/// <summary>Takes the next PvP random award (recv_type once) or all left (all), at the pvp_award_spend gem price.</summary>
 		object PvpAward(Request r) {
 			Player p = r.Player;
 			if (p.PvpAwards == null || p.PvpAwards.Count == 0) return Fail("CannotReceived");
 			int n = r.Field("recv_type") == "all" ? p.PvpAwards.Count : 1;
+			int price = r.Field("recv_type") == "all" ? GameData.PvpAwardAll : GameData.PvpAwardOnce[GameData.PvpAwardOnce.Length - p.PvpAwards.Count];
+			if (p.Gem < price) return Fail("GemNotEnough");
+			p.Gem -= price;
 			for (int i = 0; i < n; i++) {
 				Dictionary<string, object> a = p.PvpAwards[0];
 				p.PvpAwards.RemoveAt(0);

@@ -10,6 +10,9 @@ namespace GameServer {
 		public const int FreeDrawHours = 24;
 		public const int SpPrice = 20, PvpPrice = 10, MopupGem = 10, EliteGem = 20, TgSpCost = 6, BossSpCost = 10;
 		public const string Version = "1";
+		/// <summary>PvP random award prices (pvp_award_spend): all left at once, and the n-th single open (0 = free).</summary>
+		public static readonly int[] PvpAwardOnce = { 0, 10, 20 };
+		public const int PvpAwardAll = 30;
 
 		public static int ExpToNext(int level) { return level >= MaxLevel ? 0 : 100 * level; }
 		public static int PartExpToNext(int level) { return 50 * level; }
@@ -155,7 +158,7 @@ namespace GameServer {
 				"munitions", munitions,
 				"consume_award", Server.D("100", Server.L(Server.L("money", "1000")), "500", Server.L(Server.L("money", "5000"))),
 				"recharge_award", Server.D("60", Server.L(Server.L("gem", "10")), "300", Server.L(Server.L("gem", "50"))),
-				"msg", msg, "pvp_award_spend", Server.D("all", "30", "once", Server.L("0", "10", "20")), "purify", Purify.ToDictionary(kv => kv.Key, kv => (object)Server.D("gem", S(kv.Value.Gem), "money", S(kv.Value.Money),
+				"msg", msg, "pvp_award_spend", Server.D("all", S(PvpAwardAll), "once", Server.L(PvpAwardOnce.Select(v => S(v)).ToArray())), "purify", Purify.ToDictionary(kv => kv.Key, kv => (object)Server.D("gem", S(kv.Value.Gem), "money", S(kv.Value.Money),
 					"props", "EPART," + kv.Value.Props, "large_num_sale", Server.S(kv.Value.Sale))),
 				"guild", Server.D("unlock_lv", "10", "maxlv", S(MaxLevel), "create_cost", "gem100,money10000", "invest_money", "10000,10", "invest_gem", "100,10",
 					"spl_time", S(SupplyHours), "spl_dkp", S(SupplyDkp)),

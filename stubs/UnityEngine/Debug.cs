@@ -7,8 +7,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message == null ? "Null" : message.ToString()); }
 
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + (message == null ? "Null" : message.ToString())); }
-
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + (message == null ? "Null" : message.ToString())); }
 	}
 }

@@ -24,20 +24,13 @@ namespace UnityEngine
 
 	public enum TouchPhase
 	{
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
 		Ended = 3,
-		Canceled = 4,
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	// The gyroscope; gravity is the device's down direction in its own frame.

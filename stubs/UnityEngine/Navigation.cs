@@ -18,7 +18,6 @@ namespace UnityEngine
 		bool hasDestination;
 		Vector3 simulatedPosition;
 		bool simulatedSet;
-		Vector3 ownVelocity;
 
 		public Vector3 destination
 		{
@@ -30,16 +29,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool SetDestination(Vector3 target)
-		{
-			destination = target;
-			return true;
-		}
-
-		public Vector3 velocity { get { return ownVelocity; } }
-
-		public float remainingDistance { get { return hasDestination ? Vector3.Distance(Position(), target) : 0f; } }
-
 		Vector3 Position()
 		{
 			if (updatePosition || !simulatedSet) return transform.position;
@@ -50,13 +39,11 @@ namespace UnityEngine
 		void Update()
 		{
 			Vector3 from = Position();
-			ownVelocity = Vector3.zero;
 			if (hasDestination && Vector3.Distance(from, target) > stoppingDistance)
 			{
 				float step = speed * Time.deltaTime;
 				float room = Vector3.Distance(from, target) - stoppingDistance;
 				Vector3 to = Vector3.MoveTowards(from, target, Math.Min(step, room));
-				if (Time.deltaTime > 0f) ownVelocity = (to - from) / Time.deltaTime;
 				from = to;
 			}
 			if (updatePosition)

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public struct Particle
 		{
 			public Vector3 position;
-			public Vector3 velocity;
 			public float lifetime;
 			public float startLifetime;
 			public float size;
@@ -43,7 +42,6 @@ namespace UnityEngine
 			{
 				Particle p = new Particle();
 				p.position = transform.position;
-				p.velocity = transform.forward * startSpeed;
 				p.lifetime = startLifetime;
 				p.startLifetime = startLifetime;
 				p.size = startSize;
@@ -56,7 +54,6 @@ namespace UnityEngine
 		{
 			Particle p = new Particle();
 			p.position = position;
-			p.velocity = velocity;
 			p.size = size;
 			p.lifetime = lifetime;
 			p.startLifetime = lifetime;

@@ -1,4 +1,4 @@
-// Stand-in for the UnityEngine physics the game uses: Collider (Box, Sphere, Mesh), Rigidbody and the
+// Stand-in for the UnityEngine physics the game uses: Collider (Box, Sphere), Rigidbody and the
 // Physics queries. There is no simulation: colliders hold their shape and queries test rays and
 // spheres against the world bounds of the enabled colliders of active GameObjects.
 using System;
@@ -48,28 +48,6 @@ namespace UnityEngine
 		public float radius = 0.5f;
 
 		public override Bounds bounds { get { return WorldBounds(center, Vector3.one * (radius * 2f)); } }
-	}
-
-	// Shaped like its mesh: the box around the mesh's vertices.
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh;
-
-		public override Bounds bounds
-		{
-			get
-			{
-				Mesh m = sharedMesh;
-				if (m == null)
-				{
-					MeshFilter mf = GetComponent<MeshFilter>();
-					if (mf != null) m = mf.sharedMesh;
-				}
-				if (m == null) return base.bounds;
-				Bounds local = m.bounds;
-				return WorldBounds(local.center, local.size);
-			}
-		}
 	}
 
 	public class Rigidbody : Component

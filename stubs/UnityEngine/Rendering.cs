@@ -212,13 +212,10 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public int depth;
-
 		public RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
 			name = string.Empty;
 		}
 	}
@@ -320,12 +317,6 @@ namespace UnityEngine
 		// Instance id of the filter whose own copy the mesh is (0: the shared one).
 		int meshCopiedFor;
 
-		public Mesh sharedMesh
-		{
-			get { return ownSharedMesh; }
-			set { ownSharedMesh = value; meshCopiedFor = 0; }
-		}
-
 		// The filter's own mesh: reading it first copies the shared mesh, so changes stay with this
 		// object.
 		public Mesh mesh
@@ -390,18 +381,6 @@ namespace UnityEngine
 		public int[] triangles { get { return (int[])ownTriangles.Clone(); } set { ownTriangles = (int[])value.Clone(); } }
 		public BoneWeight[] boneWeights { get { return (BoneWeight[])ownBoneWeights.Clone(); } set { ownBoneWeights = (BoneWeight[])value.Clone(); } }
 		public Matrix4x4[] bindposes { get { return (Matrix4x4[])ownBindposes.Clone(); } set { ownBindposes = (Matrix4x4[])value.Clone(); } }
-
-		// The box around the vertices.
-		public Bounds bounds
-		{
-			get
-			{
-				if (ownVertices.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
-				Bounds b = new Bounds(ownVertices[0], Vector3.zero);
-				foreach (Vector3 v in ownVertices) b.Encapsulate(v);
-				return b;
-			}
-		}
 	}
 
 	public class TextMesh : Component

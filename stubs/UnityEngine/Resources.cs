@@ -32,8 +32,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(content, start, content.Length - start);
 			}
 		}
-
-		public byte[] bytes { get { return (byte[])content.Clone(); } }
 	}
 
 	public class ScriptableObject : Object

@@ -1,6 +1,6 @@
 // Stand-in for Unity's uGUI: Canvas and RectTransform (UnityEngine), the UnityEngine.UI widgets the game's newer
 // battle screens use (Graphic, Text, Image, Slider), UnityEngine.EventSystems (EventSystem,
-// PointerEventData and the pointer handler interfaces) and UnityEngine.SceneManagement. Widgets hold
+// PointerEventData and the pointer handler interfaces) and the UnityEngine.SceneManagement namespace. Widgets hold
 // what the game sets; nothing is drawn.
 namespace UnityEngine
 {
@@ -125,13 +125,10 @@ namespace UnityEngine.UI
 	}
 }
 
+// Only named by GroundTester's using directive, which needs a type in the namespace.
 namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
 	{
-		public static void LoadScene(string sceneName)
-		{
-			Application.LoadLevel(sceneName);
-		}
 	}
 }

@@ -49,7 +49,6 @@ namespace UnityEngine
 		// Requests started and not finished (Engine.RunUntil waits in real time while there are any).
 		internal static int pending { get { return Volatile.Read(ref pendingCount); } }
 
-		readonly string requestUrl;
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
 		byte[] responseBytes = new byte[0];
@@ -67,7 +66,6 @@ namespace UnityEngine
 		// A POST of postData with the given headers; a GET when postData is null.
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
-			requestUrl = url;
 			Interlocked.Increment(ref pendingCount);
 			HttpRequestMessage request;
 			try
@@ -126,11 +124,7 @@ namespace UnityEngine
 			Interlocked.Decrement(ref pendingCount);
 		}
 
-		public string url { get { return requestUrl; } }
-
 		public bool isDone { get { return done; } }
-
-		public float progress { get { return done ? 1f : 0f; } }
 
 		// Null on success; the failure or the HTTP status otherwise.
 		public string error { get { return done ? responseError : null; } }

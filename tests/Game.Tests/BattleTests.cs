@@ -1,169 +1,19 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class BattleTests : GameTest
 {
 	public BattleTests(ServerFixture f) : base(f) { }
 
-	static GameObject Off(string name, Transform parent = null)
-	{
-		GameObject go = Scenes.Make(name, parent);
-		go.SetActive(false);
-		return go;
-	}
-
-	static Player Side(string name, Transform parent, int slots)
-	{
-		return Scenes.Build<Player>(name, p => {
-			p.myUnits = new UnitData[slots];
-			for (int i = 0; i < slots; i++) p.myUnits[i] = new UnitData();
-		}, parent);
-	}
-
-	static Transform[] Slots(string name, Transform parent, float z)
-	{
-		Transform[] poses = new Transform[9];
-		for (int i = 0; i < poses.Length; i++) {
-			poses[i] = Scenes.Make(name + i, parent).transform;
-			poses[i].position = new Vector3((i % 3 - 1) * 4f, 0, z + (i / 3) * (z > 0 ? 3f : -3f));
-			poses[i].rotation = Quaternion.LookRotation(new Vector3(0, 0, z > 0 ? -1 : 1));
-		}
-		return poses;
-	}
-
-	// The MainGame scene: the battle core, both sides' formation slots, the arrange-phase UI,
-	// the result screen and the prefabs the battle instantiates (inactive, as prefabs are).
-	static void MainGameScene()
-	{
-		Transform root = Scenes.Make("MainGameRoot").transform;
-		Camera cam = Scenes.Make<Camera>("MainCamera", root);
-		cam.transform.position = new Vector3(0, 30, -30);
-		cam.transform.forward = new Vector3(0, -1, 1);
-		Scenes.Make<DamageManager>("DamageManager", root);
-		Scenes.Build<PatManager>("PatManager", p => {
-			p.datas = new PatData[0];
-			p.mainCam = cam;
-			GameObject hole = Off("Hole", p.transform);
-			hole.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Decal"));
-			p.holePrefab = hole.AddComponent<SimpleTerrainDecal>();
-			p.holePrefab.myTF = hole.transform;
-			p.holePrefab.myMF = hole.AddComponent<MeshFilter>();
-			p.holePrefab.myMF.mesh = new Mesh();
-			GameObject fire = Off("TankFire", p.transform);
-			p.tankFirePrefab = fire.AddComponent<TankFire>();
-			p.tankFirePrefab.myTF = fire.transform;
-			p.tankFirePrefab.fireEmitter = Scenes.Make<ParticleSystem>("Fire", fire.transform);
-			p.tankFirePrefab.smokeEmitter = Scenes.Make<ParticleSystem>("Smoke", fire.transform);
-		}, root);
-		Scenes.Build<BulletManager>("BulletManager", b => b.patDatas = new PatData[0], root);
-		Scenes.Make<NGUIFixer>("NGUIFixer", root).es = Scenes.Make<UnityEngine.EventSystems.EventSystem>("EventSystem", root);
-		Scenes.Build<CameraToPosition>("CameraToPosition", c => {
-			c.camTF = cam.transform;
-			c.camPoses = new Transform[] { Scenes.Make("ArrangeView", root).transform, Scenes.Make("BattleView", root).transform };
-		}, root);
-		Scenes.Build<MainGameManager>("MainGameManager", m => {
-			m.playerBehavior = Scenes.Make<PlayerBehavior>("PlayerBehavior", m.transform);
-			m.enemyBehavior = Scenes.Make<PlayerBehavior>("EnemyBehavior", m.transform);
-			m.playerUnitPoses = Slots("PlayerPos", m.transform, -6f);
-			m.enemyUnitPoses = Slots("EnemyPos", m.transform, 6f);
-			m.playerUnitCheckLayer = 1 << LayerMask.NameToLayer("EnemyUnit");
-			m.enemyUnitCheckLayer = 1 << LayerMask.NameToLayer("PlayerUnit");
-			m.neutralUnitCheckLayer = m.playerUnitCheckLayer | m.enemyUnitCheckLayer;
-			LifeBar3D bar = Scenes.Make<LifeBar3D>("LifeBar", m.transform);
-			bar.myTF = bar.transform;
-			bar.mainCamera = cam.transform;
-			bar.barTF = Scenes.Make("Bar", bar.myTF).transform;
-			bar.bgImage = Scenes.Make<Image>("Bg", bar.barTF);
-			bar.barImage = Scenes.Make<Image>("Fill", bar.barTF);
-			bar.reloadingBarImage = Scenes.Make<Image>("Reload", bar.barTF);
-			bar.damageTextPos = Scenes.Make("TextPos", bar.barTF).transform;
-			bar.gameObject.SetActive(false);
-			m.lifeBarPrefab = bar;
-			DamageText3D text = Scenes.Make<DamageText3D>("DamageText", m.transform);
-			text.myTF = text.transform;
-			text.mainCamera = cam.transform;
-			text.text = Scenes.Make<Text>("Text", text.myTF);
-			text.gameObject.SetActive(false);
-			m.damageTextPrefab = text;
-		}, root);
-		Scenes.Build<BattleResultManager>("BattleResultManager", r => {
-			r.winAnim = Off("WinAnim", r.transform);
-			r.loseAnim = Off("LoseAnim", r.transform);
-			r.bossAni = Off("BossAni", r.transform);
-		}, root);
-		Scenes.Build<GameManager>("GameManager", g => {
-			g.manager3d = MainGameManager.singleTon;
-			g.skipLabel = Scenes.Make<UILabel>("SkipLabel", g.transform);
-			g.nguiCamera = Scenes.Make<UICamera>("UICamera", g.transform);
-			g.player = Side("Player", g.transform, 9);
-			g.player.playerSide = true;
-			g.enemy = Side("Enemy", g.transform, 9);
-			g.allie = Side("Allie", g.transform, 1);
-			g.enemyUnitPosArray = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
-			g.arrangePhase = true;
-			g.toBattleButton = Scenes.Make("ToBattleButton", g.transform);
-			g.returnButton = Scenes.Make("ReturnButton", g.transform);
-			g.helpButton = Scenes.Make("HelpButton", g.transform);
-			g.stgButton = Scenes.Make("StgButton", g.transform);
-			g.skipButton = Off("SkipButton", g.transform);
-			g.skipMask = Off("SkipMask", g.transform);
-			g.animators = new GameObject[] { Off("GoAnim", g.transform), Off("FightAnim", g.transform), Off("HeroAnim", g.transform) };
-			BattlePowerMetor metor = Scenes.Make<BattlePowerMetor>("BattlePowerMetor", g.transform);
-			metor.myTF = metor.transform;
-			metor.aBar = Scenes.Make<UIFilledSprite>("ABar", metor.myTF);
-			metor.dBar = Scenes.Make<UIFilledSprite>("DBar", metor.myTF);
-			metor.colorArray = new Color[] { Color.gray, Color.white, Color.green, Color.blue, new Color(0, 1, 1, 1), Color.yellow, Color.red };
-			metor.gameObject.SetActive(false);
-			g.battlePowerMetorPrefab = metor;
-		}, root);
-	}
-
-	// The battle map, loaded additively by GameManager: its root with the level's anchors.
-	static void BattleScene()
-	{
-		Scenes.Build<GameAnchor>("BattleMap", a => a.anchors = new Transform[] { Scenes.Make("Anchor0", a.transform).transform });
-		Scenes.Make<Terrain>("Terrain");
-	}
-
-	// The prefabs (assets, active as prefabs are) the units load from Resources: the nav agent each ground unit steers by and,
-	// per unit type, the shell its turret fires.
-	static void BattlePrefabs()
-	{
-		GameObject nav = Scenes.Make("EmptyNav");
-		nav.AddComponent<NavMeshAgent>();
-		nav.AddComponent<NavMeshObstacle>();
-		Engine.RegisterResource("Main/EmptyNav", nav);
-		foreach (string chassis in LevelManager.singleTon.unitPrefabData.Keys) {
-			GameObject model = Scenes.Make("Model_" + chassis);
-			BoxCollider hull = model.AddComponent<BoxCollider>();
-			hull.center = new Vector3(0, 1, 0);
-			hull.size = new Vector3(3, 2, 5);
-			Engine.RegisterResource("Equip/Model3d/" + chassis, model);
-		}
-	}
-
-	static void RegisterShell(string unitType)
-	{
-		GameObject shell = Scenes.Make("Shell_" + unitType);
-		Bullet bullet = shell.AddComponent<Bullet>();
-		bullet.myTF = shell.transform;
-		bullet.notSolid = true;
-		bullet.flySpeed = 60;
-		bullet.patType = -1;
-		Engine.RegisterResource("Main/Bullet/" + unitType, shell);
-	}
-
 	// Starts level key as the campaign map does (instance/preprocess/, then MainGame),
 	// at the given difficulty, with the player's one unit and the level's first `enemies` enemy units.
 	void StartLevel(string key, int enemies, int difficulty)
 	{
 		requestsBefore = server.RequestLog.Count;
-		Engine.RegisterScene("MainGame", MainGameScene);
-		Engine.RegisterScene("BattleScene" + LevelManager.singleTon.myLevelDic[key].levelLandType, BattleScene);
-		BattlePrefabs();
+		// A fresh game: no strategy was picked before (the static outlives the engine reset).
+		MainGameStgButton.st = StrategyType.CenterAdvance;
 		LevelData level = LevelManager.singleTon.myLevelDic[key];
 		level.enemyDepolyString = level.enemyDepolyString.Take(enemies).ToArray();
 		GlobalOption.selectedLevel = level;
@@ -174,7 +24,6 @@ public class BattleTests : GameTest
 		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading
 			&& MainGameManager.singleTon.playerUnits.Count > 0 && MainGameManager.singleTon.enemyUnits.Count == enemies), "battle: " + PopupText());
 		Assert.Single(MainGameManager.singleTon.playerUnits);
-		foreach (UnitLogic unit in Object.FindObjectsOfType(typeof(UnitLogic))) RegisterShell(unit.unitType);
 	}
 
 	int requestsBefore;
@@ -240,5 +89,46 @@ public class BattleTests : GameTest
 		Dictionary<string, string> result = SentResult();
 		Assert.Equal("0", result["win"]);
 		Assert.Equal("1_2", result["tollgate_id"]);
+	}
+
+	// In the arrange phase the player's team is put down in another slot (no game code drags it;
+	// the test moves it); ending the phase sends the new formation, which the server keeps.
+	[Fact]
+	public void AUnitMovedToAnotherSlotIsSentAsTheNewFormation()
+	{
+		LoginToMenu();
+		StartLevel("1_1", 1, 0);
+		Transform team = MainGameManager.singleTon.playerUnits[0].myTF.parent;
+		team.position = MainGameManager.singleTon.playerUnitPoses[4].position;
+		GameManager.singleTon.gameObject.SendMessage("EndArrangePhase");
+		Assert.True(RunUntil(() => server.RequestLog.Skip(requestsBefore).Any(r => r.Path == "equip/set_formation/"), 5f), "no formation sent");
+		Assert.Equal("4{n}1{n}2{n}3{n}0{n}5{n}6{n}7{n}8{n}9{n}10{n}11", server.LastRequest("equip/set_formation/").Form["formation"]);
+		Assert.Equal("4,1,2,3,0,5,6,7,8,9,10,11", ServerPlayer().Formation);
+		Assert.Equal(server.LastRequest("equip/set_formation/").Form["formation"], PlayerData.singleTon.playerUnitsBattleArrangeStr);
+	}
+
+	// The strategy button offers the seven strategies in a popup; the one picked shows on the button
+	// and steers the player's units once the battle starts: a left-wing assault gives each unit a
+	// hook swinging anticlockwise that it follows even near its target.
+	[Fact]
+	public void AStrategyPickedOnTheStrategyButtonSteersTheUnits()
+	{
+		LoginToMenu();
+		StartLevel("1_1", 1, 0);
+		UnitLogic mine = MainGameManager.singleTon.playerUnits[0];
+		MainGameStgButton stg = GameManager.singleTon.stgButton.GetComponent<MainGameStgButton>();
+		Tap(stg.gameObject);
+		string leftAssault = LocLang.GetLocString("MainGame_LeftWingAssault");
+		Assert.True(PopupManager.IsDisplaying(), "no strategy popup");
+		Tap(PopupManager.singleTon.curDisPlayObj.transform.Find("Button" + leftAssault).gameObject);
+		Assert.True(RunUntil(() => MainGameManager.singleTon.playerBehavior.strategyType == StrategyType.LeftAssault, 2f));
+		Engine.Step();
+		Assert.Equal(leftAssault, stg.myLabel.text);
+		Assert.Equal(StrategyType.CenterAdvance, MainGameManager.singleTon.enemyBehavior.strategyType);
+		GameManager.singleTon.gameObject.SendMessage("EndArrangePhase");
+		Assert.True(RunUntil(() => mine.myHook != null, 10f), "no strategy hook");
+		Assert.True(mine.myHook.forceHook);
+		Assert.Equal(-1, mine.myHook.clockwise);
+		Assert.Null(MainGameManager.singleTon.enemyUnits[0].myHook);
 	}
 }

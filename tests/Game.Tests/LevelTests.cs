@@ -452,4 +452,257 @@ public class LevelTests : GameTest
 		Assert.Equal(gem - cost, ServerPlayer().Gem);
 		Assert.Equal(LocLang.GetLocString("SearchManager_Time").Replace("{0}", "10"), search.searchLeftLabel.text);
 	}
+
+	// The hidden icon template award icons are cloned from, as the scenes hold it.
+	static void IconTemplate()
+	{
+		if (GenricIcon.singleTon) return;
+		Scenes.Build<GenricIcon>("GenricIcon", g => {
+			g.iconBG = Scenes.Make<UITexture>("BG", g.transform);
+			g.icon = Scenes.Make<UITexture>("Icon", g.transform);
+			g.info = Label("Info", g.transform);
+		});
+	}
+
+	[Fact]
+	public void PvpRandomAwardOpensBoxesAtTheConfiguredCostsAndTakesTheRest()
+	{
+		LoginToMenu();
+		Assert.Equal(new[] { 0, 10, 20 }, RandomAwardWindow.oneTimeCost);
+		Assert.Equal(30, RandomAwardWindow.getAllCost);
+		Assert.Equal(1, RandomAwardWindow.totalFreeTime);
+		IconTemplate();
+		FillAwardWindow();
+		AwardDisplayer award = AwardDisplayer.singleTon;
+		award.randomAwardPrefab = Prefab<RandomAwardWindow>("RandomAwardWindow", award.transform, w => {
+			Transform t = w.transform;
+			w.previewGroup = Scenes.Make("Preview", t);
+			w.selectGroup = Scenes.Make("Select", t);
+			w.animGroup = Scenes.Make("Anim", t);
+			w.previewButtonsGroup = Scenes.Make("PreviewButtons", t);
+			w.selectButtonsGroup = Scenes.Make("SelectButtons", t);
+			w.awardIconAnchors = new Transform[3];
+			w.boxIcons = new Transform[3];
+			for (int i = 0; i < 3; i++) {
+				w.awardIconAnchors[i] = Scenes.Make("Anchor" + i, w.previewGroup.transform).transform;
+				w.boxIcons[i] = Scenes.Make<UITexture>("Box" + i, w.selectGroup.transform).transform;
+			}
+			w.stupidBoxIcon = Scenes.Make("BigBox", w.animGroup.transform).transform;
+			w.anim = Scenes.Make<Animator>("Animator", w.animGroup.transform);
+			w.allCostLabel = Label("AllCost", t);
+			w.onceCostLabel = Label("OnceCost", t);
+		});
+		// A won arena battle leaves three awards on the server; its reply lists them for the window.
+		GameServer.Player me = ServerPlayer();
+		me.PvpAwards = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> {
+			GameServer.Server.D("type", "money", "awd", "500"), GameServer.Server.D("type", "gem", "awd", "5"), GameServer.Server.D("type", "props", "awd", "UPART_1,1") };
+		Hashtable awards = new Hashtable();
+		for (int i = 0; i < 3; i++)
+			awards["" + i] = new Hashtable { { "type", (string)me.PvpAwards[i]["type"] }, { "awd", (string)me.PvpAwards[i]["awd"] } };
+		float level = PlayerData.singleTon.playerLevel;
+		award.GenerateItemList(new Hashtable { { "money_add", "100" }, { "pvp_award", awards } }, level, level);
+		award.PopWindow("Win");
+		Engine.Step();
+		award.CloseWindow();
+		Engine.Step();
+		RandomAwardWindow window = award.curRandomAwardWindow;
+		Assert.True(window && window.gameObject.activeSelf);
+		Assert.Equal(3, window.awardIcons.Length);
+		Assert.Contains(window.awardIcons, icon => icon.transform.parent == window.awardIconAnchors[0]);
+		Assert.Equal(LocLang.GetLocString("RandomAward_AllCost").Replace("{amount}", "30"), window.allCostLabel.text);
+		Assert.Equal(LocLang.GetLocString("RandomAward_FreeTimes").Replace("{amount}", "1"), window.onceCostLabel.text);
+		Assert.False(window.selectButtonsGroup.activeSelf);
+
+		// The free box: the first award, no gems.
+		int money = PlayerData.singleTon.playerMoney, gem = PlayerData.singleTon.playerGem, parts = me.Count(me.Props, "UPART_1");
+		window.StartCoroutine(window.GetRandomAward(2));
+		Assert.True(RunUntil(() => window.getCount == 1));
+		Assert.Equal("once", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
+		Assert.Equal(money + 500, PlayerData.singleTon.playerMoney);
+		Assert.Equal(gem, PlayerData.singleTon.playerGem);
+		Assert.Same(window.boxIcons[2].parent, window.awardIconAnchors[0].parent);
+		Assert.True(RunUntil(() => !window.boxIcons[2].gameObject.activeSelf, 2));
+		Assert.Equal(LocLang.GetLocString("RandomAward_OnceCost").Replace("{amount}", "10"), window.onceCostLabel.text);
+		Assert.True(window.selectButtonsGroup.activeSelf);
+
+		// The second box costs 10 gems and holds 5.
+		window.StartCoroutine(window.GetRandomAward(0));
+		Assert.True(RunUntil(() => window.getCount == 2));
+		Assert.Equal(gem - 10 + 5, PlayerData.singleTon.playerGem);
+		Assert.Equal(gem - 10 + 5, me.Gem);
+
+		// The rest at once for the all price; the window closes.
+		window.StartCoroutine(window.GetAllRandomAward());
+		Assert.True(RunUntil(() => !award.curRandomAwardWindow));
+		Assert.Equal("all", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
+		Assert.Equal(gem - 10 + 5 - 30, PlayerData.singleTon.playerGem);
+		Assert.Equal(gem - 10 + 5 - 30, me.Gem);
+		Assert.Equal(parts + 1, me.Count(me.Props, "UPART_1"));
+		Assert.Empty(me.PvpAwards);
+	}
+
+	[Fact]
+	public void BossInvitersAndScoreWindowShowWhoAskedAndTheBonuses()
+	{
+		LoginToMenu();
+		Engine.RegisterScene("PveEventLevelSelect", () => Scenes.Build<PveEventManager>("PveEventManager", m => {
+			m.eventSelectRoot = Scenes.Make("EventSelect", m.transform);
+			m.allieSelectRoot = Scenes.Make("AllieSelect", m.transform);
+		}));
+		Application.LoadLevel("PveEventLevelSelect");
+		Engine.Step();
+		PveEventManager manager = PveEventManager.singleTon;
+
+		// Two inviter rows; three players asked for help.
+		BossInviteWindow invites = Scenes.Build<BossInviteWindow>("BossInviteWindow", w => {
+			w.myRoot = Scenes.Make("Root", w.transform);
+			w.myRoot.SetActive(false);
+			w.countLabel = Label("Count", w.myRoot.transform);
+			w.myInviterDisplayer = new BossInviter[2];
+			for (int i = 0; i < 2; i++) {
+				BossInviter row = Scenes.Make<BossInviter>("Inviter" + i, w.myRoot.transform);
+				row.avatarSprite = Scenes.Make<UISprite>("Avatar", row.transform);
+				row.nameMesh = Label("Name", row.transform);
+				row.gameObject.SetActive(false);
+				w.myInviterDisplayer[i] = row;
+			}
+		});
+		Hashtable inviters = new Hashtable { { "1002", new UnityScript.Lang.Array { "Bob", "2", "1" } } };
+		invites.Inti(inviters);
+		Assert.True(invites.myRoot.activeSelf);
+		Assert.True(invites.myInviterDisplayer[0].gameObject.activeSelf);
+		Assert.False(invites.myInviterDisplayer[1].gameObject.activeSelf);
+		Assert.Equal("Bob", invites.myInviterDisplayer[0].nameMesh.text);
+		Assert.Equal("13", invites.myInviterDisplayer[0].avatarSprite.spriteName);
+		Assert.Equal(LocLang.GetLocString("Boss_totalCount").Replace("{0}", "1"), invites.countLabel.text);
+		inviters["1003"] = new UnityScript.Lang.Array { "Cid", "0", "2" };
+		inviters["1004"] = new UnityScript.Lang.Array { "Dan", "1", "0" };
+		invites.Inti(inviters);
+		Assert.True(invites.myInviterDisplayer[1].gameObject.activeSelf);
+		Assert.Equal(LocLang.GetLocString("Boss_AboveDisplayer").Replace("{num}", "1"), invites.countLabel.text);
+		invites.Close();
+		Assert.False(invites.myRoot.activeSelf);
+
+		// The score of a boss fight by its finder who also dealt the most damage (bonuses from the config).
+		Assert.Equal(0.1f, PveEventManager.eventFinderBonus);
+		Assert.Equal(0.2f, PveEventManager.eventMvpBonus);
+		BossScoreWindow score = Scenes.Build<BossScoreWindow>("BossScoreWindow", w => {
+			w.myRoot = Scenes.Make("Root", w.transform);
+			w.myRoot.SetActive(false);
+			w.standardScoreLabel = Label("Standard", w.myRoot.transform);
+			w.finalScoreLabel = Label("Final", w.myRoot.transform);
+			w.bonusTitleLabel = new[] { Label("Title0", w.myRoot.transform), Label("Title1", w.myRoot.transform), Label("Title2", w.myRoot.transform) };
+			w.bonusRateLabel = new[] { Label("Rate0", w.myRoot.transform), Label("Rate1", w.myRoot.transform), Label("Rate2", w.myRoot.transform) };
+		});
+		manager.eventSelectRoot.SetActive(false);
+		manager.allieSelectRoot.SetActive(true);
+		score.Inti(250, true, true, false);
+		Assert.True(score.myRoot.activeSelf);
+		Assert.Equal("193", score.standardScoreLabel.text);
+		Assert.True(RunUntil(() => score.finalScoreLabel.text == "250", 30));
+		Assert.Equal(LocLang.GetLocString("Boss_Finder"), score.bonusTitleLabel[0].text);
+		Assert.Equal("+10%", score.bonusRateLabel[0].text);
+		Assert.Equal(LocLang.GetLocString("Boss_MVP"), score.bonusTitleLabel[1].text);
+		Assert.Equal("+20%", score.bonusRateLabel[1].text);
+		Assert.Equal(string.Empty, score.bonusTitleLabel[2].text);
+		score.Close();
+		Assert.False(score.myRoot.activeSelf);
+		Assert.True(manager.eventSelectRoot.activeSelf);
+		Assert.False(manager.allieSelectRoot.activeSelf);
+
+		// No bonus at all: the score stands as it is.
+		score.Inti(80, false, false, false);
+		Assert.Equal("80", score.standardScoreLabel.text);
+		Engine.Step();
+		Assert.Equal(LocLang.GetLocString("Boss_NoReward"), score.bonusTitleLabel[0].text);
+	}
+
+	[Fact]
+	public void ABossShowsTheDamageDoneAndAKilledBossIsNotFoughtAgain()
+	{
+		LoginToMenu();
+		Engine.RegisterScene("PveEventLevelSelect", () => Scenes.Build<PveEventManager>("PveEventManager", m => {
+			m.eventSelectRoot = Scenes.Make("EventSelect", m.transform);
+			m.allieSelectRoot = Scenes.Make("AllieSelect", m.transform);
+		}));
+		Application.LoadLevel("PveEventLevelSelect");
+		Engine.Step();
+		PveEventDisplayer displayer = Scenes.Build<PveEventDisplayer>("PveEventDisplayer", d => {
+			Transform t = d.transform;
+			d.nameLabel = Label("Name", t);
+			d.finderLabel = Label("Finder", t);
+			d.damageLabel = Label("Damage", t);
+			d.leftLabel = Label("Left", t);
+			d.costLabel = Label("Cost", t);
+			d.battleButtonSprite = Scenes.Make<UISprite>("Button", t);
+			d.battleTypeLabel = Label("Type", t);
+			d.addScoreLabel = Label("Score", t);
+		}, PveEventManager.singleTon.eventSelectRoot.transform);
+		// Another player's boss this player already hit: two units, 8 of 20 hit points left.
+		CurPveEvent boss = new CurPveEvent();
+		boss.Inti("1002_1", new Hashtable { { "id", "boss_1" }, { "escape", "3600" }, { "unit", "3/10{n}5/10" },
+			{ "finder", new UnityScript.Lang.Array { "1002", "Bob" } }, { "hurt", new Hashtable { { PlayerData.singleTon.playerId, "100" } } }, { "share", "false" } });
+		Assert.False(boss.isFinder);
+		Assert.False(boss.canShare);
+		displayer.Inti(boss);
+		Assert.Equal(LocLang.GetLocString("Boss_Damage") + "\n60%", displayer.damageLabel.text);
+		Assert.Equal(LocLang.GetLocString("Boss_FightAgain"), displayer.battleTypeLabel.text);
+		Assert.Equal("bossfight_buttonyellow", displayer.battleButtonSprite.spriteName);
+		Assert.Equal("989", displayer.gameObject.name);
+
+		// A hit takes 3 more points: 15% of the boss, 75% in all.
+		Vector2 hit = boss.ApplyNewDamage("0/10{n}5/10");
+		Assert.InRange(hit.x, 0.149f, 0.151f);
+		Assert.InRange(hit.y, 0.749f, 0.751f);
+		Assert.Equal("75%", boss.lossRate);
+
+		// Killed: its reward waits, and the fight button only says so.
+		boss.ApplyNewDamage("dead");
+		displayer.Inti(boss);
+		Assert.Equal(LocLang.GetLocString("Boss_CountScore"), displayer.addScoreLabel.text);
+		Assert.Equal(string.Empty, displayer.costLabel.text);
+		int starts = Requests(server, "instance/preprocess/");
+		displayer.gameObject.SendMessage("OnClickBut1");
+		Engine.Step();
+		Assert.Equal(boss.ReturnTime(), PopupManager.singleTon.curTextLabel.text);
+		TapPopupButton("OK");
+		Assert.True(PveEventManager.singleTon.eventSelectRoot.activeSelf);
+		Assert.NotSame(boss, GlobalOption.selectEvent);
+		Assert.Equal(starts, Requests(server, "instance/preprocess/"));
+	}
+
+	[Fact]
+	public void FriendsScreenShowsMyIdAndClosesAPlayersArmy()
+	{
+		EnsureSecondPlayer();
+		LoginToMenu();
+		GameServer.Player other = null;
+		foreach (GameServer.Player p in server.Players.Values) if (p.Uid != PlayerData.singleTon.playerId) other = p;
+		IdDisplayer id = Scenes.Build<IdDisplayer>("IdDisplayer", d => d.myTextMesh = Label("Id", d.transform));
+		Engine.Step();
+		Assert.Equal(LocLang.GetLocString("FriendsManager_myID") + PlayerData.singleTon.playerId.ToUpper(), id.myTextMesh.text);
+
+		StaticUIManager ui = Scenes.Build<StaticUIManager>("StaticUIManager", s => s.staticUiGroup = Scenes.Make("StaticUi", s.transform));
+		FriendUnitsDisplayer units = Scenes.Build<FriendUnitsDisplayer>("FriendUnitsDisplayer", d => {
+			d.container = Scenes.Make("Container", d.transform);
+			d.nameDisplayer = Scenes.Make<TextMesh>("Name", d.container.transform);
+			d.actionButton = Scenes.Make("ActionButton", d.container.transform);
+			d.actionButtonLabel = Label("Label", d.actionButton.transform);
+			d.unitPos = new Transform[0];
+			d.unitPowerBar = new BattlePowerMetor[0];
+			d.unitPoses = new FriendUnitPos[0];
+		});
+		FriendUnitsDisplayerClose close = Scenes.Make<FriendUnitsDisplayerClose>("CloseButton", units.container.transform);
+		Engine.Step();
+		FriendData fd = new FriendData();
+		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name } });
+		units.StartCoroutine(units.SetDisplay(true, fd));
+		Assert.True(RunUntil(() => units.actionButton.activeSelf && !ui.staticUiGroup.activeSelf));
+		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);
+		Assert.True(units.container.activeSelf);
+
+		Tap(close.gameObject);
+		Assert.True(RunUntil(() => !units.container.activeSelf && ui.staticUiGroup.activeSelf));
+		Assert.True(ui.uiDisplaying);
+	}
 }
