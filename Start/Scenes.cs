@@ -55,6 +55,16 @@ public static class Scenes
 		return component;
 	}
 
+	// A prefab of the scene: an inactive object holding the component, filled before it is copied.
+	public static T Prefab<T>(string name, Transform parent, Action<T> fill) where T : Component
+	{
+		GameObject go = Make(name, parent);
+		go.SetActive(false);
+		T component = go.AddComponent<T>();
+		fill(component);
+		return component;
+	}
+
 	static void Opening()
 	{
 		Make<OpeningManager>("OpeningManager").waitTime = 1f;
@@ -108,6 +118,38 @@ public static class Scenes
 		AwardDisplayer award = Make<AwardDisplayer>("AwardDisplayer");
 		award.myCamera = Make("AwardCamera", award.transform);
 		award.myCamera.SetActive(false);
+		award.windowPrefab = Prefab<AwardWindow>("AwardWindow", award.transform, w => {
+			Transform t = w.transform;
+			w.root0 = Make("Root0", t).transform;
+			w.root1 = Make("Root1", w.root0).transform;
+			w.root2 = Make("Root2", w.root1).transform;
+			w.root3 = Make("Root3", w.root2).transform;
+			w.root4 = Make("Root4", w.root3).transform;
+			w.bgTexture = Make("Bg", t).transform;
+			w.titleLabel = Make<UILabel>("Title", w.root4);
+			w.titleTexture = Make<UITexture>("TitleTexture", w.root4);
+			w.textLabel = new[] { Make<UILabel>("Text0", w.root3), Make<UILabel>("Text1", w.root3) };
+			w.expBarGroup = Make("ExpBar", w.root2);
+			w.expBar = Make<UISlider>("Slider", w.expBarGroup.transform);
+			w.expBarText = Make<UILabel>("ExpText", w.expBarGroup.transform);
+			w.expBarGroup.SetActive(false);
+			w.itemsGroup = Make("Items", w.root1);
+			w.itemsBg = Make("ItemsBg", w.itemsGroup.transform).transform;
+			w.itemsPanel = Make<UIPanel>("ItemsPanel", w.itemsGroup.transform);
+			w.itemsAnchor = Make("ItemsAnchor", w.itemsPanel.transform).transform;
+			w.itemDragPanel = Make<UIDraggablePanel>("ItemsDrag", w.itemsGroup.transform);
+			w.gameTip = Make<UILabel>("Tip", w.itemsGroup.transform);
+			w.itemsGroup.SetActive(false);
+			w.confirmButtonGroup = Make("Confirm", w.root0);
+			w.confirmButtonCollider = Make<BoxCollider>("ConfirmButton", w.confirmButtonGroup.transform);
+			w.confirmButtonText = Make<UILabel>("ConfirmText", w.confirmButtonGroup.transform);
+			w.victoryButton = Make("Victory", w.confirmButtonGroup.transform);
+			w.loseButton = Make("Lose", w.confirmButtonGroup.transform);
+		});
+		GameObject levelUp = Make("LevelUpRoot", award.transform);
+		award.levelupWindowGroup = Make("LevelUpWindow", levelUp.transform);
+		award.levelupWindowText = Make<TextMesh>("LevelUpText", award.levelupWindowGroup.transform);
+		levelUp.SetActive(false);
 	}
 
 	static void StartScene()

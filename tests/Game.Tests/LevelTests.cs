@@ -11,19 +11,9 @@ public class LevelTests : GameTest
 
 	static UILabel Label(string name, Transform parent) { return Scenes.Make<UILabel>(name, parent); }
 
-	// A prefab of the scene: an inactive object holding the component, filled before it is copied.
-	static T Prefab<T>(string name, Transform parent, Action<T> fill) where T : Component
-	{
-		GameObject go = Scenes.Make(name, parent);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		fill(c);
-		return c;
-	}
-
 	static LevelDisplayer LevelPrefab(string name, Transform parent)
 	{
-		return Prefab<LevelDisplayer>(name, parent, d => {
+		return Scenes.Prefab<LevelDisplayer>(name, parent, d => {
 			d.myTF = d.transform;
 			d.nameLabel = Label("Name", d.myTF);
 			d.attackCostLabel = Label("Cost", d.myTF);
@@ -36,7 +26,7 @@ public class LevelTests : GameTest
 
 	static BattleAllieDisplayer AlliePrefab(Transform parent)
 	{
-		return Prefab<BattleAllieDisplayer>("AllieDisplayer", parent, d => {
+		return Scenes.Prefab<BattleAllieDisplayer>("AllieDisplayer", parent, d => {
 			d.myTF = d.transform;
 			d.avatarSprite = Scenes.Make<UISprite>("Avatar", d.myTF);
 			d.nameLabel = Label("Name", d.myTF);
@@ -58,7 +48,7 @@ public class LevelTests : GameTest
 			m.campSelectRoot = Scenes.Make("CampSelect", t);
 			m.campDisplayRootTable = Scenes.Make<UITable>("CampTable", m.campSelectRoot.transform);
 			m.campDisplayRoot = m.campDisplayRootTable.transform;
-			m.campDisplayPrefab = Prefab<CampDisplayer>("CampDisplayer", t, d => {
+			m.campDisplayPrefab = Scenes.Prefab<CampDisplayer>("CampDisplayer", t, d => {
 				d.myTF = d.transform;
 				d.nameLabel = Label("Name", d.myTF);
 				d.occupyLabel = Label("Occupy", d.myTF);
@@ -107,45 +97,6 @@ public class LevelTests : GameTest
 		GlobalOption.playerUdid = string.Empty;
 		GlobalOption.usingPlayerAccount = false;
 		Scenes.Setup(server.BaseUrl);
-	}
-
-	// The award window the sweep and chests pop, as the award scene object holds it.
-	static void FillAwardWindow()
-	{
-		AwardDisplayer award = AwardDisplayer.singleTon;
-		if (award.windowPrefab) return;
-		award.windowPrefab = Prefab<AwardWindow>("AwardWindow", award.transform, w => {
-			Transform t = w.transform;
-			w.root0 = Scenes.Make("Root0", t).transform;
-			w.root1 = Scenes.Make("Root1", w.root0).transform;
-			w.root2 = Scenes.Make("Root2", w.root1).transform;
-			w.root3 = Scenes.Make("Root3", w.root2).transform;
-			w.root4 = Scenes.Make("Root4", w.root3).transform;
-			w.bgTexture = Scenes.Make("Bg", t).transform;
-			w.titleLabel = Label("Title", w.root4);
-			w.titleTexture = Scenes.Make<UITexture>("TitleTexture", w.root4);
-			w.textLabel = new[] { Label("Text0", w.root3), Label("Text1", w.root3) };
-			w.expBarGroup = Scenes.Make("ExpBar", w.root2);
-			w.expBar = Scenes.Make<UISlider>("Slider", w.expBarGroup.transform);
-			w.expBarText = Label("ExpText", w.expBarGroup.transform);
-			w.expBarGroup.SetActive(false);
-			w.itemsGroup = Scenes.Make("Items", w.root1);
-			w.itemsBg = Scenes.Make("ItemsBg", w.itemsGroup.transform).transform;
-			w.itemsPanel = Scenes.Make<UIPanel>("ItemsPanel", w.itemsGroup.transform);
-			w.itemsAnchor = Scenes.Make("ItemsAnchor", w.itemsPanel.transform).transform;
-			w.itemDragPanel = Scenes.Make<UIDraggablePanel>("ItemsDrag", w.itemsGroup.transform);
-			w.gameTip = Label("Tip", w.itemsGroup.transform);
-			w.itemsGroup.SetActive(false);
-			w.confirmButtonGroup = Scenes.Make("Confirm", w.root0);
-			w.confirmButtonCollider = Scenes.Make<BoxCollider>("ConfirmButton", w.confirmButtonGroup.transform);
-			w.confirmButtonText = Label("ConfirmText", w.confirmButtonGroup.transform);
-			w.victoryButton = Scenes.Make("Victory", w.confirmButtonGroup.transform);
-			w.loseButton = Scenes.Make("Lose", w.confirmButtonGroup.transform);
-		});
-		GameObject levelUp = Scenes.Make("LevelUpRoot", award.transform);
-		award.levelupWindowGroup = Scenes.Make("LevelUpWindow", levelUp.transform);
-		award.levelupWindowText = Scenes.Make<TextMesh>("LevelUpText", award.levelupWindowGroup.transform);
-		levelUp.SetActive(false);
 	}
 
 	[Fact]
@@ -254,7 +205,6 @@ public class LevelTests : GameTest
 	public void SweepRunsAWonLevelSeveralTimes()
 	{
 		LoginToMenu();
-		FillAwardWindow();
 		ServerPlayer().Tollgate["1_1"] = 3;
 		SearchManager search = Scenes.Build<SearchManager>("SearchManager", s => {
 			Transform t = s.transform;
@@ -472,9 +422,8 @@ public class LevelTests : GameTest
 		Assert.Equal(30, RandomAwardWindow.getAllCost);
 		Assert.Equal(1, RandomAwardWindow.totalFreeTime);
 		IconTemplate();
-		FillAwardWindow();
 		AwardDisplayer award = AwardDisplayer.singleTon;
-		award.randomAwardPrefab = Prefab<RandomAwardWindow>("RandomAwardWindow", award.transform, w => {
+		award.randomAwardPrefab = Scenes.Prefab<RandomAwardWindow>("RandomAwardWindow", award.transform, w => {
 			Transform t = w.transform;
 			w.previewGroup = Scenes.Make("Preview", t);
 			w.selectGroup = Scenes.Make("Select", t);
