@@ -55,7 +55,7 @@ public class GlobalOption : MonoBehaviour
 	public static bool canLogin = true;
 	
 	// pve match values
-	public static LevelData selectedLevel;
+	public static LevelData selectedLevel = new LevelData();	// the plain field, for a battle of no level (capture, escort) before any level was picked
 	public static int selectedLevelDiffcult=0;
 	public static bool selectedLevelElite=false;
 	//pvp match values

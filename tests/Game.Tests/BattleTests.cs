@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -130,5 +131,117 @@ public class BattleTests : GameTest
 		Assert.True(mine.myHook.forceHook);
 		Assert.Equal(-1, mine.myHook.clockwise);
 		Assert.Null(MainGameManager.singleTon.enemyUnits[0].myHook);
+	}
+
+	// A fresh opponent on the server (its own one unit), so no earlier test's fights move its score or owner.
+	GameServer.Player Opponent()
+	{
+		LoginToMenu();
+		string uid = PlayerData.singleTon.playerId;
+		Engine.Reset();
+		GlobalOption.playerUdid = string.Empty;
+		GlobalOption.usingPlayerAccount = false;
+		Scenes.Setup(server.BaseUrl);
+		return server.Players[uid];
+	}
+
+	// Lets the battle run from the arrange phase to its end; the result sent to address since it started.
+	Dictionary<string, string> FightToResult(string address)
+	{
+		GameManager.singleTon.gameObject.SendMessage("EndArrangePhase");
+		Assert.True(RunUntil(() => GameManager.battleFinish, 90f), "no result; hp " + string.Join(",", MainGameManager.singleTon.playerUnits.Select(u => u.hp))
+			+ " / " + string.Join(",", MainGameManager.singleTon.enemyUnits.Select(u => u.hp)));
+		Assert.True(RunUntil(() => server.RequestLog.Skip(requestsBefore).Any(r => r.Path == address), 10f), "no " + address);
+		return server.LastRequest(address).Form;
+	}
+
+	bool InBattle()
+	{
+		return Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading
+			&& MainGameManager.singleTon.playerUnits.Count > 0 && MainGameManager.singleTon.enemyUnits.Count > 0;
+	}
+
+	// From the arena a challenge loads the battle against the opponent's units; leaving the arrange phase
+	// starts it on the server (a try and the battle energy), the units fight it out, and the result moves
+	// the score (elo) between the two players as the server computes it: the opponent's two units
+	// beat the player's one, and the score goes from the player to the opponent.
+	[Fact]
+	public void AnArenaChallengeIsFoughtAndItsResultMovesTheScore()
+	{
+		GameServer.Player other = Opponent();
+		other.Tanks["1"] = new Dictionary<string, string> { { "c", other.AddPart("TANK-T01").Id }, { "1", other.AddPart("TANK-G01").Id } };
+		LoginToMenu();
+		GameServer.Player me = ServerPlayer();
+		int myElo = me.Elo, otherElo = other.Elo, tries = me.PvpTries;
+		double bp = me.Bp;
+		Engine.RegisterScene("Pvp", () => Scenes.Make<PvpManager>("PvpManager"));
+		Application.LoadLevel("Pvp");
+		Engine.Step();
+		FriendData fd = new FriendData();
+		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name }, { "level", "1" }, { "elo", new UnityScript.Lang.Array { "2", "1000" } } });
+		requestsBefore = server.RequestLog.Count;
+		PvpManager.singleTon.StartCoroutine(PvpManager.singleTon.TapPvpApply(fd));
+		Assert.True(RunUntil(InBattle), "battle: " + PopupText());
+		Assert.Equal(1, GlobalOption.gameMode);
+		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);
+		Dictionary<string, string> result = FightToResult("pvp/postprocess2/");
+		Assert.Contains(server.RequestLog.Skip(requestsBefore), r => r.Path == "pvp/preprocess2/");
+		Assert.Equal(tries - 1, me.PvpTries);
+		Assert.True(me.Bp < bp, "no battle energy taken");
+		Assert.Empty(MainGameManager.singleTon.playerUnits);
+		Assert.NotEmpty(MainGameManager.singleTon.enemyUnits);
+		Assert.Equal("0", result["win"]);
+		Assert.Equal(other.Uid, result["fid"]);
+		Assert.Equal(myElo - 16, me.Elo);
+		Assert.Equal(otherElo + 16, other.Elo);
+	}
+
+	// The player logs in again: the login reply brings what the server holds for it now.
+	void LogInAgain()
+	{
+		string udid = GlobalOption.playerUdid;
+		Engine.Reset();
+		GlobalOption.playerUdid = string.Empty;
+		Scenes.Setup(server.BaseUrl);
+		BootToStart();
+		GlobalOption.playerUdid = udid;
+		LoginToMenu();
+	}
+
+	// A capture target on the labour screen: a tap on its row spends the battle energy and loads the
+	// battle (gameMode 20) against its units; the player's two units beat its one, and the server, given
+	// the win, makes it the player's slave in the first free factory.
+	[Fact]
+	public void ACaptureBattleWonMakesTheOpponentASlave()
+	{
+		GameServer.Player other = Opponent();
+		LoginToMenu();
+		GameServer.Player me = ServerPlayer();
+		me.Tanks["1"] = new Dictionary<string, string> { { "c", me.AddPart("TANK-T01").Id }, { "1", me.AddPart("TANK-G01").Id } };
+		LogInAgain();
+		Assert.Equal(2, PlayerData.singleTon.playerUnits.Count(u => u.isValid));
+		SlaveDisplayer row = Scenes.Build<SlaveDisplayer>("SlaveDisplayer", d => {
+			d.avatarSprite = Scenes.Make<UISprite>("Avatar", d.transform);
+			d.nameLabel = Scenes.Make<UILabel>("Name", d.transform);
+			d.infoLabel1 = Scenes.Make<UILabel>("Info1", d.transform);
+			d.infoLabel2 = Scenes.Make<UILabel>("Info2", d.transform);
+			d.infoLabel3 = Scenes.Make<UILabel>("Info3", d.transform);
+			d.costLabel = Scenes.Make<UILabel>("Cost", d.transform);
+		});
+		FriendData fd = new FriendData();
+		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name }, { "level", "1" }, { "role", "0" } });
+		row.Inti(fd);
+		requestsBefore = server.RequestLog.Count;
+		row.gameObject.SendMessage("OnClickBut1");
+		Assert.True(RunUntil(InBattle), "battle: " + PopupText());
+		Assert.Equal(20, GlobalOption.gameMode);
+		Assert.Equal(2, MainGameManager.singleTon.playerUnits.Count);
+		Assert.Single(MainGameManager.singleTon.enemyUnits);
+		Dictionary<string, string> result = FightToResult("occupy/postprocess/");
+		Assert.Empty(MainGameManager.singleTon.enemyUnits);
+		Assert.Equal("1", result["win"]);
+		Assert.Equal(other.Uid, result["fid"]);
+		Assert.Equal(me.Uid, other.Owner);
+		Assert.Equal(other.Uid, me.Slaves["0"]);
 	}
 }
