@@ -13,7 +13,7 @@ public static class Program
 			&& ServerSelectManager.singleTon.serverKeyList.Count > 0 && !string.IsNullOrEmpty(GlobalOption.playerUdid), 20f);
 		Console.WriteLine("scene: " + Application.loadedLevelName);
 		if (ServerSelectManager.singleTon == null || ServerSelectManager.singleTon.serverKeyList.Count == 0) {
-			Console.WriteLine("no server list: " + Popup());
+			Console.WriteLine("no server list: " + Scenes.PopupText());
 			return 1;
 		}
 		foreach (string key in ServerSelectManager.singleTon.serverKeyList)
@@ -24,7 +24,7 @@ public static class Program
 		UICamera.Tap(GameObject.Find("GameStartButton"));
 		Engine.RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading, 30f);
 		Console.WriteLine("scene: " + Application.loadedLevelName);
-		if (Popup() != null) Console.WriteLine("popup: " + Popup());
+		if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
 		if (Application.loadedLevelName != "Menu" && PlayerData.singleTon.newUser) {
 			// A new player: the host does not play the tutorial's cut scenes and battle; it goes on
 			// to the creation screen, where the player names itself.
@@ -41,15 +41,5 @@ public static class Program
 		Engine.RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby"), 10f);
 		Console.WriteLine("chat: " + (SFSLobbyBinding.IsJoinedRoom("TheLobby") ? "joined TheLobby" : "not connected"));
 		return Application.loadedLevelName == "Menu" ? 0 : 1;
-	}
-
-	// The text of the popup on screen, if any.
-	static string Popup()
-	{
-		if (!PopupManager.IsDisplaying() || !PopupManager.singleTon.curDisPlayObj) return null;
-		string text = "";
-		foreach (UILabel label in PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<UILabel>())
-			if (!string.IsNullOrEmpty(label.text)) text += "[" + label.text + "] ";
-		return text == "" ? null : text;
 	}
 }

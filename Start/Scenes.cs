@@ -204,6 +204,16 @@ public static class Scenes
 		creat.gameObject.SendMessage("StartGame");
 	}
 
+	// The labels of the popup on screen, or null when none shows.
+	public static string PopupText()
+	{
+		if (!PopupManager.IsDisplaying() || !PopupManager.singleTon || !PopupManager.singleTon.curDisPlayObj) return null;
+		System.Collections.Generic.List<string> texts = new System.Collections.Generic.List<string>();
+		foreach (UILabel label in PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<UILabel>())
+			if (!string.IsNullOrEmpty(label.text)) texts.Add(label.text);
+		return string.Join(" | ", texts);
+	}
+
 	static void Menu()
 	{
 		// The chat listener is kept across scenes once the lobby has made it.

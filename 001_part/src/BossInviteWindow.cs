@@ -17,7 +17,7 @@ public class BossInviteWindow : MonoBehaviour
 
 	/// <summary>
 	/// Fills one displayer per entry, in enumeration order, until the displayers run out; later
-	/// entries are skipped. Each value goes to ImportFriendNameAndAvatar as a UnityScript Array.
+	/// entries are only counted. Each value goes to ImportFriendNameAndAvatar as a UnityScript Array.
 	/// </summary>
 	public virtual void Inti(Hashtable data)
 	{

@@ -153,11 +153,7 @@ public partial class Bullet : MonoBehaviour {
 	}
 
 	public virtual void Update() {
-		// A shell of the new battle (Inti with DamageData) flies by 002's part of this class.
-		if (data != null) {
-			UpdateSolidShell();
-			return;
-		}
+		if (data != null) { UpdateSolidShell(); return; }	// a shell of the new battle (Inti with DamageData): 002's part of this class
 		if (isMissile) {
 			myFuel -= Time.deltaTime;
 			// While fuel stays above myCanHitFuel, cantHitValue is -1 and steering is reversed, so
@@ -246,9 +242,7 @@ public partial class Bullet : MonoBehaviour {
 	}
 
 	public virtual void OnDestroy() {
-		// Unparenting keeps the trail alive so it can fade rather than vanish with the shell.
-		if (solidBulletTrail != null)
-			solidBulletTrail.parent = null;
+		OnDestroySolidShell();
 		if (blockAble)
 			if (playerSide)
 				GameManager.singleTon.playerMissileList.Remove(this);

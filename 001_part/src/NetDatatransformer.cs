@@ -65,11 +65,7 @@ public class NetDatatransformer  : MonoBehaviour {
 		Debug.Log(returnHash.isValid);
 	}
 
-	public virtual System.Collections.IEnumerator SendData ( string address , object sendData , NetDataHash returnHash  )  {
-		yield return StartCoroutine(SendData(address, sendData, returnHash, true, false));
-	}
-
-	public virtual System.Collections.IEnumerator SendData ( string address , object sendData , NetDataHash returnHash , bool needAsshole  )  {
+	public virtual System.Collections.IEnumerator SendData ( string address , object sendData , NetDataHash returnHash , bool needAsshole = true )  {
 		yield return StartCoroutine(SendData(address, sendData, returnHash, needAsshole, false));
 	}
 

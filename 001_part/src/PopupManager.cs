@@ -9,7 +9,7 @@ using UnityEngine;
 /// popup closes. A popup called while another is shown waits its turn; a popup called while the
 /// waiting spinner (CallAsshole) is shown replaces the spinner, and a spinner called while a
 /// popup is shown waits behind it until CancelAsshole takes it away.
-/// Windows are built in code under the manager, with the first commit's popup classes
+/// Windows are built in code under the manager, with the game's popup classes
 /// (PopupFourButtons, PopupAssHole, PopupEquipDisplayer, PopupItem, PopupBuyItem, PopupLongText,
 /// PopupWebviewDeluxe) on them, and labels and PopupButtons for the plain button popups.
 /// </summary>

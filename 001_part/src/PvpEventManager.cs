@@ -24,15 +24,6 @@ public class PvpEventManager : MonoBehaviour
 	public virtual IEnumerator TapPvpApply (FriendData fd){
 		bool robot = GlobalOption.selectPvpEvent != null && GlobalOption.selectPvpEvent.isRobot;
 		if(!PlayerData.singleTon.AddOrConsumeEnergy(-(robot ? pvrobotFuelCost : pvpFuelCost))) yield break;
-		WWWForm form = new WWWForm();
-		NetDataHash resultHash = new NetDataHash();
-		form.AddField("fid", fd.userID);
-		yield return StartCoroutine(NetDatatransformer.singleTon.SendData("friend/equip/", form, resultHash, true));
-		if(!resultHash.isValid) yield break;
-		fd.SetBattleData(resultHash.hash["tanks"] as Hashtable, resultHash.hash["formation"] as string, resultHash.hash);
-		GlobalOption.selectedFriend = fd;
-		GlobalOption.selectedLevel = new LevelData();
-		GlobalOption.gameMode = robot ? 5 : 4;
-		StartCoroutine(ApplicationLoader.singleTon.LoadLevel("MainGame"));
+		yield return StartCoroutine(PvpManager.StartBattle(this, fd, robot ? 5 : 4));
 	}
 }

@@ -30,17 +30,24 @@ public class PvpManager : MonoBehaviour
 			yield break;
 		}
 		if(!PlayerData.singleTon.AddOrConsumeBattleEnergy(-pvpFuelCost)) yield break;
+		yield return StartCoroutine(PvpManager.StartBattle(this, fd, 1));
+	}
+	
+	/// <summary>
+	/// Fetches the opponent's army, then loads the battle against it in gameMode. The arena and
+	/// the PvP event have no level of their own: the battle is fought on the plain field.
+	/// </summary>
+	public static IEnumerator StartBattle (MonoBehaviour owner, FriendData fd, int gameMode){
 		WWWForm form = new WWWForm();
 		NetDataHash resultHash = new NetDataHash();
 		form.AddField("fid", fd.userID);
-		yield return StartCoroutine(NetDatatransformer.singleTon.SendData("friend/equip/", form, resultHash, true));
+		yield return owner.StartCoroutine(NetDatatransformer.singleTon.SendData("friend/equip/", form, resultHash, true));
 		if(!resultHash.isValid) yield break;
 		fd.SetBattleData(resultHash.hash["tanks"] as Hashtable, resultHash.hash["formation"] as string, resultHash.hash);
 		GlobalOption.selectedFriend = fd;
-		// The arena has no level of its own: the battle is fought on the plain field.
 		GlobalOption.selectedLevel = new LevelData();
-		GlobalOption.gameMode = 1;
-		StartCoroutine(ApplicationLoader.singleTon.LoadLevel("MainGame"));
+		GlobalOption.gameMode = gameMode;
+		owner.StartCoroutine(ApplicationLoader.singleTon.LoadLevel("MainGame"));
 	}
 	
 	public virtual IEnumerator ClearCdCallBack (string str){

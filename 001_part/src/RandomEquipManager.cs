@@ -17,7 +17,6 @@ public class RandomEquipManager : MonoBehaviour
 	
 	public Hashtable equipLibrary = new Hashtable();		//part id -> template table
 	public Dictionary<string, AdvanceEquipData> advanceDatasDic = new Dictionary<string, AdvanceEquipData>();
-	public BaseEquipData[] baseDatas = new BaseEquipData[0];
 	public Dictionary<string, BaseEquipData> baseDataDic = new Dictionary<string, BaseEquipData>();
 	public Dictionary<string, EvolutionBuff> buffDataDic = new Dictionary<string, EvolutionBuff>();
 	public Hashtable setDatas;
@@ -38,9 +37,7 @@ public class RandomEquipManager : MonoBehaviour
 			DontDestroyOnLoad(gameObject);
 		}else if(singleTon != this){
 			Destroy(gameObject);
-			return;
 		}
-		for(int i = 0; i < baseDatas.Length; i++) baseDataDic[baseDatas[i].key] = baseDatas[i];
 	}
 	
 	/// <summary>
@@ -58,7 +55,7 @@ public class RandomEquipManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// part and teqp: part id -> template. A base type the scene did not set up gets one with no
+	/// part and teqp: part id -> template. A base type not met before gets one with no
 	/// shown properties.
 	/// </summary>
 	public virtual void ImportNewAdvancedData (Hashtable partHash, Hashtable teqpHash){

@@ -225,6 +225,15 @@ public partial class Bullet : MonoBehaviour
 		}
 	}
 
+	void OnDestroySolidShell()
+	{
+		// Unparenting keeps the trail alive so it can fade rather than vanish with the shell.
+		if (solidBulletTrail != null)
+		{
+			solidBulletTrail.parent = null;
+		}
+	}
+
 	private string SelectEffectType(UnitLogic unit)
 	{
 		if (!unit)

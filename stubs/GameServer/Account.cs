@@ -142,9 +142,7 @@ namespace GameServer {
 			p.Gem -= price;
 			p.PvpBought++;
 			p.PvpTries++;
-			Dictionary<string, object> d = Ok(p);
-			d["data"] = S(p.PvpTries);
-			return d;
+			return Ok(p);
 		}
 
 		object UpdateTutorial(Request r) {

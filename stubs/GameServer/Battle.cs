@@ -73,7 +73,6 @@ namespace GameServer {
 				if (levelsUp > 0) d["lv_up"] = S(levelsUp);
 				d["parts"] = D(drop.Id, drop.ToWeb());
 			}
-			d["tollgate"] = D(level, D("star", S(p.Count(p.Tollgate, level)), "remain", S(GameData.LevelTimes - p.Count(p.LevelBattles, level)), "phase", "1"));
 			return d;
 		}
 
@@ -190,10 +189,7 @@ namespace GameServer {
 			for (int i = 0; i < n; i++) {
 				Dictionary<string, object> a = p.PvpAwards[0];
 				p.PvpAwards.RemoveAt(0);
-				string awd = (string)a["awd"];
-				if ((string)a["type"] == "money") p.Money += int.Parse(awd);
-				else if ((string)a["type"] == "gem") p.Gem += int.Parse(awd);
-				else { string[] kv = awd.Split(','); p.Props[kv[0]] = p.Count(p.Props, kv[0]) + int.Parse(kv[1]); }
+				p.Give((string)a["type"], (string)a["awd"]);
 			}
 			Dictionary<string, object> d = Ok(p);
 			d["props"] = Counts(p.Props);

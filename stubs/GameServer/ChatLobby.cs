@@ -34,22 +34,19 @@ namespace GameServer {
 		readonly object gate = new object();
 		readonly List<Session> sessions = new List<Session>();
 		readonly List<ChatRoom> rooms = new List<ChatRoom>();
+		readonly int port;
 		TcpListener listener;
 		int nextUserId = 1;
 		int nextRoomId = 1;
 
-		/// <summary>The port listened on; a port of 0 is replaced by the free port Start takes.</summary>
-		public int Port { get; private set; }
-
 		public ChatLobby(int port) {
-			Port = port;
+			this.port = port;
 			AddRoom("TheLobby");
 		}
 
 		public void Start() {
-			listener = new TcpListener(IPAddress.Loopback, Port);
+			listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
-			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			TcpListener l = listener;
 			new Thread(() => Accept(l)) { IsBackground = true, Name = "ChatLobby" }.Start();
 		}

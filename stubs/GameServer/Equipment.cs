@@ -10,6 +10,11 @@ namespace GameServer {
 			{ "Turret", "1" }, { "magazine", "2" }, { "Accessories1", "3" }, { "Accessories2", "4" }, { "Driver", "5" }, { "Artillery", "1" },
 		};
 
+		/// <summary>The unit slot an equipment goes in, by its base type.</summary>
+		static string SlotOf(Part part) {
+			return SlotOfBase.TryGetValue(GameData.PartTypes[part.Type].Base, out string s) ? s : "1";
+		}
+
 		/// <summary>Ids in a list field, separated by commas (or the game's "{n}").</summary>
 		static List<string> Ids(string list) {
 			return list.Replace("{n}", ",").Split(new[] { ',', ';', '|' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToList();
@@ -69,8 +74,9 @@ namespace GameServer {
 			}
 			cost = exp;
 			if (p.Money < cost) return Fail("MoneyNotEnough");
-			Part result = new Part { Id = target.Id, Type = target.Type, Driver = target.Driver, Level = target.Level, Exp = target.Exp + exp, Elv = target.Elv, Star = target.Star, Coat = target.Coat,
-				StarExp = Math.Min(GameData.StarExpToNext(target.Star), target.StarExp + starExp), Purified = target.Purified };
+			Part result = target.Copy();
+			result.Exp += exp;
+			result.StarExp = Math.Min(GameData.StarExpToNext(target.Star), target.StarExp + starExp);
 			int max = GameData.PartTypes[target.Type].MaxLevel;
 			while (result.Level < max && result.Exp >= GameData.PartExpToNext(result.Level)) { result.Exp -= GameData.PartExpToNext(result.Level); result.Level++; }
 			if (result.Level >= max) result.Exp = 0;
@@ -96,7 +102,7 @@ namespace GameServer {
 			if (!p.Parts.TryGetValue(r.Field("des_id"), out Part target)) return Fail("PartNotFound");
 			List<Part> same = p.Parts.Values.Where(x => x.Type == target.Type && x.Id != target.Id && !p.PartEquipped(x.Id)).ToList();
 			int cost = 1000 * (target.Elv + 1);
-			Dictionary<string, object> d = apply ? null : D("rc", "0");
+			Dictionary<string, object> d;
 			if (apply) {
 				if (target.Elv >= 3) return Fail("MaxLevel");
 				if (same.Count < 1) return Fail("PartNotEnough");
@@ -108,9 +114,13 @@ namespace GameServer {
 				d["dis_ids"] = L(same[0].Id);
 				d["part"] = target.ToWeb();
 			} else {
-				Part next = new Part { Id = target.Id, Type = target.Type, Driver = target.Driver, Level = target.Level, Exp = target.Exp, Elv = Math.Min(3, target.Elv + 1), Star = target.Star, Coat = target.Coat };
+				Part next = target.Copy();
+				next.Elv = Math.Min(3, target.Elv + 1);
+				d = D("rc", "0");
 				d["part"] = next.ToWeb();
 				d["stuff"] = D();
+				// The spare evolution would take, and the spares held against the one needed.
+				d["dis_ids"] = L(same.Take(1).Select(x => (object)x.Id).ToArray());
 				d["p_need"] = L(S(same.Count), "1");
 			}
 			d["cost"] = S(cost);
@@ -135,8 +145,10 @@ namespace GameServer {
 				d = Ok(p);
 				d["part"] = target.ToWeb();
 			} else {
+				Part next = target.Copy();
+				next.Star = Math.Min(5, target.Star + 1);
 				d = D("rc", "0");
-				d["part"] = new Part { Id = target.Id, Type = target.Type, Driver = target.Driver, Level = target.Level, Exp = target.Exp, Elv = target.Elv, Star = Math.Min(5, target.Star + 1), Coat = target.Coat }.ToWeb();
+				d["part"] = next.ToWeb();
 			}
 			d["cost"] = S(cost);
 			return d;
@@ -199,8 +211,7 @@ namespace GameServer {
 			Player p = r.Player;
 			if (!p.Parts.TryGetValue(r.Field("tpkg_id"), out Part part) || !part.Driver || p.PartEquipped(part.Id)) return Fail("PartNotFound");
 			if (!p.Tanks.ContainsKey(r.Field("tank_id"))) return Fail("TankNotFound");
-			string slot = SlotOfBase.TryGetValue(GameData.PartTypes[part.Type].Base, out string s) ? s : "1";
-			Tank(p, r.Field("tank_id"))[slot] = part.Id;
+			Tank(p, r.Field("tank_id"))[SlotOf(part)] = part.Id;
 			return Ok(p);
 		}
 
@@ -219,7 +230,7 @@ namespace GameServer {
 			if (!p.Tanks.TryGetValue(r.Field("tank_id"), out Dictionary<string, string> t)) return Fail("TankNotFound");
 			Dictionary<string, object> d = Ok(p);
 			foreach (Part part in p.Parts.Values.Where(x => x.Driver && !p.PartEquipped(x.Id)).OrderByDescending(x => x.Level).ToList()) {
-				string slot = SlotOfBase.TryGetValue(GameData.PartTypes[part.Type].Base, out string s) ? s : "1";
+				string slot = SlotOf(part);
 				if (t.ContainsKey(slot)) continue;
 				t[slot] = part.Id;
 				d[slot] = part.Id;
@@ -268,8 +279,9 @@ namespace GameServer {
 			for (int i = 0; i < stats.Length; i++) p.PurifyPending[GameData.PurifyKeys[i]] = S(stats[i]);
 			Dictionary<string, object> d = Ok(p);
 			d["props"] = Counts(p.Props);
-			d["teqp"] = new Part { Id = part.Id, Type = part.Type, Driver = true, Level = part.Level, Exp = part.Exp, Elv = part.Elv, Star = part.Star,
-				StarExp = part.StarExp, Coat = part.Coat, Purified = stats }.ToWeb();
+			Part rolled = part.Copy();
+			rolled.Purified = stats;
+			d["teqp"] = rolled.ToWeb();
 			return d;
 		}
 

@@ -92,7 +92,7 @@ namespace GameServer {
 			Dictionary<string, object> levels = new Dictionary<string, object>();
 			for (int lv = 0; lv <= MaxLevel; lv++)
 				levels[S(lv)] = Server.D("exp", S(ExpToNext(lv)), "pvp", S(200 * lv), "leading", S(10 + lv * 2), "package", S(30 + lv),
-					"max_friend", S(10 + lv), "sp_add", S(lv > 0 ? 10 : 0), "attack", "0", "hp", "0", "money", "0", "exp_rate", "0",
+					"max_friend", S(10 + lv), "sp_add", S(lv > 0 ? 10 : 0), "attack", "0", "hp", "0", "money", "0",
 					"pvp_leading", S(lv), "guild", S(1000 * (lv + 1)), "part_exp", S(PartExpToNext(Math.Max(lv, 1))),
 					"spl_badge", S(SupplyBadge(lv)), "spl_sp", S(SupplySp(lv)), "max_mber", S(10 + 5 * lv));
 

@@ -29,6 +29,9 @@ namespace GameServer {
 			if (Purified != null) for (int i = 0; i < GameData.PurifyKeys.Length; i++) d[GameData.PurifyKeys[i]] = Server.S(Purified[i]);
 			return d;
 		}
+
+		/// <summary>The part as an action would leave it, for a reply that shows it before or after.</summary>
+		public Part Copy() { return (Part)MemberwiseClone(); }
 	}
 
 	public class Order {
@@ -126,6 +129,16 @@ namespace GameServer {
 				levels++;
 			}
 			return levels;
+		}
+
+		/// <summary>Gives an award as the config writes one: money or gem (an amount), parts (a part key) or
+		/// props ("id,count"); returns the part given, if any.</summary>
+		public Part Give(string type, string value) {
+			if (type == "money") Money += int.Parse(value);
+			else if (type == "gem") Gem += int.Parse(value);
+			else if (type == "parts") return AddPart(value);
+			else { string[] kv = value.Split(','); Props[kv[0]] = Count(Props, kv[0]) + (kv.Length > 1 ? int.Parse(kv[1]) : 1); }
+			return null;
 		}
 
 		public int Count(Dictionary<string, int> d, string key) { return d.TryGetValue(key, out int v) ? v : 0; }

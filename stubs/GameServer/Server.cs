@@ -75,13 +75,6 @@ namespace GameServer {
 			return null;
 		}
 
-		public Player FindPlayerByName(string name) {
-			lock (gate) {
-				foreach (Player p in Players.Values) if (p.Name == name) return p;
-			}
-			return null;
-		}
-
 		public void Start() {
 			listener = new HttpListener();
 			listener.Prefixes.Add(BaseUrl);

@@ -51,7 +51,7 @@ namespace GameServer {
 			d["props"] = Counts(p.Props);
 			return d;
 		}
-	
+
 		/// <summary>Exchanges medals (badge) for the goods key of the config's "munitions", within its daily limit.</summary>
 		object MunitionsExchange(Request r) {
 			Player p = r.Player;
@@ -60,13 +60,9 @@ namespace GameServer {
 			if (p.Badge < m.price) return Fail("BadgeNotEnough");
 			p.Badge -= m.price;
 			p.BoughtToday["mun:" + r.Field("key")] = p.Count(p.BoughtToday, "mun:" + r.Field("key")) + 1;
-			Dictionary<string, object> parts = null;
-			if (m.tp == "money") p.Money += int.Parse(m.v);
-			else if (m.tp == "gem") p.Gem += int.Parse(m.v);
-			else if (m.tp == "parts") { Part part = p.AddPart(m.v); parts = D(part.Id, part.ToWeb()); }
-			else { string[] kv = m.v.Split(','); p.Props[kv[0]] = p.Count(p.Props, kv[0]) + (kv.Length > 1 ? int.Parse(kv[1]) : 1); }
+			Part part = p.Give(m.tp, m.v);
 			Dictionary<string, object> d = Ok(p);
-			if (parts != null) d["parts"] = parts;
+			if (part != null) d["parts"] = D(part.Id, part.ToWeb());
 			if (m.tp == "props") d["props"] = Counts(p.Props);
 			return d;
 		}

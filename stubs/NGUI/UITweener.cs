@@ -12,7 +12,7 @@ public class UITweener : MonoBehaviour
 	public string callWhenFinished;
 
 	// 0..1: how far the tween has run.
-	public float tweenFactor;
+	float tweenFactor;
 
 	// Factor change per second: positive forward, negative in reverse.
 	public float mAmountPerDelta = 1f;

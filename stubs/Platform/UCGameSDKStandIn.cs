@@ -13,19 +13,17 @@ public static class UCGameSDKStandIn
 	public static string callbackObject;
 	public static bool floatButtonVisible;
 	public static readonly List<object[]> payRequests = new List<object[]>();
-	public static readonly List<object[]> extendData = new List<object[]>();
 
 	public static void Register()
 	{
 		callbackObject = null;
 		floatButtonVisible = false;
 		payRequests.Clear();
-		extendData.Clear();
 		Engine.RegisterJava(JavaClass, Call);
 	}
 
 	// A session id of the sign-in: "uc-" and 32 hex digits.
-	public static string NewSessionId()
+	static string NewSessionId()
 	{
 		return "uc-" + Guid.NewGuid().ToString("N");
 	}
@@ -42,13 +40,9 @@ public static class UCGameSDKStandIn
 		case "Login":
 			Answer("LoginSucceeded", NewSessionId());
 			break;
-		case "Logout":
-			Answer("LogOutSucceeded", null);
-			break;
 		case "Exit":
 			Answer("ExitResult", "0");
 			break;
-		case "CreateFloatButton":
 		case "ShowFloatButton":
 			floatButtonVisible = true;
 			break;
@@ -57,9 +51,6 @@ public static class UCGameSDKStandIn
 			break;
 		case "Pay":
 			payRequests.Add(args);
-			break;
-		case "SubmitExtendData":
-			extendData.Add(args);
 			break;
 		default:
 			throw new AndroidJavaException("no method " + method + " in " + JavaClass);
@@ -78,7 +69,6 @@ public static class UCGameSDKStandIn
 		if (callbackObject == null) return;
 		GameObject target = GameObject.Find(callbackObject);
 		if (target == null) return;
-		if (value == null) target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
-		else target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -1,17 +1,15 @@
-// Stand-in for the SmartFox client's event types (Sfs2X.Core): an event carries its type and
-// a table of named values that the handlers read ("success", "room", "sender", "message", ...).
+// Stand-in for the SmartFox client's event types (Sfs2X.Core): an event carries a table of
+// named values that the handlers read ("success", "room", "sender", "message", ...).
 using System.Collections;
 
 namespace Sfs2X.Core {
 	public delegate void EventListenerDelegate(BaseEvent evt);
 
 	public class BaseEvent {
-		public string Type { get; private set; }
 		public Hashtable Params { get; private set; }
 
-		public BaseEvent(string type, Hashtable args) {
-			Type = type;
-			Params = args ?? new Hashtable();
+		public BaseEvent(Hashtable args) {
+			Params = args;
 		}
 	}
 
@@ -27,6 +25,6 @@ namespace Sfs2X.Core {
 		public const string PRIVATE_MESSAGE = "privateMessage";
 		public const string EXTENSION_RESPONSE = "extensionResponse";
 
-		public SFSEvent(string type, Hashtable args) : base(type, args) { }
+		public SFSEvent(Hashtable args) : base(args) { }
 	}
 }

@@ -28,7 +28,7 @@ namespace Sfs2X.Entities.Data {
 		internal JsonObject ToJson() {
 			JsonObject o = new JsonObject();
 			foreach (KeyValuePair<string, object> kv in values)
-				o[kv.Key] = kv.Value is SFSArray a ? a.ToJson() : JsonValue.Create((string)kv.Value);
+				o[kv.Key] = (string)kv.Value;
 			return o;
 		}
 
@@ -50,12 +50,6 @@ namespace Sfs2X.Entities.Data {
 
 		public string GetUtfString(int index) {
 			return items[index];
-		}
-
-		internal JsonArray ToJson() {
-			JsonArray a = new JsonArray();
-			foreach (string s in items) a.Add(s);
-			return a;
 		}
 
 		internal static SFSArray FromJson(JsonArray node) {

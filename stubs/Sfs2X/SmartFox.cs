@@ -94,7 +94,7 @@ namespace Sfs2X {
 			switch (c) {
 			case "log":
 				foreach (EventListenerDelegate l in Listeners(logListeners, LogLevel.DEBUG))
-					l(new BaseEvent("debug", new Hashtable { ["message"] = (string)m["message"] }));
+					l(new BaseEvent(new Hashtable { ["message"] = (string)m["message"] }));
 				return;
 			case "connection":
 				IsConnecting = false;
@@ -121,7 +121,7 @@ namespace Sfs2X {
 				ForgetLogin();
 				MySelf = UserManager.Add(User.FromJson(m["user"]));
 				foreach (JsonNode r in m["rooms"].AsArray()) RoomList.Add(Room.FromJson(r));
-				Raise(SFSEvent.LOGIN, new Hashtable { ["user"] = MySelf });
+				Raise(SFSEvent.LOGIN, new Hashtable());
 				return;
 			case "logout":
 				ForgetLogin();
@@ -219,7 +219,7 @@ namespace Sfs2X {
 
 		void Raise(string type, Hashtable args) {
 			if (!listeners.ContainsKey(type)) return;
-			SFSEvent evt = new SFSEvent(type, args);
+			SFSEvent evt = new SFSEvent(args);
 			foreach (EventListenerDelegate l in new List<EventListenerDelegate>(listeners[type])) l(evt);
 		}
 

@@ -9,15 +9,11 @@ namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices
 	{
-		// Dynamic ==: null equals only null (or an operand whose own == says so, e.g. a destroyed
-		// engine object), numbers compare by value across int/long/float/double/..., everything
-		// else by the operands' own == operator or Equals.
+		// Dynamic == as the game uses it (types with types, a value with a string): null equals
+		// only null, anything else by the operands' Equals.
 		public static bool EqualityOperator(object lhs, object rhs)
 		{
 			if (ReferenceEquals(lhs, rhs)) return true;
-			if (IsNumber(lhs) && IsNumber(rhs)) return CompareNumbers(lhs, rhs) == 0;
-			MethodInfo op = FindEqualityOperator(lhs, rhs);
-			if (op != null) return (bool)op.Invoke(null, new object[] { lhs, rhs });
 			if (lhs == null || rhs == null) return false;
 			return lhs.Equals(rhs);
 		}
@@ -31,14 +27,14 @@ namespace Boo.Lang.Runtime
 			if (value is bool b) return b;
 			if (value is string s) return s.Length != 0;
 			if (IsNumber(value)) return Convert.ToDouble(value, CultureInfo.InvariantCulture) != 0.0;
-			MethodInfo op = FindConversion(value.GetType(), value.GetType(), typeof(bool));
+			MethodInfo op = FindConversion(value.GetType(), typeof(bool));
 			if (op != null) return (bool)op.Invoke(null, new object[] { value });
 			return true;
 		}
 
-		// Converts value to toType: kept when already of that type; numbers and strings convert
-		// into each other (invariant culture); otherwise an implicit or explicit conversion
-		// operator of either type. A value that cannot be converted is an invalid cast.
+		// Converts value to toType (the game coerces to string and to its own component types):
+		// kept when already of that type; anything becomes its text (numbers in the invariant
+		// culture). A value that cannot be converted is an invalid cast.
 		public static object Coerce(object value, Type toType)
 		{
 			if (value == null) return null;
@@ -48,11 +44,6 @@ namespace Boo.Lang.Runtime
 				if (value is IFormattable f) return f.ToString(null, CultureInfo.InvariantCulture);
 				return value.ToString();
 			}
-			if (IsNumberType(toType) && (IsNumber(value) || value is string || value is bool))
-				return Convert.ChangeType(value, toType, CultureInfo.InvariantCulture);
-			if (toType == typeof(bool)) return ToBool(value);
-			MethodInfo op = FindConversion(value.GetType(), value.GetType(), toType) ?? FindConversion(toType, value.GetType(), toType);
-			if (op != null) return op.Invoke(null, new object[] { value });
 			throw new InvalidCastException("Cannot coerce " + value.GetType() + " to " + toType + ".");
 		}
 
@@ -93,41 +84,10 @@ namespace Boo.Lang.Runtime
 			return o != null && IsNumberType(o.GetType());
 		}
 
-		// Integral pairs compare exactly (as decimal), pairs with a float or double as double.
-		static int CompareNumbers(object a, object b)
+		// A conversion operator from the type (or a base of it) to the type to.
+		static MethodInfo FindConversion(Type from, Type to)
 		{
-			if (a is float || a is double || b is float || b is double)
-				return Convert.ToDouble(a, CultureInfo.InvariantCulture).CompareTo(Convert.ToDouble(b, CultureInfo.InvariantCulture));
-			return Convert.ToDecimal(a, CultureInfo.InvariantCulture).CompareTo(Convert.ToDecimal(b, CultureInfo.InvariantCulture));
-		}
-
-		static MethodInfo FindEqualityOperator(object lhs, object rhs)
-		{
-			foreach (object side in new[] { lhs, rhs })
-			{
-				if (side == null) continue;
-				for (Type t = side.GetType(); t != null; t = t.BaseType)
-				{
-					foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
-					{
-						if (m.Name != "op_Equality" || m.ReturnType != typeof(bool)) continue;
-						ParameterInfo[] p = m.GetParameters();
-						if (p.Length == 2 && Accepts(p[0].ParameterType, lhs) && Accepts(p[1].ParameterType, rhs)) return m;
-					}
-				}
-			}
-			return null;
-		}
-
-		static bool Accepts(Type parameterType, object value)
-		{
-			if (value == null) return !parameterType.IsValueType;
-			return parameterType.IsInstanceOfType(value);
-		}
-
-		static MethodInfo FindConversion(Type declaring, Type from, Type to)
-		{
-			for (Type t = declaring; t != null; t = t.BaseType)
+			for (Type t = from; t != null; t = t.BaseType)
 			{
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
 				{

@@ -1,59 +1,38 @@
 // Stand-in for UnityScript.Lang.UnityRuntimeServices, the UnityScript runtime that compiled
-// `for (x in collection)` loops call: GetEnumerator to start the loop and Update to write the
-// loop variable back into the collection. Written from the game's calls.
+// `for (x in collection)` loops call: GetEnumerator to start the loop and Update after each
+// assignment to the loop variable. Written from the game's calls.
 using System.Collections;
 
 namespace UnityScript.Lang
 {
 	public static class UnityRuntimeServices
 	{
-		// The enumerator a UnityScript for-in loop walks. A list is walked by index so that Update
-		// can store a changed loop variable back in its slot; anything else enumerable (Transform
-		// children, Hashtable entries, dictionaries) through its own enumerator.
+		// The enumerator a UnityScript for-in loop walks: over a list, one that knows its slot;
+		// otherwise (Transform children, Hashtable entries) the collection's own.
 		public static IEnumerator GetEnumerator(object collection)
 		{
-			if (collection is IList list && !list.IsReadOnly) return new ListUpdateableEnumerator(list);
-			if (collection is IEnumerator enumerator) return enumerator;
+			IList list = collection as IList;
+			if (list != null) return new ListEnumerator(list);
 			return ((IEnumerable)collection).GetEnumerator();
 		}
 
-		// Called after each assignment to the loop variable: stores the new value in the list
-		// slot being visited. Enumerators of other collections have no slot to write back to.
+		// Called after each assignment to the loop variable: a list slot takes the new value; the
+		// entries of other collections have no slot to store it in.
 		public static void Update(IEnumerator enumerator, object newValue)
 		{
-			if (enumerator is ListUpdateableEnumerator listEnumerator) listEnumerator.Update(newValue);
+			ListEnumerator slot = enumerator as ListEnumerator;
+			if (slot != null) slot.list[slot.index] = newValue;
 		}
 
-		class ListUpdateableEnumerator : IEnumerator
+		sealed class ListEnumerator : IEnumerator
 		{
-			readonly IList list;
-			int index = -1;
+			internal readonly IList list;
+			internal int index = -1;
 
-			public ListUpdateableEnumerator(IList list)
-			{
-				this.list = list;
-			}
-
-			public object Current
-			{
-				get { return list[index]; }
-			}
-
-			public bool MoveNext()
-			{
-				index++;
-				return index < list.Count;
-			}
-
-			public void Reset()
-			{
-				index = -1;
-			}
-
-			public void Update(object newValue)
-			{
-				if (!Equals(list[index], newValue)) list[index] = newValue;
-			}
+			internal ListEnumerator(IList list) { this.list = list; }
+			public object Current { get { return list[index]; } }
+			public bool MoveNext() { return ++index < list.Count; }
+			public void Reset() { index = -1; }
 		}
 	}
 }

@@ -13,8 +13,6 @@ public class iTween : MonoBehaviour
 	public enum EaseType
 	{
 		easeInQuad,
-		easeOutQuad,
-		easeInOutQuad,
 		easeOutExpo,
 		linear
 	}
@@ -47,7 +45,7 @@ public class iTween : MonoBehaviour
 		Transform tf = target.transform;
 		tween.from = tween.isLocal ? tf.localPosition : tf.position;
 		object position = Arg(args, "position");
-		tween.to = position != null ? ToVector3(position) : TargetComponents(args, tween.from);
+		tween.to = position != null ? (Vector3)position : TargetComponents(args, tween.from);
 	}
 
 	// Multiplies target's local scale by "amount", or by "x"/"y"/"z" (a missing axis by 1).
@@ -56,7 +54,7 @@ public class iTween : MonoBehaviour
 		iTween tween = Launch(target, args, Kind.Scale);
 		tween.from = target.transform.localScale;
 		object amount = Arg(args, "amount");
-		Vector3 factor = amount != null ? ToVector3(amount) : TargetComponents(args, Vector3.one);
+		Vector3 factor = amount != null ? (Vector3)amount : TargetComponents(args, Vector3.one);
 		tween.to = Vector3.Scale(tween.from, factor);
 	}
 
@@ -66,8 +64,7 @@ public class iTween : MonoBehaviour
 	{
 		iTween tween = Launch(target, args, Kind.Shake);
 		tween.from = tween.isLocal ? target.transform.localPosition : target.transform.position;
-		object amount = Arg(args, "amount");
-		tween.amount = amount != null ? ToVector3(amount) : TargetComponents(args, Vector3.zero);
+		tween.amount = (Vector3)Arg(args, "amount");
 	}
 
 	static iTween Launch(GameObject target, Hashtable args, Kind kind)
@@ -97,12 +94,6 @@ public class iTween : MonoBehaviour
 	static bool ToBool(object value)
 	{
 		return value != null && Convert.ToBoolean(value);
-	}
-
-	static Vector3 ToVector3(object value)
-	{
-		if (value is Transform tf) return tf.position;
-		return (Vector3)value;
 	}
 
 	// start with each of "x", "y", "z" that args give put in its place.
@@ -147,8 +138,6 @@ public class iTween : MonoBehaviour
 		{
 			case EaseType.linear: return t;
 			case EaseType.easeInQuad: return t * t;
-			case EaseType.easeOutQuad: return t * (2f - t);
-			case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
 			default: return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
 		}
 	}

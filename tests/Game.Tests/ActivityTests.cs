@@ -9,24 +9,6 @@ public class ActivityTests : GameTest
 {
 	public ActivityTests(ServerFixture f) : base(f) { }
 
-	// The hidden icon template every award icon is cloned from, as the scenes hold it.
-	static void IconTemplate()
-	{
-		if (GenricIcon.singleTon) return;
-		Scenes.Build<GenricIcon>("GenricIcon", g => {
-			g.iconBG = Scenes.Make<UITexture>("BG", g.transform);
-			g.icon = Scenes.Make<UITexture>("Icon", g.transform);
-			g.info = Scenes.Make<UILabel>("Info", g.transform);
-			g.gameObject.AddComponent<BoxCollider>();
-		});
-	}
-
-
-	static void TapPopupButton(string buttonName)
-	{
-		Tap(PopupManager.singleTon.curDisPlayObj.transform.Find("Button" + buttonName).gameObject);
-	}
-
 	static DailyGiftManager DailyGiftScreen()
 	{
 		IconTemplate();
@@ -129,19 +111,11 @@ public class ActivityTests : GameTest
 			Assert.True(http.PostAsync(server.BaseUrl + address, new System.Net.Http.FormUrlEncodedContent(form)).Result.IsSuccessStatusCode);
 	}
 
-	// A player registered from another device.
-	GameServer.Player OtherPlayer()
-	{
-		string name = "Other" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
-		OtherClientSends("user/register/", "udid", "device-" + name, "nickname", name, "job", "1", "element", "1");
-		return server.FindPlayerByName(name);
-	}
-
 	[Fact]
 	public void InviteCodeOfAnotherPlayerIsSetOnceAndTheGroupHides()
 	{
 		LoginToMenu();
-		string inviter = OtherPlayer().Uid;
+		string inviter = OtherPlayer("Inviter").Uid;
 		int gemBefore = PlayerData.singleTon.playerGem;
 		InviterGroup group = InviterScreen(inviter);
 		Assert.True(RunUntil(() => !group.gameObject.activeSelf && PopupManager.IsDisplaying()));
@@ -169,13 +143,13 @@ public class ActivityTests : GameTest
 		TestTwoButtons screen = Scenes.Make<TestTwoButtons>("TestTwoButtons");
 		screen.gameObject.AddComponent<BoxCollider>();
 		Tap(screen.gameObject);
-		Assert.Equal("谁傻逼？ | 傻逼 傻逼  | 阿明 | 周一凡", PopupText());
+		Assert.Equal("谁傻逼？ | 傻逼 傻逼  | 阿明 | 周一凡", Scenes.PopupText());
 		Assert.Equal(2, PopupManager.singleTon.waitingCalls.Count);
 		TapPopupButton("阿明");
-		Assert.StartsWith("谁傻逼？ | 傻逼 傻逼 傻逼 傻逼", PopupText());
+		Assert.StartsWith("谁傻逼？ | 傻逼 傻逼 傻逼 傻逼", Scenes.PopupText());
 		TapPopupButton("周一凡");
 		TapPopupButton("阿明");
-		Assert.Null(PopupText());
+		Assert.Null(Scenes.PopupText());
 	}
 
 	[Fact]
@@ -369,9 +343,9 @@ public class ActivityTests : GameTest
 		ItemManager.singleTon.PlayerWantToBuyItem("UPART_1", false);
 		Assert.True(RunUntil(() => PopupManager.IsDisplaying() && PopupManager.singleTon.curDisPlayObj.GetComponent<PopupBuyItem>()));
 		PopupBuyItem buy = PopupManager.singleTon.curDisPlayObj.GetComponent<PopupBuyItem>();
-		buy.SendMessage("ToMax");
+		TapPopupButton("Max");
 		Assert.Equal(20, buy.buyCount);
-		buy.SendMessage("Confirm");
+		TapPopupButton(LocLang.GetLocString("_Confirm"));
 		Assert.True(RunUntil(() => ServerPlayer().ConsumeTotal == 100 && !ApplicationLoader.loading));
 		Engine.Run(2);
 		IconTemplate();
@@ -456,7 +430,7 @@ public class ActivityTests : GameTest
 		LoginToMenu();
 		GameServer.Player me = ServerPlayer();
 		// Another player, on another device, invites this player.
-		GameServer.Player other = OtherPlayer();
+		GameServer.Player other = OtherPlayer("Friend");
 		OtherClientSends("friend/invite/", "uid", other.Uid, "token", other.Token, "fid", me.Uid);
 		ReportUIManager reports = Scenes.Build<ReportUIManager>("ReportUIManager", m => {
 			m.myRoot = Scenes.Make("ReportRoot", m.transform);

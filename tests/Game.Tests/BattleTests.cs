@@ -23,7 +23,7 @@ public class BattleTests : GameTest
 		select.enabled = false;
 		select.StartCoroutine(select.ToBattle(null));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading
-			&& MainGameManager.singleTon.playerUnits.Count > 0 && MainGameManager.singleTon.enemyUnits.Count == enemies), "battle: " + PopupText());
+			&& MainGameManager.singleTon.playerUnits.Count > 0 && MainGameManager.singleTon.enemyUnits.Count == enemies), "battle: " + Scenes.PopupText());
 		Assert.Single(MainGameManager.singleTon.playerUnits);
 	}
 
@@ -121,7 +121,7 @@ public class BattleTests : GameTest
 		Tap(stg.gameObject);
 		string leftAssault = LocLang.GetLocString("MainGame_LeftWingAssault");
 		Assert.True(PopupManager.IsDisplaying(), "no strategy popup");
-		Tap(PopupManager.singleTon.curDisPlayObj.transform.Find("Button" + leftAssault).gameObject);
+		TapPopupButton(leftAssault);
 		Assert.True(RunUntil(() => MainGameManager.singleTon.playerBehavior.strategyType == StrategyType.LeftAssault, 2f));
 		Engine.Step();
 		Assert.Equal(leftAssault, stg.myLabel.text);
@@ -131,18 +131,6 @@ public class BattleTests : GameTest
 		Assert.True(mine.myHook.forceHook);
 		Assert.Equal(-1, mine.myHook.clockwise);
 		Assert.Null(MainGameManager.singleTon.enemyUnits[0].myHook);
-	}
-
-	// A fresh opponent on the server (its own one unit), so no earlier test's fights move its score or owner.
-	GameServer.Player Opponent()
-	{
-		LoginToMenu();
-		string uid = PlayerData.singleTon.playerId;
-		Engine.Reset();
-		GlobalOption.playerUdid = string.Empty;
-		GlobalOption.usingPlayerAccount = false;
-		Scenes.Setup(server.BaseUrl);
-		return server.Players[uid];
 	}
 
 	// Lets the battle run from the arrange phase to its end; the result sent to address since it started.
@@ -181,7 +169,7 @@ public class BattleTests : GameTest
 		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name }, { "level", "1" }, { "elo", new UnityScript.Lang.Array { "2", "1000" } } });
 		requestsBefore = server.RequestLog.Count;
 		PvpManager.singleTon.StartCoroutine(PvpManager.singleTon.TapPvpApply(fd));
-		Assert.True(RunUntil(InBattle), "battle: " + PopupText());
+		Assert.True(RunUntil(InBattle), "battle: " + Scenes.PopupText());
 		Assert.Equal(1, GlobalOption.gameMode);
 		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);
 		Dictionary<string, string> result = FightToResult("pvp/postprocess2/");
@@ -200,9 +188,7 @@ public class BattleTests : GameTest
 	void LogInAgain()
 	{
 		string udid = GlobalOption.playerUdid;
-		Engine.Reset();
-		GlobalOption.playerUdid = string.Empty;
-		Scenes.Setup(server.BaseUrl);
+		Restart();
 		BootToStart();
 		GlobalOption.playerUdid = udid;
 		LoginToMenu();
@@ -220,20 +206,14 @@ public class BattleTests : GameTest
 		me.Tanks["1"] = new Dictionary<string, string> { { "c", me.AddPart("TANK-T01").Id }, { "1", me.AddPart("TANK-G01").Id } };
 		LogInAgain();
 		Assert.Equal(2, PlayerData.singleTon.playerUnits.Count(u => u.isValid));
-		SlaveDisplayer row = Scenes.Build<SlaveDisplayer>("SlaveDisplayer", d => {
-			d.avatarSprite = Scenes.Make<UISprite>("Avatar", d.transform);
-			d.nameLabel = Scenes.Make<UILabel>("Name", d.transform);
-			d.infoLabel1 = Scenes.Make<UILabel>("Info1", d.transform);
-			d.infoLabel2 = Scenes.Make<UILabel>("Info2", d.transform);
-			d.infoLabel3 = Scenes.Make<UILabel>("Info3", d.transform);
-			d.costLabel = Scenes.Make<UILabel>("Cost", d.transform);
-		});
+		SlaveDisplayer row = SlaveRow(null);
+		row.gameObject.SetActive(true);
 		FriendData fd = new FriendData();
 		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name }, { "level", "1" }, { "role", "0" } });
 		row.Inti(fd);
 		requestsBefore = server.RequestLog.Count;
 		row.gameObject.SendMessage("OnClickBut1");
-		Assert.True(RunUntil(InBattle), "battle: " + PopupText());
+		Assert.True(RunUntil(InBattle), "battle: " + Scenes.PopupText());
 		Assert.Equal(20, GlobalOption.gameMode);
 		Assert.Equal(2, MainGameManager.singleTon.playerUnits.Count);
 		Assert.Single(MainGameManager.singleTon.enemyUnits);

@@ -8,44 +8,17 @@ public class EquipmentTests : GameTest
 {
 	public EquipmentTests(ServerFixture f) : base(f) { }
 
-	// ---- small builders: the scene objects these screens hold ----
-
-	static GameObject Go(string name, Transform parent)
+	// The upgrade animation the strengthen and warehouse screens play.
+	static UpgradeAnimListener UpgradeAnim(Transform parent)
 	{
-		return Scenes.Make(name, parent);
-	}
-
-	static T Add<T>(string name, Transform parent) where T : Component
-	{
-		return Scenes.Make<T>(name, parent);
-	}
-
-	static UILabel[] Labels(string name, int count, Transform parent)
-	{
-		return Enumerable.Range(0, count).Select(i => Add<UILabel>(name + i, parent)).ToArray();
-	}
-
-	static GameObject[] Gos(string name, int count, Transform parent)
-	{
-		return Enumerable.Range(0, count).Select(i => Go(name + i, parent)).ToArray();
-	}
-
-	// The hidden icon every list clones its icons from.
-	static void IconTemplate()
-	{
-		Scenes.Build<GenricIcon>("GenricIconTemplate", g => {
-			g.iconBG = Add<UITexture>("IconBG", g.transform);
-			g.icon = Add<UITexture>("Icon", g.transform);
-			g.info = Add<UILabel>("Info", g.transform);
-		});
-	}
-
-	// The items the scene's item manager lists (the server's item keys).
-	// Taps the button of the popup on screen that answers with this name.
-	static void AnswerPopup(string button)
-	{
-		PopupButton tap = PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<PopupButton>().First(b => b.buttonName == button);
-		UICamera.Tap(tap.gameObject);
+		GameObject anim = Scenes.Make("UpgradeAnim", parent);
+		anim.SetActive(false);
+		anim.AddComponent<Animation>();
+		UpgradeAnimListener listener = anim.AddComponent<UpgradeAnimListener>();
+		listener.lightObject = Scenes.Make("Light", anim.transform);
+		listener.lightObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent Colored"));
+		listener.cameraBloom = anim.AddComponent<FastBloom>();
+		return listener;
 	}
 
 	// True once the game sent this address and shows a popup other than the waiting spinner.
@@ -56,7 +29,7 @@ public class EquipmentTests : GameTest
 
 	string Sent()
 	{
-		return string.Join(",", server.RequestLog.Skip(server.RequestLog.Count - 3).Select(r => r.Path)) + " popup: " + PopupText();
+		return string.Join(",", server.RequestLog.Skip(server.RequestLog.Count - 3).Select(r => r.Path)) + " popup: " + Scenes.PopupText();
 	}
 
 	static EquipInstance ClientPart(string id)
@@ -69,38 +42,31 @@ public class EquipmentTests : GameTest
 		return ServerPlayer().Parts.Values.First(p => p.Type == type).Id;
 	}
 
-	// ---- J11: strengthen a part (driver upgrade with books) ----
+	// ---- J11: strengthen a part ----
 
 	static StrengthenManager StrengthenScreen()
 	{
 		return Scenes.Build<StrengthenManager>("StrengthenManager", s => {
 			Transform t = s.transform;
-			s.myRoot = Go("Root", t);
-			s.myCamera = Add<Camera>("Camera", t);
-			s.background = Gos("Background", 2, t);
-			s.RootGroups = Gos("RootGroup", 5, t);
-			s.upgradeDisassemblePanel = Add<UIPanel>("DisassemblePanel", t);
-			s.upgradeResultPanel = Add<UIPanel>("ResultPanel", t);
-			s.equipStars = Gos("EquipStar", 5, t);
-			s.driverStars = Gos("DriverStar", 5, t);
+			s.myRoot = Scenes.Make("Root", t);
+			s.myCamera = Scenes.Make<Camera>("Camera", t);
+			s.background = Many("Background", 2, t);
+			s.RootGroups = Many("RootGroup", 5, t);
+			s.upgradeDisassemblePanel = Scenes.Make<UIPanel>("DisassemblePanel", t);
+			s.upgradeResultPanel = Scenes.Make<UIPanel>("ResultPanel", t);
+			s.equipStars = Many("EquipStar", 5, t);
+			s.driverStars = Many("DriverStar", 5, t);
 			s.driverStars[1].transform.localPosition = new Vector3(30, 0, 0);
-			s.driverName = Add<UILabel>("DriverName", t);
-			s.driverIconPicture = Add<UITexture>("DriverIcon", t);
+			s.driverName = Scenes.Make<UILabel>("DriverName", t);
+			s.driverIconPicture = Scenes.Make<UITexture>("DriverIcon", t);
 			s.driverIconPicture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
-			s.driverInfo1 = Labels("DriverInfo1_", 6, t);
-			s.driverInfo2 = Labels("DriverInfo2_", 6, t);
-			s.driverUpgradeJiantou = Gos("DriverArrow", 6, t);
-			s.driverSurBookNum = Add<UILabel>("BooksOwned", t);
-			s.driverCurBookNum = Add<UILabel>("BooksUsed", t);
-			s.driverXHJQ = Add<UILabel>("DriverCost", t);
-			GameObject anim = Go("UpgradeAnim", t);
-			anim.SetActive(false);
-			anim.AddComponent<Animation>();
-			UpgradeAnimListener listener = anim.AddComponent<UpgradeAnimListener>();
-			listener.lightObject = Go("Light", anim.transform);
-			listener.lightObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent Colored"));
-			listener.cameraBloom = anim.AddComponent<FastBloom>();
-			s.upgradeAnimSpt = listener;
+			s.driverInfo1 = Many<UILabel>("DriverInfo1_", 6, t);
+			s.driverInfo2 = Many<UILabel>("DriverInfo2_", 6, t);
+			s.driverUpgradeJiantou = Many("DriverArrow", 6, t);
+			s.driverSurBookNum = Scenes.Make<UILabel>("BooksOwned", t);
+			s.driverCurBookNum = Scenes.Make<UILabel>("BooksUsed", t);
+			s.driverXHJQ = Scenes.Make<UILabel>("DriverCost", t);
+			s.upgradeAnimSpt = UpgradeAnim(t);
 			TankPages(s);
 			PurifyPage(s);
 		});
@@ -112,38 +78,28 @@ public class EquipmentTests : GameTest
 		Transform t = s.transform;
 		s.SophisticatedType = new[] { "elementary", "intermediate", "advanced" };
 		Scenes.Build<SophisticatedArms>("Tiers", a => {
-			a.mylabel = Add<UILabel>("Cost", a.transform);
-			a.myTexture = Enumerable.Range(0, 3).Select(i => Add<UISprite>("Tier" + i, a.transform)).ToArray();
+			a.mylabel = Scenes.Make<UILabel>("Cost", a.transform);
+			a.myTexture = Many<UISprite>("Tier", 3, a.transform);
 		}, t);
-		GameObject arm = Go("MechArm", t);
+		GameObject arm = Scenes.Make("MechArm", t);
 		arm.SetActive(false);
 		s.myMechArm = arm.AddComponent<MechArm>();
-		s.myMechArm.rightArmAnim = Add<Animation>("RightArm", arm.transform);
-		s.myMechArm.leftArmAnim = Add<Animation>("LeftArm", arm.transform);
-		s.myMechArm.myPat = Add<ParticleEmitter>("Sparks", arm.transform);
-		s.equipName = Add<UILabel>("EquipName", t);
-		s.equipIconPicture = Add<UITexture>("EquipIcon", t);
+		s.myMechArm.rightArmAnim = Scenes.Make<Animation>("RightArm", arm.transform);
+		s.myMechArm.leftArmAnim = Scenes.Make<Animation>("LeftArm", arm.transform);
+		s.myMechArm.myPat = Scenes.Make<ParticleEmitter>("Sparks", arm.transform);
+		s.equipName = Scenes.Make<UILabel>("EquipName", t);
+		s.equipIconPicture = Scenes.Make<UITexture>("EquipIcon", t);
 		s.equipIconPicture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
-		s.equipInfo1Bar = Bars("PurifyBar", 4, t);
-		s.equipInfo1 = Labels("PurifyInfo", 4, t);
-		s.equipUpdateInfo = Labels("PurifyChange", 4, t);
-		s.equipUpdate = Go("PurifyChanges", t);
-		s.equipBtn = Gos("PurifyButtons", 2, t);
+		s.equipInfo1Bar = Many<UIFilledSprite>("PurifyBar", 4, t);
+		s.equipInfo1 = Many<UILabel>("PurifyInfo", 4, t);
+		s.equipUpdateInfo = Many<UILabel>("PurifyChange", 4, t);
+		s.equipUpdate = Scenes.Make("PurifyChanges", t);
+		s.equipBtn = Many("PurifyButtons", 2, t);
 	}
 
 	static UILabel[][] LabelRows(string name, int rows, int count, Transform parent)
 	{
-		return Enumerable.Range(0, rows).Select(r => Labels(name + r + "_", count, parent)).ToArray();
-	}
-
-	static Transform[] Anchors(string name, int count, Transform parent)
-	{
-		return Gos(name, count, parent).Select(g => g.transform).ToArray();
-	}
-
-	static UIFilledSprite[] Bars(string name, int count, Transform parent)
-	{
-		return Enumerable.Range(0, count).Select(i => Add<UIFilledSprite>(name + i, parent)).ToArray();
+		return Enumerable.Range(0, rows).Select(r => Many<UILabel>(name + r + "_", count, parent)).ToArray();
 	}
 
 	// The tank pages (level-up with parts, evolution, stars): a blank unit model (no part models),
@@ -152,74 +108,74 @@ public class EquipmentTests : GameTest
 	{
 		Transform t = s.transform;
 		IconTemplate();
-		Scenes.Build<UnitStarIcon>("UnitStarIcon", i => i.stars = Enumerable.Range(0, 5).Select(n => Add<UISprite>("Star" + n, i.transform)).ToArray());
-		Scenes.Build<UnitFlagIcon>("UnitFlagIcon", i => i.flag = Add<UISprite>("Flag", i.transform));
-		Scenes.Build<UnitMeshBG>("UnitMeshBG", i => i.meshBGName = Add<UISprite>("Bg", i.transform));
-		GameObject unit = Go("UnitBase", t);
+		Scenes.Build<UnitStarIcon>("UnitStarIcon", i => i.stars = Many<UISprite>("Star", 5, i.transform));
+		Scenes.Build<UnitFlagIcon>("UnitFlagIcon", i => i.flag = Scenes.Make<UISprite>("Flag", i.transform));
+		Scenes.Build<UnitMeshBG>("UnitMeshBG", i => i.meshBGName = Scenes.Make<UISprite>("Bg", i.transform));
+		GameObject unit = Scenes.Make("UnitBase", t);
 		unit.SetActive(false);
 		s.unitBasePrefab = unit.AddComponent<Unit>();
-		s.StrengthenGroup = Go("StrengthenGroup", t);
-		s.StrengthenDownGroup = Gos("DownGroup", 2, t);
-		s.equipSelectGroup = Go("EquipSelect", t);
-		s.itemUpgradeGroup = Go("ItemUpgrade", t);
-		s.jiaHaoBtn = Go("Plus", t);
-		s.infoGroups = Gos("InfoGroup", 2, t);
-		s.QiangHuaBtn = Gos("QiangHua", 2, t);
-		s.unitPos = Go("UnitPos", t).transform;
-		s.starAnchor = Go("StarAnchor", t).transform;
-		s.flagAnchor = Go("FlagAnchor", t).transform;
-		s.meshBGAnchor = Go("MeshBGAnchor", t).transform;
-		s.levelBar = Bars("LevelBar", 2, t);
-		s.starBar = Bars("StarBar", 2, t);
-		s.equipInfos = Labels("EquipInfo", 8, t);
-		s.equipUpgradeInfos = Labels("EquipUpgradeInfo", 15, t);
-		s.tankUpgradeJiantou = Gos("TankArrow", 5, t);
-		s.upgradeResultTable = Add<UITable>("ResultTable", s.upgradeResultPanel.transform);
+		s.StrengthenGroup = Scenes.Make("StrengthenGroup", t);
+		s.StrengthenDownGroup = Many("DownGroup", 2, t);
+		s.equipSelectGroup = Scenes.Make("EquipSelect", t);
+		s.itemUpgradeGroup = Scenes.Make("ItemUpgrade", t);
+		s.jiaHaoBtn = Scenes.Make("Plus", t);
+		s.infoGroups = Many("InfoGroup", 2, t);
+		s.QiangHuaBtn = Many("QiangHua", 2, t);
+		s.unitPos = Scenes.Make("UnitPos", t).transform;
+		s.starAnchor = Scenes.Make("StarAnchor", t).transform;
+		s.flagAnchor = Scenes.Make("FlagAnchor", t).transform;
+		s.meshBGAnchor = Scenes.Make("MeshBGAnchor", t).transform;
+		s.levelBar = Many<UIFilledSprite>("LevelBar", 2, t);
+		s.starBar = Many<UIFilledSprite>("StarBar", 2, t);
+		s.equipInfos = Many<UILabel>("EquipInfo", 8, t);
+		s.equipUpgradeInfos = Many<UILabel>("EquipUpgradeInfo", 15, t);
+		s.tankUpgradeJiantou = Many("TankArrow", 5, t);
+		s.upgradeResultTable = Scenes.Make<UITable>("ResultTable", s.upgradeResultPanel.transform);
 		s.upgradeResultRoot = s.upgradeResultTable.transform;
-		GameObject row = Go("ResultRow", t);
+		GameObject row = Scenes.Make("ResultRow", t);
 		row.SetActive(false);
 		StrengthenResultDisplayer r = row.AddComponent<StrengthenResultDisplayer>();
 		r.myTF = row.transform;
 		r.myHideWidgets = new UIWidget[0];
-		r.myIconAnchor = Go("IconAnchor", row.transform).transform;
-		r.nameLabel = Add<UILabel>("Name", row.transform);
-		r.infoLabel1 = Add<UILabel>("Info1", row.transform);
-		r.infoLabel2 = Add<UILabel>("Info2", row.transform);
-		r.infoLabel3 = Add<UILabel>("Info3", row.transform);
-		r.evolutionIcon = Add<UISprite>("Evolution", row.transform);
+		r.myIconAnchor = Scenes.Make("IconAnchor", row.transform).transform;
+		r.nameLabel = Scenes.Make<UILabel>("Name", row.transform);
+		r.infoLabel1 = Scenes.Make<UILabel>("Info1", row.transform);
+		r.infoLabel2 = Scenes.Make<UILabel>("Info2", row.transform);
+		r.infoLabel3 = Scenes.Make<UILabel>("Info3", row.transform);
+		r.evolutionIcon = Scenes.Make<UISprite>("Evolution", row.transform);
 		s.upgradeResultPrefab = r;
 		// evolution page
-		s.upgradeGroups = Gos("EvolveGroup", 2, t);
-		s.upgradeUnitPos = Go("EvolveUnitPos", t).transform;
-		s.upgradeResultUnitPos = Go("EvolveResultUnitPos", t).transform;
-		s.upgradeLevelBar = Bars("EvolveLevelBar", 3, t);
-		s.upgradeStarsBar = Bars("EvolveStarBar", 3, t);
-		s.upgradeTankName = Labels("EvolveName", 3, t);
+		s.upgradeGroups = Many("EvolveGroup", 2, t);
+		s.upgradeUnitPos = Scenes.Make("EvolveUnitPos", t).transform;
+		s.upgradeResultUnitPos = Scenes.Make("EvolveResultUnitPos", t).transform;
+		s.upgradeLevelBar = Many<UIFilledSprite>("EvolveLevelBar", 3, t);
+		s.upgradeStarsBar = Many<UIFilledSprite>("EvolveStarBar", 3, t);
+		s.upgradeTankName = Many<UILabel>("EvolveName", 3, t);
 		UILabel[][] evolve = LabelRows("EvolveInfo", 3, 12, t);
 		s.upgradeInfo1 = evolve[0];
 		s.upgradeInfo2 = evolve[1];
 		s.upgradeInfo3 = evolve[2];
-		s.upgradeJiantou1 = Gos("EvolveArrowA", 8, t);
-		s.upgradeJiantou2 = Gos("EvolveArrowB", 8, t);
-		s.upgradeNeedMoney = Add<UILabel>("EvolveCost", t);
+		s.upgradeJiantou1 = Many("EvolveArrowA", 8, t);
+		s.upgradeJiantou2 = Many("EvolveArrowB", 8, t);
+		s.upgradeNeedMoney = Scenes.Make<UILabel>("EvolveCost", t);
 		s.upgradeMaterialTF = Anchors("Material", 4, t);
 		s.upgradestarAnchor = Anchors("EvolveStarAnchor", 3, t);
 		s.upgradeFlagAnchor = Anchors("EvolveFlagAnchor", 2, t);
 		s.upgradeMeshBGAnchor = Anchors("EvolveMeshAnchor", 2, t);
 		// star page
-		s.upstarGroups = Gos("StarGroup", 2, t);
-		s.upstarUnitPos = Go("StarUnitPos", t).transform;
-		s.upstarResultUnitPos = Go("StarResultUnitPos", t).transform;
-		s.upstarLevelBar = Bars("StarLevelBar", 3, t);
-		s.upstarBar = Bars("StarStarBar", 3, t);
-		s.upstarTankName = Labels("StarName", 3, t);
+		s.upstarGroups = Many("StarGroup", 2, t);
+		s.upstarUnitPos = Scenes.Make("StarUnitPos", t).transform;
+		s.upstarResultUnitPos = Scenes.Make("StarResultUnitPos", t).transform;
+		s.upstarLevelBar = Many<UIFilledSprite>("StarLevelBar", 3, t);
+		s.upstarBar = Many<UIFilledSprite>("StarStarBar", 3, t);
+		s.upstarTankName = Many<UILabel>("StarName", 3, t);
 		UILabel[][] star = LabelRows("StarInfo", 3, 12, t);
 		s.upstarInfo1 = star[0];
 		s.upstarInfo2 = star[1];
 		s.upstarInfo3 = star[2];
-		s.upstarJiantou1 = Gos("StarArrowA", 8, t);
-		s.upstarJiantou2 = Gos("StarArrowB", 8, t);
-		s.upstarNeedMoney = Add<UILabel>("StarCost", t);
+		s.upstarJiantou1 = Many("StarArrowA", 8, t);
+		s.upstarJiantou2 = Many("StarArrowB", 8, t);
+		s.upstarNeedMoney = Scenes.Make<UILabel>("StarCost", t);
 		s.upstarAnchor = Anchors("StarStarAnchor", 3, t);
 		s.upstarFlagAnchor = Anchors("StarFlagAnchor", 2, t);
 		s.upstarMeshBGAnchor = Anchors("StarMeshAnchor", 2, t);
@@ -395,39 +351,39 @@ public class EquipmentTests : GameTest
 		PartManagementManager.stroageType = stroageType;
 		return Scenes.Build<PartManagementManager>("PartManagementManager", m => {
 			Transform t = m.transform;
-			m.titleLabel1 = Add<UILabel>("Title1", t);
-			m.titleLabel2 = Add<UILabel>("Title2", t);
-			m.titleLabel3 = Add<UILabel>("Title3", t);
-			m.stroageDisplayer = Scenes.Build<WarehouseCountDisplayer>("Count", d => d.myTextMesh = Add<UILabel>("Label", d.transform), t);
-			m.stroageDisplayer2 = Scenes.Build<WarehouseCountDisplayer>("Count2", d => d.myTextMesh = Add<UILabel>("Label", d.transform), t);
-			m.shardIcon = Gos("ShardIcon", 3, t);
-			m.sellRoot = Go("SellRoot", t);
-			m.upgradeTargetRootGO = Go("UpgradeTargetRoot", t);
-			m.exchangeRootGO = Go("ExchangeRoot", t);
-			m.labelGroup = Go("LabelGroup", t);
-			m.sellTipGroup = Go("SellTip", m.sellRoot.transform);
-			m.SellConfirmGroup = Go("SellConfirm", m.sellRoot.transform);
-			m.SellConfirmButtonLabel = Add<UILabel>("SellConfirmLabel", m.SellConfirmGroup.transform);
-			m.sellConformInfo = Add<TextMesh>("SellInfo", m.SellConfirmGroup.transform);
-			m.SellRootPanel = Add<UIPanel>("SellPanel", m.sellRoot.transform);
-			m.upgradeTargetPanel = Add<UIPanel>("UpgradeTargetPanel", t);
-			m.exchangeRootPanel = Add<UIPanel>("ExchangePanel", t);
-			m.sellPartRootTable = Add<UITable>("SellTable", m.SellRootPanel.transform);
+			m.titleLabel1 = Scenes.Make<UILabel>("Title1", t);
+			m.titleLabel2 = Scenes.Make<UILabel>("Title2", t);
+			m.titleLabel3 = Scenes.Make<UILabel>("Title3", t);
+			m.stroageDisplayer = Scenes.Build<WarehouseCountDisplayer>("Count", d => d.myTextMesh = Scenes.Make<UILabel>("Label", d.transform), t);
+			m.stroageDisplayer2 = Scenes.Build<WarehouseCountDisplayer>("Count2", d => d.myTextMesh = Scenes.Make<UILabel>("Label", d.transform), t);
+			m.shardIcon = Many("ShardIcon", 3, t);
+			m.sellRoot = Scenes.Make("SellRoot", t);
+			m.upgradeTargetRootGO = Scenes.Make("UpgradeTargetRoot", t);
+			m.exchangeRootGO = Scenes.Make("ExchangeRoot", t);
+			m.labelGroup = Scenes.Make("LabelGroup", t);
+			m.sellTipGroup = Scenes.Make("SellTip", m.sellRoot.transform);
+			m.SellConfirmGroup = Scenes.Make("SellConfirm", m.sellRoot.transform);
+			m.SellConfirmButtonLabel = Scenes.Make<UILabel>("SellConfirmLabel", m.SellConfirmGroup.transform);
+			m.sellConformInfo = Scenes.Make<TextMesh>("SellInfo", m.SellConfirmGroup.transform);
+			m.SellRootPanel = Scenes.Make<UIPanel>("SellPanel", m.sellRoot.transform);
+			m.upgradeTargetPanel = Scenes.Make<UIPanel>("UpgradeTargetPanel", t);
+			m.exchangeRootPanel = Scenes.Make<UIPanel>("ExchangePanel", t);
+			m.sellPartRootTable = Scenes.Make<UITable>("SellTable", m.SellRootPanel.transform);
 			m.sellPartRoot = m.sellPartRootTable.transform;
-			GameObject row = Go("SellPart", t);
+			GameObject row = Scenes.Make("SellPart", t);
 			row.SetActive(false);
 			row.AddComponent<BoxCollider>();
 			SellPartDisplayer d2 = row.AddComponent<SellPartDisplayer>();
 			d2.myTF = row.transform;
 			d2.myHideWidgets = new UIWidget[0];
-			d2.myIconAnchor = Go("IconAnchor", row.transform).transform;
-			d2.nameLabel = Add<UILabel>("Name", row.transform);
-			d2.priceLabel = Add<UILabel>("Price", row.transform);
-			d2.levelLabel = Add<UILabel>("Level", row.transform);
-			d2.infoLabel = Labels("Info", 3, row.transform);
-			d2.bg = Add<UISprite>("Bg", row.transform);
+			d2.myIconAnchor = Scenes.Make("IconAnchor", row.transform).transform;
+			d2.nameLabel = Scenes.Make<UILabel>("Name", row.transform);
+			d2.priceLabel = Scenes.Make<UILabel>("Price", row.transform);
+			d2.levelLabel = Scenes.Make<UILabel>("Level", row.transform);
+			d2.infoLabel = Many<UILabel>("Info", 3, row.transform);
+			d2.bg = Scenes.Make<UISprite>("Bg", row.transform);
 			d2.bg.spriteName = "newButton_part";
-			d2.btnBg = Gos("ButtonBg", 2, row.transform);
+			d2.btnBg = Many("ButtonBg", 2, row.transform);
 			m.SellPartPrefab = d2;
 			UpgradePages(m);
 		});
@@ -437,76 +393,69 @@ public class EquipmentTests : GameTest
 	static void UpgradePages(PartManagementManager m)
 	{
 		Transform t = m.transform;
-		m.modeSelectRoot = Go("ModeSelect", t);
-		m.upgradeDisassembleRootGO = Go("DisassembleRoot", t);
-		m.upgradeResultRootGO = Go("ResultRoot", t);
-		m.haveUpgradeTargetGroup = Go("HaveTarget", t);
-		m.haveNoUpgradeTargetGroup = Go("NoTarget", t);
-		m.upgradeModeSelectGroup = Go("UpgradeMode", t);
-		m.partUpgradeGroup = Go("PartUpgrade", t);
-		m.itemUpgradeGroup = Go("ItemUpgrade", t);
-		m.upgradeDisassembleNoPartGroup = Go("NoPart", t);
-		m.upgradeDisassemblePartGroup = Go("PartGroup", t);
-		m.canUpgradeGroup = Go("CanUpgrade", t);
-		m.cantUpgradeGroup = Go("CantUpgrade", t);
-		m.disassembleConformInfo = Add<TextMesh>("DisInfo", t);
-		m.upgradeDisassembleTotalXpLabel = Add<TextMesh>("DisXp", t);
-		m.upgradeDisassembleTotalCostLabel = Add<TextMesh>("DisCost", t);
-		m.upgradeResultTotalXpLabel = Add<TextMesh>("ResultXp", t);
-		m.upgradeResultTotalCostLabel = Add<TextMesh>("ResultCost", t);
+		m.modeSelectRoot = Scenes.Make("ModeSelect", t);
+		m.upgradeDisassembleRootGO = Scenes.Make("DisassembleRoot", t);
+		m.upgradeResultRootGO = Scenes.Make("ResultRoot", t);
+		m.haveUpgradeTargetGroup = Scenes.Make("HaveTarget", t);
+		m.haveNoUpgradeTargetGroup = Scenes.Make("NoTarget", t);
+		m.upgradeModeSelectGroup = Scenes.Make("UpgradeMode", t);
+		m.partUpgradeGroup = Scenes.Make("PartUpgrade", t);
+		m.itemUpgradeGroup = Scenes.Make("ItemUpgrade", t);
+		m.upgradeDisassembleNoPartGroup = Scenes.Make("NoPart", t);
+		m.upgradeDisassemblePartGroup = Scenes.Make("PartGroup", t);
+		m.canUpgradeGroup = Scenes.Make("CanUpgrade", t);
+		m.cantUpgradeGroup = Scenes.Make("CantUpgrade", t);
+		m.disassembleConformInfo = Scenes.Make<TextMesh>("DisInfo", t);
+		m.upgradeDisassembleTotalXpLabel = Scenes.Make<TextMesh>("DisXp", t);
+		m.upgradeDisassembleTotalCostLabel = Scenes.Make<TextMesh>("DisCost", t);
+		m.upgradeResultTotalXpLabel = Scenes.Make<TextMesh>("ResultXp", t);
+		m.upgradeResultTotalCostLabel = Scenes.Make<TextMesh>("ResultCost", t);
 		m.upgradeEmulatior = Scenes.Build<UpgradeEmulator>("Emulator", e => {
 			e.myTF = e.transform;
-			e.iconBG = Add<UITexture>("IconBG", e.transform);
-			e.icon = Add<UITexture>("Icon", e.transform);
-			e.nameLabel = Add<UILabel>("Name", e.transform);
-			e.infoLabel = Add<UILabel>("Info", e.transform);
-			e.myPanel = Go("Panel", e.transform);
-			e.part_yes_group = Go("Yes", e.transform);
-			e.part_no_group = Go("No", e.transform);
+			e.iconBG = Scenes.Make<UITexture>("IconBG", e.transform);
+			e.icon = Scenes.Make<UITexture>("Icon", e.transform);
+			e.nameLabel = Scenes.Make<UILabel>("Name", e.transform);
+			e.infoLabel = Scenes.Make<UILabel>("Info", e.transform);
+			e.myPanel = Scenes.Make("Panel", e.transform);
+			e.part_yes_group = Scenes.Make("Yes", e.transform);
+			e.part_no_group = Scenes.Make("No", e.transform);
 		}, t);
-		m.upgradeDisassemblePanel = Add<UIPanel>("DisPanel", m.upgradeDisassembleRootGO.transform);
-		m.upgradeDisassembleTable = Add<UITable>("DisTable", m.upgradeDisassemblePanel.transform);
+		m.upgradeDisassemblePanel = Scenes.Make<UIPanel>("DisPanel", m.upgradeDisassembleRootGO.transform);
+		m.upgradeDisassembleTable = Scenes.Make<UITable>("DisTable", m.upgradeDisassemblePanel.transform);
 		m.upgradeDisassembleRoot = m.upgradeDisassembleTable.transform;
-		m.upgradeResultPanel = Add<UIPanel>("ResultPanel", m.upgradeResultRootGO.transform);
-		m.upgradeResultTable = Add<UITable>("ResultTable", m.upgradeResultPanel.transform);
+		m.upgradeResultPanel = Scenes.Make<UIPanel>("ResultPanel", m.upgradeResultRootGO.transform);
+		m.upgradeResultTable = Scenes.Make<UITable>("ResultTable", m.upgradeResultPanel.transform);
 		m.upgradeResultRoot = m.upgradeResultTable.transform;
-		GameObject row = Go("DisRow", t);
+		GameObject row = Scenes.Make("DisRow", t);
 		row.SetActive(false);
 		row.AddComponent<BoxCollider>();
 		DisassemblyPartDisplayer d = row.AddComponent<DisassemblyPartDisplayer>();
 		d.myTF = row.transform;
 		d.myHideWidgets = new UIWidget[0];
-		d.iconBG = Add<UITexture>("IconBG", row.transform);
-		d.icon = Add<UITexture>("Icon", row.transform);
-		d.nameLabel = Add<UILabel>("Name", row.transform);
-		d.infoLabel1 = Add<UILabel>("Info1", row.transform);
-		d.infoLabel2 = Add<UILabel>("Info2", row.transform);
-		d.infoLabel3 = Add<UILabel>("Info3", row.transform);
-		d.bg = Add<UISprite>("Bg", row.transform);
+		d.iconBG = Scenes.Make<UITexture>("IconBG", row.transform);
+		d.icon = Scenes.Make<UITexture>("Icon", row.transform);
+		d.nameLabel = Scenes.Make<UILabel>("Name", row.transform);
+		d.infoLabel1 = Scenes.Make<UILabel>("Info1", row.transform);
+		d.infoLabel2 = Scenes.Make<UILabel>("Info2", row.transform);
+		d.infoLabel3 = Scenes.Make<UILabel>("Info3", row.transform);
+		d.bg = Scenes.Make<UISprite>("Bg", row.transform);
 		d.bg.spriteName = "newButton_part";
-		d.evolutionIcon = Add<UISprite>("Evolution", row.transform);
+		d.evolutionIcon = Scenes.Make<UISprite>("Evolution", row.transform);
 		m.upgradeDisassemblePrefab = d;
-		GameObject result = Go("ResultRow", t);
+		GameObject result = Scenes.Make("ResultRow", t);
 		result.SetActive(false);
 		DisassemblyResultDisplayer r = result.AddComponent<DisassemblyResultDisplayer>();
 		r.myTF = result.transform;
 		r.myHideWidgets = new UIWidget[0];
-		r.iconBG = Add<UITexture>("IconBG", result.transform);
-		r.icon = Add<UITexture>("Icon", result.transform);
-		r.nameLabel = Add<UILabel>("Name", result.transform);
-		r.infoLabel1 = Add<UILabel>("Info1", result.transform);
-		r.infoLabel2 = Add<UILabel>("Info2", result.transform);
-		r.infoLabel3 = Add<UILabel>("Info3", result.transform);
-		r.evolutionIcon = Add<UISprite>("Evolution", result.transform);
+		r.iconBG = Scenes.Make<UITexture>("IconBG", result.transform);
+		r.icon = Scenes.Make<UITexture>("Icon", result.transform);
+		r.nameLabel = Scenes.Make<UILabel>("Name", result.transform);
+		r.infoLabel1 = Scenes.Make<UILabel>("Info1", result.transform);
+		r.infoLabel2 = Scenes.Make<UILabel>("Info2", result.transform);
+		r.infoLabel3 = Scenes.Make<UILabel>("Info3", result.transform);
+		r.evolutionIcon = Scenes.Make<UISprite>("Evolution", result.transform);
 		m.upgradeResultPrefab = r;
-		GameObject anim = Go("UpgradeAnim", t);
-		anim.SetActive(false);
-		anim.AddComponent<Animation>();
-		UpgradeAnimListener listener = anim.AddComponent<UpgradeAnimListener>();
-		listener.lightObject = Go("Light", anim.transform);
-		listener.lightObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent Colored"));
-		listener.cameraBloom = anim.AddComponent<FastBloom>();
-		m.upgradeAnimSpt = listener;
+		m.upgradeAnimSpt = UpgradeAnim(t);
 	}
 
 	[Fact]
@@ -575,8 +524,8 @@ public class EquipmentTests : GameTest
 		LoginToMenu();
 		int gem = ServerPlayer().Gem, max = PlayerData.singleTon.GetPlayerPartsMax(0), price = PlayerData.extendPrice[0];
 		Tap(Scenes.Make<ExtendStroage>("ExtendButton").gameObject);
-		Assert.True(RunUntil(() => PopupText() != null));
-		AnswerPopup(LocLang.GetLocString("_Yes"));
+		Assert.True(RunUntil(() => Scenes.PopupText() != null));
+		TapPopupButton(LocLang.GetLocString("_Yes"));
 		Assert.True(RunUntil(() => PlayerData.singleTon.GetPlayerPartsMax(0) > max), Sent());
 
 		Assert.Equal("epkg", server.LastRequest("equip/extpkg/").Form["p_type"]);
@@ -595,8 +544,8 @@ public class EquipmentTests : GameTest
 		PlayerData.singleTon.playerGem = 0;
 		int max = PlayerData.singleTon.GetPlayerPartsMax(0);
 		Tap(Scenes.Make<ExtendStroage>("ExtendButton").gameObject);
-		Assert.True(RunUntil(() => PopupText() != null));
-		AnswerPopup(LocLang.GetLocString("_Yes"));
+		Assert.True(RunUntil(() => Scenes.PopupText() != null));
+		TapPopupButton(LocLang.GetLocString("_Yes"));
 		// The game's gem-low popup, which offers the top-up.
 		Assert.True(RunUntil(() => PopupManager.singleTon.curCall != null && PopupManager.singleTon.curCall.callBackMethod == "TestAddGem"));
 		Engine.RunFor(1f);
@@ -613,36 +562,36 @@ public class EquipmentTests : GameTest
 		IconTemplate();
 		return Scenes.Build<UnityAssemblyManager>("UnityAssemblyManager", a => {
 			Transform t = a.transform;
-			a.unitSelectRoot = Go("UnitSelectRoot", t);
-			a.unitAssemblyRoot = Go("UnitAssemblyRoot", t);
-			a.unitChangePartRoot = Go("UnitChangePartRoot", t);
+			a.unitSelectRoot = Scenes.Make("UnitSelectRoot", t);
+			a.unitAssemblyRoot = Scenes.Make("UnitAssemblyRoot", t);
+			a.unitChangePartRoot = Scenes.Make("UnitChangePartRoot", t);
 			a.unitChangePartRoot.SetActive(false);
-			a.SelectablePartRootPanel = Add<UIPanel>("SelectablePanel", a.unitChangePartRoot.transform);
-			a.selectablePartRootTable = Add<UITable>("SelectableTable", a.SelectablePartRootPanel.transform);
+			a.SelectablePartRootPanel = Scenes.Make<UIPanel>("SelectablePanel", a.unitChangePartRoot.transform);
+			a.selectablePartRootTable = Scenes.Make<UITable>("SelectableTable", a.SelectablePartRootPanel.transform);
 			a.selectablePartRoot = a.selectablePartRootTable.transform;
-			GameObject unit = Go("UnitBase", t);
+			GameObject unit = Scenes.Make("UnitBase", t);
 			unit.SetActive(false);
 			a.unitBasePrefab = unit.AddComponent<Unit>();
-			a.displayPosition = Go("DisplayPosition", t).transform;
-			a.unitCreatPosition = Go("UnitCreatPosition", t).transform;
-			a.myTagDisplayer = Add<UnitTagDisplayer>("Tags", t);
-			a.starAnchor = Go("StarAnchor", t).transform;
-			a.flagAnchor = Go("FlagAnchor", t).transform;
-			a.meshBGAnchor = Go("MeshBGAnchor", t).transform;
+			a.displayPosition = Scenes.Make("DisplayPosition", t).transform;
+			a.unitCreatPosition = Scenes.Make("UnitCreatPosition", t).transform;
+			a.myTagDisplayer = Scenes.Make<UnitTagDisplayer>("Tags", t);
+			a.starAnchor = Scenes.Make("StarAnchor", t).transform;
+			a.flagAnchor = Scenes.Make("FlagAnchor", t).transform;
+			a.meshBGAnchor = Scenes.Make("MeshBGAnchor", t).transform;
 			a.equipingPartDisplayers = Enumerable.Range(0, 6).Select(i => Scenes.Build<EquipingPartDisplayer>("Slot" + i, d => {
 				d.myIndex = i;
-				d.lockSprite = Go("Lock", d.transform);
-				d.nameLabel = Add<UILabel>("Name", d.transform);
-				d.levelLabel = Add<UILabel>("Level", d.transform);
-				d.infoLabels = Labels("Info", 3, d.transform);
-				d.namelabelFixer = Add<AutoSinkFixer>("NameFixer", d.transform);
+				d.lockSprite = Scenes.Make("Lock", d.transform);
+				d.nameLabel = Scenes.Make<UILabel>("Name", d.transform);
+				d.levelLabel = Scenes.Make<UILabel>("Level", d.transform);
+				d.infoLabels = Many<UILabel>("Info", 3, d.transform);
+				d.namelabelFixer = Scenes.Make<AutoSinkFixer>("NameFixer", d.transform);
 				d.namelabelFixer.myLabel = d.nameLabel;
-				d.unEquipButton = Go("UnEquip", d.transform);
-				d.myIcon = Add<GenricIcon>("Icon", d.transform);
-				d.myNullIcon = Go("NullIcon", d.transform);
+				d.unEquipButton = Scenes.Make("UnEquip", d.transform);
+				d.myIcon = Scenes.Make<GenricIcon>("Icon", d.transform);
+				d.myNullIcon = Scenes.Make("NullIcon", d.transform);
 			}, a.unitAssemblyRoot.transform)).ToArray();
-			a.uitPropDisplayer = Labels("Prop", 8, a.unitAssemblyRoot.transform);
-			a.uitEBuffDisplayer = Labels("EBuff", 3, a.unitAssemblyRoot.transform);
+			a.uitPropDisplayer = Many<UILabel>("Prop", 8, a.unitAssemblyRoot.transform);
+			a.uitEBuffDisplayer = Many<UILabel>("EBuff", 3, a.unitAssemblyRoot.transform);
 		});
 	}
 
@@ -657,7 +606,7 @@ public class EquipmentTests : GameTest
 		Engine.Step();
 
 		screen.gameObject.SendMessage("OneClickEquip");
-		Assert.True(RunUntil(() => screen.curUnitEditing.myParts.Count > 5 && screen.curUnitEditing.myParts[5]), "one key: " + PopupText());
+		Assert.True(RunUntil(() => screen.curUnitEditing.myParts.Count > 5 && screen.curUnitEditing.myParts[5]), "one key: " + Scenes.PopupText());
 
 		Assert.Equal(driverId, ServerPlayer().Tanks["0"]["5"]);
 		Assert.Equal(driverId, screen.curUnitEditing.myParts[5].webId);
@@ -668,9 +617,9 @@ public class EquipmentTests : GameTest
 	UnityAssemblyManager EditFirstUnit()
 	{
 		UnityAssemblyManager screen = AssemblyScreen();
-		screen.menu = Gos("Menu", 2, screen.transform);
-		screen.btn = Gos("MenuButton", 2, screen.transform);
-		screen.back = Go("Back", screen.transform);
+		screen.menu = Many("Menu", 2, screen.transform);
+		screen.btn = Many("MenuButton", 2, screen.transform);
+		screen.back = Scenes.Make("Back", screen.transform);
 		screen.curUnitEditing = PlayerData.singleTon.playerUnits[0];
 		screen.curUnitIndex = 0;
 		Engine.Step();
@@ -695,7 +644,7 @@ public class EquipmentTests : GameTest
 		Assert.Empty(PlayerData.singleTon.GetAllParts(false, "Driver"));
 		Assert.Equal(driver.RefleshNguiColorName(false), screen.equipingPartDisplayers[5].nameLabel.text);
 
-		UnequipPart off = Add<UnequipPart>("UnEquip5", screen.equipingPartDisplayers[5].transform);
+		UnequipPart off = Scenes.Make<UnequipPart>("UnEquip5", screen.equipingPartDisplayers[5].transform);
 		off.gameObject.AddComponent<BoxCollider>();
 		off.myIndex = 5;
 		Tap(off.gameObject);
@@ -717,7 +666,7 @@ public class EquipmentTests : GameTest
 		Engine.RunFor(0.5f);
 		// The colour menu it slid in.
 		Scenes.Make<ChooseColor>("ColorMenu", screen.menu[1].transform);
-		ColorBtn red = Add<ColorBtn>("Red", screen.menu[1].transform);
+		ColorBtn red = Scenes.Make<ColorBtn>("Red", screen.menu[1].transform);
 		red.gameObject.AddComponent<BoxCollider>();
 		red.myKey = "c2";
 		Assert.Equal("c1", ChooseColor.singleTon.myKey);
@@ -765,24 +714,24 @@ public class EquipmentTests : GameTest
 		DuoBaoManager.attackScreenReturn = false;
 		return Scenes.Build<DuoBaoManager>("DuoBaoManager", m => {
 			Transform t = m.transform;
-			m.shardShowRoot = Go("ShardShow", t);
-			m.qiangDuoRoot = Go("QiangDuo", t);
-			m.shardDisplayRootTable = Add<UITable>("ShardTable", m.shardShowRoot.transform);
+			m.shardShowRoot = Scenes.Make("ShardShow", t);
+			m.qiangDuoRoot = Scenes.Make("QiangDuo", t);
+			m.shardDisplayRootTable = Scenes.Make<UITable>("ShardTable", m.shardShowRoot.transform);
 			m.shardDisplayRoot = m.shardDisplayRootTable.transform;
-			GameObject card = Go("ShardCard", t);
+			GameObject card = Scenes.Make("ShardCard", t);
 			card.SetActive(false);
 			DuoBaoShardDisplayer d = card.AddComponent<DuoBaoShardDisplayer>();
 			d.myTF = card.transform;
-			d.iconBG = Add<UITexture>("IconBG", card.transform);
-			d.icon = Add<UITexture>("Icon", card.transform);
-			d.nameLabel = Add<UILabel>("Name", card.transform);
-			d.infoLabel1 = Add<UILabel>("Owned", card.transform);
-			d.infoLabel2 = Add<UILabel>("Need", card.transform);
-			GameObject combine = Go("Combine", card.transform);
+			d.iconBG = Scenes.Make<UITexture>("IconBG", card.transform);
+			d.icon = Scenes.Make<UITexture>("Icon", card.transform);
+			d.nameLabel = Scenes.Make<UILabel>("Name", card.transform);
+			d.infoLabel1 = Scenes.Make<UILabel>("Owned", card.transform);
+			d.infoLabel2 = Scenes.Make<UILabel>("Need", card.transform);
+			GameObject combine = Scenes.Make("Combine", card.transform);
 			combine.AddComponent<BoxCollider>();
-			d.heChengButtonLabel = Add<UILabel>("Label", combine.transform);
-			d.qingDuoButtonLabel = Add<UILabel>("SnatchLabel", Go("Snatch", card.transform).transform);
-			d.bg = Add<UISprite>("Bg", card.transform);
+			d.heChengButtonLabel = Scenes.Make<UILabel>("Label", combine.transform);
+			d.qingDuoButtonLabel = Scenes.Make<UILabel>("SnatchLabel", Scenes.Make("Snatch", card.transform).transform);
+			d.bg = Scenes.Make<UISprite>("Bg", card.transform);
 			m.shardDisplayPrefab = d;
 		});
 	}
@@ -810,7 +759,7 @@ public class EquipmentTests : GameTest
 		Assert.Equal(parts + 1, ServerPlayer().Parts.Count);
 		string newId = ServerPlayer().Parts.Keys.Last();
 		Assert.Single(PlayerData.singleTon.playerParts, e => e.webId == newId);
-		Assert.Contains(ClientPart(newId).RefleshName(), PopupText());
+		Assert.Contains(ClientPart(newId).RefleshName(), Scenes.PopupText());
 		Assert.Equal(2, PlayerData.singleTon.partShardsDic["TANK-G01"].myShardCount);
 		Engine.Run(2);
 		card = screen.shardDisplayRoot.GetComponentsInChildren<DuoBaoShardDisplayer>().First(c => c.myShard.myShardIndex == "TANK-G01");

@@ -1,7 +1,6 @@
 // Runs the game as the host does: a fresh engine stand-in, the server stand-in on a free loopback
 // port, the scenes of Start/, taps as NGUI delivers them.
 using System;
-using System.Collections.Generic;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -27,6 +26,12 @@ public abstract class GameTest
 	protected GameTest(ServerFixture fixture)
 	{
 		server = fixture.server;
+		Restart();
+	}
+
+	// A fresh engine and game, as when the app starts again (the game's statics outlive the engine reset).
+	protected void Restart()
+	{
 		Engine.Reset();
 		GlobalOption.playerUdid = string.Empty;
 		GlobalOption.usingPlayerAccount = false;
@@ -49,7 +54,7 @@ public abstract class GameTest
 	{
 		Application.LoadLevel("Opening");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Start" && ServerSelectManager.singleTon
-			&& ServerSelectManager.singleTon.curServerData != null && !string.IsNullOrEmpty(GlobalOption.playerUdid)), "boot: " + PopupText());
+			&& ServerSelectManager.singleTon.curServerData != null && !string.IsNullOrEmpty(GlobalOption.playerUdid)), "boot: " + Scenes.PopupText());
 	}
 
 	// Boots, taps start, and, for a device the server does not know, creates the player on the
@@ -58,10 +63,10 @@ public abstract class GameTest
 	{
 		if (Application.loadedLevelName != "Start" || string.IsNullOrEmpty(GlobalOption.playerUdid)) BootToStart();
 		Tap(GameObject.Find("GameStartButton"));
-		Assert.True(RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading), "login: " + PopupText());
+		Assert.True(RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading), "login: " + Scenes.PopupText());
 		if (Application.loadedLevelName != "Menu") {
 			Scenes.CreatePlayer(name ?? "Pilot" + (++nextDevice));
-			Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading), "create: " + PopupText());
+			Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading), "create: " + Scenes.PopupText());
 		}
 	}
 
@@ -70,13 +75,87 @@ public abstract class GameTest
 		return server.Players[PlayerData.singleTon.playerId];
 	}
 
-	// The labels of the popup on screen, or null when none shows.
-	protected static string PopupText()
+	// Another account, made by the game on this device (with its starting units); then a fresh game.
+	protected GameServer.Player Opponent()
 	{
-		if (!PopupManager.IsDisplaying() || !PopupManager.singleTon || !PopupManager.singleTon.curDisPlayObj) return null;
-		List<string> texts = new List<string>();
-		foreach (UILabel label in PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<UILabel>())
-			if (!string.IsNullOrEmpty(label.text)) texts.Add(label.text);
-		return string.Join(" | ", texts);
+		LoginToMenu();
+		string uid = PlayerData.singleTon.playerId;
+		Restart();
+		return server.Players[uid];
+	}
+
+	static int otherPlayers;
+
+	// Another player the server knows, who plays on another device.
+	protected GameServer.Player OtherPlayer(string name)
+	{
+		GameServer.Player p = new GameServer.Player { Uid = "77" + (++otherPlayers).ToString("D4"), Name = name, Token = "other", Level = 3 };
+		server.Players[p.Uid] = p;
+		return p;
+	}
+
+	// How many requests to this address the server has received.
+	protected int RequestCount(string path)
+	{
+		return server.RequestLog.FindAll(r => r.Path == path).Count;
+	}
+
+	// Taps the button of the popup on screen that answers with this name (or, unnamed, shows this caption).
+	protected static void TapPopupButton(string name)
+	{
+		Assert.True(PopupManager.IsDisplaying(), "no popup for " + name);
+		Transform button = PopupManager.singleTon.curDisPlayObj.transform.Find("Button" + name);
+		Assert.True(button != null, "no popup button " + name + " in: " + Scenes.PopupText());
+		Tap(button.gameObject);
+	}
+
+	// The hidden icon template GenricIcon.IntiAnIcon clones, as the screens with icons hold it.
+	protected static void IconTemplate()
+	{
+		if (GenricIcon.singleTon) return;
+		Scenes.Build<GenricIcon>("GenricIcon", g => {
+			g.iconBG = Scenes.Make<UITexture>("BG", g.transform);
+			g.icon = Scenes.Make<UITexture>("Icon", g.transform);
+			g.info = Scenes.Make<UILabel>("Info", g.transform);
+			g.gameObject.AddComponent<BoxCollider>();
+		});
+	}
+
+	// A row of scene objects name0, name1, ... under parent, as arrays of a screen's fields.
+	protected static GameObject[] Many(string name, int count, Transform parent)
+	{
+		GameObject[] objects = new GameObject[count];
+		for (int i = 0; i < count; i++) objects[i] = Scenes.Make(name + i, parent);
+		return objects;
+	}
+
+	protected static T[] Many<T>(string name, int count, Transform parent) where T : Component
+	{
+		T[] components = new T[count];
+		for (int i = 0; i < count; i++) components[i] = Scenes.Make<T>(name + i, parent);
+		return components;
+	}
+
+	protected static Transform[] Anchors(string name, int count, Transform parent)
+	{
+		Transform[] anchors = new Transform[count];
+		for (int i = 0; i < count; i++) anchors[i] = Scenes.Make(name + i, parent).transform;
+		return anchors;
+	}
+
+	// A player row of the labour screens (a prefab: inactive, filled).
+	protected static SlaveDisplayer SlaveRow(Transform parent)
+	{
+		return Scenes.Prefab<SlaveDisplayer>("SlaveRow", parent, row => {
+			row.avatarSprite = Scenes.Make<UISprite>("Avatar", row.transform);
+			row.nameLabel = Scenes.Make<UILabel>("Name", row.transform);
+			row.infoLabel1 = Scenes.Make<UILabel>("Info1", row.transform);
+			row.infoLabel2 = Scenes.Make<UILabel>("Info2", row.transform);
+			row.infoLabel3 = Scenes.Make<UILabel>("Info3", row.transform);
+			row.line2 = Scenes.Make("Line2", row.transform);
+			row.costLabel = Scenes.Make<UILabel>("Cost", row.transform);
+			row.attackLabel = Scenes.Make<UILabel>("Attack", row.transform);
+			row.btnGo = Scenes.Make<BoxCollider>("Go", row.transform);
+		});
 	}
 }

@@ -1,6 +1,5 @@
-// Campaign map, elite levels, sweep, PvP arena: the level screens built as their scenes hold them,
+// Campaign map, elite levels, sweep, PvP arena, boss events: the level screens built as their scenes hold them,
 // driven by taps and button messages, checked against what the game computed and the server got.
-using System;
 using System.Collections;
 using UnityEngine;
 using Xunit;
@@ -9,16 +8,14 @@ public class LevelTests : GameTest
 {
 	public LevelTests(ServerFixture f) : base(f) { }
 
-	static UILabel Label(string name, Transform parent) { return Scenes.Make<UILabel>(name, parent); }
-
 	static LevelDisplayer LevelPrefab(string name, Transform parent)
 	{
 		return Scenes.Prefab<LevelDisplayer>(name, parent, d => {
 			d.myTF = d.transform;
-			d.nameLabel = Label("Name", d.myTF);
-			d.attackCostLabel = Label("Cost", d.myTF);
-			d.incomeLabel = Label("Income", d.myTF);
-			d.myProgressLabel = Label("Progress", d.myTF);
+			d.nameLabel = Scenes.Make<UILabel>("Name", d.myTF);
+			d.attackCostLabel = Scenes.Make<UILabel>("Cost", d.myTF);
+			d.incomeLabel = Scenes.Make<UILabel>("Income", d.myTF);
+			d.myProgressLabel = Scenes.Make<UILabel>("Progress", d.myTF);
 			d.halfStar = Scenes.Make<UIFilledSprite>("HalfStar", d.myTF);
 			d.eIcons = new Transform[0];
 		});
@@ -29,10 +26,10 @@ public class LevelTests : GameTest
 		return Scenes.Prefab<BattleAllieDisplayer>("AllieDisplayer", parent, d => {
 			d.myTF = d.transform;
 			d.avatarSprite = Scenes.Make<UISprite>("Avatar", d.myTF);
-			d.nameLabel = Label("Name", d.myTF);
-			d.infoLabel1 = Label("Info1", d.myTF);
-			d.infoLabel2 = Label("Info2", d.myTF);
-			d.infoLabel3 = Label("Info3", d.myTF);
+			d.nameLabel = Scenes.Make<UILabel>("Name", d.myTF);
+			d.infoLabel1 = Scenes.Make<UILabel>("Info1", d.myTF);
+			d.infoLabel2 = Scenes.Make<UILabel>("Info2", d.myTF);
+			d.infoLabel3 = Scenes.Make<UILabel>("Info3", d.myTF);
 			d.myReporter = Scenes.Make<TurtPosReporter>("Reporter", d.myTF);
 			d.myReporter.enabled = false;
 		});
@@ -50,10 +47,10 @@ public class LevelTests : GameTest
 			m.campDisplayRoot = m.campDisplayRootTable.transform;
 			m.campDisplayPrefab = Scenes.Prefab<CampDisplayer>("CampDisplayer", t, d => {
 				d.myTF = d.transform;
-				d.nameLabel = Label("Name", d.myTF);
-				d.occupyLabel = Label("Occupy", d.myTF);
-				d.attackCostLabel = Label("Tax", d.myTF);
-				d.incomeLabel = Label("Oil", d.myTF);
+				d.nameLabel = Scenes.Make<UILabel>("Name", d.myTF);
+				d.occupyLabel = Scenes.Make<UILabel>("Occupy", d.myTF);
+				d.attackCostLabel = Scenes.Make<UILabel>("Tax", d.myTF);
+				d.incomeLabel = Scenes.Make<UILabel>("Oil", d.myTF);
 				d.myReporter = Scenes.Make<TurtPosReporter>("Reporter", d.myTF);
 				d.myReporter.enabled = false;
 			});
@@ -63,15 +60,10 @@ public class LevelTests : GameTest
 			m.levelDisplayDragPanel = Scenes.Make<UIDraggablePanel>("LevelPanel", m.levelSelectRoot.transform);
 			m.levelDisplayPrefab = LevelPrefab("LevelDisplayer", t);
 			m.campAwardDisplayer = Scenes.Build<CampAwardDisplayer>("CampAward", a => {
-				a.awardIcons = new UISprite[3];
-				a.awardProgressBar = new UISprite[3];
-				a.statRequirLabel = new UILabel[3];
-				for (int i = 0; i < 3; i++) {
-					a.awardIcons[i] = Scenes.Make<UISprite>("Box" + i, a.transform);
-					a.awardProgressBar[i] = Scenes.Make<UISprite>("Bar" + i, a.transform);
-					a.statRequirLabel[i] = Label("Need" + i, a.transform);
-				}
-				a.statLabel = Label("Stat", a.transform);
+				a.awardIcons = Many<UISprite>("Box", 3, a.transform);
+				a.awardProgressBar = Many<UISprite>("Bar", 3, a.transform);
+				a.statRequirLabel = Many<UILabel>("Need", 3, a.transform);
+				a.statLabel = Scenes.Make<UILabel>("Stat", a.transform);
 			}, m.levelSelectRoot.transform);
 			m.allieSelectRoot = Scenes.Make("AllieSelect", t);
 			m.allieDisplayRootTable = Scenes.Make<UITable>("AllieTable", m.allieSelectRoot.transform);
@@ -80,29 +72,57 @@ public class LevelTests : GameTest
 		}));
 	}
 
-	static void TapPopupButton(string text)
+	// The sweep panel of a won level.
+	static SearchManager SweepScreen()
 	{
-		Assert.True(PopupManager.IsDisplaying(), "no popup");
-		Transform button = PopupManager.singleTon.curDisPlayObj.transform.Find("Button" + text);
-		Assert.NotNull(button);
-		Tap(button.gameObject);
+		return Scenes.Build<SearchManager>("SearchManager", s => {
+			Transform t = s.transform;
+			s.searchLabel = Scenes.Make<UILabel>("Times", t);
+			s.searchLeftLabel = Scenes.Make<UILabel>("Left", t);
+			s.searchIncomeLabel_1 = Scenes.Make<UILabel>("Oil", t);
+			s.searchIncomeLabel_2 = Scenes.Make<UILabel>("Money", t);
+			s.searchIncomeLabel_3 = Scenes.Make<UILabel>("Exp", t);
+			s.searchResultPanel = Scenes.Make<UIPanel>("ResultPanel", t);
+			s.searchResultTable = Scenes.Make<UITable>("ResultTable", s.searchResultPanel.transform);
+			s.searchResultGo = s.searchResultPanel.gameObject;
+		});
 	}
 
-	// Another account on the server, so that the ally and opponent lists are never empty.
-	void EnsureSecondPlayer()
+	// The boss event scene: the event list and the ally list a fight starts from.
+	static PveEventManager BossScreen()
 	{
-		if (server.Players.Count >= 2) return;
-		LoginToMenu("Wingman");
-		Engine.Reset();
-		GlobalOption.playerUdid = string.Empty;
-		GlobalOption.usingPlayerAccount = false;
-		Scenes.Setup(server.BaseUrl);
+		Engine.RegisterScene("PveEventLevelSelect", () => Scenes.Build<PveEventManager>("PveEventManager", m => {
+			m.eventSelectRoot = Scenes.Make("EventSelect", m.transform);
+			m.allieSelectRoot = Scenes.Make("AllieSelect", m.transform);
+			m.allieDisplayRootTable = Scenes.Make<UITable>("AllieTable", m.allieSelectRoot.transform);
+			m.allieDisplayRoot = m.allieDisplayRootTable.transform;
+			m.allieDisplayPrefab = AlliePrefab(m.transform);
+		}));
+		Application.LoadLevel("PveEventLevelSelect");
+		Engine.Step();
+		return PveEventManager.singleTon;
+	}
+
+	// A boss row of the event list.
+	static PveEventDisplayer BossRow(PveEventManager manager)
+	{
+		return Scenes.Build<PveEventDisplayer>("PveEventDisplayer", d => {
+			Transform t = d.transform;
+			d.nameLabel = Scenes.Make<UILabel>("Name", t);
+			d.finderLabel = Scenes.Make<UILabel>("Finder", t);
+			d.damageLabel = Scenes.Make<UILabel>("Damage", t);
+			d.leftLabel = Scenes.Make<UILabel>("Left", t);
+			d.costLabel = Scenes.Make<UILabel>("Cost", t);
+			d.battleButtonSprite = Scenes.Make<UISprite>("Button", t);
+			d.battleTypeLabel = Scenes.Make<UILabel>("Type", t);
+			d.addScoreLabel = Scenes.Make<UILabel>("Score", t);
+		}, manager.eventSelectRoot.transform);
 	}
 
 	[Fact]
 	public void CampaignMapListsCampsAndLevelsAndStartsALevelWithAnAlly()
 	{
-		EnsureSecondPlayer();
+		Opponent(); // another player on the server, so the ally list is not empty
 		LoginToMenu();
 		RegisterLevelSelect();
 		Application.LoadLevel("LevelSelect");
@@ -128,7 +148,7 @@ public class LevelTests : GameTest
 		BattleAllieDisplayer allie = manager.allieDisplayRoot.GetChild(0).GetComponent<BattleAllieDisplayer>();
 		Assert.Equal(allie.myFd.nickName, allie.nameLabel.text);
 		allie.gameObject.SendMessage("OnClickBut1");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), PopupText());
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
 
 		var form = server.LastRequest("instance/preprocess/").Form;
 		Assert.Equal("1_1", form["tollgate_id"]);
@@ -163,7 +183,7 @@ public class LevelTests : GameTest
 				m.allieDisplayPrefab = AlliePrefab(t);
 			});
 			Scenes.Build<EliteCounter>("EliteCounter", c => {
-				c.counterLabel = Label("Counter", c.transform);
+				c.counterLabel = Scenes.Make<UILabel>("Counter", c.transform);
 				c.purchaseButton = Scenes.Make("PurchaseButton", c.transform);
 			});
 		});
@@ -206,17 +226,7 @@ public class LevelTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Tollgate["1_1"] = 3;
-		SearchManager search = Scenes.Build<SearchManager>("SearchManager", s => {
-			Transform t = s.transform;
-			s.searchLabel = Label("Times", t);
-			s.searchLeftLabel = Label("Left", t);
-			s.searchIncomeLabel_1 = Label("Oil", t);
-			s.searchIncomeLabel_2 = Label("Money", t);
-			s.searchIncomeLabel_3 = Label("Exp", t);
-			s.searchResultPanel = Scenes.Make<UIPanel>("ResultPanel", t);
-			s.searchResultTable = Scenes.Make<UITable>("ResultTable", s.searchResultPanel.transform);
-			s.searchResultGo = s.searchResultPanel.gameObject;
-		});
+		SearchManager search = SweepScreen();
 		Assert.True(RunUntil(() => search.timesLeft > 0));
 		Assert.Equal(10, search.timesLeft);
 		Assert.True(search.oneTimeMoney > 0);
@@ -241,21 +251,19 @@ public class LevelTests : GameTest
 	[Fact]
 	public void ArenaShowsAnOpponentAndChallengesIt()
 	{
-		EnsureSecondPlayer();
+		GameServer.Player other = Opponent();
 		LoginToMenu();
-		GameServer.Player other = null;
-		foreach (GameServer.Player p in server.Players.Values) if (p.Uid != PlayerData.singleTon.playerId) other = p;
 		Engine.RegisterScene("Pvp", () => {
 			Scenes.Make<PvpManager>("PvpManager");
 			Scenes.Build<PvpDisplayer>("PvpDisplayer", d => {
 				Transform t = d.transform;
 				d.avatarSprite = Scenes.Make<UISprite>("Avatar", t);
-				d.nameLabel = Label("Name", t);
-				d.infoLabel1 = Label("Info1", t);
-				d.infoLabel2 = Label("Info2", t);
-				d.infoLabel3 = Label("Info3", t);
-				d.costLabel = Label("Cost", t);
-				d.rankLabel = Label("Rank", t);
+				d.nameLabel = Scenes.Make<UILabel>("Name", t);
+				d.infoLabel1 = Scenes.Make<UILabel>("Info1", t);
+				d.infoLabel2 = Scenes.Make<UILabel>("Info2", t);
+				d.infoLabel3 = Scenes.Make<UILabel>("Info3", t);
+				d.costLabel = Scenes.Make<UILabel>("Cost", t);
+				d.rankLabel = Scenes.Make<UILabel>("Rank", t);
 			});
 		});
 		Application.LoadLevel("Pvp");
@@ -275,7 +283,7 @@ public class LevelTests : GameTest
 		Assert.Equal("00000007", displayer.gameObject.name);
 
 		displayer.gameObject.SendMessage("OnClickBut1");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), PopupText());
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
 		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);
 		Assert.Equal(1, GlobalOption.gameMode);
 		Assert.Same(fd, GlobalOption.selectedFriend);
@@ -284,31 +292,10 @@ public class LevelTests : GameTest
 	[Fact]
 	public void BossEventShowsTheBossAndStartsTheFight()
 	{
-		EnsureSecondPlayer();
+		Opponent(); // another player on the server, so the ally list is not empty
 		LoginToMenu();
-		Engine.RegisterScene("PveEventLevelSelect", () => {
-			Scenes.Build<PveEventManager>("PveEventManager", m => {
-				m.eventSelectRoot = Scenes.Make("EventSelect", m.transform);
-				m.allieSelectRoot = Scenes.Make("AllieSelect", m.transform);
-				m.allieDisplayRootTable = Scenes.Make<UITable>("AllieTable", m.allieSelectRoot.transform);
-				m.allieDisplayRoot = m.allieDisplayRootTable.transform;
-				m.allieDisplayPrefab = AlliePrefab(m.transform);
-			});
-		});
-		Application.LoadLevel("PveEventLevelSelect");
-		Engine.Step();
-		PveEventManager manager = PveEventManager.singleTon;
-		PveEventDisplayer displayer = Scenes.Build<PveEventDisplayer>("PveEventDisplayer", d => {
-			Transform t = d.transform;
-			d.nameLabel = Label("Name", t);
-			d.finderLabel = Label("Finder", t);
-			d.damageLabel = Label("Damage", t);
-			d.leftLabel = Label("Left", t);
-			d.costLabel = Label("Cost", t);
-			d.battleButtonSprite = Scenes.Make<UISprite>("Button", t);
-			d.battleTypeLabel = Label("Type", t);
-			d.addScoreLabel = Label("Score", t);
-		}, manager.eventSelectRoot.transform);
+		PveEventManager manager = BossScreen();
+		PveEventDisplayer displayer = BossRow(manager);
 		// A boss this player found: its event row as the event list gives it.
 		CurPveEvent boss = new CurPveEvent();
 		boss.Inti(PlayerData.singleTon.playerId + "_1", new Hashtable { { "id", "boss_1" }, { "escape", "3600" }, { "unit", "" },
@@ -328,7 +315,7 @@ public class LevelTests : GameTest
 		Assert.False(manager.eventSelectRoot.activeSelf);
 		BattleAllieDisplayer allie = manager.allieDisplayRoot.GetChild(0).GetComponent<BattleAllieDisplayer>();
 		allie.gameObject.SendMessage("OnClickBut1");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), PopupText());
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
 		var form = server.LastRequest("instance/preprocess/").Form;
 		Assert.Equal("boss_1", form["tollgate_id"]);
 		Assert.Equal(boss.mykey, form["boss_id"]);
@@ -338,8 +325,6 @@ public class LevelTests : GameTest
 		Assert.Same(level, GlobalOption.selectedLevel);
 		Assert.InRange(PlayerData.singleTon.playerEnergy, energy - LevelManager.eventCost - 0.5, energy - LevelManager.eventCost + 0.5);
 	}
-
-	static int Requests(GameServer.Server server, string path) { return server.RequestLog.FindAll(x => x.Path == path).Count; }
 
 	[Fact]
 	public void LevelStartRefusesWithoutBattlesLeftToday()
@@ -352,7 +337,7 @@ public class LevelTests : GameTest
 		Tap(manager.campDisplayRoot.GetChild(0).gameObject);
 		Assert.True(RunUntil(() => manager.levelDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
 		LevelDisplayer level = manager.levelDisplayRoot.GetChild(0).GetComponent<LevelDisplayer>();
-		int starts = Requests(server, "instance/preprocess/");
+		int starts = RequestCount("instance/preprocess/");
 
 		level.myLevel.theLevelBattleCountsRemain = 0;
 		level.gameObject.SendMessage("OnClickToBattle");
@@ -363,7 +348,7 @@ public class LevelTests : GameTest
 		Assert.True(manager.levelSelectRoot.activeSelf);
 		Assert.False(manager.allieSelectRoot.activeSelf);
 		Assert.NotSame(level.myLevel, GlobalOption.selectedLevel);
-		Assert.Equal(starts, Requests(server, "instance/preprocess/"));
+		Assert.Equal(starts, RequestCount("instance/preprocess/"));
 	}
 
 	[Fact]
@@ -372,23 +357,15 @@ public class LevelTests : GameTest
 		LoginToMenu();
 		ServerPlayer().Tollgate["1_1"] = 3;
 		ServerPlayer().MopupTimes = 0;
-		SearchManager search = Scenes.Build<SearchManager>("SearchManager", s => {
-			Transform t = s.transform;
-			s.searchLabel = Label("Times", t);
-			s.searchLeftLabel = Label("Left", t);
-			s.searchIncomeLabel_1 = Label("Oil", t);
-			s.searchIncomeLabel_2 = Label("Money", t);
-			s.searchIncomeLabel_3 = Label("Exp", t);
-			s.searchResultPanel = Scenes.Make<UIPanel>("ResultPanel", t);
-		});
+		SearchManager search = SweepScreen();
 		Assert.True(RunUntil(() => search.oneTimeMoney > 0));
 		Assert.Equal(LocLang.GetLocString("SearchManager_Time").Replace("{0}", "0"), search.searchLeftLabel.text);
-		int sweeps = Requests(server, "tollgate/mopup/");
+		int sweeps = RequestCount("tollgate/mopup/");
 		search.gameObject.SendMessage("StartSearch");
 		Engine.Step();
 		Assert.Equal(LocLang.GetLocString("SearchManager_NoTimeLeft"), PopupManager.singleTon.curTextLabel.text);
 		TapPopupButton("OK");
-		Assert.Equal(sweeps, Requests(server, "tollgate/mopup/"));
+		Assert.Equal(sweeps, RequestCount("tollgate/mopup/"));
 
 		int gem = PlayerData.singleTon.playerGem;
 		int cost = (int)Mathf.Ceil(SearchManager.buyTimeCost * 10);
@@ -401,17 +378,6 @@ public class LevelTests : GameTest
 		Assert.Equal(gem - cost, PlayerData.singleTon.playerGem);
 		Assert.Equal(gem - cost, ServerPlayer().Gem);
 		Assert.Equal(LocLang.GetLocString("SearchManager_Time").Replace("{0}", "10"), search.searchLeftLabel.text);
-	}
-
-	// The hidden icon template award icons are cloned from, as the scenes hold it.
-	static void IconTemplate()
-	{
-		if (GenricIcon.singleTon) return;
-		Scenes.Build<GenricIcon>("GenricIcon", g => {
-			g.iconBG = Scenes.Make<UITexture>("BG", g.transform);
-			g.icon = Scenes.Make<UITexture>("Icon", g.transform);
-			g.info = Label("Info", g.transform);
-		});
 	}
 
 	[Fact]
@@ -438,8 +404,8 @@ public class LevelTests : GameTest
 			}
 			w.stupidBoxIcon = Scenes.Make("BigBox", w.animGroup.transform).transform;
 			w.anim = Scenes.Make<Animator>("Animator", w.animGroup.transform);
-			w.allCostLabel = Label("AllCost", t);
-			w.onceCostLabel = Label("OnceCost", t);
+			w.allCostLabel = Scenes.Make<UILabel>("AllCost", t);
+			w.onceCostLabel = Scenes.Make<UILabel>("OnceCost", t);
 		});
 		// A won arena battle leaves three awards on the server; its reply lists them for the window.
 		GameServer.Player me = ServerPlayer();
@@ -494,24 +460,18 @@ public class LevelTests : GameTest
 	public void BossInvitersAndScoreWindowShowWhoAskedAndTheBonuses()
 	{
 		LoginToMenu();
-		Engine.RegisterScene("PveEventLevelSelect", () => Scenes.Build<PveEventManager>("PveEventManager", m => {
-			m.eventSelectRoot = Scenes.Make("EventSelect", m.transform);
-			m.allieSelectRoot = Scenes.Make("AllieSelect", m.transform);
-		}));
-		Application.LoadLevel("PveEventLevelSelect");
-		Engine.Step();
-		PveEventManager manager = PveEventManager.singleTon;
+		PveEventManager manager = BossScreen();
 
 		// Two inviter rows; three players asked for help.
 		BossInviteWindow invites = Scenes.Build<BossInviteWindow>("BossInviteWindow", w => {
 			w.myRoot = Scenes.Make("Root", w.transform);
 			w.myRoot.SetActive(false);
-			w.countLabel = Label("Count", w.myRoot.transform);
+			w.countLabel = Scenes.Make<UILabel>("Count", w.myRoot.transform);
 			w.myInviterDisplayer = new BossInviter[2];
 			for (int i = 0; i < 2; i++) {
 				BossInviter row = Scenes.Make<BossInviter>("Inviter" + i, w.myRoot.transform);
 				row.avatarSprite = Scenes.Make<UISprite>("Avatar", row.transform);
-				row.nameMesh = Label("Name", row.transform);
+				row.nameMesh = Scenes.Make<UILabel>("Name", row.transform);
 				row.gameObject.SetActive(false);
 				w.myInviterDisplayer[i] = row;
 			}
@@ -538,10 +498,10 @@ public class LevelTests : GameTest
 		BossScoreWindow score = Scenes.Build<BossScoreWindow>("BossScoreWindow", w => {
 			w.myRoot = Scenes.Make("Root", w.transform);
 			w.myRoot.SetActive(false);
-			w.standardScoreLabel = Label("Standard", w.myRoot.transform);
-			w.finalScoreLabel = Label("Final", w.myRoot.transform);
-			w.bonusTitleLabel = new[] { Label("Title0", w.myRoot.transform), Label("Title1", w.myRoot.transform), Label("Title2", w.myRoot.transform) };
-			w.bonusRateLabel = new[] { Label("Rate0", w.myRoot.transform), Label("Rate1", w.myRoot.transform), Label("Rate2", w.myRoot.transform) };
+			w.standardScoreLabel = Scenes.Make<UILabel>("Standard", w.myRoot.transform);
+			w.finalScoreLabel = Scenes.Make<UILabel>("Final", w.myRoot.transform);
+			w.bonusTitleLabel = Many<UILabel>("Title", 3, w.myRoot.transform);
+			w.bonusRateLabel = Many<UILabel>("Rate", 3, w.myRoot.transform);
 		});
 		manager.eventSelectRoot.SetActive(false);
 		manager.allieSelectRoot.SetActive(true);
@@ -570,23 +530,7 @@ public class LevelTests : GameTest
 	public void ABossShowsTheDamageDoneAndAKilledBossIsNotFoughtAgain()
 	{
 		LoginToMenu();
-		Engine.RegisterScene("PveEventLevelSelect", () => Scenes.Build<PveEventManager>("PveEventManager", m => {
-			m.eventSelectRoot = Scenes.Make("EventSelect", m.transform);
-			m.allieSelectRoot = Scenes.Make("AllieSelect", m.transform);
-		}));
-		Application.LoadLevel("PveEventLevelSelect");
-		Engine.Step();
-		PveEventDisplayer displayer = Scenes.Build<PveEventDisplayer>("PveEventDisplayer", d => {
-			Transform t = d.transform;
-			d.nameLabel = Label("Name", t);
-			d.finderLabel = Label("Finder", t);
-			d.damageLabel = Label("Damage", t);
-			d.leftLabel = Label("Left", t);
-			d.costLabel = Label("Cost", t);
-			d.battleButtonSprite = Scenes.Make<UISprite>("Button", t);
-			d.battleTypeLabel = Label("Type", t);
-			d.addScoreLabel = Label("Score", t);
-		}, PveEventManager.singleTon.eventSelectRoot.transform);
+		PveEventDisplayer displayer = BossRow(BossScreen());
 		// Another player's boss this player already hit: two units, 8 of 20 hit points left.
 		CurPveEvent boss = new CurPveEvent();
 		boss.Inti("1002_1", new Hashtable { { "id", "boss_1" }, { "escape", "3600" }, { "unit", "3/10{n}5/10" },
@@ -610,48 +554,13 @@ public class LevelTests : GameTest
 		displayer.Inti(boss);
 		Assert.Equal(LocLang.GetLocString("Boss_CountScore"), displayer.addScoreLabel.text);
 		Assert.Equal(string.Empty, displayer.costLabel.text);
-		int starts = Requests(server, "instance/preprocess/");
+		int starts = RequestCount("instance/preprocess/");
 		displayer.gameObject.SendMessage("OnClickBut1");
 		Engine.Step();
 		Assert.Equal(boss.ReturnTime(), PopupManager.singleTon.curTextLabel.text);
 		TapPopupButton("OK");
 		Assert.True(PveEventManager.singleTon.eventSelectRoot.activeSelf);
 		Assert.NotSame(boss, GlobalOption.selectEvent);
-		Assert.Equal(starts, Requests(server, "instance/preprocess/"));
-	}
-
-	[Fact]
-	public void FriendsScreenShowsMyIdAndClosesAPlayersArmy()
-	{
-		EnsureSecondPlayer();
-		LoginToMenu();
-		GameServer.Player other = null;
-		foreach (GameServer.Player p in server.Players.Values) if (p.Uid != PlayerData.singleTon.playerId) other = p;
-		IdDisplayer id = Scenes.Build<IdDisplayer>("IdDisplayer", d => d.myTextMesh = Label("Id", d.transform));
-		Engine.Step();
-		Assert.Equal(LocLang.GetLocString("FriendsManager_myID") + PlayerData.singleTon.playerId.ToUpper(), id.myTextMesh.text);
-
-		StaticUIManager ui = Scenes.Build<StaticUIManager>("StaticUIManager", s => s.staticUiGroup = Scenes.Make("StaticUi", s.transform));
-		FriendUnitsDisplayer units = Scenes.Build<FriendUnitsDisplayer>("FriendUnitsDisplayer", d => {
-			d.container = Scenes.Make("Container", d.transform);
-			d.nameDisplayer = Scenes.Make<TextMesh>("Name", d.container.transform);
-			d.actionButton = Scenes.Make("ActionButton", d.container.transform);
-			d.actionButtonLabel = Label("Label", d.actionButton.transform);
-			d.unitPos = new Transform[0];
-			d.unitPowerBar = new BattlePowerMetor[0];
-			d.unitPoses = new FriendUnitPos[0];
-		});
-		FriendUnitsDisplayerClose close = Scenes.Make<FriendUnitsDisplayerClose>("CloseButton", units.container.transform);
-		Engine.Step();
-		FriendData fd = new FriendData();
-		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name } });
-		units.StartCoroutine(units.SetDisplay(true, fd));
-		Assert.True(RunUntil(() => units.actionButton.activeSelf && !ui.staticUiGroup.activeSelf));
-		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);
-		Assert.True(units.container.activeSelf);
-
-		Tap(close.gameObject);
-		Assert.True(RunUntil(() => !units.container.activeSelf && ui.staticUiGroup.activeSelf));
-		Assert.True(ui.uiDisplaying);
+		Assert.Equal(starts, RequestCount("instance/preprocess/"));
 	}
 }

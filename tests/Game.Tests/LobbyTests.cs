@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -6,14 +5,6 @@ using Xunit;
 public class LobbyTests : GameTest
 {
 	public LobbyTests(ServerFixture f) : base(f) { }
-
-	// Taps the button of the popup on screen whose name is buttonName.
-	static void TapPopupButton(string buttonName)
-	{
-		foreach (PopupButton button in PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<PopupButton>())
-			if (button.buttonName == buttonName) { Tap(button.gameObject); return; }
-		Assert.Fail("no popup button " + buttonName + " in: " + PopupText());
-	}
 
 	// An option button as the options window holds it: the component and its caption mesh.
 	static T Option<T>(string name, System.Action<T, TextMesh> join) where T : Component
@@ -42,8 +33,8 @@ public class LobbyTests : GameTest
 		Timer timer = Timer.singleTon;
 		int tries = timer.pvpRemainTime, gems = ServerPlayer().Gem, serverTries = ServerPlayer().PvpTries;
 		timer.StartCoroutine(timer.TryBuyingPvpCount());
-		Assert.True(RunUntil(() => PopupText() != null && PopupText().Contains("Add Battletimes")));
-		Assert.Contains("Add Battletimes " + timer.buyPvpGemCount, PopupText());
+		Assert.True(RunUntil(() => Scenes.PopupText() != null && Scenes.PopupText().Contains("Add Battletimes")));
+		Assert.Contains("Add Battletimes " + timer.buyPvpGemCount, Scenes.PopupText());
 		Assert.True(timer.buyPvpGemCount > 0);
 		TapPopupButton(LocLang.GetLocString("_Yes"));
 		Assert.True(RunUntil(() => ServerPlayer().PvpTries == serverTries + 1));
@@ -60,10 +51,10 @@ public class LobbyTests : GameTest
 		int tries = timer.pvpRemainTime;
 		PlayerData.singleTon.playerGem = 0;
 		timer.StartCoroutine(timer.TryBuyingPvpCount());
-		Assert.True(RunUntil(() => PopupText() != null && PopupText().Contains("Add Battletimes")));
+		Assert.True(RunUntil(() => Scenes.PopupText() != null && Scenes.PopupText().Contains("Add Battletimes")));
 		TapPopupButton(LocLang.GetLocString("_Yes"));
 		Engine.Run(5);
-		Assert.Contains(LocLang.GetLocString("Iap_GemLowInfo"), PopupText());
+		Assert.Contains(LocLang.GetLocString("Iap_GemLowInfo"), Scenes.PopupText());
 		Assert.Equal(tries, timer.pvpRemainTime);
 		Assert.Null(server.LastRequest("user/buy_pvp/"));
 	}
@@ -77,13 +68,13 @@ public class LobbyTests : GameTest
 		PlayerData.singleTon.PlayerWantToRefill();
 		PlayerData.singleTon.PopLowBadge();
 		Engine.Run(2);
-		Assert.Equal(LocLang.GetLocString("Iap_FuelFull") + " | " + LocLang.GetLocString("_Confirm"), PopupText());
+		Assert.Equal(LocLang.GetLocString("Iap_FuelFull") + " | " + LocLang.GetLocString("_Confirm"), Scenes.PopupText());
 		TapPopupButton("OK");
 		Engine.Run(2);
-		Assert.Contains(LocLang.GetLocString("Badge_Low"), PopupText());
+		Assert.Contains(LocLang.GetLocString("Badge_Low"), Scenes.PopupText());
 		TapPopupButton("OK");
 		Engine.Run(2);
-		Assert.Null(PopupText());
+		Assert.Null(Scenes.PopupText());
 	}
 
 	[Fact]

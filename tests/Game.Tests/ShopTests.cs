@@ -6,26 +6,21 @@ public class ShopTests : GameTest
 {
 	public ShopTests(ServerFixture f) : base(f) { }
 
-	static UILabel Label(string name, Transform parent)
-	{
-		return Scenes.Make<UILabel>(name, parent);
-	}
-
 	// The item box screen with one box (the item of key) that reports itself when shown.
 	static ItemUIManager OpenItemBox(string key)
 	{
 		ItemUIManager box = Scenes.Build<ItemUIManager>("ItemUIManager", m => {
 			m.firstGroupOfType = new[] { Scenes.Make<ItemDisplayerGroup>("Group0", m.transform) };
-			m.page = Label("Page", m.transform);
-			m.curCountLabel = Label("Count", m.transform);
-			m.myItemNameLabel = Label("Name", m.transform);
-			m.myItemInfoLabel = Label("Info", m.transform);
+			m.page = Scenes.Make<UILabel>("Page", m.transform);
+			m.curCountLabel = Scenes.Make<UILabel>("Count", m.transform);
+			m.myItemNameLabel = Scenes.Make<UILabel>("Name", m.transform);
+			m.myItemInfoLabel = Scenes.Make<UILabel>("Info", m.transform);
 			m.purchaseButton = Scenes.Make("BuyButton", m.transform);
 			m.showInfoButton = Scenes.Make("InfoButton", m.transform);
 			m.useButton = Scenes.Make("UseButton", m.transform);
 			m.useSupplies = Scenes.Make("UseSupplies", m.transform);
 			m.useSuppliesBGTexture = Scenes.Make<UITexture>("UseTexture", m.useSupplies.transform);
-			m.useSuppliesLabel = Label("UseLabel", m.useSupplies.transform);
+			m.useSuppliesLabel = Scenes.Make<UILabel>("UseLabel", m.useSupplies.transform);
 			m.useSupplies.SetActive(false);
 		});
 		Scenes.Make<ItemSelectedForItemBox>("Selected", box.transform);
@@ -33,7 +28,7 @@ public class ShopTests : GameTest
 			b.myKey = key;
 			b.autoReport = true;
 			b.myTexture = Scenes.Make<UITexture>("Texture", b.transform);
-			b.myLabel = Label("Label", b.transform);
+			b.myLabel = Scenes.Make<UILabel>("Label", b.transform);
 		}, box.firstGroupOfType[0].transform);
 		return box;
 	}
@@ -41,11 +36,6 @@ public class ShopTests : GameTest
 	static T Popup<T>() where T : Component
 	{
 		return PopupManager.IsDisplaying() ? PopupManager.singleTon.curDisPlayObj.GetComponent<T>() : null;
-	}
-
-	static void TapPopupButton(string method)
-	{
-		Tap(PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<PopupButton>().First(b => b.methodName == method).gameObject);
 	}
 
 	[Fact]
@@ -60,29 +50,19 @@ public class ShopTests : GameTest
 		Assert.True(RunUntil(() => server.LastRequest("storage/bought_info/") != null && item.todayCanbuy > 0));
 
 		box.gameObject.SendMessage("BuyItem");
-		Assert.True(RunUntil(() => Popup<PopupBuyItem>() != null), "buy window: " + PopupText());
-		TapPopupButton("Add");
-		TapPopupButton("Add");
+		Assert.True(RunUntil(() => Popup<PopupBuyItem>() != null), "buy window: " + Scenes.PopupText());
+		TapPopupButton("+");
+		TapPopupButton("+");
 		PopupBuyItem window = Popup<PopupBuyItem>();
 		Assert.EndsWith(" 15", window.totalPriceLabel.text);
 		int limit = item.todayCanbuy;
-		TapPopupButton("Confirm");
-		Assert.True(RunUntil(() => item.count == owned + 3), "bought: " + PopupText());
+		TapPopupButton(LocLang.GetLocString("_Confirm"));
+		Assert.True(RunUntil(() => item.count == owned + 3), "bought: " + Scenes.PopupText());
 
 		Assert.Equal("3", server.LastRequest("storage/buy/").Form["num"]);
 		Assert.Equal(gems - 15, ServerPlayer().Gem);
 		Assert.Equal(ServerPlayer().Gem, PlayerData.singleTon.playerGem);
 		Assert.Equal(limit - 3, item.todayCanbuy);
-	}
-
-	// The hidden icon template GenricIcon.IntiAnIcon clones.
-	static void IconTemplate()
-	{
-		Scenes.Build<GenricIcon>("GenricIcon", g => {
-			g.iconBG = Scenes.Make<UITexture>("BG", g.transform);
-			g.icon = Scenes.Make<UITexture>("Icon", g.transform);
-			g.info = Label("Info", g.transform);
-		});
 	}
 
 	// The medal shop screen: one row (a copy of the inactive row prefab) per goods of the config.
@@ -95,9 +75,9 @@ public class ShopTests : GameTest
 			m.itemPrefab = Scenes.Build<AmmItemDisplayer>("AmmItem", d => {
 				d.myTF = d.transform;
 				d.myIconAnchor = Scenes.Make("IconAnchor", d.transform).transform;
-				d.nameLabel = Label("Name", d.transform);
-				d.infoLabel1 = Label("Info1", d.transform);
-				d.infoLabel2 = Label("Info2", d.transform);
+				d.nameLabel = Scenes.Make<UILabel>("Name", d.transform);
+				d.infoLabel1 = Scenes.Make<UILabel>("Info1", d.transform);
+				d.infoLabel2 = Scenes.Make<UILabel>("Info2", d.transform);
 			}, m.transform);
 			m.itemPrefab.gameObject.SetActive(false);
 		});
@@ -124,7 +104,7 @@ public class ShopTests : GameTest
 		Assert.EndsWith(" 10", row.infoLabel2.text);
 
 		row.gameObject.SendMessage("GoGet");
-		Assert.True(RunUntil(() => row.myAmmItem.todayBrought == 1), "exchange: " + PopupText());
+		Assert.True(RunUntil(() => row.myAmmItem.todayBrought == 1), "exchange: " + Scenes.PopupText());
 		Engine.Step();
 		Assert.Equal("1", server.LastRequest("munitions/exchange/").Form["key"]);
 		Assert.Equal(15, ServerPlayer().Badge);
@@ -139,8 +119,8 @@ public class ShopTests : GameTest
 	{
 		IconTemplate();
 		Scenes.Build<ShouChongLibao>("ShouChongLibao", g => {
-			g.titleLabel = Label("Title", g.transform);
-			g.chongzhi = Label("Charge", g.transform);
+			g.titleLabel = Scenes.Make<UILabel>("Title", g.transform);
+			g.chongzhi = Scenes.Make<UILabel>("Charge", g.transform);
 			g.iconAnchor = new Transform[0];
 			g.icon = new GenricIcon[0];
 			g.myTF = Scenes.Make("Window", g.transform);
@@ -148,8 +128,8 @@ public class ShopTests : GameTest
 		Scenes.Build<NewPackage>("NewPackage", g => {
 			g.num = 1;
 			g.myKey = "GEM_300";
-			g.titleLabel = Label("Title", g.transform);
-			g.btnLabel = Label("Price", g.transform);
+			g.titleLabel = Scenes.Make<UILabel>("Title", g.transform);
+			g.btnLabel = Scenes.Make<UILabel>("Price", g.transform);
 			g.iconAnchor = new Transform[0];
 			g.icon = new GenricIcon[0];
 			g.iconinfoLabel = new UILabel[0];
@@ -163,11 +143,11 @@ public class ShopTests : GameTest
 				b.myTF = b.transform;
 				b.monthCardGroup = Scenes.Make("MonthCard", b.transform);
 				b.nomalIapGroup = Scenes.Make("Normal", b.transform);
-				b.gemAmountLabel = Label("Amount", b.transform);
-				b.gemPriceLabel = Label("Price", b.transform);
-				b.gemGiftInfoLabel = Label("GiftInfo", b.transform);
-				b.gemGiftLabel = Label("Gift", b.transform);
-				b.firstTimeLabel = Label("First", b.transform);
+				b.gemAmountLabel = Scenes.Make<UILabel>("Amount", b.transform);
+				b.gemPriceLabel = Scenes.Make<UILabel>("Price", b.transform);
+				b.gemGiftInfoLabel = Scenes.Make<UILabel>("GiftInfo", b.transform);
+				b.gemGiftLabel = Scenes.Make<UILabel>("Gift", b.transform);
+				b.firstTimeLabel = Scenes.Make<UILabel>("First", b.transform);
 				b.myIcon = Scenes.Make<UISprite>("Icon", b.transform);
 				b.myJianLabel = Scenes.Make<UISprite>("Jian", b.transform);
 				b.mymonth = Scenes.Make<UISprite>("Month", b.transform);
@@ -188,16 +168,16 @@ public class ShopTests : GameTest
 		LoginToMenu();
 		int gems = PlayerData.singleTon.playerGem;
 		IapManager store = OpenStoreScene();
-		Assert.True(RunUntil(() => NewPackage.singleTon.btnLabel.text.StartsWith("30 ")), "package: " + PopupText());
+		Assert.True(RunUntil(() => NewPackage.singleTon.btnLabel.text.StartsWith("30 ")), "package: " + Scenes.PopupText());
 
 		Tap(Scenes.Make<IapOpenButton>("IapOpenButton").gameObject);
-		Assert.True(RunUntil(() => store.myRoot.activeSelf), "store: " + PopupText());
+		Assert.True(RunUntil(() => store.myRoot.activeSelf), "store: " + Scenes.PopupText());
 		IapButton[] buttons = store.iapRoot.GetComponentsInChildren<IapButton>().Where(b => b.gameObject.activeSelf).ToArray();
 		Assert.Equal(new[] { "GEM_60", "GEM_300", "MONTHCARD" }, buttons.Select(b => b.myItem.myKey));
 		Assert.Equal("x60", buttons[0].gemAmountLabel.text);
 
 		Tap(buttons[0].gameObject);
-		Assert.True(RunUntil(() => UCGameSDKStandIn.payRequests.Count == 1), "order: " + PopupText());
+		Assert.True(RunUntil(() => UCGameSDKStandIn.payRequests.Count == 1), "order: " + Scenes.PopupText());
 		GameServer.Order order = server.Orders.Single(o => o.Uid == PlayerData.singleTon.playerId);
 		Assert.Equal("GEM_60", order.GoodsId);
 		Assert.Equal(order.Id, UCGameSDKStandIn.payRequests[0][4]);
@@ -209,7 +189,7 @@ public class ShopTests : GameTest
 
 		Assert.True(server.ConfirmPayment(order.Id));
 		UCGameSDKStandIn.CompletePayment(order.Id);
-		Assert.True(RunUntil(() => PlayerData.singleTon.playerGem == gems + 60), "paid: " + PopupText());
+		Assert.True(RunUntil(() => PlayerData.singleTon.playerGem == gems + 60), "paid: " + Scenes.PopupText());
 		Assert.False(NewPackage.singleTon.gameObject.activeSelf);
 	}
 
@@ -228,7 +208,7 @@ public class ShopTests : GameTest
 			m.buyItemRootTable = Scenes.Make<UITable>("LimitTable", m.buyItemPanel.transform);
 			m.buyItemRoot = m.buyItemRootTable.transform;
 			m.buyItemPrefab = Scenes.Make<LimitTimeBuildEquipButton>("LimitButton", m.transform);
-			m.buyItemPrefab.myLabel = Label("Cost", m.buyItemPrefab.transform);
+			m.buyItemPrefab.myLabel = Scenes.Make<UILabel>("Cost", m.buyItemPrefab.transform);
 			m.buyItemPrefab.iconBG = Scenes.Make<UITexture>("Picture", m.buyItemPrefab.transform);
 			m.buyItemPrefab.gameObject.SetActive(false);
 			m.oneCreatGroup = Scenes.Make("OneCreat", m.animationStaff[0].transform);
@@ -244,23 +224,10 @@ public class ShopTests : GameTest
 				c.iconGroup = Scenes.Make("IconGroup", c.transform);
 				c.didogroup = Scenes.Make("Box", c.transform);
 				c.iconAnchor = Scenes.Make("IconAnchor", c.iconGroup.transform).transform;
-				c.nameLabel = Label("Name", c.transform);
+				c.nameLabel = Scenes.Make<UILabel>("Name", c.transform);
 				c.flash = new GameObject[0];
 			}, m.oneCreatGroup.transform);
 		});
-	}
-
-	[Fact]
-	public void BlackMarketListsTheLimitedDrawsWithTheirDownloadedPictures()
-	{
-		LoginToMenu();
-		BlackMarketManager market = OpenBlackMarket();
-		Assert.True(RunUntil(() => market.buyItemRoot.gameObject.activeSelf), "limited draws: " + PopupText());
-		LimitTimeBuildEquipButton[] buttons = market.buyItemRoot.GetComponentsInChildren<LimitTimeBuildEquipButton>();
-		Assert.Equal(new[] { "LIMIT1_1", "LIMIT2_1" }, buttons.Select(b => b.myItem.myItem.myID).OrderBy(id => id));
-		Assert.All(buttons, b => Assert.Equal("30", b.myLabel.text));
-		Assert.All(buttons, b => Assert.True(b.iconBG.material.mainTexture && b.iconBG.material.mainTexture == b.myItem.myPic));
-		Assert.Null(PopupText());
 	}
 
 	[Fact]
@@ -270,12 +237,12 @@ public class ShopTests : GameTest
 		IconTemplate();
 		Scenes.Make<StaticUIManager>("StaticUIManager");
 		BlackMarketManager market = OpenBlackMarket();
-		Assert.True(RunUntil(() => market.buyItemRoot.gameObject.activeSelf), "limited draws: " + PopupText());
+		Assert.True(RunUntil(() => market.buyItemRoot.gameObject.activeSelf), "limited draws: " + Scenes.PopupText());
 		int money = PlayerData.singleTon.playerMoney, parts = PlayerData.singleTon.playerParts.Count;
 		BuildEqButton build = Scenes.Make<BuildEqButton>("BuildMoney1", market.UIStaff[0].transform);
 
 		Tap(build.gameObject);
-		Assert.True(RunUntil(() => market.animationStaff[0].activeSelf && market.youCanContinue == 0 && market.returnButton.activeSelf), "draw: " + PopupText());
+		Assert.True(RunUntil(() => market.animationStaff[0].activeSelf && market.youCanContinue == 0 && market.returnButton.activeSelf), "draw: " + Scenes.PopupText());
 		Assert.Equal("money", server.LastRequest("equip/draw/").Form["type"]);
 		Assert.Equal(money - BlackMarketManager.equipPrice[0], ServerPlayer().Money);
 		Assert.Equal(ServerPlayer().Money, PlayerData.singleTon.playerMoney);
@@ -295,7 +262,7 @@ public class ShopTests : GameTest
 		Assert.True(RunUntil(() => server.LastRequest("storage/bought_info/") != null));
 		Engine.Step();
 		box.gameObject.SendMessage("BuyItem");
-		Assert.True(RunUntil(() => server.LastRequest("storage/can_buy/") != null && PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind != "Asshole"), "ask: " + PopupText());
+		Assert.True(RunUntil(() => server.LastRequest("storage/can_buy/") != null && PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind != "Asshole"), "ask: " + Scenes.PopupText());
 		return box;
 	}
 
@@ -308,8 +275,8 @@ public class ShopTests : GameTest
 		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
 		int owned = item.count;
 		AskToBuyUpart();
-		TapPopupButton("ToMax");
-		TapPopupButton("Confirm");
+		TapPopupButton("Max");
+		TapPopupButton(LocLang.GetLocString("_Confirm"));
 		Assert.True(RunUntil(() => PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind == "Buttons"));
 		Assert.Equal("TestAddGem", PopupManager.singleTon.curCall.callBackMethod);
 		Engine.RunFor(2);
@@ -339,7 +306,7 @@ public class ShopTests : GameTest
 		AmmShopUIManager shop = OpenMedalShop();
 		AmmItemDisplayer row = MedalRow(shop, "1");
 		row.gameObject.SendMessage("GoGet");
-		Assert.True(RunUntil(() => server.LastRequest("munitions/exchange/") != null && PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind != "Asshole"), "refused: " + PopupText());
+		Assert.True(RunUntil(() => server.LastRequest("munitions/exchange/") != null && PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind != "Asshole"), "refused: " + Scenes.PopupText());
 		Assert.Equal(LocLang.GetLocString("Badge_Low"), PopupManager.singleTon.curCall.text);
 		Engine.RunFor(1);
 		Assert.Equal(0, row.myAmmItem.todayBrought);
@@ -348,7 +315,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void FreeGemDrawCostsNoGemsAndItsTimerThenCountsDown()
+	public void GachaListsTheLimitedDrawsWithTheirPicturesAndAFreeGemDrawCostsNoGems()
 	{
 		LoginToMenu();
 		IconTemplate();
@@ -359,13 +326,17 @@ public class ShopTests : GameTest
 		PlayerData.singleTon.playerLevel = 4;
 		BlackMarketManager market = OpenBlackMarket();
 		NewFreeGacha badge = Scenes.Build<NewFreeGacha>("NewFreeGacha", g => g.myRenderer = g.gameObject.AddComponent<MeshRenderer>());
-		Assert.True(RunUntil(() => market.buyItemRoot.gameObject.activeSelf), "limited draws: " + PopupText());
+		Assert.True(RunUntil(() => market.buyItemRoot.gameObject.activeSelf), "limited draws: " + Scenes.PopupText());
+		LimitTimeBuildEquipButton[] buttons = market.buyItemRoot.GetComponentsInChildren<LimitTimeBuildEquipButton>();
+		Assert.Equal(new[] { "LIMIT1_1", "LIMIT2_1" }, buttons.Select(b => b.myItem.myItem.myID).OrderBy(id => id));
+		Assert.All(buttons, b => Assert.Equal("30", b.myLabel.text));
+		Assert.All(buttons, b => Assert.True(b.iconBG.material.mainTexture && b.iconBG.material.mainTexture == b.myItem.myPic));
 		Assert.Equal(0, Timer.singleTon.freegacha[0]);
 		Assert.True(badge.myRenderer.enabled);
 		int parts = PlayerData.singleTon.playerParts.Count;
 
 		Tap(Scenes.Build<BuildEqButton>("BuildGem1", b => b.myIndex = 2, market.UIStaff[0].transform).gameObject);
-		Assert.True(RunUntil(() => PlayerData.singleTon.playerParts.Count == parts + 1), "free draw: " + PopupText());
+		Assert.True(RunUntil(() => PlayerData.singleTon.playerParts.Count == parts + 1), "free draw: " + Scenes.PopupText());
 		Assert.Equal("gem", server.LastRequest("equip/draw/").Form["type"]);
 		Assert.Equal(0, ServerPlayer().Gem);
 		Assert.Equal(0, PlayerData.singleTon.playerGem);

@@ -52,28 +52,6 @@ public class SocialTests : GameTest
 		});
 	}
 
-	static int otherPlayers;
-
-	// Another player the server knows, who plays on another device.
-	GameServer.Player OtherPlayer(string name)
-	{
-		GameServer.Player p = new GameServer.Player { Uid = "77" + (++otherPlayers).ToString("D4"), Name = name, Token = "other", Level = 3 };
-		server.Players[p.Uid] = p;
-		return p;
-	}
-
-	// Taps the button of the popup on screen that answers with this name.
-	static void AnswerPopup(string button)
-	{
-		PopupButton tap = System.Array.Find(PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<PopupButton>(), b => b.buttonName == button);
-		Tap(tap.gameObject);
-	}
-
-	static T Child<T>(Transform parent, string name) where T : Component
-	{
-		return Scenes.Make<T>(name, parent);
-	}
-
 	[Fact]
 	public void ChatLobbyPublicAndPrivateMessagesReachTheirAddressees()
 	{
@@ -122,7 +100,7 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void FriendsListShowsFriendsAndInvitersRemovesAFriendAndInvitesAnInviter()
+	public void FriendsListShowsFriendsAndInvitersRemovesAFriendAndInvitesAnInviterFromItsArmy()
 	{
 		LoginToMenu("Amy");
 		GameServer.Player amy = ServerPlayer();
@@ -132,17 +110,18 @@ public class SocialTests : GameTest
 		amy.FriendApplies.Add(cid.Uid);
 		cid.Tanks["0"] = new System.Collections.Generic.Dictionary<string, string> { ["c"] = cid.AddPart("TANK-T01").Id };
 
-		InviterDisplayer inviters = Scenes.Build<InviterDisplayer>("Inviters", d => d.myTextMesh = Child<UILabel>(d.transform, "Label"));
+		InviterDisplayer inviters = Scenes.Build<InviterDisplayer>("Inviters", d => d.myTextMesh = Scenes.Make<UILabel>("Label", d.transform));
+		IdDisplayer id = Scenes.Build<IdDisplayer>("IdDisplayer", d => d.myTextMesh = Scenes.Make<UILabel>("Id", d.transform));
 		FriendUIManager screen = Scenes.Build<FriendUIManager>("FriendUIManager", m => {
 			m.friendRoot = Scenes.Make("FriendRoot", m.transform).transform;
 			m.friendRootTable = m.friendRoot.gameObject.AddComponent<UITable>();
 			FriendRemoveDisplayer row = Scenes.Make<FriendRemoveDisplayer>("FriendRow", m.transform);
-			row.avatarSprite = Child<UISprite>(row.transform, "Avatar");
-			row.nameLabel = Child<UILabel>(row.transform, "Name");
-			row.infoLabel1 = Child<UILabel>(row.transform, "Info1");
-			row.infoLabel2 = Child<UILabel>(row.transform, "Info2");
-			row.infoLabel3 = Child<UILabel>(row.transform, "Info3");
-			row.lastLogicLabel = Child<UILabel>(row.transform, "LastLogin");
+			row.avatarSprite = Scenes.Make<UISprite>("Avatar", row.transform);
+			row.nameLabel = Scenes.Make<UILabel>("Name", row.transform);
+			row.infoLabel1 = Scenes.Make<UILabel>("Info1", row.transform);
+			row.infoLabel2 = Scenes.Make<UILabel>("Info2", row.transform);
+			row.infoLabel3 = Scenes.Make<UILabel>("Info3", row.transform);
+			row.lastLogicLabel = Scenes.Make<UILabel>("LastLogin", row.transform);
 			row.gameObject.SetActive(false);
 			m.friendPrefab = row;
 		});
@@ -153,6 +132,7 @@ public class SocialTests : GameTest
 		Engine.Step();
 		Assert.StartsWith("1", inviters.myTextMesh.text);
 		Assert.True(FriendManager.newFriendInvite);
+		Assert.Equal(LocLang.GetLocString("FriendsManager_myID") + amy.Uid.ToUpper(), id.myTextMesh.text);
 
 		// The row's remove button: the server drops the friendship both ways and the row goes.
 		bobRow.gameObject.SendMessage("OnClickBut2");
@@ -162,20 +142,25 @@ public class SocialTests : GameTest
 		Assert.DoesNotContain(amy.Uid, bob.Friends);
 		Assert.Empty(FriendManager.singleTon.friendList);
 
-		// The inviter's army panel offers a friend invite outside the friends scene; accepting makes both friends.
+		// The inviter's army panel, over the lobby's static UI, offers a friend invite outside the friends
+		// scene; accepting makes both friends, and its close button brings the static UI back.
+		StaticUIManager ui = Scenes.Build<StaticUIManager>("StaticUIManager", s => s.staticUiGroup = Scenes.Make("StaticUi", s.transform));
 		FriendUnitsDisplayer units = Scenes.Build<FriendUnitsDisplayer>("FriendUnitsDisplayer", d => {
 			d.container = Scenes.Make("Container", d.transform);
-			d.nameDisplayer = Child<TextMesh>(d.container.transform, "Name");
+			d.nameDisplayer = Scenes.Make<TextMesh>("Name", d.container.transform);
 			d.actionButton = Scenes.Make("ActionButton", d.container.transform);
-			d.actionButtonLabel = Child<UILabel>(d.actionButton.transform, "Label");
+			d.actionButtonLabel = Scenes.Make<UILabel>("Label", d.actionButton.transform);
 			d.unitPos = new Transform[0];
 			d.unitPowerBar = new BattlePowerMetor[0];
 			d.unitPoses = new FriendUnitPos[0];
 		});
+		FriendUnitsDisplayerClose close = Scenes.Make<FriendUnitsDisplayerClose>("CloseButton", units.container.transform);
+		Engine.Step();
 		FriendData cidData = FriendManager.singleTon.inviterList[0];
 		Assert.Equal("Cid", cidData.nickName);
-		units.StartCoroutine(units.Inti(cidData));
-		Assert.True(RunUntil(() => units.actionButton.activeSelf));
+		units.StartCoroutine(units.SetDisplay(true, cidData));
+		Assert.True(RunUntil(() => units.actionButton.activeSelf && !ui.staticUiGroup.activeSelf));
+		Assert.Equal(cid.Uid, server.LastRequest("friend/equip/").Form["fid"]);
 		Assert.True(cidData.bp > 0);
 		Assert.EndsWith(LocLang.GetLocString("yao_zdl") + cidData.bp, units.nameDisplayer.text);
 		Assert.Equal(LocLang.GetLocString("FriendUnitsDisplayer_Friends"), units.actionButtonLabel.text);
@@ -184,50 +169,32 @@ public class SocialTests : GameTest
 		Assert.Equal(cid.Uid, server.LastRequest("friend/invite/").Form["fid"]);
 		Assert.Contains(cid.Uid, amy.Friends);
 		Assert.Contains(amy.Uid, cid.Friends);
-	}
-
-	static Transform[] Points(Transform parent, string name, int count)
-	{
-		Transform[] points = new Transform[count];
-		for (int i = 0; i < count; i++) points[i] = Scenes.Make(name + i, parent).transform;
-		return points;
-	}
-
-	static GameObject[] Panels(Transform parent, string name, int count)
-	{
-		GameObject[] panels = new GameObject[count];
-		for (int i = 0; i < count; i++) panels[i] = Scenes.Make(name + i, parent);
-		return panels;
-	}
-
-	static UILabel[] Labels(Transform parent, string name, int count)
-	{
-		UILabel[] labels = new UILabel[count];
-		for (int i = 0; i < count; i++) labels[i] = Child<UILabel>(parent, name + i);
-		return labels;
+		Tap(close.gameObject);
+		Assert.True(RunUntil(() => !units.container.activeSelf && ui.staticUiGroup.activeSelf));
+		Assert.True(ui.uiDisplaying);
 	}
 
 	// The dart delivery scene: panels, labels, the convoy track, car models and the car button prefab.
 	static DartDeliveryManager BuildDartDelivery()
 	{
-		Scenes.Build<UnitMeshBG>("UnitMeshBG", bg => bg.meshBGName = Child<UISprite>(bg.transform, "Sprite"));
+		Scenes.Build<UnitMeshBG>("UnitMeshBG", bg => bg.meshBGName = Scenes.Make<UISprite>("Sprite", bg.transform));
 		return Scenes.Build<DartDeliveryManager>("DartDeliveryManager", m => {
 			Transform t = m.transform;
-			m.transportGroups = Panels(t, "Transport", 3);
-			m.assaultGroups = Panels(t, "Assault", 2);
+			m.transportGroups = Many("Transport", 3, t);
+			m.assaultGroups = Many("Assault", 2, t);
 			m.transportAnimGroup = Scenes.Make("TransportAnim", t);
 			m.transportAnimGroup.AddComponent<Animation>();
-			m.battleRank = Child<UILabel>(t, "BattleRank");
-			m.transportReward = Child<UILabel>(t, "Reward");
-			m.transportReward2 = Child<UILabel>(t, "Reward2");
-			m.surplusTransportTimes = Child<UILabel>(t, "TransportTimes");
-			m.surplusAssaultTimes = Child<UILabel>(t, "AssaultTimes");
-			m.tiShi = Child<UILabel>(t, "Hint");
-			m.goBtns = Panels(t, "Go", 2);
+			m.battleRank = Scenes.Make<UILabel>("BattleRank", t);
+			m.transportReward = Scenes.Make<UILabel>("Reward", t);
+			m.transportReward2 = Scenes.Make<UILabel>("Reward2", t);
+			m.surplusTransportTimes = Scenes.Make<UILabel>("TransportTimes", t);
+			m.surplusAssaultTimes = Scenes.Make<UILabel>("AssaultTimes", t);
+			m.tiShi = Scenes.Make<UILabel>("Hint", t);
+			m.goBtns = Many("Go", 2, t);
 			m.goBtns[1].SetActive(false);
 			m.meshBGAnchor = Scenes.Make("MeshBG", t).transform;
-			m.carPics = Points(t, "CarPic", 2);
-			m.carmodel = Points(t, "CarModel", 2);
+			m.carPics = Anchors("CarPic", 2, t);
+			m.carmodel = Anchors("CarModel", 2, t);
 			m.carPic2 = Scenes.Make("CarPic2", t).transform;
 			m.carAnchor = Scenes.Make("CarAnchor", t).transform;
 			m.transportTF = Scenes.Make("TransportTF", t).transform;
@@ -236,20 +203,19 @@ public class SocialTests : GameTest
 			m.tankStartPoint = Scenes.Make("TankStart", t).transform;
 			m.tankEndPoint = Scenes.Make("TankEnd", t).transform;
 			m.tankEndPoint.position = new Vector3(400, 0, 0);
-			m.progressBarPic = Child<UISprite>(t, "Progress");
-			m.snowFieldPic = Child<MeshRenderer>(t, "SnowField");
+			m.progressBarPic = Scenes.Make<UISprite>("Progress", t);
+			m.snowFieldPic = Scenes.Make<MeshRenderer>("SnowField", t);
 			m.snowFieldPic.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
-			m.touxiangPics = new UISprite[3];
-			for (int i = 0; i < 3; i++) m.touxiangPics[i] = Child<UISprite>(t, "Avatar" + i);
-			m.userInfos = Labels(t, "UserInfo", 9);
-			m.cheLiangInfo = Panels(t, "CarInfo", 1);
-			m.jieBiaoBtnGray = Panels(t, "RobGray", 1);
+			m.touxiangPics = Many<UISprite>("Avatar", 3, t);
+			m.userInfos = Many<UILabel>("UserInfo", 9, t);
+			m.cheLiangInfo = Many("CarInfo", 1, t);
+			m.jieBiaoBtnGray = Many("RobGray", 1, t);
 			m.carRoot = Scenes.Make("CarRoot", t).transform;
 			CarBtnPrefab car = Scenes.Make<CarBtnPrefab>("CarButton", t);
 			car.carPic = Scenes.Make("Pic", car.transform).transform;
 			car.carPics = m.carPics;
 			car.zhunXing = Scenes.Make("Aim", car.transform);
-			car.startPoint = Points(t, "CarStart", 3);
+			car.startPoint = Anchors("CarStart", 3, t);
 			car.endPoint = Scenes.Make("CarEnd", t).transform;
 			car.endPoint.position = new Vector3(0, 0, 50);
 			car.gameObject.SetActive(false);
@@ -277,14 +243,14 @@ public class SocialTests : GameTest
 		Assert.True(RunUntil(() => dart.transportGroups[1].activeSelf));
 		Assert.Equal(1, ServerPlayer().EscortTimes);
 		Assert.EndsWith(" 2", dart.surplusTransportTimes.text);
-		Assert.True(RunUntil(() => (PopupText() ?? string.Empty).Contains(" +2000"), 60));
+		Assert.True(RunUntil(() => (Scenes.PopupText() ?? string.Empty).Contains(" +2000"), 60));
 		Assert.Equal(money + 2000, ServerPlayer().Money);
 		Assert.Equal(money + 2000, PlayerData.singleTon.playerMoney);
 		Assert.Equal(400f, dart.tankPic.position.x, 3);
 
 		// OK on the award popup brings back the start panel.
-		AnswerPopup("OK");
-		Assert.True(RunUntil(() => PopupText() == null && dart.transportGroups[0].activeSelf));
+		TapPopupButton("OK");
+		Assert.True(RunUntil(() => Scenes.PopupText() == null && dart.transportGroups[0].activeSelf));
 
 		// The rob tab lets cars drive by; pressing Bob's car shows him as the target.
 		dart.SelectGroup(1);
@@ -308,13 +274,13 @@ public class SocialTests : GameTest
 			m.cantNormalGroup = Scenes.Make("CantTax", m.taxGroup.transform);
 			m.canWarGroup = Scenes.Make("CanWarTax", m.taxGroup.transform);
 			m.cantWarGroup = Scenes.Make("CantWarTax", m.taxGroup.transform);
-			m.taxMaxLabel1 = Child<UILabel>(t, "MaxMoney");
-			m.taxMaxLabel2 = Child<UILabel>(t, "MaxFuel");
-			m.taxCurLabel1 = Child<UILabel>(t, "CurMoney");
-			m.taxCurLabel2 = Child<UILabel>(t, "CurFuel");
-			m.warTaxLabel = Child<UILabel>(t, "WarTax");
-			m.warTaxTimeLabel = Child<UILabel>(t, "WarTaxTimes");
-			m.warTaxInfoLabel = Child<UILabel>(t, "WarTaxInfo");
+			m.taxMaxLabel1 = Scenes.Make<UILabel>("MaxMoney", t);
+			m.taxMaxLabel2 = Scenes.Make<UILabel>("MaxFuel", t);
+			m.taxCurLabel1 = Scenes.Make<UILabel>("CurMoney", t);
+			m.taxCurLabel2 = Scenes.Make<UILabel>("CurFuel", t);
+			m.warTaxLabel = Scenes.Make<UILabel>("WarTax", t);
+			m.warTaxTimeLabel = Scenes.Make<UILabel>("WarTaxTimes", t);
+			m.warTaxInfoLabel = Scenes.Make<UILabel>("WarTaxInfo", t);
 			m.taxButton = Scenes.Make("TaxButton", t);
 			m.warTaxButton = Scenes.Make("WarTaxButton", t);
 			m.taxAnim = Scenes.Make("TaxAnim", t);
@@ -357,22 +323,6 @@ public class SocialTests : GameTest
 		Assert.Equal("3", server.LastRequest("tollgate/force_tax/").Form["remain"]);
 	}
 
-	static SlaveDisplayer SlaveRowPrefab(Transform parent)
-	{
-		SlaveDisplayer row = Scenes.Make<SlaveDisplayer>("SlaveRow", parent);
-		row.avatarSprite = Child<UISprite>(row.transform, "Avatar");
-		row.nameLabel = Child<UILabel>(row.transform, "Name");
-		row.infoLabel1 = Child<UILabel>(row.transform, "Info1");
-		row.infoLabel2 = Child<UILabel>(row.transform, "Info2");
-		row.infoLabel3 = Child<UILabel>(row.transform, "Info3");
-		row.line2 = Scenes.Make("Line2", row.transform);
-		row.costLabel = Child<UILabel>(row.transform, "Cost");
-		row.attackLabel = Child<UILabel>(row.transform, "Attack");
-		row.btnGo = Child<BoxCollider>(row.transform, "Go");
-		row.gameObject.SetActive(false);
-		return row;
-	}
-
 	// The labour screen: three factories with grab and operate buttons, the list panel, and the
 	// capture target window.
 	static GrabSlaveManager BuildGrabSlave()
@@ -381,39 +331,39 @@ public class SocialTests : GameTest
 			m.qinLueWindow = Scenes.Make("QinLue", m.transform);
 			m.friendListWindow = Scenes.Make("FriendList", m.transform);
 			m.friendListWindow.SetActive(false);
-			m.PvpPanel = Child<UIPanel>(m.friendListWindow.transform, "Panel");
+			m.PvpPanel = Scenes.Make<UIPanel>("Panel", m.friendListWindow.transform);
 			m.PvpRoot = Scenes.Make("Root", m.PvpPanel.transform).transform;
 			m.PvpRootTable = m.PvpRoot.gameObject.AddComponent<UITable>();
 			friendListDisplayer row = Scenes.Make<friendListDisplayer>("TargetRow", m.transform);
-			row.avatarSprite = Child<UISprite>(row.transform, "Avatar");
-			row.nameLabel = Child<UILabel>(row.transform, "Name");
-			row.infoLabel1 = Child<UILabel>(row.transform, "Info1");
-			row.infoLabel2 = Child<UILabel>(row.transform, "Info2");
-			row.infoLabel3 = Child<UILabel>(row.transform, "Info3");
-			row.costLabel = Child<UILabel>(row.transform, "Cost");
-			row.attackLabel = Child<UILabel>(row.transform, "Attack");
+			row.avatarSprite = Scenes.Make<UISprite>("Avatar", row.transform);
+			row.nameLabel = Scenes.Make<UILabel>("Name", row.transform);
+			row.infoLabel1 = Scenes.Make<UILabel>("Info1", row.transform);
+			row.infoLabel2 = Scenes.Make<UILabel>("Info2", row.transform);
+			row.infoLabel3 = Scenes.Make<UILabel>("Info3", row.transform);
+			row.costLabel = Scenes.Make<UILabel>("Cost", row.transform);
+			row.attackLabel = Scenes.Make<UILabel>("Attack", row.transform);
 			row.gameObject.SetActive(false);
 			m.PvpPrefab = row;
 		});
 		return Scenes.Build<GrabSlaveManager>("GrabSlaveManager", m => {
 			Transform t = m.transform;
-			m.groupRoots = Panels(t, "Group", 3);
-			m.factoryLabels = Labels(m.groupRoots[0].transform, "Factory", 3);
+			m.groupRoots = Many("Group", 3, t);
+			m.factoryLabels = Many<UILabel>("Factory", 3, m.groupRoots[0].transform);
 			m.grabButtons = new GameObject[3];
 			m.operateButtons = new GameObject[3];
 			for (int i = 0; i < 3; i++) {
-				GrabSlaveOperate grab = Child<GrabSlaveOperate>(m.groupRoots[0].transform, "Grab" + i);
+				GrabSlaveOperate grab = Scenes.Make<GrabSlaveOperate>("Grab" + i, m.groupRoots[0].transform);
 				grab.btnType = ButtonType.GrabSlave;
 				grab.factoryIndex = i;
 				m.grabButtons[i] = grab.gameObject;
 				m.operateButtons[i] = Scenes.Make("Operate" + i, m.groupRoots[0].transform);
-				GrabSlaveOperate blackmail = Child<GrabSlaveOperate>(m.operateButtons[i].transform, "Blackmail");
+				GrabSlaveOperate blackmail = Scenes.Make<GrabSlaveOperate>("Blackmail", m.operateButtons[i].transform);
 				blackmail.btnType = ButtonType.BlackmailSlave;
 				blackmail.factoryIndex = i;
 			}
 			m.listRoot = Scenes.Make("ListRoot", t).transform;
 			m.listRootTable = m.listRoot.gameObject.AddComponent<UITable>();
-			m.helpPrefab = SlaveRowPrefab(t);
+			m.helpPrefab = SlaveRow(t);
 		});
 	}
 
@@ -484,19 +434,19 @@ public class SocialTests : GameTest
 			d.build = Scenes.Make("Build", t);
 			d.buJi = Scenes.Make("Supply", t);
 			foreach (System.Reflection.FieldInfo f in typeof(daTing).GetFields())
-				if (f.FieldType == typeof(UILabel)) f.SetValue(d, Child<UILabel>(t, f.Name));
+				if (f.FieldType == typeof(UILabel)) f.SetValue(d, Scenes.Make<UILabel>(f.Name, t));
 			for (int i = 0; i < 3; i++) {
 				d.bu_picture[i] = Scenes.Make("BuildButton" + i, d.build.transform);
 				d.bu_picture[i].AddComponent<BoxCollider>();
-				d.bu_font[i] = Child<UILabel>(d.bu_picture[i].transform, "Label");
+				d.bu_font[i] = Scenes.Make<UILabel>("Label", d.bu_picture[i].transform);
 			}
 			d.bj_buttonLingt = Scenes.Make("SupplyButton", d.buJi.transform);
 			d.bj_buttonHui = Scenes.Make("SupplyButtonGray", d.buJi.transform);
 			for (int tab = 1; tab <= 2; tab++) {
-				daTingSelectButtonClick b = Child<daTingSelectButtonClick>(t, "Tab" + tab);
+				daTingSelectButtonClick b = Scenes.Make<daTingSelectButtonClick>("Tab" + tab, t);
 				b.button = tab;
-				b.bgSelect = Child<UISprite>(b.transform, "Bg");
-				b.lable = Child<UILabel>(b.transform, "Label");
+				b.bgSelect = Scenes.Make<UISprite>("Bg", b.transform);
+				b.lable = Scenes.Make<UILabel>("Label", b.transform);
 			}
 		});
 	}
@@ -552,11 +502,11 @@ public class SocialTests : GameTest
 
 		chat.myInput.text = "you worse pilot";
 		chat.gameObject.SendMessage("Send");
-		Assert.Contains(LocLang.GetLocString("Chat_MessageIllegal"), PopupText());
+		Assert.Contains(LocLang.GetLocString("Chat_MessageIllegal"), Scenes.PopupText());
 		Assert.Equal("you worse pilot", chat.myInput.text);
 		Engine.Run(30);
 		Assert.Empty(SFSLobbyBinding.GetPublicMessages("TheLobby", 50));
-		AnswerPopup("OK");
+		TapPopupButton("OK");
 
 		chat.SelectGroup(2);
 		chat.nickNameInput.text = "Nobody";
@@ -572,8 +522,8 @@ public class SocialTests : GameTest
 		int requests = server.RequestLog.Count;
 		BuildTax();
 		Engine.Run(10);
-		Assert.NotNull(PopupText());
-		AnswerPopup("OK");
+		Assert.NotNull(Scenes.PopupText());
+		TapPopupButton("OK");
 		Engine.Run(10);
 
 		JoinGuild();
@@ -583,7 +533,7 @@ public class SocialTests : GameTest
 		Assert.True(gem < 200);
 		hall.gameObject.SendMessage("BuildValue", 3);
 		Engine.Run(10);
-		Assert.NotNull(PopupText());
+		Assert.NotNull(Scenes.PopupText());
 		Assert.DoesNotContain(server.RequestLog.GetRange(requests, server.RequestLog.Count - requests), r => r.Path == "tollgate/get_tax/" || r.Path == "guild/alms/");
 		Assert.Equal(gem, ServerPlayer().Gem);
 		Assert.Equal(0, PlayerUnionData.singleTon.playerUnionAlmsID);
@@ -596,7 +546,7 @@ public class SocialTests : GameTest
 		contralMap.style = style;
 		return Scenes.Build<contralMap>("ContralMap", m => {
 			Transform t = m.transform;
-			m.camera1 = Child<Camera>(t, "MapCamera");
+			m.camera1 = Scenes.Make<Camera>("MapCamera", t);
 			m.screenTargetObj = Scenes.Make("Target", t).transform;
 			m.cityObjs = new[] { Scenes.Make("c1", t), Scenes.Make("c2", t), Scenes.Make("c3", t) };
 			m.cityMessageObj = Scenes.Make("CityMessage", t).transform;
@@ -605,19 +555,19 @@ public class SocialTests : GameTest
 			m.drawObj = Scenes.Make("Draw", t);
 			m.citySummary = Scenes.Make("Summary", t).transform;
 			foreach (System.Reflection.FieldInfo f in typeof(contralMap).GetFields())
-				if (f.FieldType == typeof(UILabel)) f.SetValue(m, Child<UILabel>(t, f.Name));
-			m.citysLab = Labels(t, "Guild", 5);
-			m.citysLabValue = Labels(t, "GuildScore", 5);
-			m.usersLab = Labels(t, "User", 5);
-			m.usersLabValue = Labels(t, "UserScore", 5);
-			m.AninMess = Labels(t, "AnimLabel", 6);
+				if (f.FieldType == typeof(UILabel)) f.SetValue(m, Scenes.Make<UILabel>(f.Name, t));
+			m.citysLab = Many<UILabel>("Guild", 5, t);
+			m.citysLabValue = Many<UILabel>("GuildScore", 5, t);
+			m.usersLab = Many<UILabel>("User", 5, t);
+			m.usersLabValue = Many<UILabel>("UserScore", 5, t);
+			m.AninMess = Many<UILabel>("AnimLabel", 6, t);
 			m.aniObj = Scenes.Make("Ani", t);
 			m.animBj = Scenes.Make("AniBg", t);
-			m.zuo_avatarSprite = Child<UISprite>(t, "LeftAvatar");
-			m.you_avatarSprite = Child<UISprite>(t, "RightAvatar");
-			m.styleTexureL = Panels(t, "TabOff", 3);
-			m.styleTexure = Panels(t, "TabOn", 3);
-			m.styleWindow = Panels(t, "StyleWindow", 3);
+			m.zuo_avatarSprite = Scenes.Make<UISprite>("LeftAvatar", t);
+			m.you_avatarSprite = Scenes.Make<UISprite>("RightAvatar", t);
+			m.styleTexureL = Many("TabOff", 3, t);
+			m.styleTexure = Many("TabOn", 3, t);
+			m.styleWindow = Many("StyleWindow", 3, t);
 			m.sttack = Scenes.Make("Attack", t);
 			m.minWindowBg = Scenes.Make("MinWindowBg", t);
 		});
@@ -630,16 +580,13 @@ public class SocialTests : GameTest
 		JoinGuild().playerUnionName = "Iron Wolves";
 		initialCityMes hall = Scenes.Build<initialCityMes>("CityHall", h => {
 			h.cityStr = new[] { "c1", "c2", "c3" };
-			h.cityLabel = Labels(h.transform, "CityName", 3);
-			h.cityGongHui = Labels(h.transform, "CityHolder", 3);
-			h.cityPicObj = new UITexture[3];
-			for (int i = 0; i < 3; i++) {
-				h.cityPicObj[i] = Child<UITexture>(h.transform, "CityPic" + i);
-				h.cityPicObj[i].material = new Material(Shader.Find("Unlit/Texture"));
-			}
+			h.cityLabel = Many<UILabel>("CityName", 3, h.transform);
+			h.cityGongHui = Many<UILabel>("CityHolder", 3, h.transform);
+			h.cityPicObj = Many<UITexture>("CityPic", 3, h.transform);
+			foreach (UITexture pic in h.cityPicObj) pic.material = new Material(Shader.Find("Unlit/Texture"));
 			h.cityPic = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
 		});
-		Assert.True(RunUntil(() => hall.cityLabel[2].text != ""), "city hall: " + PopupText());
+		Assert.True(RunUntil(() => hall.cityLabel[2].text != ""), "city hall: " + Scenes.PopupText());
 		Assert.Equal(LocLang.GetLocString("CityName_c1"), hall.cityLabel[0].text);
 		Assert.Equal(LocLang.GetLocString("CityName_c3"), hall.cityLabel[2].text);
 		Assert.Equal("[ffff00]", hall.cityGongHui[1].text);
@@ -652,7 +599,7 @@ public class SocialTests : GameTest
 		Assert.True(map.cityWarWindow.activeSelf);
 		Assert.False(map.cityMesWindow.activeSelf);
 		map.gameObject.SendMessage("CitySelect", "c1");
-		Assert.True(RunUntil(() => map.cityLevel.text == "LV1" && map.usersLab[0].text == "Warlord"), "city: " + PopupText());
+		Assert.True(RunUntil(() => map.cityLevel.text == "LV1" && map.usersLab[0].text == "Warlord"), "city: " + Scenes.PopupText());
 		Assert.Equal("c1", server.LastRequest("city/refresh/").Form["cid"]);
 		Assert.Equal(LocLang.GetLocString("yao_chengShiWeiZhanLing"), map.gongHuiNameLable.text);
 		Assert.Equal("Jingzhou" + LocLang.GetLocString("yao_zhanlingJL"), map.cityMesShowLable_1.text);
@@ -660,15 +607,15 @@ public class SocialTests : GameTest
 		Assert.Equal(LocLang.GetLocString("yao_zhanLingMS4").Replace("{1}", "500"), map.cityMesShowLable_3.text);
 		Assert.True(map.sttack.activeSelf);
 
-		int refreshes = server.RequestLog.FindAll(r => r.Path == "city/refresh/").Count;
+		int refreshes = RequestCount("city/refresh/");
 		map.gameObject.SendMessage("refershOnClick");
 		Engine.Run(3);
-		Assert.Equal(refreshes, server.RequestLog.FindAll(r => r.Path == "city/refresh/").Count);
+		Assert.Equal(refreshes, RequestCount("city/refresh/"));
 		Engine.RunFor(2.5f);
 		map.gameObject.SendMessage("refershOnClick");
-		Assert.True(RunUntil(() => server.RequestLog.FindAll(r => r.Path == "city/refresh/").Count == refreshes + 1));
+		Assert.True(RunUntil(() => RequestCount("city/refresh/") == refreshes + 1));
 
-		selectStyle tab = Child<selectStyle>(map.transform, "Tab2");
+		selectStyle tab = Scenes.Make<selectStyle>("Tab2", map.transform);
 		tab.style = 2;
 		Tap(tab.gameObject);
 		Assert.True(map.styleWindow[2].activeSelf && map.styleTexure[2].activeSelf && !map.styleTexureL[2].activeSelf);

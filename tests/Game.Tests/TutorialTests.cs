@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -116,7 +115,7 @@ public class TutorialTests : GameTest
 		Assert.Same(turt, TurtManager.singleTon);
 		Assert.Equal("Idle", turt.GetCurProgress());
 		LocLang.singleTon.ImportDic(Texts, true);
-		int saves = server.RequestLog.Count(r => r.Path == "user/update/tutorial/");
+		int saves = RequestCount("user/update/tutorial/");
 
 		TurtPosReporter battle = Reporter("BattleButton", "First_Battle1", new Vector3(-3f, -2f, 0f));
 		Assert.True(RunUntil(() => TurtManager.displaying, 1f));
@@ -144,7 +143,7 @@ public class TutorialTests : GameTest
 		Assert.False(turt.myCamera.activeSelf);
 		Assert.Equal("First_Battle2", turt.GetCurProgress());
 		Assert.Equal(0, turt.myCamps[0].myProsses);
-		Assert.Equal(saves, server.RequestLog.Count(r => r.Path == "user/update/tutorial/"));
+		Assert.Equal(saves, RequestCount("user/update/tutorial/"));
 
 		TurtPosReporter go = Reporter("GoButton", "First_Battle2", new Vector3(3f, 2f, 0f));
 		Assert.True(RunUntil(() => turt.curTurtReporter == go && turt.arrow.activeSelf, 1f));
@@ -160,7 +159,7 @@ public class TutorialTests : GameTest
 		Assert.Null(turt.curTurtCamp);
 		Assert.Equal(2, turt.myCamps[0].myProsses);
 		Assert.True(RunUntil(() => ServerPlayer().Tutorial == "First_Battle,", 5f));
-		Assert.Equal(saves + 1, server.RequestLog.Count(r => r.Path == "user/update/tutorial/"));
+		Assert.Equal(saves + 1, RequestCount("user/update/tutorial/"));
 		Assert.False(RunUntil(() => turt.myCamera.activeSelf, 0.5f));
 	}
 
@@ -170,7 +169,7 @@ public class TutorialTests : GameTest
 		TurtManager turt = BuildTutorial();
 		LoginToMenu();
 		LocLang.singleTon.ImportDic(Texts, true);
-		int saves = server.RequestLog.Count(r => r.Path == "user/update/tutorial/");
+		int saves = RequestCount("user/update/tutorial/");
 		TurtPosReporter later = Reporter("GoButton", "First_Battle2", new Vector3(3f, 2f, 0f));
 		Reporter("LevelButton", "Second_Battle1", new Vector3(1f, 1f, 0f));
 		Assert.False(RunUntil(() => TurtManager.displaying, 0.5f));
@@ -190,6 +189,6 @@ public class TutorialTests : GameTest
 		battle.enabled = true;
 		Assert.True(RunUntil(() => TurtManager.displaying && turt.curTurtReporter == battle, 1f));
 		Assert.Equal(0, turt.curLessonBullShitIndex);
-		Assert.Equal(saves, server.RequestLog.Count(r => r.Path == "user/update/tutorial/"));
+		Assert.Equal(saves, RequestCount("user/update/tutorial/"));
 	}
 }
