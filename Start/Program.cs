@@ -1,6 +1,8 @@
 // The host program: starts the engine stand-in, points the game at the server stand-in, loads the
-// game's first scene, taps the start button as NGUI does and prints what the screens show.
+// game's first scene, taps the start button as NGUI does, prints what the screens show, then takes
+// the player's actions from standard input.
 using System;
+using System.IO;
 using UnityEngine;
 
 public static class Program
@@ -40,6 +42,60 @@ public static class Program
 		if (name) Console.WriteLine("lobby name label: " + name.GetComponent<PlayerNameDisplayer>().myLabel.text);
 		Engine.RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby"), 10f);
 		Console.WriteLine("chat: " + (SFSLobbyBinding.IsJoinedRoom("TheLobby") ? "joined TheLobby" : "not connected"));
-		return Application.loadedLevelName == "Menu" ? 0 : 1;
+		if (Application.loadedLevelName != "Menu") return 1;
+		return Play(Console.In);
+	}
+
+	// The player's actions, one a line, until the input ends: tap NAME, type NAME TEXT, wait
+	// SECONDS, show, load SCENE. After each, frames run until the loader is idle; then the scene
+	// and the popup on screen are printed.
+	static int Play(TextReader input)
+	{
+		string line;
+		while ((line = input.ReadLine()) != null) {
+			string[] words = line.Trim().Split(new[] { ' ' }, 3);
+			if (words[0].Length == 0) continue;
+			try {
+				Act(words);
+			} catch (Exception e) {
+				Console.WriteLine("error: " + e);
+				return 1;
+			}
+			Engine.Run(1);
+			Engine.RunUntil(() => !ApplicationLoader.loading && !Engine.Busy, 30f);
+			Console.WriteLine("scene: " + Application.loadedLevelName);
+			if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
+		}
+		return string.IsNullOrEmpty(Application.loadedLevelName) ? 1 : 0;
+	}
+
+	static void Act(string[] words)
+	{
+		string arg = words.Length > 1 ? words[1] : "";
+		GameObject go = arg.Length > 0 ? GameObject.Find(arg) : null;
+		switch (words[0]) {
+		case "tap":
+			if (go) UICamera.Tap(go); else Console.WriteLine("no " + arg);
+			break;
+		case "type":
+			UIInput field = go ? go.GetComponent<UIInput>() : null;
+			if (field) field.text = words.Length > 2 ? words[2] : ""; else Console.WriteLine("no " + arg);
+			break;
+		case "wait":
+			Engine.RunFor(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+			break;
+		case "show":
+			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
+				Console.WriteLine(label.name + ": " + label.text);
+			foreach (TextMesh mesh in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
+				Console.WriteLine(mesh.name + ": " + mesh.text);
+			break;
+		case "load":
+			ApplicationLoader.singleTon.StartCoroutine(ApplicationLoader.singleTon.LoadLevel(arg));
+			break;
+		default:
+			Console.WriteLine("unknown action: " + words[0]);
+			break;
+		}
 	}
 }

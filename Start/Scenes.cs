@@ -5,7 +5,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public const string DefaultServer = "http://127.0.0.1:37002/";
 
@@ -29,6 +29,17 @@ public static class Scenes
 		Engine.RegisterScene("Menu", Menu);
 		Engine.RegisterScene("MainGame", MainGame);
 		Engine.RegisterScene("BattleScene1", BattleScene);
+		Engine.RegisterScene("LevelSelect", LevelSelect);
+		Engine.RegisterScene("Elite", Elite);
+		Engine.RegisterScene("PartManagement", PartManagement);
+		Engine.RegisterScene("UnitAssembly", UnitAssembly);
+		Engine.RegisterScene("EquipMarket", EquipMarket);
+		Engine.RegisterScene("MysShop", MysShop);
+		Engine.RegisterScene("AmmShop", AmmShop);
+		Engine.RegisterScene("DuoBao", DuoBao);
+		Engine.RegisterScene("CutScene", CutScene);
+		Engine.RegisterScene("FakeMainGame", FakeMainGame);
+		Engine.RegisterScene("Test", Test);
 	}
 
 	public static GameObject Make(string name, Transform parent = null)
@@ -63,6 +74,56 @@ public static class Scenes
 		T component = go.AddComponent<T>();
 		fill(component);
 		return component;
+	}
+
+	// The hidden icon template GenricIcon.IntiAnIcon clones, as the screens with icons hold it.
+	public static void IconTemplate()
+	{
+		if (GenricIcon.singleTon) return;
+		Build<GenricIcon>("GenricIcon", g => {
+			g.iconBG = Make<UITexture>("BG", g.transform);
+			g.icon = Make<UITexture>("Icon", g.transform);
+			g.info = Make<UILabel>("Info", g.transform);
+			g.gameObject.AddComponent<BoxCollider>();
+		});
+	}
+
+	// A row of scene objects name0, name1, ... under parent, as arrays of a screen's fields.
+	public static GameObject[] Many(string name, int count, Transform parent)
+	{
+		GameObject[] objects = new GameObject[count];
+		for (int i = 0; i < count; i++) objects[i] = Make(name + i, parent);
+		return objects;
+	}
+
+	public static T[] Many<T>(string name, int count, Transform parent) where T : Component
+	{
+		T[] components = new T[count];
+		for (int i = 0; i < count; i++) components[i] = Make<T>(name + i, parent);
+		return components;
+	}
+
+	public static Transform[] Anchors(string name, int count, Transform parent)
+	{
+		Transform[] anchors = new Transform[count];
+		for (int i = 0; i < count; i++) anchors[i] = Make(name + i, parent).transform;
+		return anchors;
+	}
+
+	// A player row of the labour screens (a prefab: inactive, filled).
+	public static SlaveDisplayer SlaveRow(Transform parent)
+	{
+		return Prefab<SlaveDisplayer>("SlaveRow", parent, row => {
+			row.avatarSprite = Make<UISprite>("Avatar", row.transform);
+			row.nameLabel = Make<UILabel>("Name", row.transform);
+			row.infoLabel1 = Make<UILabel>("Info1", row.transform);
+			row.infoLabel2 = Make<UILabel>("Info2", row.transform);
+			row.infoLabel3 = Make<UILabel>("Info3", row.transform);
+			row.line2 = Make("Line2", row.transform);
+			row.costLabel = Make<UILabel>("Cost", row.transform);
+			row.attackLabel = Make<UILabel>("Attack", row.transform);
+			row.btnGo = Make<BoxCollider>("Go", row.transform);
+		});
 	}
 
 	static void Opening()
@@ -214,162 +275,11 @@ public static class Scenes
 		return string.Join(" | ", texts);
 	}
 
-	static void Menu()
-	{
-		// The chat listener is kept across scenes once the lobby has made it.
-		if (!GameObject.Find("SFSLobbyEventListener")) Make<SFSLobbyEventListener>("SFSLobbyEventListener");
-		Build<PlayerNameDisplayer>("PlayerName", d => d.myLabel = Make<UILabel>("Label", d.transform));
-		Build<PlayerIdDisplayer>("PlayerId", d => d.myLabel = Make<UILabel>("Label", d.transform));
-	}
-
 	// A scene object that is inactive, as a prefab the scene points at, or a part shown later.
 	static GameObject Off(string name, Transform parent = null)
 	{
 		GameObject go = Make(name, parent);
 		go.SetActive(false);
 		return go;
-	}
-
-	// One side of the battle with its empty unit slots.
-	static Player Side(string name, Transform parent, int slots)
-	{
-		return Build<Player>(name, p => {
-			p.myUnits = new UnitData[slots];
-			for (int i = 0; i < slots; i++) p.myUnits[i] = new UnitData();
-		}, parent);
-	}
-
-	// A side's nine formation slots, three rows of three, facing the other side.
-	static Transform[] Slots(string name, Transform parent, float z)
-	{
-		Transform[] poses = new Transform[9];
-		for (int i = 0; i < poses.Length; i++) {
-			poses[i] = Make(name + i, parent).transform;
-			poses[i].position = new Vector3((i % 3 - 1) * 4f, 0, z + (i / 3) * (z > 0 ? 3f : -3f));
-			poses[i].rotation = Quaternion.LookRotation(new Vector3(0, 0, z > 0 ? -1 : 1));
-		}
-		return poses;
-	}
-
-	// The battle: the battle core, both sides' formation slots, the arrange-phase UI, the result
-	// screen and the prefabs the battle instantiates (inactive, as prefabs are); and the assets
-	// the units load from Resources.
-	static void MainGame()
-	{
-		BattlePrefabs();
-		Transform root = Make("MainGameRoot").transform;
-		Camera cam = Make<Camera>("MainCamera", root);
-		cam.transform.position = new Vector3(0, 30, -30);
-		cam.transform.forward = new Vector3(0, -1, 1);
-		Make<DamageManager>("DamageManager", root);
-		Build<PatManager>("PatManager", p => {
-			p.datas = new PatData[0];
-			p.mainCam = cam;
-			GameObject hole = Off("Hole", p.transform);
-			hole.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Decal"));
-			p.holePrefab = hole.AddComponent<SimpleTerrainDecal>();
-			p.holePrefab.myTF = hole.transform;
-			p.holePrefab.myMF = hole.AddComponent<MeshFilter>();
-			p.holePrefab.myMF.mesh = new Mesh();
-			GameObject fire = Off("TankFire", p.transform);
-			p.tankFirePrefab = fire.AddComponent<TankFire>();
-			p.tankFirePrefab.myTF = fire.transform;
-			p.tankFirePrefab.fireEmitter = Make<ParticleSystem>("Fire", fire.transform);
-			p.tankFirePrefab.smokeEmitter = Make<ParticleSystem>("Smoke", fire.transform);
-		}, root);
-		Build<BulletManager>("BulletManager", b => b.patDatas = new PatData[0], root);
-		Make<NGUIFixer>("NGUIFixer", root).es = Make<UnityEngine.EventSystems.EventSystem>("EventSystem", root);
-		Build<CameraToPosition>("CameraToPosition", c => {
-			c.camTF = cam.transform;
-			c.camPoses = new Transform[] { Make("ArrangeView", root).transform, Make("BattleView", root).transform };
-		}, root);
-		Build<MainGameManager>("MainGameManager", m => {
-			m.playerBehavior = Make<PlayerBehavior>("PlayerBehavior", m.transform);
-			m.enemyBehavior = Make<PlayerBehavior>("EnemyBehavior", m.transform);
-			m.playerUnitPoses = Slots("PlayerPos", m.transform, -6f);
-			m.enemyUnitPoses = Slots("EnemyPos", m.transform, 6f);
-			m.playerUnitCheckLayer = 1 << LayerMask.NameToLayer("EnemyUnit");
-			m.enemyUnitCheckLayer = 1 << LayerMask.NameToLayer("PlayerUnit");
-			m.neutralUnitCheckLayer = m.playerUnitCheckLayer | m.enemyUnitCheckLayer;
-			LifeBar3D bar = Make<LifeBar3D>("LifeBar", m.transform);
-			bar.myTF = bar.transform;
-			bar.mainCamera = cam.transform;
-			bar.barTF = Make("Bar", bar.myTF).transform;
-			bar.bgImage = Make<Image>("Bg", bar.barTF);
-			bar.barImage = Make<Image>("Fill", bar.barTF);
-			bar.reloadingBarImage = Make<Image>("Reload", bar.barTF);
-			bar.damageTextPos = Make("TextPos", bar.barTF).transform;
-			bar.gameObject.SetActive(false);
-			m.lifeBarPrefab = bar;
-			DamageText3D text = Make<DamageText3D>("DamageText", m.transform);
-			text.myTF = text.transform;
-			text.mainCamera = cam.transform;
-			text.text = Make<Text>("Text", text.myTF);
-			text.gameObject.SetActive(false);
-			m.damageTextPrefab = text;
-		}, root);
-		Build<BattleResultManager>("BattleResultManager", r => {
-			r.winAnim = Off("WinAnim", r.transform);
-			r.loseAnim = Off("LoseAnim", r.transform);
-			r.bossAni = Off("BossAni", r.transform);
-		}, root);
-		Build<GameManager>("GameManager", g => {
-			g.manager3d = MainGameManager.singleTon;
-			g.skipLabel = Make<UILabel>("SkipLabel", g.transform);
-			g.nguiCamera = Make<UICamera>("UICamera", g.transform);
-			g.player = Side("Player", g.transform, 9);
-			g.player.playerSide = true;
-			g.enemy = Side("Enemy", g.transform, 9);
-			g.allie = Side("Allie", g.transform, 1);
-			g.enemyUnitPosArray = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
-			g.arrangePhase = true;
-			g.toBattleButton = Make("ToBattleButton", g.transform);
-			g.returnButton = Make("ReturnButton", g.transform);
-			g.helpButton = Make("HelpButton", g.transform);
-			g.stgButton = Build<MainGameStgButton>("StgButton", s => s.myLabel = Make<UILabel>("Label", s.transform), g.transform).gameObject;
-			g.skipButton = Off("SkipButton", g.transform);
-			g.skipMask = Off("SkipMask", g.transform);
-			g.animators = new GameObject[] { Off("GoAnim", g.transform), Off("FightAnim", g.transform), Off("HeroAnim", g.transform) };
-			BattlePowerMetor metor = Make<BattlePowerMetor>("BattlePowerMetor", g.transform);
-			metor.myTF = metor.transform;
-			metor.aBar = Make<UIFilledSprite>("ABar", metor.myTF);
-			metor.dBar = Make<UIFilledSprite>("DBar", metor.myTF);
-			metor.colorArray = new Color[] { Color.gray, Color.white, Color.green, Color.blue, new Color(0, 1, 1, 1), Color.yellow, Color.red };
-			metor.gameObject.SetActive(false);
-			g.battlePowerMetorPrefab = metor;
-		}, root);
-	}
-
-	// The assets (active, as assets are) the units load from Resources: the nav agent each ground
-	// unit steers by, per chassis its model, and per vehicle type (the chassis key's prefix) the
-	// shell its turret fires.
-	static void BattlePrefabs()
-	{
-		GameObject nav = Make("EmptyNav");
-		nav.AddComponent<NavMeshAgent>();
-		nav.AddComponent<NavMeshObstacle>();
-		Engine.RegisterResource("Main/EmptyNav", nav);
-		foreach (string chassis in LevelManager.singleTon.unitPrefabData.Keys) {
-			GameObject model = Make("Model_" + chassis);
-			BoxCollider hull = model.AddComponent<BoxCollider>();
-			hull.center = new Vector3(0, 1, 0);
-			hull.size = new Vector3(3, 2, 5);
-			Engine.RegisterResource("Equip/Model3d/" + chassis, model);
-			string unitType = chassis.Split('-')[0];
-			GameObject shell = Make("Shell_" + unitType);
-			Bullet bullet = shell.AddComponent<Bullet>();
-			bullet.myTF = shell.transform;
-			bullet.notSolid = true;
-			bullet.flySpeed = 60;
-			bullet.patType = -1;
-			Engine.RegisterResource("Main/Bullet/" + unitType, shell);
-		}
-	}
-
-	// The battle map, loaded additively by GameManager: its root with the level's anchors.
-	static void BattleScene()
-	{
-		Build<GameAnchor>("BattleMap", a => a.anchors = new Transform[] { Make("Anchor0", a.transform).transform });
-		Make<Terrain>("Terrain");
 	}
 }

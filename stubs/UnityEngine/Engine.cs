@@ -62,6 +62,17 @@ namespace UnityEngine
 			if (!sceneOrder.Contains(name)) sceneOrder.Add(name);
 		}
 
+		// True while a scene load waits for the end of the frame or a WWW request is running.
+		public static bool Busy
+		{
+			get
+			{
+				int pending = pendingLoads.Count;
+				CountPendingDownloads(ref pending);
+				return pending > 0;
+			}
+		}
+
 		public static void Run(int frames)
 		{
 			for (int i = 0; i < frames && !quit; i++)

@@ -188,11 +188,18 @@ namespace UnityEngine
 
 		// ---- find ----
 
-		// The first active scene object with that name.
+		// The first active scene object with that name, or with that path of names (Parent/Child).
 		public static GameObject Find(string name)
 		{
+			string[] path = name.TrimStart('/').Split('/');
 			foreach (GameObject go in Engine.LiveSceneObjects())
-				if (go.name == name && go.activeInHierarchy) return go;
+			{
+				if (!go.activeInHierarchy) continue;
+				Transform t = go.transform;
+				int i = path.Length - 1;
+				while (i >= 0 && t != null && t.name == path[i]) { t = t.parent; i--; }
+				if (i < 0 && (!name.StartsWith("/") || t == null)) return go;
+			}
 			return null;
 		}
 	}

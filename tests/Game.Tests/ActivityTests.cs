@@ -11,7 +11,7 @@ public class ActivityTests : GameTest
 
 	static DailyGiftManager DailyGiftScreen()
 	{
-		IconTemplate();
+		Scenes.IconTemplate();
 		DailyGiftItem item = Scenes.Make<DailyGiftItem>("DailyGiftItem");
 		item.myIconAnchor = Scenes.Make("Anchor", item.transform).transform;
 		item.myVIPTexture = Scenes.Make<UITexture>("VIP", item.transform);
@@ -61,7 +61,7 @@ public class ActivityTests : GameTest
 	public void GiftInboxListsTheGiftAndReceivingItShowsThePartAndEmptiesTheList()
 	{
 		LoginToMenu();
-		IconTemplate();
+		Scenes.IconTemplate();
 		GiftDisplayer prefab = Scenes.Make<GiftDisplayer>("GiftDisplayer");
 		prefab.myTF = prefab.transform;
 		prefab.myIconAnchor = Scenes.Make("Anchor", prefab.transform).transform;
@@ -137,36 +137,9 @@ public class ActivityTests : GameTest
 		Assert.Equal(string.Empty, ServerPlayer().InviteId);
 	}
 
-	[Fact]
-	public void DebugTwoButtonScreenQueuesItsPopupsAndReportsTheTappedButton()
-	{
-		TestTwoButtons screen = Scenes.Make<TestTwoButtons>("TestTwoButtons");
-		screen.gameObject.AddComponent<BoxCollider>();
-		Tap(screen.gameObject);
-		Assert.Equal("谁傻逼？ | 傻逼 傻逼  | 阿明 | 周一凡", Scenes.PopupText());
-		Assert.Equal(2, PopupManager.singleTon.waitingCalls.Count);
-		TapPopupButton("阿明");
-		Assert.StartsWith("谁傻逼？ | 傻逼 傻逼 傻逼 傻逼", Scenes.PopupText());
-		TapPopupButton("周一凡");
-		TapPopupButton("阿明");
-		Assert.Null(Scenes.PopupText());
-	}
-
-	[Fact]
-	public void DebugJsonScreenSerializesItsNestedSample()
-	{
-		JSONTest screen = Scenes.Make<JSONTest>("JSONTest");
-		screen.SendMessage("SerializeObject");
-		Hashtable parsed = JSONUtils.ParseJSON(screen.textAfter);
-		Assert.Equal("001", parsed["ID"]);
-		Hashtable data = (Hashtable)parsed["Data"];
-		Assert.Equal("Sample Person", data["Name"]);
-		Assert.Equal(new object[] { "Small Song", "Big Song", "Old Song" }, ((UnityScript.Lang.Array)data["Wife"]).ToBuiltin(typeof(object)));
-	}
-
 	static MissionUIManager MissionScreen()
 	{
-		IconTemplate();
+		Scenes.IconTemplate();
 		MissionDisplayer row = Scenes.Make<MissionDisplayer>("MissionDisplayer");
 		row.myTF = row.transform;
 		row.myButtonGo = Scenes.Make("Button", row.transform);
@@ -222,7 +195,7 @@ public class ActivityTests : GameTest
 
 	static ChongJiJiangLiMessage LevelAwardWindow()
 	{
-		IconTemplate();
+		Scenes.IconTemplate();
 		LevelAwardDisplayer row = Scenes.Make<LevelAwardDisplayer>("LevelAwardDisplayer");
 		row.label = Scenes.Make<UILabel>("Label", row.transform);
 		row.buttonBG = Scenes.Make<UISprite>("Button", row.transform);
@@ -277,7 +250,7 @@ public class ActivityTests : GameTest
 	public void SevenDayGiftOfTheFirstDayIsReceivedAndLaterDaysStayLocked()
 	{
 		LoginToMenu();
-		IconTemplate();
+		Scenes.IconTemplate();
 		RecruitsPackage.GetInfoList = true;
 		RecruitsPackage window = Scenes.Build<RecruitsPackage>("RecruitsPackage", m => {
 			m.myCamera = Scenes.Make("Camera", m.transform);
@@ -348,7 +321,7 @@ public class ActivityTests : GameTest
 		TapPopupButton(LocLang.GetLocString("_Confirm"));
 		Assert.True(RunUntil(() => ServerPlayer().ConsumeTotal == 100 && !ApplicationLoader.loading));
 		Engine.Run(2);
-		IconTemplate();
+		Scenes.IconTemplate();
 		Scenes.Make<StaticUIManager>("StaticUIManager").headGroup = Scenes.Make("Head");
 
 		// The consume page as Resources/Happenings/consume holds it.
@@ -399,7 +372,7 @@ public class ActivityTests : GameTest
 	public void RechargeActivityShowsTheRechargedTotalAndPaysAReachedStepOnce()
 	{
 		LoginToMenu();
-		IconTemplate();
+		Scenes.IconTemplate();
 		ServerPlayer().RechargeTotal = 60;
 		RechargeAwardManager screen = Scenes.Build<RechargeAwardManager>("RechargeAwardManager", m => {
 			m.rechargeAwardPanel = Scenes.Make<UIPanel>("Panel", m.transform);

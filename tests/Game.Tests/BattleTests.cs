@@ -206,7 +206,7 @@ public class BattleTests : GameTest
 		me.Tanks["1"] = new Dictionary<string, string> { { "c", me.AddPart("TANK-T01").Id }, { "1", me.AddPart("TANK-G01").Id } };
 		LogInAgain();
 		Assert.Equal(2, PlayerData.singleTon.playerUnits.Count(u => u.isValid));
-		SlaveDisplayer row = SlaveRow(null);
+		SlaveDisplayer row = Scenes.SlaveRow(null);
 		row.gameObject.SetActive(true);
 		FriendData fd = new FriendData();
 		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name }, { "level", "1" }, { "role", "0" } });

@@ -50,19 +50,19 @@ public class EquipmentTests : GameTest
 			Transform t = s.transform;
 			s.myRoot = Scenes.Make("Root", t);
 			s.myCamera = Scenes.Make<Camera>("Camera", t);
-			s.background = Many("Background", 2, t);
-			s.RootGroups = Many("RootGroup", 5, t);
+			s.background = Scenes.Many("Background", 2, t);
+			s.RootGroups = Scenes.Many("RootGroup", 5, t);
 			s.upgradeDisassemblePanel = Scenes.Make<UIPanel>("DisassemblePanel", t);
 			s.upgradeResultPanel = Scenes.Make<UIPanel>("ResultPanel", t);
-			s.equipStars = Many("EquipStar", 5, t);
-			s.driverStars = Many("DriverStar", 5, t);
+			s.equipStars = Scenes.Many("EquipStar", 5, t);
+			s.driverStars = Scenes.Many("DriverStar", 5, t);
 			s.driverStars[1].transform.localPosition = new Vector3(30, 0, 0);
 			s.driverName = Scenes.Make<UILabel>("DriverName", t);
 			s.driverIconPicture = Scenes.Make<UITexture>("DriverIcon", t);
 			s.driverIconPicture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
-			s.driverInfo1 = Many<UILabel>("DriverInfo1_", 6, t);
-			s.driverInfo2 = Many<UILabel>("DriverInfo2_", 6, t);
-			s.driverUpgradeJiantou = Many("DriverArrow", 6, t);
+			s.driverInfo1 = Scenes.Many<UILabel>("DriverInfo1_", 6, t);
+			s.driverInfo2 = Scenes.Many<UILabel>("DriverInfo2_", 6, t);
+			s.driverUpgradeJiantou = Scenes.Many("DriverArrow", 6, t);
 			s.driverSurBookNum = Scenes.Make<UILabel>("BooksOwned", t);
 			s.driverCurBookNum = Scenes.Make<UILabel>("BooksUsed", t);
 			s.driverXHJQ = Scenes.Make<UILabel>("DriverCost", t);
@@ -79,7 +79,7 @@ public class EquipmentTests : GameTest
 		s.SophisticatedType = new[] { "elementary", "intermediate", "advanced" };
 		Scenes.Build<SophisticatedArms>("Tiers", a => {
 			a.mylabel = Scenes.Make<UILabel>("Cost", a.transform);
-			a.myTexture = Many<UISprite>("Tier", 3, a.transform);
+			a.myTexture = Scenes.Many<UISprite>("Tier", 3, a.transform);
 		}, t);
 		GameObject arm = Scenes.Make("MechArm", t);
 		arm.SetActive(false);
@@ -90,16 +90,16 @@ public class EquipmentTests : GameTest
 		s.equipName = Scenes.Make<UILabel>("EquipName", t);
 		s.equipIconPicture = Scenes.Make<UITexture>("EquipIcon", t);
 		s.equipIconPicture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
-		s.equipInfo1Bar = Many<UIFilledSprite>("PurifyBar", 4, t);
-		s.equipInfo1 = Many<UILabel>("PurifyInfo", 4, t);
-		s.equipUpdateInfo = Many<UILabel>("PurifyChange", 4, t);
+		s.equipInfo1Bar = Scenes.Many<UIFilledSprite>("PurifyBar", 4, t);
+		s.equipInfo1 = Scenes.Many<UILabel>("PurifyInfo", 4, t);
+		s.equipUpdateInfo = Scenes.Many<UILabel>("PurifyChange", 4, t);
 		s.equipUpdate = Scenes.Make("PurifyChanges", t);
-		s.equipBtn = Many("PurifyButtons", 2, t);
+		s.equipBtn = Scenes.Many("PurifyButtons", 2, t);
 	}
 
 	static UILabel[][] LabelRows(string name, int rows, int count, Transform parent)
 	{
-		return Enumerable.Range(0, rows).Select(r => Many<UILabel>(name + r + "_", count, parent)).ToArray();
+		return Enumerable.Range(0, rows).Select(r => Scenes.Many<UILabel>(name + r + "_", count, parent)).ToArray();
 	}
 
 	// The tank pages (level-up with parts, evolution, stars): a blank unit model (no part models),
@@ -107,29 +107,29 @@ public class EquipmentTests : GameTest
 	static void TankPages(StrengthenManager s)
 	{
 		Transform t = s.transform;
-		IconTemplate();
-		Scenes.Build<UnitStarIcon>("UnitStarIcon", i => i.stars = Many<UISprite>("Star", 5, i.transform));
+		Scenes.IconTemplate();
+		Scenes.Build<UnitStarIcon>("UnitStarIcon", i => i.stars = Scenes.Many<UISprite>("Star", 5, i.transform));
 		Scenes.Build<UnitFlagIcon>("UnitFlagIcon", i => i.flag = Scenes.Make<UISprite>("Flag", i.transform));
 		Scenes.Build<UnitMeshBG>("UnitMeshBG", i => i.meshBGName = Scenes.Make<UISprite>("Bg", i.transform));
 		GameObject unit = Scenes.Make("UnitBase", t);
 		unit.SetActive(false);
 		s.unitBasePrefab = unit.AddComponent<Unit>();
 		s.StrengthenGroup = Scenes.Make("StrengthenGroup", t);
-		s.StrengthenDownGroup = Many("DownGroup", 2, t);
+		s.StrengthenDownGroup = Scenes.Many("DownGroup", 2, t);
 		s.equipSelectGroup = Scenes.Make("EquipSelect", t);
 		s.itemUpgradeGroup = Scenes.Make("ItemUpgrade", t);
 		s.jiaHaoBtn = Scenes.Make("Plus", t);
-		s.infoGroups = Many("InfoGroup", 2, t);
-		s.QiangHuaBtn = Many("QiangHua", 2, t);
+		s.infoGroups = Scenes.Many("InfoGroup", 2, t);
+		s.QiangHuaBtn = Scenes.Many("QiangHua", 2, t);
 		s.unitPos = Scenes.Make("UnitPos", t).transform;
 		s.starAnchor = Scenes.Make("StarAnchor", t).transform;
 		s.flagAnchor = Scenes.Make("FlagAnchor", t).transform;
 		s.meshBGAnchor = Scenes.Make("MeshBGAnchor", t).transform;
-		s.levelBar = Many<UIFilledSprite>("LevelBar", 2, t);
-		s.starBar = Many<UIFilledSprite>("StarBar", 2, t);
-		s.equipInfos = Many<UILabel>("EquipInfo", 8, t);
-		s.equipUpgradeInfos = Many<UILabel>("EquipUpgradeInfo", 15, t);
-		s.tankUpgradeJiantou = Many("TankArrow", 5, t);
+		s.levelBar = Scenes.Many<UIFilledSprite>("LevelBar", 2, t);
+		s.starBar = Scenes.Many<UIFilledSprite>("StarBar", 2, t);
+		s.equipInfos = Scenes.Many<UILabel>("EquipInfo", 8, t);
+		s.equipUpgradeInfos = Scenes.Many<UILabel>("EquipUpgradeInfo", 15, t);
+		s.tankUpgradeJiantou = Scenes.Many("TankArrow", 5, t);
 		s.upgradeResultTable = Scenes.Make<UITable>("ResultTable", s.upgradeResultPanel.transform);
 		s.upgradeResultRoot = s.upgradeResultTable.transform;
 		GameObject row = Scenes.Make("ResultRow", t);
@@ -145,40 +145,40 @@ public class EquipmentTests : GameTest
 		r.evolutionIcon = Scenes.Make<UISprite>("Evolution", row.transform);
 		s.upgradeResultPrefab = r;
 		// evolution page
-		s.upgradeGroups = Many("EvolveGroup", 2, t);
+		s.upgradeGroups = Scenes.Many("EvolveGroup", 2, t);
 		s.upgradeUnitPos = Scenes.Make("EvolveUnitPos", t).transform;
 		s.upgradeResultUnitPos = Scenes.Make("EvolveResultUnitPos", t).transform;
-		s.upgradeLevelBar = Many<UIFilledSprite>("EvolveLevelBar", 3, t);
-		s.upgradeStarsBar = Many<UIFilledSprite>("EvolveStarBar", 3, t);
-		s.upgradeTankName = Many<UILabel>("EvolveName", 3, t);
+		s.upgradeLevelBar = Scenes.Many<UIFilledSprite>("EvolveLevelBar", 3, t);
+		s.upgradeStarsBar = Scenes.Many<UIFilledSprite>("EvolveStarBar", 3, t);
+		s.upgradeTankName = Scenes.Many<UILabel>("EvolveName", 3, t);
 		UILabel[][] evolve = LabelRows("EvolveInfo", 3, 12, t);
 		s.upgradeInfo1 = evolve[0];
 		s.upgradeInfo2 = evolve[1];
 		s.upgradeInfo3 = evolve[2];
-		s.upgradeJiantou1 = Many("EvolveArrowA", 8, t);
-		s.upgradeJiantou2 = Many("EvolveArrowB", 8, t);
+		s.upgradeJiantou1 = Scenes.Many("EvolveArrowA", 8, t);
+		s.upgradeJiantou2 = Scenes.Many("EvolveArrowB", 8, t);
 		s.upgradeNeedMoney = Scenes.Make<UILabel>("EvolveCost", t);
-		s.upgradeMaterialTF = Anchors("Material", 4, t);
-		s.upgradestarAnchor = Anchors("EvolveStarAnchor", 3, t);
-		s.upgradeFlagAnchor = Anchors("EvolveFlagAnchor", 2, t);
-		s.upgradeMeshBGAnchor = Anchors("EvolveMeshAnchor", 2, t);
+		s.upgradeMaterialTF = Scenes.Anchors("Material", 4, t);
+		s.upgradestarAnchor = Scenes.Anchors("EvolveStarAnchor", 3, t);
+		s.upgradeFlagAnchor = Scenes.Anchors("EvolveFlagAnchor", 2, t);
+		s.upgradeMeshBGAnchor = Scenes.Anchors("EvolveMeshAnchor", 2, t);
 		// star page
-		s.upstarGroups = Many("StarGroup", 2, t);
+		s.upstarGroups = Scenes.Many("StarGroup", 2, t);
 		s.upstarUnitPos = Scenes.Make("StarUnitPos", t).transform;
 		s.upstarResultUnitPos = Scenes.Make("StarResultUnitPos", t).transform;
-		s.upstarLevelBar = Many<UIFilledSprite>("StarLevelBar", 3, t);
-		s.upstarBar = Many<UIFilledSprite>("StarStarBar", 3, t);
-		s.upstarTankName = Many<UILabel>("StarName", 3, t);
+		s.upstarLevelBar = Scenes.Many<UIFilledSprite>("StarLevelBar", 3, t);
+		s.upstarBar = Scenes.Many<UIFilledSprite>("StarStarBar", 3, t);
+		s.upstarTankName = Scenes.Many<UILabel>("StarName", 3, t);
 		UILabel[][] star = LabelRows("StarInfo", 3, 12, t);
 		s.upstarInfo1 = star[0];
 		s.upstarInfo2 = star[1];
 		s.upstarInfo3 = star[2];
-		s.upstarJiantou1 = Many("StarArrowA", 8, t);
-		s.upstarJiantou2 = Many("StarArrowB", 8, t);
+		s.upstarJiantou1 = Scenes.Many("StarArrowA", 8, t);
+		s.upstarJiantou2 = Scenes.Many("StarArrowB", 8, t);
 		s.upstarNeedMoney = Scenes.Make<UILabel>("StarCost", t);
-		s.upstarAnchor = Anchors("StarStarAnchor", 3, t);
-		s.upstarFlagAnchor = Anchors("StarFlagAnchor", 2, t);
-		s.upstarMeshBGAnchor = Anchors("StarMeshAnchor", 2, t);
+		s.upstarAnchor = Scenes.Anchors("StarStarAnchor", 3, t);
+		s.upstarFlagAnchor = Scenes.Anchors("StarFlagAnchor", 2, t);
+		s.upstarMeshBGAnchor = Scenes.Anchors("StarMeshAnchor", 2, t);
 	}
 
 	// A part the player gets: made by the server, imported by the game as its replies are.
@@ -346,7 +346,7 @@ public class EquipmentTests : GameTest
 
 	static PartManagementManager WarehouseSellScreen(int stroageType, int order = 1)
 	{
-		IconTemplate();
+		Scenes.IconTemplate();
 		PartManagementManager.spOrder = order;
 		PartManagementManager.stroageType = stroageType;
 		return Scenes.Build<PartManagementManager>("PartManagementManager", m => {
@@ -356,7 +356,7 @@ public class EquipmentTests : GameTest
 			m.titleLabel3 = Scenes.Make<UILabel>("Title3", t);
 			m.stroageDisplayer = Scenes.Build<WarehouseCountDisplayer>("Count", d => d.myTextMesh = Scenes.Make<UILabel>("Label", d.transform), t);
 			m.stroageDisplayer2 = Scenes.Build<WarehouseCountDisplayer>("Count2", d => d.myTextMesh = Scenes.Make<UILabel>("Label", d.transform), t);
-			m.shardIcon = Many("ShardIcon", 3, t);
+			m.shardIcon = Scenes.Many("ShardIcon", 3, t);
 			m.sellRoot = Scenes.Make("SellRoot", t);
 			m.upgradeTargetRootGO = Scenes.Make("UpgradeTargetRoot", t);
 			m.exchangeRootGO = Scenes.Make("ExchangeRoot", t);
@@ -380,10 +380,10 @@ public class EquipmentTests : GameTest
 			d2.nameLabel = Scenes.Make<UILabel>("Name", row.transform);
 			d2.priceLabel = Scenes.Make<UILabel>("Price", row.transform);
 			d2.levelLabel = Scenes.Make<UILabel>("Level", row.transform);
-			d2.infoLabel = Many<UILabel>("Info", 3, row.transform);
+			d2.infoLabel = Scenes.Many<UILabel>("Info", 3, row.transform);
 			d2.bg = Scenes.Make<UISprite>("Bg", row.transform);
 			d2.bg.spriteName = "newButton_part";
-			d2.btnBg = Many("ButtonBg", 2, row.transform);
+			d2.btnBg = Scenes.Many("ButtonBg", 2, row.transform);
 			m.SellPartPrefab = d2;
 			UpgradePages(m);
 		});
@@ -559,7 +559,7 @@ public class EquipmentTests : GameTest
 
 	static UnityAssemblyManager AssemblyScreen()
 	{
-		IconTemplate();
+		Scenes.IconTemplate();
 		return Scenes.Build<UnityAssemblyManager>("UnityAssemblyManager", a => {
 			Transform t = a.transform;
 			a.unitSelectRoot = Scenes.Make("UnitSelectRoot", t);
@@ -583,15 +583,15 @@ public class EquipmentTests : GameTest
 				d.lockSprite = Scenes.Make("Lock", d.transform);
 				d.nameLabel = Scenes.Make<UILabel>("Name", d.transform);
 				d.levelLabel = Scenes.Make<UILabel>("Level", d.transform);
-				d.infoLabels = Many<UILabel>("Info", 3, d.transform);
+				d.infoLabels = Scenes.Many<UILabel>("Info", 3, d.transform);
 				d.namelabelFixer = Scenes.Make<AutoSinkFixer>("NameFixer", d.transform);
 				d.namelabelFixer.myLabel = d.nameLabel;
 				d.unEquipButton = Scenes.Make("UnEquip", d.transform);
 				d.myIcon = Scenes.Make<GenricIcon>("Icon", d.transform);
 				d.myNullIcon = Scenes.Make("NullIcon", d.transform);
 			}, a.unitAssemblyRoot.transform)).ToArray();
-			a.uitPropDisplayer = Many<UILabel>("Prop", 8, a.unitAssemblyRoot.transform);
-			a.uitEBuffDisplayer = Many<UILabel>("EBuff", 3, a.unitAssemblyRoot.transform);
+			a.uitPropDisplayer = Scenes.Many<UILabel>("Prop", 8, a.unitAssemblyRoot.transform);
+			a.uitEBuffDisplayer = Scenes.Many<UILabel>("EBuff", 3, a.unitAssemblyRoot.transform);
 		});
 	}
 
@@ -617,8 +617,8 @@ public class EquipmentTests : GameTest
 	UnityAssemblyManager EditFirstUnit()
 	{
 		UnityAssemblyManager screen = AssemblyScreen();
-		screen.menu = Many("Menu", 2, screen.transform);
-		screen.btn = Many("MenuButton", 2, screen.transform);
+		screen.menu = Scenes.Many("Menu", 2, screen.transform);
+		screen.btn = Scenes.Many("MenuButton", 2, screen.transform);
 		screen.back = Scenes.Make("Back", screen.transform);
 		screen.curUnitEditing = PlayerData.singleTon.playerUnits[0];
 		screen.curUnitIndex = 0;
@@ -709,7 +709,7 @@ public class EquipmentTests : GameTest
 
 	static DuoBaoManager ShardSnatchScreen(string path)
 	{
-		IconTemplate();
+		Scenes.IconTemplate();
 		DuoBaoManager.in_ToDuoBaoPath = path;
 		DuoBaoManager.attackScreenReturn = false;
 		return Scenes.Build<DuoBaoManager>("DuoBaoManager", m => {

@@ -60,9 +60,9 @@ public class LevelTests : GameTest
 			m.levelDisplayDragPanel = Scenes.Make<UIDraggablePanel>("LevelPanel", m.levelSelectRoot.transform);
 			m.levelDisplayPrefab = LevelPrefab("LevelDisplayer", t);
 			m.campAwardDisplayer = Scenes.Build<CampAwardDisplayer>("CampAward", a => {
-				a.awardIcons = Many<UISprite>("Box", 3, a.transform);
-				a.awardProgressBar = Many<UISprite>("Bar", 3, a.transform);
-				a.statRequirLabel = Many<UILabel>("Need", 3, a.transform);
+				a.awardIcons = Scenes.Many<UISprite>("Box", 3, a.transform);
+				a.awardProgressBar = Scenes.Many<UISprite>("Bar", 3, a.transform);
+				a.statRequirLabel = Scenes.Many<UILabel>("Need", 3, a.transform);
 				a.statLabel = Scenes.Make<UILabel>("Stat", a.transform);
 			}, m.levelSelectRoot.transform);
 			m.allieSelectRoot = Scenes.Make("AllieSelect", t);
@@ -387,7 +387,7 @@ public class LevelTests : GameTest
 		Assert.Equal(new[] { 0, 10, 20 }, RandomAwardWindow.oneTimeCost);
 		Assert.Equal(30, RandomAwardWindow.getAllCost);
 		Assert.Equal(1, RandomAwardWindow.totalFreeTime);
-		IconTemplate();
+		Scenes.IconTemplate();
 		AwardDisplayer award = AwardDisplayer.singleTon;
 		award.randomAwardPrefab = Scenes.Prefab<RandomAwardWindow>("RandomAwardWindow", award.transform, w => {
 			Transform t = w.transform;
@@ -500,8 +500,8 @@ public class LevelTests : GameTest
 			w.myRoot.SetActive(false);
 			w.standardScoreLabel = Scenes.Make<UILabel>("Standard", w.myRoot.transform);
 			w.finalScoreLabel = Scenes.Make<UILabel>("Final", w.myRoot.transform);
-			w.bonusTitleLabel = Many<UILabel>("Title", 3, w.myRoot.transform);
-			w.bonusRateLabel = Many<UILabel>("Rate", 3, w.myRoot.transform);
+			w.bonusTitleLabel = Scenes.Many<UILabel>("Title", 3, w.myRoot.transform);
+			w.bonusRateLabel = Scenes.Many<UILabel>("Rate", 3, w.myRoot.transform);
 		});
 		manager.eventSelectRoot.SetActive(false);
 		manager.allieSelectRoot.SetActive(true);

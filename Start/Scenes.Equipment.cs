@@ -1,0 +1,35 @@
+// The equipment scenes: parts warehouse, strengthen, unit assembly, black market, shops, shard snatch; their lobby buttons.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static void EquipmentButtons()
+	{
+	}
+
+	static void PartManagement()
+	{
+	}
+
+	static void UnitAssembly()
+	{
+	}
+
+	static void EquipMarket()
+	{
+	}
+
+	static void MysShop()
+	{
+	}
+
+	static void AmmShop()
+	{
+	}
+
+	static void DuoBao()
+	{
+	}
+}
