@@ -1,4 +1,4 @@
-// The equipment scenes: parts warehouse, strengthen, unit assembly, black market, shops, shard snatch; their lobby buttons.
+// The equipment scenes: parts warehouse, strengthen, unit assembly, shard snatch; their lobby buttons.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,18 +14,6 @@ public static partial class Scenes
 	}
 
 	static void UnitAssembly()
-	{
-	}
-
-	static void EquipMarket()
-	{
-	}
-
-	static void MysShop()
-	{
-	}
-
-	static void AmmShop()
 	{
 	}
 

@@ -15,5 +15,6 @@ public static partial class Scenes
 		CampaignButtons();
 		WorldButtons();
 		EquipmentButtons();
+		MarketButtons();
 	}
 }
