@@ -61,8 +61,9 @@ public static class Program
 				Console.WriteLine("error: " + e);
 				return 1;
 			}
-			Engine.Run(1);
-			Engine.RunUntil(() => !ApplicationLoader.loading && !Engine.Busy, 30f);
+			// Idle: ten frames in a row with no load and no request (a request may start a frame late).
+			int idle = 0;
+			Engine.RunUntil(() => (idle = ApplicationLoader.loading || Engine.Busy ? 0 : idle + 1) >= 10, 30f);
 			Console.WriteLine("scene: " + Application.loadedLevelName);
 			if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
 		}
