@@ -8,29 +8,13 @@ public class MarketTests : GameTest
 {
 	public MarketTests(ServerFixture f) : base(f) { }
 
-	// The medal shop screen: one row (a copy of the inactive row prefab) per goods of the config.
-	static AmmShopUIManager OpenMedalShop()
+	// Goes from the lobby to the medal shop and finds the row of goods key.
+	AmmItemDisplayer OpenMedalShop(string key)
 	{
-		Scenes.IconTemplate();
-		AmmShopUIManager shop = Scenes.Build<AmmShopUIManager>("AmmShopUIManager", m => {
-			m.itemRoot = Scenes.Make("Items", m.transform).transform;
-			m.itemRootTable = m.itemRoot.gameObject.AddComponent<UITable>();
-			m.itemPrefab = Scenes.Build<AmmItemDisplayer>("AmmItem", d => {
-				d.myTF = d.transform;
-				d.myIconAnchor = Scenes.Make("IconAnchor", d.transform).transform;
-				d.nameLabel = Scenes.Make<UILabel>("Name", d.transform);
-				d.infoLabel1 = Scenes.Make<UILabel>("Info1", d.transform);
-				d.infoLabel2 = Scenes.Make<UILabel>("Info2", d.transform);
-			}, m.transform);
-			m.itemPrefab.gameObject.SetActive(false);
-		});
+		Tap(GameObject.Find("AmmShopButton"));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "AmmShop" && !ApplicationLoader.loading), "medal shop: " + Scenes.PopupText());
 		Engine.Step();
-		return shop;
-	}
-
-	static AmmItemDisplayer MedalRow(AmmShopUIManager shop, string key)
-	{
-		return shop.itemRoot.Find(key).GetComponent<AmmItemDisplayer>();
+		return GameObject.Find(key).GetComponent<AmmItemDisplayer>();
 	}
 
 	[Fact]
@@ -40,13 +24,12 @@ public class MarketTests : GameTest
 		ServerPlayer().Badge = 25;
 		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
 		int owned = item.count;
-		AmmShopUIManager shop = OpenMedalShop();
-		Assert.Equal(ShopManager.singleTon.ammItems.Count, shop.itemRoot.childCount);
-		AmmItemDisplayer row = MedalRow(shop, "1");
+		AmmItemDisplayer row = OpenMedalShop("1");
+		Assert.Equal(ShopManager.singleTon.ammItems.Count, AmmShopUIManager.singleTon.itemRoot.childCount);
 		Assert.Same(item, row.myIcon.myItem);
 		Assert.EndsWith(" 10", row.infoLabel2.text);
 
-		row.gameObject.SendMessage("GoGet");
+		Tap(GameObject.Find("1/GetButton"));
 		Assert.True(RunUntil(() => row.myAmmItem.todayBrought == 1), "exchange: " + Scenes.PopupText());
 		Engine.Step();
 		Assert.Equal("1", server.LastRequest("munitions/exchange/").Form["key"]);
@@ -56,55 +39,23 @@ public class MarketTests : GameTest
 		Assert.EndsWith("1/5", row.infoLabel1.text);
 	}
 
-	// The black market screen: its build buttons and views, and the limited-draw list with its
-	// inactive button prefab.
-	static BlackMarketManager OpenBlackMarket()
+	// Goes from the lobby to the black market and waits for its limited-draw list.
+	BlackMarketManager OpenBlackMarket()
 	{
-		return Scenes.Build<BlackMarketManager>("BlackMarketManager", m => {
-			m.UIStaff = new[] { Scenes.Make("UI", m.transform) };
-			m.animationStaff = new[] { Scenes.Make("Anim", m.transform) };
-			m.animationStaff[0].SetActive(false);
-			m.buyMoreButton = Scenes.Make("BuyMore", m.animationStaff[0].transform);
-			m.returnButton = Scenes.Make("Return", m.animationStaff[0].transform);
-			m.openAllButton = Scenes.Make("OpenAll", m.animationStaff[0].transform);
-			m.buyItemPanel = Scenes.Make<UIPanel>("LimitPanel", m.UIStaff[0].transform);
-			m.buyItemRootTable = Scenes.Make<UITable>("LimitTable", m.buyItemPanel.transform);
-			m.buyItemRoot = m.buyItemRootTable.transform;
-			m.buyItemPrefab = Scenes.Make<LimitTimeBuildEquipButton>("LimitButton", m.transform);
-			m.buyItemPrefab.myLabel = Scenes.Make<UILabel>("Cost", m.buyItemPrefab.transform);
-			m.buyItemPrefab.iconBG = Scenes.Make<UITexture>("Picture", m.buyItemPrefab.transform);
-			m.buyItemPrefab.gameObject.SetActive(false);
-			m.oneCreatGroup = Scenes.Make("OneCreat", m.animationStaff[0].transform);
-			m.oneCreatGroup.SetActive(false);
-			m.mutiCreatGroup = Scenes.Make("MutiCreat", m.animationStaff[0].transform);
-			m.sixCreatGroup = Scenes.Make("SixCreat", m.animationStaff[0].transform);
-			m.mutiCreatDisplayer = new CreatDisplayer[0];
-			m.sixCreatDisplayer = new CreatDisplayer[0];
-			m.oneCreatDisplayer = Scenes.Build<CreatDisplayer>("Crate", c => {
-				c.flyinAnimName = "FlyIn";
-				c.stopAnimName = "Stop";
-				c.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "FlyIn", length = 0.5f };
-				c.iconGroup = Scenes.Make("IconGroup", c.transform);
-				c.didogroup = Scenes.Make("Box", c.transform);
-				c.iconAnchor = Scenes.Make("IconAnchor", c.iconGroup.transform).transform;
-				c.nameLabel = Scenes.Make<UILabel>("Name", c.transform);
-				c.flash = new GameObject[0];
-			}, m.oneCreatGroup.transform);
-		});
+		Tap(GameObject.Find("EquipMarketButton"));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "EquipMarket" && !ApplicationLoader.loading
+			&& BlackMarketManager.singleTon.buyItemRoot.gameObject.activeSelf), "limited draws: " + Scenes.PopupText());
+		return BlackMarketManager.singleTon;
 	}
 
 	[Fact]
 	public void BlackMarketBuildsAPartForMoneyAndRevealsItInTheCrate()
 	{
 		LoginToMenu();
-		Scenes.IconTemplate();
-		Scenes.Make<StaticUIManager>("StaticUIManager");
 		BlackMarketManager market = OpenBlackMarket();
-		Assert.True(RunUntil(() => market.buyItemRoot.gameObject.activeSelf), "limited draws: " + Scenes.PopupText());
 		int money = PlayerData.singleTon.playerMoney, parts = PlayerData.singleTon.playerParts.Count;
-		BuildEqButton build = Scenes.Make<BuildEqButton>("BuildMoney1", market.UIStaff[0].transform);
 
-		Tap(build.gameObject);
+		Tap(GameObject.Find("BuildMoney1"));
 		Assert.True(RunUntil(() => market.animationStaff[0].activeSelf && market.youCanContinue == 0 && market.returnButton.activeSelf), "draw: " + Scenes.PopupText());
 		Assert.Equal("money", server.LastRequest("equip/draw/").Form["type"]);
 		Assert.Equal(money - BlackMarketManager.equipPrice[0], ServerPlayer().Money);
@@ -114,7 +65,7 @@ public class MarketTests : GameTest
 		Assert.Same(part, market.oneCreatDisplayer.myIcon.myItem);
 		Assert.False(market.UIStaff[0].activeSelf);
 
-		market.gameObject.SendMessage("ReturnFromAnim");
+		Tap(GameObject.Find("ReturnButton"));
 		Assert.True(RunUntil(() => market.UIStaff[0].activeSelf && !market.oneCreatGroup.activeSelf && !ApplicationLoader.loading));
 	}
 
@@ -125,9 +76,8 @@ public class MarketTests : GameTest
 		ServerPlayer().Badge = 5;
 		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
 		int owned = item.count;
-		AmmShopUIManager shop = OpenMedalShop();
-		AmmItemDisplayer row = MedalRow(shop, "1");
-		row.gameObject.SendMessage("GoGet");
+		AmmItemDisplayer row = OpenMedalShop("1");
+		Tap(GameObject.Find("1/GetButton"));
 		Assert.True(RunUntil(() => server.LastRequest("munitions/exchange/") != null && PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind != "Asshole"), "refused: " + Scenes.PopupText());
 		Assert.Equal(LocLang.GetLocString("Badge_Low"), PopupManager.singleTon.curCall.text);
 		Engine.RunFor(1);
@@ -140,24 +90,21 @@ public class MarketTests : GameTest
 	public void GachaListsTheLimitedDrawsWithTheirPicturesAndAFreeGemDrawCostsNoGems()
 	{
 		LoginToMenu();
-		Scenes.IconTemplate();
-		Scenes.Make<StaticUIManager>("StaticUIManager");
 		ServerPlayer().Gem = 0;
 		PlayerData.singleTon.playerGem = 0;
 		ServerPlayer().Level = 4;
 		PlayerData.singleTon.playerLevel = 4;
+		Engine.Step();
+		Assert.Equal(0, Timer.singleTon.freegacha[0]);
+		Assert.True(GameObject.Find("FreeGachaBadge").GetComponent<NewFreeGacha>().myRenderer.enabled);
 		BlackMarketManager market = OpenBlackMarket();
-		NewFreeGacha badge = Scenes.Build<NewFreeGacha>("NewFreeGacha", g => g.myRenderer = g.gameObject.AddComponent<MeshRenderer>());
-		Assert.True(RunUntil(() => market.buyItemRoot.gameObject.activeSelf), "limited draws: " + Scenes.PopupText());
 		LimitTimeBuildEquipButton[] buttons = market.buyItemRoot.GetComponentsInChildren<LimitTimeBuildEquipButton>();
 		Assert.Equal(new[] { "LIMIT1_1", "LIMIT2_1" }, buttons.Select(b => b.myItem.myItem.myID).OrderBy(id => id));
 		Assert.All(buttons, b => Assert.Equal("30", b.myLabel.text));
 		Assert.All(buttons, b => Assert.True(b.iconBG.material.mainTexture && b.iconBG.material.mainTexture == b.myItem.myPic));
-		Assert.Equal(0, Timer.singleTon.freegacha[0]);
-		Assert.True(badge.myRenderer.enabled);
 		int parts = PlayerData.singleTon.playerParts.Count;
 
-		Tap(Scenes.Build<BuildEqButton>("BuildGem1", b => b.myIndex = 2, market.UIStaff[0].transform).gameObject);
+		Tap(GameObject.Find("BuildGem1"));
 		Assert.True(RunUntil(() => PlayerData.singleTon.playerParts.Count == parts + 1), "free draw: " + Scenes.PopupText());
 		Assert.Equal("gem", server.LastRequest("equip/draw/").Form["type"]);
 		Assert.Equal(0, ServerPlayer().Gem);
