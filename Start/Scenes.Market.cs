@@ -21,6 +21,7 @@ public static partial class Scenes
 	static void EquipMarket()
 	{
 		IconTemplate();
+		GenricIcon.singleTon.needLongInfo = true;
 		Make<StaticUIManager>("StaticUIManager");
 		Make<NGUITapAndGoToAnotherScene>("BackButton");
 		Build<BlackMarketManager>("BlackMarketManager", m => {
@@ -89,6 +90,7 @@ public static partial class Scenes
 	static void AmmShop()
 	{
 		IconTemplate();
+		GenricIcon.singleTon.needLongInfo = true;
 		Make<NGUITapAndGoToAnotherScene>("BackButton");
 		Build<AmmShopUIManager>("AmmShopUIManager", m => {
 			m.itemRoot = Make("Items", m.transform).transform;
