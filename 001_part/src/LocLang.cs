@@ -81,7 +81,9 @@ public class LocLang : MonoBehaviour
 	public static string GetLocString (string key) {
 		LoadDic();
 		string[] texts;
-		if(string.IsNullOrEmpty(key) || !locDic.TryGetValue(key, out texts)) return string.Empty;
+		if(string.IsNullOrEmpty(key)) return string.Empty;
+		// A missing key comes back as itself (HelpManager ends its pages on one).
+		if(!locDic.TryGetValue(key, out texts)) return key;
 		if(GlobalOption.langIndex >= 0 && GlobalOption.langIndex < texts.Length && texts[GlobalOption.langIndex] != string.Empty)
 			return texts[GlobalOption.langIndex];
 		return texts[0];
