@@ -1,5 +1,5 @@
 // The activity screens: sign-in, missions, level-up awards, recharge and consume, novice gifts,
-// gift inbox, happenings, reports, help, invite code and the game's debug screens.
+// gift inbox, happenings, reports, help, invite code; each reached from its lobby button.
 using System.Collections;
 using System.Linq;
 using UnityEngine;
