@@ -32,6 +32,7 @@ public static partial class Scenes
 	static void MainGame()
 	{
 		BattlePrefabs();
+		IconTemplate();
 		Transform root = Make("MainGameRoot").transform;
 		Camera cam = Make<Camera>("MainCamera", root);
 		cam.transform.position = new Vector3(0, 30, -30);
@@ -92,14 +93,16 @@ public static partial class Scenes
 			g.manager3d = MainGameManager.singleTon;
 			g.skipLabel = Make<UILabel>("SkipLabel", g.transform);
 			g.nguiCamera = Make<UICamera>("UICamera", g.transform);
+			// The battle's buttons and the result screen are on the default layer.
+			g.gameLayer = 1 << 0;
 			g.player = Side("Player", g.transform, 9);
 			g.player.playerSide = true;
 			g.enemy = Side("Enemy", g.transform, 9);
 			g.allie = Side("Allie", g.transform, 1);
 			g.enemyUnitPosArray = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
 			g.arrangePhase = true;
-			g.toBattleButton = Make("ToBattleButton", g.transform);
-			g.returnButton = Make("ReturnButton", g.transform);
+			g.toBattleButton = CampTap("ToBattleButton", g.transform, g.gameObject, "EndArrangePhase");
+			g.returnButton = CampTap("ReturnButton", g.transform, BattleResultManager.singleTon.gameObject, "Quit");
 			g.helpButton = Make("HelpButton", g.transform);
 			g.stgButton = Build<MainGameStgButton>("StgButton", s => s.myLabel = Make<UILabel>("Label", s.transform), g.transform).gameObject;
 			g.skipButton = Off("SkipButton", g.transform);

@@ -31,6 +31,9 @@ public static partial class Scenes
 		Engine.RegisterScene("BattleScene1", BattleScene);
 		Engine.RegisterScene("LevelSelect", LevelSelect);
 		Engine.RegisterScene("Elite", Elite);
+		Engine.RegisterScene("Event", RaidScene);
+		Engine.RegisterScene("Pvp", Pvp);
+		Engine.RegisterScene("PveEventLevelSelect", PveEventLevelSelect);
 		Engine.RegisterScene("PartManagement", PartManagement);
 		Engine.RegisterScene("UnitAssembly", UnitAssembly);
 		Engine.RegisterScene("EquipMarket", EquipMarket);
@@ -203,10 +206,14 @@ public static partial class Scenes
 			w.itemsGroup.SetActive(false);
 			w.confirmButtonGroup = Make("Confirm", w.root0);
 			w.confirmButtonCollider = Make<BoxCollider>("ConfirmButton", w.confirmButtonGroup.transform);
+			UIButtonMessage confirm = w.confirmButtonCollider.gameObject.AddComponent<UIButtonMessage>();
+			confirm.target = award.gameObject;
+			confirm.functionName = "CloseWindow";
 			w.confirmButtonText = Make<UILabel>("ConfirmText", w.confirmButtonGroup.transform);
 			w.victoryButton = Make("Victory", w.confirmButtonGroup.transform);
 			w.loseButton = Make("Lose", w.confirmButtonGroup.transform);
 		});
+		award.randomAwardPrefab = RandomAwardPrefab(award.transform);
 		GameObject levelUp = Make("LevelUpRoot", award.transform);
 		award.levelupWindowGroup = Make("LevelUpWindow", levelUp.transform);
 		award.levelupWindowText = Make<TextMesh>("LevelUpText", award.levelupWindowGroup.transform);
