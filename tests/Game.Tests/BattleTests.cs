@@ -8,10 +8,13 @@ public class BattleTests : GameTest
 {
 	public BattleTests(ServerFixture f) : base(f) { }
 
-	// Starts level key as the campaign map does (instance/preprocess/, then MainGame),
-	// at the given difficulty, with the player's one unit and the level's first `enemies` enemy units.
+	// Starts level key from the campaign map, opened from the lobby, as its "fight alone" answer
+	// does (instance/preprocess/, then MainGame), at the given difficulty, with the player's one
+	// unit and the level's first `enemies` enemy units.
 	void StartLevel(string key, int enemies, int difficulty)
 	{
+		Tap(GameObject.Find("CampaignButton"));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "LevelSelect" && !ApplicationLoader.loading));
 		requestsBefore = server.RequestLog.Count;
 		// A fresh game: no strategy was picked before (the static outlives the engine reset).
 		MainGameStgButton.st = StrategyType.CenterAdvance;
@@ -19,9 +22,7 @@ public class BattleTests : GameTest
 		level.enemyDepolyString = level.enemyDepolyString.Take(enemies).ToArray();
 		GlobalOption.selectedLevel = level;
 		GlobalOption.selectedLevelDiffcult = difficulty;
-		LevelSelectManager select = Scenes.Make<LevelSelectManager>("LevelSelectManager");
-		select.enabled = false;
-		select.StartCoroutine(select.ToBattle(null));
+		LevelSelectManager.singleTon.NoAllieConfirm(LocLang.GetLocString("_Yes"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading
 			&& MainGameManager.singleTon.playerUnits.Count > 0 && MainGameManager.singleTon.enemyUnits.Count == enemies), "battle: " + Scenes.PopupText());
 		Assert.Single(MainGameManager.singleTon.playerUnits);
@@ -45,7 +46,7 @@ public class BattleTests : GameTest
 		LoginToMenu();
 		StartLevel("1_1", 1, 0);
 		UnitLogic mine = MainGameManager.singleTon.playerUnits[0], theirs = MainGameManager.singleTon.enemyUnits[0];
-		GameManager.singleTon.gameObject.SendMessage("EndArrangePhase");
+		Tap(GameManager.singleTon.toBattleButton);
 		Engine.RunFor(3f);
 		Assert.False(MainGameManager.singleTon.preparingPhase);
 		Assert.Same(theirs, mine.myTarget);
@@ -60,6 +61,11 @@ public class BattleTests : GameTest
 		Dictionary<string, string> result = SentResult();
 		Assert.Equal("1", result["win"]);
 		Assert.Equal("1_1", result["tollgate_id"]);
+		// The result screen; its confirm button leads back to the lobby.
+		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curWindow));
+		Assert.Equal(LocLang.GetLocString("Award_BattleSuc"), AwardDisplayer.singleTon.curWindow.titleLabel.text);
+		Tap(GameObject.Find("ConfirmButton"));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
 	}
 
 	// From player level 2 a tap on an enemy unit (OnPointerClick → MainGameManager.ForceAttack) makes
@@ -77,7 +83,7 @@ public class BattleTests : GameTest
 		List<UnitLogic> enemies = MainGameManager.singleTon.enemyUnits.OrderBy(u => (u.myTF.position - mine.myTF.position).sqrMagnitude).ToList();
 		UnitLogic near = enemies[0], far = enemies[1];
 		Assert.True(RunUntil(() => MainGameManager.singleTon.preparingPhase, 1f));
-		GameManager.singleTon.gameObject.SendMessage("EndArrangePhase");
+		Tap(GameManager.singleTon.toBattleButton);
 		Assert.True(RunUntil(() => !MainGameManager.singleTon.preparingPhase, 10f));
 		far.OnPointerClick(null);
 		Assert.Same(far, MainGameManager.singleTon.forceAttackEnemyUnit);
@@ -101,7 +107,7 @@ public class BattleTests : GameTest
 		StartLevel("1_1", 1, 0);
 		Transform team = MainGameManager.singleTon.playerUnits[0].myTF.parent;
 		team.position = MainGameManager.singleTon.playerUnitPoses[4].position;
-		GameManager.singleTon.gameObject.SendMessage("EndArrangePhase");
+		Tap(GameManager.singleTon.toBattleButton);
 		Assert.True(RunUntil(() => server.RequestLog.Skip(requestsBefore).Any(r => r.Path == "equip/set_formation/"), 5f), "no formation sent");
 		Assert.Equal("4{n}1{n}2{n}3{n}0{n}5{n}6{n}7{n}8{n}9{n}10{n}11", server.LastRequest("equip/set_formation/").Form["formation"]);
 		Assert.Equal("4,1,2,3,0,5,6,7,8,9,10,11", ServerPlayer().Formation);
@@ -126,7 +132,7 @@ public class BattleTests : GameTest
 		Engine.Step();
 		Assert.Equal(leftAssault, stg.myLabel.text);
 		Assert.Equal(StrategyType.CenterAdvance, MainGameManager.singleTon.enemyBehavior.strategyType);
-		GameManager.singleTon.gameObject.SendMessage("EndArrangePhase");
+		Tap(GameManager.singleTon.toBattleButton);
 		Assert.True(RunUntil(() => mine.myHook != null, 10f), "no strategy hook");
 		Assert.True(mine.myHook.forceHook);
 		Assert.Equal(-1, mine.myHook.clockwise);
@@ -136,7 +142,7 @@ public class BattleTests : GameTest
 	// Lets the battle run from the arrange phase to its end; the result sent to address since it started.
 	Dictionary<string, string> FightToResult(string address)
 	{
-		GameManager.singleTon.gameObject.SendMessage("EndArrangePhase");
+		Tap(GameManager.singleTon.toBattleButton);
 		Assert.True(RunUntil(() => GameManager.battleFinish, 90f), "no result; hp " + string.Join(",", MainGameManager.singleTon.playerUnits.Select(u => u.hp))
 			+ " / " + string.Join(",", MainGameManager.singleTon.enemyUnits.Select(u => u.hp)));
 		Assert.True(RunUntil(() => server.RequestLog.Skip(requestsBefore).Any(r => r.Path == address), 10f), "no " + address);
@@ -162,13 +168,13 @@ public class BattleTests : GameTest
 		GameServer.Player me = ServerPlayer();
 		int myElo = me.Elo, otherElo = other.Elo, tries = me.PvpTries;
 		double bp = me.Bp;
-		Engine.RegisterScene("Pvp", () => Scenes.Make<PvpManager>("PvpManager"));
-		Application.LoadLevel("Pvp");
-		Engine.Step();
+		Tap(GameObject.Find("ArenaButton"));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Pvp" && !ApplicationLoader.loading));
 		FriendData fd = new FriendData();
 		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name }, { "level", "1" }, { "elo", new UnityScript.Lang.Array { "2", "1000" } } });
 		requestsBefore = server.RequestLog.Count;
-		PvpManager.singleTon.StartCoroutine(PvpManager.singleTon.TapPvpApply(fd));
+		GameObject.Find("PvpDisplayer").GetComponent<PvpDisplayer>().Inti(fd);
+		Tap(GameObject.Find("ChallengeButton"));
 		Assert.True(RunUntil(InBattle), "battle: " + Scenes.PopupText());
 		Assert.Equal(1, GlobalOption.gameMode);
 		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);

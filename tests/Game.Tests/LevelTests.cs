@@ -8,115 +8,47 @@ public class LevelTests : GameTest
 {
 	public LevelTests(ServerFixture f) : base(f) { }
 
-	static LevelDisplayer LevelPrefab(string name, Transform parent)
+	// Taps the lobby button that loads scene and waits until its screen is up.
+	static void Open(string button, string scene)
 	{
-		return Scenes.Prefab<LevelDisplayer>(name, parent, d => {
-			d.myTF = d.transform;
-			d.nameLabel = Scenes.Make<UILabel>("Name", d.myTF);
-			d.attackCostLabel = Scenes.Make<UILabel>("Cost", d.myTF);
-			d.incomeLabel = Scenes.Make<UILabel>("Income", d.myTF);
-			d.myProgressLabel = Scenes.Make<UILabel>("Progress", d.myTF);
-			d.halfStar = Scenes.Make<UIFilledSprite>("HalfStar", d.myTF);
-			d.eIcons = new Transform[0];
-		});
+		Tap(GameObject.Find(button));
+		Assert.True(RunUntil(() => Application.loadedLevelName == scene && !ApplicationLoader.loading), Scenes.PopupText());
+		Engine.Step();
 	}
 
-	static BattleAllieDisplayer AlliePrefab(Transform parent)
+	// Taps the named button of a row.
+	static void TapIn(Component row, string button)
 	{
-		return Scenes.Prefab<BattleAllieDisplayer>("AllieDisplayer", parent, d => {
-			d.myTF = d.transform;
-			d.avatarSprite = Scenes.Make<UISprite>("Avatar", d.myTF);
-			d.nameLabel = Scenes.Make<UILabel>("Name", d.myTF);
-			d.infoLabel1 = Scenes.Make<UILabel>("Info1", d.myTF);
-			d.infoLabel2 = Scenes.Make<UILabel>("Info2", d.myTF);
-			d.infoLabel3 = Scenes.Make<UILabel>("Info3", d.myTF);
-			d.myReporter = Scenes.Make<TurtPosReporter>("Reporter", d.myTF);
-			d.myReporter.enabled = false;
-		});
+		Tap(row.transform.Find(button).gameObject);
 	}
 
-	static void RegisterLevelSelect()
+	// The campaign map from the lobby, with its camps listed.
+	static LevelSelectManager OpenMap()
 	{
 		// A fresh game: no camp was opened before (the static outlives the engine reset).
 		LevelSelectManager.selectCamp = null;
-		Engine.RegisterScene("LevelSelect", () => Scenes.Build<LevelSelectManager>("LevelSelectManager", m => {
-			Transform t = m.transform;
-			m.maskCamera = Scenes.Make<Camera>("MaskCamera", t);
-			m.campSelectRoot = Scenes.Make("CampSelect", t);
-			m.campDisplayRootTable = Scenes.Make<UITable>("CampTable", m.campSelectRoot.transform);
-			m.campDisplayRoot = m.campDisplayRootTable.transform;
-			m.campDisplayPrefab = Scenes.Prefab<CampDisplayer>("CampDisplayer", t, d => {
-				d.myTF = d.transform;
-				d.nameLabel = Scenes.Make<UILabel>("Name", d.myTF);
-				d.occupyLabel = Scenes.Make<UILabel>("Occupy", d.myTF);
-				d.attackCostLabel = Scenes.Make<UILabel>("Tax", d.myTF);
-				d.incomeLabel = Scenes.Make<UILabel>("Oil", d.myTF);
-				d.myReporter = Scenes.Make<TurtPosReporter>("Reporter", d.myTF);
-				d.myReporter.enabled = false;
-			});
-			m.levelSelectRoot = Scenes.Make("LevelSelect", t);
-			m.levelDisplayRootTable = Scenes.Make<UITable>("LevelTable", m.levelSelectRoot.transform);
-			m.levelDisplayRoot = m.levelDisplayRootTable.transform;
-			m.levelDisplayDragPanel = Scenes.Make<UIDraggablePanel>("LevelPanel", m.levelSelectRoot.transform);
-			m.levelDisplayPrefab = LevelPrefab("LevelDisplayer", t);
-			m.campAwardDisplayer = Scenes.Build<CampAwardDisplayer>("CampAward", a => {
-				a.awardIcons = Scenes.Many<UISprite>("Box", 3, a.transform);
-				a.awardProgressBar = Scenes.Many<UISprite>("Bar", 3, a.transform);
-				a.statRequirLabel = Scenes.Many<UILabel>("Need", 3, a.transform);
-				a.statLabel = Scenes.Make<UILabel>("Stat", a.transform);
-			}, m.levelSelectRoot.transform);
-			m.allieSelectRoot = Scenes.Make("AllieSelect", t);
-			m.allieDisplayRootTable = Scenes.Make<UITable>("AllieTable", m.allieSelectRoot.transform);
-			m.allieDisplayRoot = m.allieDisplayRootTable.transform;
-			m.allieDisplayPrefab = AlliePrefab(t);
-		}));
+		Open("CampaignButton", "LevelSelect");
+		LevelSelectManager manager = LevelSelectManager.singleTon;
+		Assert.True(RunUntil(() => manager.campDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		return manager;
 	}
 
-	// The sweep panel of a won level.
-	static SearchManager SweepScreen()
+	// The sweep window of the lobby, with its figures from the server.
+	static SearchManager OpenSweep()
 	{
-		return Scenes.Build<SearchManager>("SearchManager", s => {
-			Transform t = s.transform;
-			s.searchLabel = Scenes.Make<UILabel>("Times", t);
-			s.searchLeftLabel = Scenes.Make<UILabel>("Left", t);
-			s.searchIncomeLabel_1 = Scenes.Make<UILabel>("Oil", t);
-			s.searchIncomeLabel_2 = Scenes.Make<UILabel>("Money", t);
-			s.searchIncomeLabel_3 = Scenes.Make<UILabel>("Exp", t);
-			s.searchResultPanel = Scenes.Make<UIPanel>("ResultPanel", t);
-			s.searchResultTable = Scenes.Make<UITable>("ResultTable", s.searchResultPanel.transform);
-			s.searchResultGo = s.searchResultPanel.gameObject;
-		});
+		Tap(GameObject.Find("SweepButton"));
+		return GameObject.Find("SearchManager").GetComponent<SearchManager>();
 	}
 
-	// The boss event scene: the event list and the ally list a fight starts from.
-	static PveEventManager BossScreen()
+	// The boss event scene from the lobby; its boss row shows the event given.
+	static PveEventDisplayer OpenBoss(CurPveEvent boss)
 	{
-		Engine.RegisterScene("PveEventLevelSelect", () => Scenes.Build<PveEventManager>("PveEventManager", m => {
-			m.eventSelectRoot = Scenes.Make("EventSelect", m.transform);
-			m.allieSelectRoot = Scenes.Make("AllieSelect", m.transform);
-			m.allieDisplayRootTable = Scenes.Make<UITable>("AllieTable", m.allieSelectRoot.transform);
-			m.allieDisplayRoot = m.allieDisplayRootTable.transform;
-			m.allieDisplayPrefab = AlliePrefab(m.transform);
-		}));
-		Application.LoadLevel("PveEventLevelSelect");
-		Engine.Step();
-		return PveEventManager.singleTon;
-	}
-
-	// A boss row of the event list.
-	static PveEventDisplayer BossRow(PveEventManager manager)
-	{
-		return Scenes.Build<PveEventDisplayer>("PveEventDisplayer", d => {
-			Transform t = d.transform;
-			d.nameLabel = Scenes.Make<UILabel>("Name", t);
-			d.finderLabel = Scenes.Make<UILabel>("Finder", t);
-			d.damageLabel = Scenes.Make<UILabel>("Damage", t);
-			d.leftLabel = Scenes.Make<UILabel>("Left", t);
-			d.costLabel = Scenes.Make<UILabel>("Cost", t);
-			d.battleButtonSprite = Scenes.Make<UISprite>("Button", t);
-			d.battleTypeLabel = Scenes.Make<UILabel>("Type", t);
-			d.addScoreLabel = Scenes.Make<UILabel>("Score", t);
-		}, manager.eventSelectRoot.transform);
+		Open("BossButton", "PveEventLevelSelect");
+		PveEventDisplayer row = PveEventManager.singleTon.eventSelectRoot.transform.Find("PveEventDisplayer").GetComponent<PveEventDisplayer>();
+		if (boss == null) return row;
+		row.Inti(boss);
+		row.gameObject.SetActive(true);
+		return row;
 	}
 
 	[Fact]
@@ -124,10 +56,7 @@ public class LevelTests : GameTest
 	{
 		Opponent(); // another player on the server, so the ally list is not empty
 		LoginToMenu();
-		RegisterLevelSelect();
-		Application.LoadLevel("LevelSelect");
-		LevelSelectManager manager = LevelSelectManager.singleTon;
-		Assert.True(RunUntil(() => manager.campDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		LevelSelectManager manager = OpenMap();
 		CampDisplayer camp = manager.campDisplayRoot.GetChild(0).GetComponent<CampDisplayer>();
 		CampainData first = LevelManager.singleTon.myCampains[0];
 		Assert.Same(first, camp.myCamp);
@@ -143,11 +72,11 @@ public class LevelTests : GameTest
 		Assert.StartsWith("1 - 1", level.nameLabel.text);
 
 		double energy = PlayerData.singleTon.playerEnergy;
-		level.gameObject.SendMessage("OnClickToBattle");
+		TapIn(level, "BattleButton");
 		Assert.True(RunUntil(() => manager.allieDisplayRoot.childCount > 0));
 		BattleAllieDisplayer allie = manager.allieDisplayRoot.GetChild(0).GetComponent<BattleAllieDisplayer>();
 		Assert.Equal(allie.myFd.nickName, allie.nameLabel.text);
-		allie.gameObject.SendMessage("OnClickBut1");
+		TapIn(allie, "SelectButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
 
 		var form = server.LastRequest("instance/preprocess/").Form;
@@ -163,31 +92,7 @@ public class LevelTests : GameTest
 	public void EliteLevelsCountTheDaysBattlesAndBuyMore()
 	{
 		LoginToMenu();
-		Engine.RegisterScene("Elite", () => {
-			Scenes.Build<EliteLevelManager>("EliteLevelManager", m => {
-				Transform t = m.transform;
-				m.campSelectRoot = Scenes.Make("CampSelect", t);
-				m.campDisplayPanel = Scenes.Make<UIPanel>("CampPanel", m.campSelectRoot.transform);
-				m.campDisplayDragPanel = m.campDisplayPanel.gameObject.AddComponent<UIDraggablePanel>();
-				m.campDisplayRootTable = Scenes.Make<UITable>("CampTable", m.campDisplayPanel.transform);
-				m.campDisplayRoot = m.campDisplayRootTable.transform;
-				m.levelSelectRoot = Scenes.Make("LevelSelect", t);
-				m.levelDisplayPanel = Scenes.Make<UIPanel>("LevelPanel", m.levelSelectRoot.transform);
-				m.allieSelectRoot = Scenes.Make("AllieSelect", t);
-				m.allieDisplayPanel = Scenes.Make<UIPanel>("AlliePanel", m.allieSelectRoot.transform);
-				m.allieDisplayRootTable = Scenes.Make<UITable>("AllieTable", m.allieDisplayPanel.transform);
-				m.allieDisplayRoot = m.allieDisplayRootTable.transform;
-				m.levelDisplayPrefab = LevelPrefab("EliteDisplayer", t);
-				m.levelNullDisplayPrefab = LevelPrefab("EliteNullDisplayer", t);
-				m.levelNullDisplayPrefab.isNull = true;
-				m.allieDisplayPrefab = AlliePrefab(t);
-			});
-			Scenes.Build<EliteCounter>("EliteCounter", c => {
-				c.counterLabel = Scenes.Make<UILabel>("Counter", c.transform);
-				c.purchaseButton = Scenes.Make("PurchaseButton", c.transform);
-			});
-		});
-		Application.LoadLevel("Elite");
+		Open("EliteButton", "Elite");
 		EliteLevelManager manager = GameObject.Find("EliteLevelManager").GetComponent<EliteLevelManager>();
 		EliteCounter counter = GameObject.Find("EliteCounter").GetComponent<EliteCounter>();
 		Assert.True(RunUntil(() => manager.campDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
@@ -208,7 +113,7 @@ public class LevelTests : GameTest
 		int gem = PlayerData.singleTon.playerGem;
 		int cost = LevelManager.singleTon.eliteLevelPurchaseCost;
 		Assert.True(cost > 0);
-		counter.gameObject.SendMessage("Purchase");
+		Tap(counter.purchaseButton);
 		Engine.Step();
 		TapPopupButton(LocLang.GetLocString("Level_EliteBattleOverPurchaseWindowBuy"));
 		Assert.True(RunUntil(() => server.LastRequest("tollgate/pve/elite_extend/") != null && LevelManager.singleTon.eliteLevelBattleRemains > 0));
@@ -226,18 +131,18 @@ public class LevelTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Tollgate["1_1"] = 3;
-		SearchManager search = SweepScreen();
+		SearchManager search = OpenSweep();
 		Assert.True(RunUntil(() => search.timesLeft > 0));
 		Assert.Equal(10, search.timesLeft);
 		Assert.True(search.oneTimeMoney > 0);
 		Assert.EndsWith("\n" + search.oneTimeMoney, search.searchIncomeLabel_2.text);
 
-		search.gameObject.SendMessage("SearchTimeAdd");
+		Tap(GameObject.Find("SweepAddButton"));
 		Assert.Equal("2", search.searchLabel.text);
 		Assert.EndsWith("\n" + 2 * search.oneTimeMoney, search.searchIncomeLabel_2.text);
 		int money = PlayerData.singleTon.playerMoney;
 		double energy = PlayerData.singleTon.playerEnergy;
-		search.gameObject.SendMessage("StartSearch");
+		Tap(GameObject.Find("SweepStartButton"));
 		Assert.True(RunUntil(() => search.timesLeft == 8));
 		Assert.Equal("2", server.LastRequest("tollgate/mopup/").Form["times"]);
 		Assert.Equal(8, ServerPlayer().MopupTimes);
@@ -248,26 +153,47 @@ public class LevelTests : GameTest
 		Assert.True(AwardDisplayer.singleTon.curWindow);
 	}
 
+	// A raid camp open at all times with one level (the server's config lists none): the raid screen
+	// lists the camp, a tap lists its level, a tap on the level lists the allies, and an ally asks
+	// the server to open the raid level.
+	[Fact]
+	public void RaidListsACampItsLevelAndStartsItWithAnAlly()
+	{
+		Opponent(); // another player on the server, so the ally list is not empty
+		LoginToMenu();
+		RaidCampainData camp = new RaidCampainData();
+		camp.IntiFromWeb("r1", new Hashtable { { "levels", new Hashtable { { "r1_1", new Hashtable { { "money", "100" }, { "exp", "10" },
+			{ "enemy", "TANK-T02" }, { "sp", "5" }, { "diff", "2" }, { "times", "3" } } } } } });
+		LevelManager.singleTon.myRaidCampains.Add(camp);
+		Open("RaidButton", "Event");
+		RaidManager manager = RaidManager.singleTon;
+		Assert.True(RunUntil(() => manager.campDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		Engine.Step();
+		RaidCampDisplayer row = manager.campDisplayRoot.GetChild(0).GetComponent<RaidCampDisplayer>();
+		Assert.Equal("0r1", row.name);
+		Assert.Equal(LocLang.GetLocString("RaidCampDisplayer_Opening"), row.statLabel.text);
+
+		Tap(row.gameObject);
+		Assert.True(manager.levelSelectRoot.activeSelf);
+		RaidLevelDisplayer level = manager.levelDisplayRoot.GetChild(0).GetComponent<RaidLevelDisplayer>();
+		Assert.Equal(LocLang.GetLocString("RaidLevelDisplayer_intermediate"), level.diffLabel.text);
+		Assert.Equal(LocLang.GetLocString("DartDelivery_SurplusNum") + "\n3", level.leftLabel.text);
+		Tap(level.gameObject);
+		Assert.True(RunUntil(() => manager.allieDisplayRoot.childCount > 0));
+		Assert.Same(camp.myLevels[0], GlobalOption.selectedLevel);
+		Assert.Equal(1, GlobalOption.selectedLevelDiffcult);
+		BattleAllieDisplayer allie = manager.allieDisplayRoot.GetChild(0).GetComponent<BattleAllieDisplayer>();
+		TapIn(allie, "SelectButton");
+		Assert.True(RunUntil(() => server.LastRequest("instance/preprocess/") != null && server.LastRequest("instance/preprocess/").Form["tollgate_id"] == "r1_1"));
+		Assert.Equal(allie.myFd.userID, server.LastRequest("instance/preprocess/").Form["fid"]);
+	}
+
 	[Fact]
 	public void ArenaShowsAnOpponentAndChallengesIt()
 	{
 		GameServer.Player other = Opponent();
 		LoginToMenu();
-		Engine.RegisterScene("Pvp", () => {
-			Scenes.Make<PvpManager>("PvpManager");
-			Scenes.Build<PvpDisplayer>("PvpDisplayer", d => {
-				Transform t = d.transform;
-				d.avatarSprite = Scenes.Make<UISprite>("Avatar", t);
-				d.nameLabel = Scenes.Make<UILabel>("Name", t);
-				d.infoLabel1 = Scenes.Make<UILabel>("Info1", t);
-				d.infoLabel2 = Scenes.Make<UILabel>("Info2", t);
-				d.infoLabel3 = Scenes.Make<UILabel>("Info3", t);
-				d.costLabel = Scenes.Make<UILabel>("Cost", t);
-				d.rankLabel = Scenes.Make<UILabel>("Rank", t);
-			});
-		});
-		Application.LoadLevel("Pvp");
-		Engine.Step();
+		Open("ArenaButton", "Pvp");
 		// A row of the ranking with the day's award by rank.
 		Hashtable row = new Hashtable { { "nickname", other.Name }, { "element", "1" }, { "level", "3" }, { "all_power", "5400" },
 			{ "elo", new UnityScript.Lang.Array { "7", "1200" } } };
@@ -282,7 +208,7 @@ public class LevelTests : GameTest
 		Assert.EndsWith("50", displayer.infoLabel2.text);
 		Assert.Equal("00000007", displayer.gameObject.name);
 
-		displayer.gameObject.SendMessage("OnClickBut1");
+		Tap(GameObject.Find("ChallengeButton"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
 		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);
 		Assert.Equal(1, GlobalOption.gameMode);
@@ -294,13 +220,12 @@ public class LevelTests : GameTest
 	{
 		Opponent(); // another player on the server, so the ally list is not empty
 		LoginToMenu();
-		PveEventManager manager = BossScreen();
-		PveEventDisplayer displayer = BossRow(manager);
 		// A boss this player found: its event row as the event list gives it.
 		CurPveEvent boss = new CurPveEvent();
 		boss.Inti(PlayerData.singleTon.playerId + "_1", new Hashtable { { "id", "boss_1" }, { "escape", "3600" }, { "unit", "" },
 			{ "finder", new UnityScript.Lang.Array { PlayerData.singleTon.playerId, PlayerData.singleTon.playerName } }, { "hurt", new Hashtable() }, { "share", "false" } });
-		displayer.Inti(boss);
+		PveEventDisplayer displayer = OpenBoss(boss);
+		PveEventManager manager = PveEventManager.singleTon;
 		Engine.Step();
 		LevelData level = LevelManager.singleTon.myEventLevelDic["boss_1"];
 		Assert.Equal(LocLang.GetLocString("Boss_Finder") + "\n" + PlayerData.singleTon.playerName, displayer.finderLabel.text);
@@ -310,11 +235,11 @@ public class LevelTests : GameTest
 		Assert.StartsWith(LocLang.GetLocString("Boss_EscapeIn"), displayer.leftLabel.text);
 
 		double energy = PlayerData.singleTon.playerEnergy;
-		displayer.gameObject.SendMessage("OnClickBut1");
+		TapIn(displayer, "FightButton");
 		Assert.True(RunUntil(() => manager.allieDisplayRoot.childCount > 0));
 		Assert.False(manager.eventSelectRoot.activeSelf);
 		BattleAllieDisplayer allie = manager.allieDisplayRoot.GetChild(0).GetComponent<BattleAllieDisplayer>();
-		allie.gameObject.SendMessage("OnClickBut1");
+		TapIn(allie, "SelectButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
 		var form = server.LastRequest("instance/preprocess/").Form;
 		Assert.Equal("boss_1", form["tollgate_id"]);
@@ -330,17 +255,14 @@ public class LevelTests : GameTest
 	public void LevelStartRefusesWithoutBattlesLeftToday()
 	{
 		LoginToMenu();
-		RegisterLevelSelect();
-		Application.LoadLevel("LevelSelect");
-		LevelSelectManager manager = LevelSelectManager.singleTon;
-		Assert.True(RunUntil(() => manager.campDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		LevelSelectManager manager = OpenMap();
 		Tap(manager.campDisplayRoot.GetChild(0).gameObject);
 		Assert.True(RunUntil(() => manager.levelDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
 		LevelDisplayer level = manager.levelDisplayRoot.GetChild(0).GetComponent<LevelDisplayer>();
 		int starts = RequestCount("instance/preprocess/");
 
 		level.myLevel.theLevelBattleCountsRemain = 0;
-		level.gameObject.SendMessage("OnClickToBattle");
+		TapIn(level, "BattleButton");
 		Engine.Step();
 		Assert.Equal(LocLang.GetLocString("SearchManager_NoTimeLeft"), PopupManager.singleTon.curTextLabel.text);
 		TapPopupButton("OK");
@@ -357,11 +279,11 @@ public class LevelTests : GameTest
 		LoginToMenu();
 		ServerPlayer().Tollgate["1_1"] = 3;
 		ServerPlayer().MopupTimes = 0;
-		SearchManager search = SweepScreen();
+		SearchManager search = OpenSweep();
 		Assert.True(RunUntil(() => search.oneTimeMoney > 0));
 		Assert.Equal(LocLang.GetLocString("SearchManager_Time").Replace("{0}", "0"), search.searchLeftLabel.text);
 		int sweeps = RequestCount("tollgate/mopup/");
-		search.gameObject.SendMessage("StartSearch");
+		Tap(GameObject.Find("SweepStartButton"));
 		Engine.Step();
 		Assert.Equal(LocLang.GetLocString("SearchManager_NoTimeLeft"), PopupManager.singleTon.curTextLabel.text);
 		TapPopupButton("OK");
@@ -369,7 +291,7 @@ public class LevelTests : GameTest
 
 		int gem = PlayerData.singleTon.playerGem;
 		int cost = (int)Mathf.Ceil(SearchManager.buyTimeCost * 10);
-		search.gameObject.SendMessage("ClickBuySearchTime");
+		Tap(GameObject.Find("SweepBuyButton"));
 		Engine.Step();
 		Assert.Contains("" + cost, PopupManager.singleTon.curTextLabel.text);
 		TapPopupButton(LocLang.GetLocString("_Yes"));
@@ -387,26 +309,7 @@ public class LevelTests : GameTest
 		Assert.Equal(new[] { 0, 10, 20 }, RandomAwardWindow.oneTimeCost);
 		Assert.Equal(30, RandomAwardWindow.getAllCost);
 		Assert.Equal(1, RandomAwardWindow.totalFreeTime);
-		Scenes.IconTemplate();
 		AwardDisplayer award = AwardDisplayer.singleTon;
-		award.randomAwardPrefab = Scenes.Prefab<RandomAwardWindow>("RandomAwardWindow", award.transform, w => {
-			Transform t = w.transform;
-			w.previewGroup = Scenes.Make("Preview", t);
-			w.selectGroup = Scenes.Make("Select", t);
-			w.animGroup = Scenes.Make("Anim", t);
-			w.previewButtonsGroup = Scenes.Make("PreviewButtons", t);
-			w.selectButtonsGroup = Scenes.Make("SelectButtons", t);
-			w.awardIconAnchors = new Transform[3];
-			w.boxIcons = new Transform[3];
-			for (int i = 0; i < 3; i++) {
-				w.awardIconAnchors[i] = Scenes.Make("Anchor" + i, w.previewGroup.transform).transform;
-				w.boxIcons[i] = Scenes.Make<UITexture>("Box" + i, w.selectGroup.transform).transform;
-			}
-			w.stupidBoxIcon = Scenes.Make("BigBox", w.animGroup.transform).transform;
-			w.anim = Scenes.Make<Animator>("Animator", w.animGroup.transform);
-			w.allCostLabel = Scenes.Make<UILabel>("AllCost", t);
-			w.onceCostLabel = Scenes.Make<UILabel>("OnceCost", t);
-		});
 		// A won arena battle leaves three awards on the server; its reply lists them for the window.
 		GameServer.Player me = ServerPlayer();
 		me.PvpAwards = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> {
@@ -418,7 +321,7 @@ public class LevelTests : GameTest
 		award.GenerateItemList(new Hashtable { { "money_add", "100" }, { "pvp_award", awards } }, level, level);
 		award.PopWindow("Win");
 		Engine.Step();
-		award.CloseWindow();
+		Tap(GameObject.Find("ConfirmButton"));
 		Engine.Step();
 		RandomAwardWindow window = award.curRandomAwardWindow;
 		Assert.True(window && window.gameObject.activeSelf);
@@ -447,7 +350,7 @@ public class LevelTests : GameTest
 		Assert.Equal(gem - 10 + 5, me.Gem);
 
 		// The rest at once for the all price; the window closes.
-		window.StartCoroutine(window.GetAllRandomAward());
+		Tap(GameObject.Find("TakeAllButton"));
 		Assert.True(RunUntil(() => !award.curRandomAwardWindow));
 		Assert.Equal("all", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
 		Assert.Equal(gem - 10 + 5 - 30, PlayerData.singleTon.playerGem);
@@ -460,22 +363,11 @@ public class LevelTests : GameTest
 	public void BossInvitersAndScoreWindowShowWhoAskedAndTheBonuses()
 	{
 		LoginToMenu();
-		PveEventManager manager = BossScreen();
+		OpenBoss(null);
+		PveEventManager manager = PveEventManager.singleTon;
 
 		// Two inviter rows; three players asked for help.
-		BossInviteWindow invites = Scenes.Build<BossInviteWindow>("BossInviteWindow", w => {
-			w.myRoot = Scenes.Make("Root", w.transform);
-			w.myRoot.SetActive(false);
-			w.countLabel = Scenes.Make<UILabel>("Count", w.myRoot.transform);
-			w.myInviterDisplayer = new BossInviter[2];
-			for (int i = 0; i < 2; i++) {
-				BossInviter row = Scenes.Make<BossInviter>("Inviter" + i, w.myRoot.transform);
-				row.avatarSprite = Scenes.Make<UISprite>("Avatar", row.transform);
-				row.nameMesh = Scenes.Make<UILabel>("Name", row.transform);
-				row.gameObject.SetActive(false);
-				w.myInviterDisplayer[i] = row;
-			}
-		});
+		BossInviteWindow invites = GameObject.Find("BossInviteWindow").GetComponent<BossInviteWindow>();
 		Hashtable inviters = new Hashtable { { "1002", new UnityScript.Lang.Array { "Bob", "2", "1" } } };
 		invites.Inti(inviters);
 		Assert.True(invites.myRoot.activeSelf);
@@ -489,20 +381,13 @@ public class LevelTests : GameTest
 		invites.Inti(inviters);
 		Assert.True(invites.myInviterDisplayer[1].gameObject.activeSelf);
 		Assert.Equal(LocLang.GetLocString("Boss_AboveDisplayer").Replace("{num}", "1"), invites.countLabel.text);
-		invites.Close();
+		Tap(GameObject.Find("InviteCloseButton"));
 		Assert.False(invites.myRoot.activeSelf);
 
 		// The score of a boss fight by its finder who also dealt the most damage (bonuses from the config).
 		Assert.Equal(0.1f, PveEventManager.eventFinderBonus);
 		Assert.Equal(0.2f, PveEventManager.eventMvpBonus);
-		BossScoreWindow score = Scenes.Build<BossScoreWindow>("BossScoreWindow", w => {
-			w.myRoot = Scenes.Make("Root", w.transform);
-			w.myRoot.SetActive(false);
-			w.standardScoreLabel = Scenes.Make<UILabel>("Standard", w.myRoot.transform);
-			w.finalScoreLabel = Scenes.Make<UILabel>("Final", w.myRoot.transform);
-			w.bonusTitleLabel = Scenes.Many<UILabel>("Title", 3, w.myRoot.transform);
-			w.bonusRateLabel = Scenes.Many<UILabel>("Rate", 3, w.myRoot.transform);
-		});
+		BossScoreWindow score = GameObject.Find("BossScoreWindow").GetComponent<BossScoreWindow>();
 		manager.eventSelectRoot.SetActive(false);
 		manager.allieSelectRoot.SetActive(true);
 		score.Inti(250, true, true, false);
@@ -514,7 +399,7 @@ public class LevelTests : GameTest
 		Assert.Equal(LocLang.GetLocString("Boss_MVP"), score.bonusTitleLabel[1].text);
 		Assert.Equal("+20%", score.bonusRateLabel[1].text);
 		Assert.Equal(string.Empty, score.bonusTitleLabel[2].text);
-		score.Close();
+		Tap(GameObject.Find("ScoreCloseButton"));
 		Assert.False(score.myRoot.activeSelf);
 		Assert.True(manager.eventSelectRoot.activeSelf);
 		Assert.False(manager.allieSelectRoot.activeSelf);
@@ -530,14 +415,13 @@ public class LevelTests : GameTest
 	public void ABossShowsTheDamageDoneAndAKilledBossIsNotFoughtAgain()
 	{
 		LoginToMenu();
-		PveEventDisplayer displayer = BossRow(BossScreen());
 		// Another player's boss this player already hit: two units, 8 of 20 hit points left.
 		CurPveEvent boss = new CurPveEvent();
 		boss.Inti("1002_1", new Hashtable { { "id", "boss_1" }, { "escape", "3600" }, { "unit", "3/10{n}5/10" },
 			{ "finder", new UnityScript.Lang.Array { "1002", "Bob" } }, { "hurt", new Hashtable { { PlayerData.singleTon.playerId, "100" } } }, { "share", "false" } });
 		Assert.False(boss.isFinder);
 		Assert.False(boss.canShare);
-		displayer.Inti(boss);
+		PveEventDisplayer displayer = OpenBoss(boss);
 		Assert.Equal(LocLang.GetLocString("Boss_Damage") + "\n60%", displayer.damageLabel.text);
 		Assert.Equal(LocLang.GetLocString("Boss_FightAgain"), displayer.battleTypeLabel.text);
 		Assert.Equal("bossfight_buttonyellow", displayer.battleButtonSprite.spriteName);
@@ -555,7 +439,7 @@ public class LevelTests : GameTest
 		Assert.Equal(LocLang.GetLocString("Boss_CountScore"), displayer.addScoreLabel.text);
 		Assert.Equal(string.Empty, displayer.costLabel.text);
 		int starts = RequestCount("instance/preprocess/");
-		displayer.gameObject.SendMessage("OnClickBut1");
+		TapIn(displayer, "FightButton");
 		Engine.Step();
 		Assert.Equal(boss.ReturnTime(), PopupManager.singleTon.curTextLabel.text);
 		TapPopupButton("OK");
