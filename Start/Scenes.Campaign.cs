@@ -9,11 +9,11 @@ public static partial class Scenes
 	static void CampaignButtons()
 	{
 		IconTemplate();
-		CampGoTo("CampaignButton", "LevelSelect", null);
-		CampGoTo("EliteButton", "Elite", null);
-		CampGoTo("RaidButton", "Event", null);
-		CampGoTo("ArenaButton", "Pvp", null);
-		CampGoTo("BossButton", "PveEventLevelSelect", null);
+		CampGoTo("CampaignButton", "LevelSelect");
+		CampGoTo("EliteButton", "Elite");
+		CampGoTo("RaidButton", "Event");
+		CampGoTo("ArenaButton", "Pvp");
+		CampGoTo("BossButton", "PveEventLevelSelect");
 		SearchManager sweep = Prefab<SearchManager>("SearchManager", null, s => {
 			Transform t = s.transform;
 			s.searchLabel = Make<UILabel>("Times", t);
@@ -34,12 +34,10 @@ public static partial class Scenes
 		Make<SimpleOpen>("SweepButton").target = sweep.gameObject;
 	}
 
-	// A button that loads a scene with the key code its screen reads.
-	static void CampGoTo(string name, string scene, string keyCode, Transform parent = null)
+	// A button that loads a scene (these screens read no key code).
+	static void CampGoTo(string name, string scene)
 	{
-		NGUITapAndGoToAnotherScene go = Make<NGUITapAndGoToAnotherScene>(name, parent);
-		go.sceneName = scene;
-		go.keyCode = keyCode ?? string.Empty;
+		Make<NGUITapAndGoToAnotherScene>(name).sceneName = scene;
 	}
 
 	// A button whose tap sends functionName to target (NGUI's UIButtonMessage).
@@ -116,7 +114,7 @@ public static partial class Scenes
 			m.allieDisplayRoot = m.allieDisplayRootTable.transform;
 			m.allieDisplayPrefab = AllieRow(t);
 		});
-		CampGoTo("BackButton", "Menu", null);
+		CampGoTo("BackButton", "Menu");
 	}
 
 	// The elite levels in one list, the day's battle counter and its purchase button.
@@ -144,7 +142,7 @@ public static partial class Scenes
 			c.counterLabel = Make<UILabel>("Counter", c.transform);
 			c.purchaseButton = CampTap("PurchaseButton", c.transform, c.gameObject, "Purchase");
 		});
-		CampGoTo("BackButton", "Menu", null);
+		CampGoTo("BackButton", "Menu");
 	}
 
 	// The raid camps, a camp's levels (a tap on a row opens it) and the ally list.
@@ -178,7 +176,7 @@ public static partial class Scenes
 			m.allieDisplayRoot = m.allieDisplayRootTable.transform;
 			m.allieDisplayPrefab = AllieRow(t);
 		});
-		CampGoTo("BackButton", "Menu", null);
+		CampGoTo("BackButton", "Menu");
 	}
 
 	// The arena: an opponent's row of the ranking with its challenge button.
@@ -196,7 +194,7 @@ public static partial class Scenes
 			d.rankLabel = Make<UILabel>("Rank", t);
 			CampTap("ChallengeButton", t, d.gameObject, "OnClickBut1");
 		});
-		CampGoTo("BackButton", "Menu", null);
+		CampGoTo("BackButton", "Menu");
 	}
 
 	// The window of the arena's random award, opened by the award window's close after a won
@@ -270,6 +268,6 @@ public static partial class Scenes
 			w.bonusRateLabel = Many<UILabel>("Rate", 3, w.myRoot.transform);
 			CampTap("ScoreCloseButton", w.myRoot.transform, w.gameObject, "Close");
 		});
-		CampGoTo("BackButton", "Menu", null);
+		CampGoTo("BackButton", "Menu");
 	}
 }

@@ -1,5 +1,5 @@
-// Campaign map, elite levels, sweep, PvP arena, boss events: the level screens built as their scenes hold them,
-// driven by taps and button messages, checked against what the game computed and the server got.
+// Campaign map, elite levels, sweep, raid, PvP arena, boss events: the host's level screens reached from the
+// lobby and driven by taps, checked against what the game computed and the server got.
 using System.Collections;
 using UnityEngine;
 using Xunit;
@@ -33,14 +33,15 @@ public class LevelTests : GameTest
 		return manager;
 	}
 
-	// The sweep window of the lobby, with its figures from the server.
+	// The sweep window, opened from the lobby.
 	static SearchManager OpenSweep()
 	{
 		Tap(GameObject.Find("SweepButton"));
 		return GameObject.Find("SearchManager").GetComponent<SearchManager>();
 	}
 
-	// The boss event scene from the lobby; its boss row shows the event given.
+	// The boss event scene from the lobby; its boss row shows the event given (no game code lists
+	// the events: the test sets the row as the list would).
 	static PveEventDisplayer OpenBoss(CurPveEvent boss)
 	{
 		Open("BossButton", "PveEventLevelSelect");
@@ -194,7 +195,7 @@ public class LevelTests : GameTest
 		GameServer.Player other = Opponent();
 		LoginToMenu();
 		Open("ArenaButton", "Pvp");
-		// A row of the ranking with the day's award by rank.
+		// A row of the ranking with the day's award by rank (no game code lists the ranking: the test sets the row).
 		Hashtable row = new Hashtable { { "nickname", other.Name }, { "element", "1" }, { "level", "3" }, { "all_power", "5400" },
 			{ "elo", new UnityScript.Lang.Array { "7", "1200" } } };
 		FriendData fd = new FriendData();
