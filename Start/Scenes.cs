@@ -40,6 +40,7 @@ public static partial class Scenes
 		Engine.RegisterScene("CutScene", CutScene);
 		Engine.RegisterScene("FakeMainGame", FakeMainGame);
 		Engine.RegisterScene("Test", Test);
+		Engine.RegisterScene("DaTing", DaTing);
 	}
 
 	public static GameObject Make(string name, Transform parent = null)
@@ -108,22 +109,6 @@ public static partial class Scenes
 		Transform[] anchors = new Transform[count];
 		for (int i = 0; i < count; i++) anchors[i] = Make(name + i, parent).transform;
 		return anchors;
-	}
-
-	// A player row of the labour screens (a prefab: inactive, filled).
-	public static SlaveDisplayer SlaveRow(Transform parent)
-	{
-		return Prefab<SlaveDisplayer>("SlaveRow", parent, row => {
-			row.avatarSprite = Make<UISprite>("Avatar", row.transform);
-			row.nameLabel = Make<UILabel>("Name", row.transform);
-			row.infoLabel1 = Make<UILabel>("Info1", row.transform);
-			row.infoLabel2 = Make<UILabel>("Info2", row.transform);
-			row.infoLabel3 = Make<UILabel>("Info3", row.transform);
-			row.line2 = Make("Line2", row.transform);
-			row.costLabel = Make<UILabel>("Cost", row.transform);
-			row.attackLabel = Make<UILabel>("Attack", row.transform);
-			row.btnGo = Make<BoxCollider>("Go", row.transform);
-		});
 	}
 
 	static void Opening()
