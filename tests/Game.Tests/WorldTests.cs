@@ -172,6 +172,7 @@ public class WorldTests : GameTest
 		Assert.Equal("1.Gus\n", hall.bu_paiHangList.text);
 
 		// Alms of the first kind: the configured money goes, contribution and guild exp come.
+		// No button class of the code passes the alms kind (NGUI's button message sends its object).
 		int money = p.Money;
 		hall.gameObject.SendMessage("BuildValue", 1);
 		Assert.True(RunUntil(() => union.playerUnionAlmsID == 1));
@@ -243,6 +244,7 @@ public class WorldTests : GameTest
 		contralMap map = contralMap.contralmap;
 		Assert.True(map.cityWarWindow.activeSelf);
 		Assert.False(map.cityMesWindow.activeSelf);
+		// No button class of the code passes the city's name (NGUI's button message sends its object).
 		map.gameObject.SendMessage("CitySelect", "c1");
 		Assert.True(RunUntil(() => map.cityLevel.text == "LV1" && map.usersLab[0].text == "Warlord"), "city: " + Scenes.PopupText());
 		Assert.Equal("c1", server.LastRequest("city/refresh/").Form["cid"]);
