@@ -49,27 +49,6 @@ public static partial class Scenes
 		button.gameObject.AddComponent<BoxCollider>();
 	}
 
-	// A button whose tap sends functionName to target (NGUI's UIButtonMessage).
-	static GameObject MessageButton(string name, Transform parent, GameObject target, string functionName)
-	{
-		UIButtonMessage button = Make<UIButtonMessage>(name, parent);
-		button.target = target;
-		button.functionName = functionName;
-		button.gameObject.AddComponent<BoxCollider>();
-		return button.gameObject;
-	}
-
-	// A button whose tap sends functionName with its number (a day, a page) to target.
-	static GameObject NumberButton(string name, Transform parent, GameObject target, string functionName, int number)
-	{
-		NumberedButton button = Make<NumberedButton>(name, parent);
-		button.target = target;
-		button.functionName = functionName;
-		button.number = number;
-		button.gameObject.AddComponent<BoxCollider>();
-		return button.gameObject;
-	}
-
 	// J21: the 28 days of the sign-in award; today's day is tapped to take it.
 	static DailyGiftManager DailyGiftWindow()
 	{
@@ -112,8 +91,8 @@ public static partial class Scenes
 			m.missionRootTable = m.missionRoot.gameObject.AddComponent<UITable>();
 			m.missionDragPanel = m.missionPanel.gameObject.AddComponent<UIDraggablePanel>();
 			// The page tabs, each lit while its page shows.
-			GameObject quests = NumberButton("QuestsTab", m.transform, m.gameObject, "Inti", 0);
-			GameObject dailyTab = NumberButton("DailyTab", m.transform, m.gameObject, "Inti", 1);
+			GameObject quests = SendButton("QuestsTab", m.transform, m.gameObject, "Inti", 0);
+			GameObject dailyTab = SendButton("DailyTab", m.transform, m.gameObject, "Inti", 1);
 			m.pageLabel = Build<SplitPages>("Pages", p => p.pageLights = new GameObject[] { Make("QuestsLight", quests.transform), Make("DailyLight", dailyTab.transform), Make("RandomLight", m.transform) }, m.transform);
 			m.missionlRoot = Make("MissionList", m.transform);
 			m.randomRoot = Make("RandomTask", m.transform);
@@ -155,7 +134,7 @@ public static partial class Scenes
 			m.buttonLabel = new UILabel[7];
 			for (int day = 0; day < 7; day++) {
 				m.dayLabel[day] = Make<UILabel>("Day" + (day + 1), m.myCamera.transform);
-				m.buttonBG[day] = NumberButton("DayButton" + (day + 1), m.myCamera.transform, m.gameObject, "ReceiveGift", day + 1).AddComponent<UISprite>();
+				m.buttonBG[day] = SendButton("DayButton" + (day + 1), m.myCamera.transform, m.gameObject, "ReceiveGift", day + 1).AddComponent<UISprite>();
 				m.buttonLabel[day] = Make<UILabel>("Label", m.buttonBG[day].transform);
 				IconShowTF slots = new IconShowTF();
 				slots.afm = Enumerable.Range(1, 3).Select(i => Make("Icon" + i, m.buttonBG[day].transform).transform).ToArray();
@@ -299,19 +278,5 @@ public static partial class Scenes
 		ui.olWindow = ol.gameObject;
 		Make<OpenHelp>("HelpButton").gameObject.AddComponent<BoxCollider>();
 		Make<OpenOlService>("ServiceButton").gameObject.AddComponent<BoxCollider>();
-	}
-}
-
-// A numbered button of a screen (a day, a page): a tap sends functionName with its number to
-// target, where NGUI's button message would send the button itself.
-public class NumberedButton : MonoBehaviour
-{
-	public GameObject target;
-	public string functionName;
-	public int number;
-
-	void OnClick()
-	{
-		target.SendMessage(functionName, number, SendMessageOptions.DontRequireReceiver);
 	}
 }

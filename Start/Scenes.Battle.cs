@@ -101,8 +101,8 @@ public static partial class Scenes
 			g.allie = Side("Allie", g.transform, 1);
 			g.enemyUnitPosArray = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
 			g.arrangePhase = true;
-			g.toBattleButton = CampTap("ToBattleButton", g.transform, g.gameObject, "EndArrangePhase");
-			g.returnButton = CampTap("ReturnButton", g.transform, BattleResultManager.singleTon.gameObject, "Quit");
+			g.toBattleButton = MessageButton("ToBattleButton", g.transform, g.gameObject, "EndArrangePhase");
+			g.returnButton = MessageButton("ReturnButton", g.transform, BattleResultManager.singleTon.gameObject, "Quit");
 			g.helpButton = Make("HelpButton", g.transform);
 			g.stgButton = Build<MainGameStgButton>("StgButton", s => s.myLabel = Make<UILabel>("Label", s.transform), g.transform).gameObject;
 			g.skipButton = Off("SkipButton", g.transform);

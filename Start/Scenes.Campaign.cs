@@ -24,11 +24,11 @@ public static partial class Scenes
 			s.searchResultPanel = Make<UIPanel>("ResultPanel", t);
 			s.searchResultTable = Make<UITable>("ResultTable", s.searchResultPanel.transform);
 			s.searchResultGo = s.searchResultPanel.gameObject;
-			CampTap("SweepAddButton", t, s.gameObject, "SearchTimeAdd");
-			CampTap("SweepSubButton", t, s.gameObject, "SearchTimeSub");
-			CampTap("SweepMaxButton", t, s.gameObject, "SearchTimeMax");
-			CampTap("SweepStartButton", t, s.gameObject, "StartSearch");
-			CampTap("SweepBuyButton", t, s.gameObject, "ClickBuySearchTime");
+			MessageButton("SweepAddButton", t, s.gameObject, "SearchTimeAdd");
+			MessageButton("SweepSubButton", t, s.gameObject, "SearchTimeSub");
+			MessageButton("SweepMaxButton", t, s.gameObject, "SearchTimeMax");
+			MessageButton("SweepStartButton", t, s.gameObject, "StartSearch");
+			MessageButton("SweepBuyButton", t, s.gameObject, "ClickBuySearchTime");
 			Make<SimpleClose>("SweepCloseButton", t).target = s.gameObject;
 		});
 		Make<SimpleOpen>("SweepButton").target = sweep.gameObject;
@@ -38,15 +38,6 @@ public static partial class Scenes
 	static void CampGoTo(string name, string scene)
 	{
 		Make<NGUITapAndGoToAnotherScene>(name).sceneName = scene;
-	}
-
-	// A button whose tap sends functionName to target (NGUI's UIButtonMessage).
-	static GameObject CampTap(string name, Transform parent, GameObject target, string functionName)
-	{
-		UIButtonMessage button = Make<UIButtonMessage>(name, parent);
-		button.target = target;
-		button.functionName = functionName;
-		return button.gameObject;
 	}
 
 	// A level row of the map: its fight button opens it.
@@ -60,7 +51,7 @@ public static partial class Scenes
 			d.myProgressLabel = Make<UILabel>("Progress", d.myTF);
 			d.halfStar = Make<UIFilledSprite>("HalfStar", d.myTF);
 			d.eIcons = new Transform[0];
-			d.battleButton = CampTap("BattleButton", d.myTF, d.gameObject, "OnClickToBattle").transform;
+			d.battleButton = MessageButton("BattleButton", d.myTF, d.gameObject, "OnClickToBattle").transform;
 		});
 	}
 
@@ -76,7 +67,7 @@ public static partial class Scenes
 			d.infoLabel3 = Make<UILabel>("Info3", d.myTF);
 			d.myReporter = Make<TurtPosReporter>("Reporter", d.myTF);
 			d.myReporter.enabled = false;
-			CampTap("SelectButton", d.myTF, d.gameObject, "OnClickBut1");
+			MessageButton("SelectButton", d.myTF, d.gameObject, "OnClickBut1");
 		});
 	}
 
@@ -140,7 +131,7 @@ public static partial class Scenes
 		});
 		Build<EliteCounter>("EliteCounter", c => {
 			c.counterLabel = Make<UILabel>("Counter", c.transform);
-			c.purchaseButton = CampTap("PurchaseButton", c.transform, c.gameObject, "Purchase");
+			c.purchaseButton = MessageButton("PurchaseButton", c.transform, c.gameObject, "Purchase");
 		});
 		CampGoTo("BackButton", "Menu");
 	}
@@ -192,7 +183,7 @@ public static partial class Scenes
 			d.infoLabel3 = Make<UILabel>("Info3", t);
 			d.costLabel = Make<UILabel>("Cost", t);
 			d.rankLabel = Make<UILabel>("Rank", t);
-			CampTap("ChallengeButton", t, d.gameObject, "OnClickBut1");
+			MessageButton("ChallengeButton", t, d.gameObject, "OnClickBut1");
 		});
 		CampGoTo("BackButton", "Menu");
 	}
@@ -218,8 +209,8 @@ public static partial class Scenes
 			w.anim = Make<Animator>("Animator", w.animGroup.transform);
 			w.allCostLabel = Make<UILabel>("AllCost", t);
 			w.onceCostLabel = Make<UILabel>("OnceCost", t);
-			CampTap("OpenBoxesButton", w.previewButtonsGroup.transform, w.gameObject, "GotoSelect");
-			CampTap("TakeAllButton", w.selectButtonsGroup.transform, w.gameObject, "GetAllRandomAward");
+			MessageButton("OpenBoxesButton", w.previewButtonsGroup.transform, w.gameObject, "GotoSelect");
+			MessageButton("TakeAllButton", w.selectButtonsGroup.transform, w.gameObject, "GetAllRandomAward");
 		});
 	}
 
@@ -245,7 +236,7 @@ public static partial class Scenes
 			d.battleButtonSprite = Make<UISprite>("Button", t);
 			d.battleTypeLabel = Make<UILabel>("Type", t);
 			d.addScoreLabel = Make<UILabel>("Score", t);
-			CampTap("FightButton", t, d.gameObject, "OnClickBut1");
+			MessageButton("FightButton", t, d.gameObject, "OnClickBut1");
 		});
 		Build<BossInviteWindow>("BossInviteWindow", w => {
 			w.myRoot = Off("Root", w.transform);
@@ -258,7 +249,7 @@ public static partial class Scenes
 				row.gameObject.SetActive(false);
 				w.myInviterDisplayer[i] = row;
 			}
-			CampTap("InviteCloseButton", w.myRoot.transform, w.gameObject, "Close");
+			MessageButton("InviteCloseButton", w.myRoot.transform, w.gameObject, "Close");
 		});
 		Build<BossScoreWindow>("BossScoreWindow", w => {
 			w.myRoot = Off("Root", w.transform);
@@ -266,7 +257,7 @@ public static partial class Scenes
 			w.finalScoreLabel = Make<UILabel>("Final", w.myRoot.transform);
 			w.bonusTitleLabel = Many<UILabel>("Title", 3, w.myRoot.transform);
 			w.bonusRateLabel = Many<UILabel>("Rate", 3, w.myRoot.transform);
-			CampTap("ScoreCloseButton", w.myRoot.transform, w.gameObject, "Close");
+			MessageButton("ScoreCloseButton", w.myRoot.transform, w.gameObject, "Close");
 		});
 		CampGoTo("BackButton", "Menu");
 	}

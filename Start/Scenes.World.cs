@@ -1,5 +1,6 @@
 // The world screens: dart delivery, tax and city map, grab slave, guild hall; their lobby buttons.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,15 +15,6 @@ public static partial class Scenes
 		Make("CityHallButton").AddComponent<SimpleOpen>().target = CityHallWindow().gameObject;
 		Make("LabourButton").AddComponent<SimpleOpen>().target = LabourWindow().gameObject;
 		Make<NGUITapAndGoToAnotherScene>("GuildHallButton").sceneName = "DaTing";
-	}
-
-	// A button that sends functionName to target, as NGUI's button message does.
-	static GameObject MessageButton(string name, Transform parent, GameObject target, string functionName)
-	{
-		UIButtonMessage button = Make<UIButtonMessage>(name, parent);
-		button.target = target;
-		button.functionName = functionName;
-		return button.gameObject;
 	}
 
 	static void CloseButton(string name, Transform parent, GameObject target)
@@ -144,7 +136,7 @@ public static partial class Scenes
 			m.enemyData = new FriendData();
 			m.camera1 = Make<Camera>("MapCamera", t);
 			m.screenTargetObj = Make("Target", t).transform;
-			m.cityObjs = new[] { Make("c1", t), Make("c2", t), Make("c3", t) };
+			m.cityObjs = new[] { "c1", "c2", "c3" }.Select(id => SendButton(id, t, m.gameObject, "CitySelect", id)).ToArray();
 			m.cityMessageObj = Make("CityMessage", t).transform;
 			m.cityMesWindow = Make("CityMesWindow", t);
 			m.cityWarWindow = Make("CityWarWindow", t);
@@ -259,8 +251,7 @@ public static partial class Scenes
 			foreach (System.Reflection.FieldInfo f in typeof(daTing).GetFields())
 				if (f.FieldType == typeof(UILabel)) f.SetValue(d, Make<UILabel>(f.Name, t));
 			for (int i = 0; i < 3; i++) {
-				d.bu_picture[i] = Make("BuildButton" + i, d.build.transform);
-				d.bu_picture[i].AddComponent<BoxCollider>();
+				d.bu_picture[i] = SendButton("BuildButton" + i, d.build.transform, d.gameObject, "BuildValue", i + 1);
 				d.bu_font[i] = Make<UILabel>("Label", d.bu_picture[i].transform);
 			}
 			d.bj_buttonLingt = MessageButton("SupplyButton", d.buJi.transform, d.gameObject, "BuJiButtonClick");

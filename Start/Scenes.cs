@@ -114,6 +114,27 @@ public static partial class Scenes
 		return anchors;
 	}
 
+	// A button whose tap sends functionName to target (NGUI's UIButtonMessage).
+	public static GameObject MessageButton(string name, Transform parent, GameObject target, string functionName)
+	{
+		UIButtonMessage button = Make<UIButtonMessage>(name, parent);
+		button.target = target;
+		button.functionName = functionName;
+		button.gameObject.AddComponent<BoxCollider>();
+		return button.gameObject;
+	}
+
+	// A button whose tap sends functionName with its value (a day, a page, a city) to target.
+	public static GameObject SendButton(string name, Transform parent, GameObject target, string functionName, object value)
+	{
+		ValueButton button = Make<ValueButton>(name, parent);
+		button.target = target;
+		button.functionName = functionName;
+		button.value = value;
+		button.gameObject.AddComponent<BoxCollider>();
+		return button.gameObject;
+	}
+
 	static void Opening()
 	{
 		Make<OpeningManager>("OpeningManager").waitTime = 1f;

@@ -172,9 +172,8 @@ public class WorldTests : GameTest
 		Assert.Equal("1.Gus\n", hall.bu_paiHangList.text);
 
 		// Alms of the first kind: the configured money goes, contribution and guild exp come.
-		// No button class of the code passes the alms kind (NGUI's button message sends its object).
 		int money = p.Money;
-		hall.gameObject.SendMessage("BuildValue", 1);
+		Tap(GameObject.Find("BuildButton0"));
 		Assert.True(RunUntil(() => union.playerUnionAlmsID == 1));
 		Assert.Equal(money - 1000, p.Money);
 		Assert.Equal(p.Money, PlayerData.singleTon.playerMoney);
@@ -215,7 +214,7 @@ public class WorldTests : GameTest
 		daTing hall = EnterGuildHall();
 		int gem = ServerPlayer().Gem;
 		Assert.True(gem < 200);
-		hall.gameObject.SendMessage("BuildValue", 3);
+		Tap(GameObject.Find("BuildButton2"));
 		Engine.Run(10);
 		Assert.NotNull(Scenes.PopupText());
 		Assert.DoesNotContain(server.RequestLog.GetRange(requests, server.RequestLog.Count - requests), r => r.Path == "tollgate/get_tax/" || r.Path == "guild/alms/");
@@ -244,8 +243,7 @@ public class WorldTests : GameTest
 		contralMap map = contralMap.contralmap;
 		Assert.True(map.cityWarWindow.activeSelf);
 		Assert.False(map.cityMesWindow.activeSelf);
-		// No button class of the code passes the city's name (NGUI's button message sends its object).
-		map.gameObject.SendMessage("CitySelect", "c1");
+		Tap(GameObject.Find("c1"));
 		Assert.True(RunUntil(() => map.cityLevel.text == "LV1" && map.usersLab[0].text == "Warlord"), "city: " + Scenes.PopupText());
 		Assert.Equal("c1", server.LastRequest("city/refresh/").Form["cid"]);
 		Assert.Equal(LocLang.GetLocString("yao_chengShiWeiZhanLing"), map.gongHuiNameLable.text);
