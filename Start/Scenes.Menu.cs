@@ -9,12 +9,263 @@ public static partial class Scenes
 	{
 		// The chat listener is kept across scenes once the lobby has made it.
 		if (!GameObject.Find("SFSLobbyEventListener")) Make<SFSLobbyEventListener>("SFSLobbyEventListener");
-		Build<PlayerNameDisplayer>("PlayerName", d => d.myLabel = Make<UILabel>("Label", d.transform));
-		Build<PlayerIdDisplayer>("PlayerId", d => d.myLabel = Make<UILabel>("Label", d.transform));
+		IconTemplate();
+		StaticUIManager ui = LobbyStatus();
+		Transform buttons = ui.staticUiGroup.transform;
+		LobbyOptions(ui, buttons);
+		LobbyItemBox(buttons);
+		LobbyTopUp(buttons);
+		LobbyChat(buttons);
+		LobbyFriends(buttons);
 		ActivityScreens();
 		CampaignButtons();
 		WorldButtons();
 		EquipmentButtons();
 		MarketButtons();
+	}
+
+	// A lobby button sending its NGUI button message to target.
+	static GameObject LobbyMessage(string name, Transform parent, GameObject target, string function)
+	{
+		UIButtonMessage button = Make<UIButtonMessage>(name, parent);
+		button.target = target;
+		button.functionName = function;
+		return button.gameObject;
+	}
+
+	static GameObject LobbyOpen(string name, Transform parent, GameObject window)
+	{
+		Make<SimpleOpen>(name, parent).target = window;
+		return window;
+	}
+
+	static void LobbyClose(string name, GameObject window)
+	{
+		Make<SimpleClose>(name, window.transform).target = window;
+	}
+
+	// An option button of the options window: the component and its caption mesh.
+	static T LobbyOption<T>(string name, Transform parent, Action<T, TextMesh> join) where T : Component
+	{
+		T option = Make<T>(name, parent);
+		join(option, Make<TextMesh>("Caption", option.transform));
+		return option;
+	}
+
+	// The fixed UI: the head bar with the player's status, the buy-energy and buy-PvP-try
+	// buttons, the account windows; the marquee and the notice.
+	static StaticUIManager LobbyStatus()
+	{
+		StaticUIManager ui = Build<StaticUIManager>("StaticUIManager", s => {
+			s.staticUiGroup = Make("StaticUI", s.transform);
+			s.headGroup = Make("Head", s.staticUiGroup.transform);
+			s.fuelLabel = Make<UILabel>("Energy", s.headGroup.transform);
+			s.changePsdWindow = Off("ChangePsdWindow", s.transform);
+			s.registerWindow = Off("RegisterWindow", s.transform);
+			s.emailWindow = Off("EmailWindow", s.transform);
+			LobbyClose("ChangePsdClose", s.changePsdWindow);
+			LobbyClose("RegisterClose", s.registerWindow);
+			LobbyClose("EmailClose", s.emailWindow);
+		});
+		Transform head = ui.headGroup.transform;
+		Build<PlayerNameDisplayer>("PlayerName", d => d.myLabel = Make<UILabel>("Label", d.transform), head);
+		Build<PlayerIdDisplayer>("PlayerId", d => d.myLabel = Make<UILabel>("Label", d.transform), head);
+		Build<BadgeDisplayer>("Badge", b => b.myTextMesh = Make<UILabel>("Label", b.transform), head);
+		Build<BigPortaitDisplayer>("Portrait", p => p.myProtait = Make<UISprite>("Sprite", p.transform), head);
+		Build<VipLevelTag>("VipTag", v => v.mySprite = Make<UISprite>("Sprite", v.transform), head);
+		Make<StaticUIRefillButton>("BuyEnergyButton", head);
+		LobbyMessage("BuyPvpButton", head, Timer.singleTon.gameObject, "TryBuyingPvpCount");
+		Make<NewsDisplayer>("NewsDisplayer");
+		Build<HeadTextManager>("HeadTextManager", m => {
+			m.birthPos = Make("Birth", m.transform).transform;
+			m.birthPos.localPosition = new Vector3(400, 0, 0);
+			m.deathPos = Make("Death", m.transform).transform;
+			m.deathPos.localPosition = new Vector3(-400, 0, 0);
+			m.itemPrefab = Prefab<HeadTextItem>("HeadTextItem", m.transform, i => {
+				i.myTF = i.transform;
+				i.myLabel = Make<UILabel>("Label", i.transform);
+				i.myCol = i.gameObject.AddComponent<BoxCollider>();
+				i.myFlySpeed = 300;
+			});
+		});
+		return ui;
+	}
+
+	// The options window: language, sound, music, graphics, damage numbers, pad side, account.
+	static void LobbyOptions(StaticUIManager ui, Transform buttons)
+	{
+		Transform w = LobbyOpen("OptionsButton", buttons, Off("OptionsWindow")).transform;
+		LobbyOption<LangOption>("LangOption", w, (o, m) => o.myMesh = m);
+		LobbyOption<SoundOption>("SoundOption", w, (o, m) => o.myMesh = m);
+		LobbyOption<MusicOption>("MusicOption", w, (o, m) => o.myMesh = m);
+		LobbyOption<GraphicOption>("GraphicOption", w, (o, m) => o.myMesh = m);
+		LobbyOption<DamageNumOption>("DamageNumOption", w, (o, m) => o.myMesh = m);
+		LobbyOption<PadPosOption>("PadPosOption", w, (o, m) => o.myMesh = m);
+		LobbyOption<AccountOption>("AccountOption", w, (o, m) => o.myMesh = m);
+		LobbyOption<ChangePsdButton>("ChangePsdButton", w, (o, m) => o.myMesh = m);
+		LobbyOption<BindEmailButton>("BindEmailButton", w, (o, m) => o.myMesh = m);
+		Make<LogoutButton>("LogoutButton", w);
+		LobbyClose("OptionsClose", w.gameObject);
+		// The close caption follows the language.
+		UILabel caption = Make<UILabel>("Label", w.Find("OptionsClose"));
+		NGUILang lang = caption.gameObject.AddComponent<NGUILang>();
+		lang.myTextMesh = caption;
+		lang.myText = "_Close";
+		lang.newType = true;
+		lang.alwaysRefleshing = true;
+	}
+
+	// The item box: one page of the player's items, the selected item's name and info, buy, use
+	// (with the count picker) and info buttons.
+	static void LobbyItemBox(Transform buttons)
+	{
+		GameObject window = Off("ItemBoxWindow");
+		LobbyOpen("ItemBoxButton", buttons, window);
+		ItemUIManager box = window.AddComponent<ItemUIManager>();
+		Transform t = window.transform;
+		box.firstGroupOfType = new[] { Make<ItemDisplayerGroup>("Group0", t) };
+		box.page = Make<UILabel>("Page", t);
+		box.curCountLabel = Make<UILabel>("Count", t);
+		box.myItemNameLabel = Make<UILabel>("Name", t);
+		box.myItemInfoLabel = Make<UILabel>("Info", t);
+		box.purchaseButton = LobbyMessage("BuyButton", t, window, "BuyItem");
+		box.showInfoButton = LobbyMessage("InfoButton", t, window, "ShowItemInfo");
+		box.useButton = LobbyMessage("UseButton", t, window, "UseCurItem");
+		box.useSupplies = Off("UseSupplies", t);
+		box.useSuppliesBGTexture = Make<UITexture>("UseTexture", box.useSupplies.transform);
+		box.useSuppliesLabel = Make<UILabel>("UseLabel", box.useSupplies.transform);
+		LobbyMessage("UseAdd", box.useSupplies.transform, window, "Add");
+		LobbyMessage("UseDec", box.useSupplies.transform, window, "Dec");
+		LobbyMessage("UseMax", box.useSupplies.transform, window, "ToMax");
+		LobbyMessage("UseMin", box.useSupplies.transform, window, "ToMin");
+		LobbyMessage("UseConfirm", box.useSupplies.transform, window, "UseItem");
+		LobbyClose("UseCancel", box.useSupplies);
+		Make<ItemSelectedForItemBox>("Selected", t);
+		bool first = true;
+		foreach (string key in new[] { "UPART_1", "UDRV_1", "EPART", "SP1", "SP2", "BP1", "BP2", "VOUCHER_M" }) {
+			ItemDisplayerForItemBox b = Make<ItemDisplayerForItemBox>("Box_" + key, box.firstGroupOfType[0].transform);
+			b.myKey = key;
+			b.autoReport = first;
+			b.myTexture = Make<UITexture>("Texture", b.transform);
+			b.myLabel = Make<UILabel>("Label", b.transform);
+			first = false;
+		}
+		LobbyClose("ItemBoxClose", window);
+	}
+
+	// Top-up: the store with its inactive goods button prefab and VIP labels, the first-charge
+	// offer and the package; the store keeps itself through scenes.
+	static void LobbyTopUp(Transform buttons)
+	{
+		Make<IapOpenButton>("TopUpButton", buttons);
+		Build<ShouChongLibao>("ShouChongLibao", g => {
+			g.myTF = Off("FirstChargeWindow", g.transform);
+			g.titleLabel = Make<UILabel>("Title", g.myTF.transform);
+			g.chongzhi = Make<UILabel>("Charge", g.myTF.transform);
+			g.iconAnchor = Anchors("Anchor", 4, g.myTF.transform);
+			g.icon = new GenricIcon[4];
+			LobbyMessage("FirstChargeTopUp", g.myTF.transform, g.gameObject, "ShouChong");
+			LobbyMessage("FirstChargeClose", g.myTF.transform, g.gameObject, "CloseShouChongLibao");
+		});
+		Make<OpenPacks>("FirstChargeButton", buttons);
+		Build<NewPackage>("NewPackage", g => {
+			g.num = 1;
+			g.myKey = "GEM_300";
+			g.titleLabel = Make<UILabel>("Title", g.transform);
+			g.btnLabel = Make<UILabel>("Price", g.transform);
+			g.iconAnchor = new Transform[0];
+			g.icon = new GenricIcon[0];
+			g.iconinfoLabel = new UILabel[0];
+			LobbyMessage("PackageBuy", g.transform, g.gameObject, "Buy");
+			LobbyMessage("PackageClose", g.transform, g.gameObject, "ClosePackage");
+		});
+		Build<IapManager>("IapManager", m => {
+			m.myRoot = Make("IapRoot", m.transform);
+			m.iapPanel = Make<UIPanel>("IapPanel", m.myRoot.transform);
+			m.iapRootTable = Make<UITable>("IapTable", m.iapPanel.transform);
+			m.iapRoot = m.iapRootTable.transform;
+			m.iapPrefab = Prefab<IapButton>("IapButton", m.iapRoot, b => {
+				b.myTF = b.transform;
+				b.monthCardGroup = Make("MonthCard", b.transform);
+				b.nomalIapGroup = Make("Normal", b.transform);
+				b.gemAmountLabel = Make<UILabel>("Amount", b.transform);
+				b.gemPriceLabel = Make<UILabel>("Price", b.transform);
+				b.gemGiftInfoLabel = Make<UILabel>("GiftInfo", b.transform);
+				b.gemGiftLabel = Make<UILabel>("Gift", b.transform);
+				b.firstTimeLabel = Make<UILabel>("First", b.transform);
+				b.myIcon = Make<UISprite>("Icon", b.transform);
+				b.myJianLabel = Make<UISprite>("Jian", b.transform);
+				b.mymonth = Make<UISprite>("Month", b.transform);
+			});
+			m.loserGroup = Make("Loser", m.myRoot.transform);
+			m.normalGroup = Make("Normal", m.myRoot.transform);
+			m.winnerGroup = Make("Winner", m.myRoot.transform);
+			m.normalIconAnchor = Anchors("VipGiftAnchor", 4, m.normalGroup.transform);
+			m.normalIcon = new GenricIcon[4];
+			Make<VipLevelTitle>("VipTitle", m.myRoot.transform).myLabel = Make<UILabel>("Label", m.myRoot.transform.Find("VipTitle"));
+			Make<VipLevelCountDown>("VipNext", m.myRoot.transform).myLabel = Make<UILabel>("Label", m.myRoot.transform.Find("VipNext"));
+			Make<VipLevelBar>("VipBar", m.myRoot.transform).mySprite = Make<UISprite>("Sprite", m.myRoot.transform.Find("VipBar"));
+			LobbyMessage("IapClose", m.myRoot.transform, m.gameObject, "CloseIapMenu");
+			m.myRoot.SetActive(false);
+		});
+	}
+
+	// The chat window, kept through scenes and hidden by its own Awake until a chat button opens it.
+	static void LobbyChat(Transform buttons)
+	{
+		Make<ChatButton>("ChatButton", buttons).chatType = 0;
+		Build<ChatManager>("ChatManager", c => {
+			c.myRoot = Make("ChatRoot");
+			c.myCamera = Make<Camera>("ChatCamera", c.myRoot.transform);
+			c.myLabelPanel = Make<UIPanel>("ChatPanel", c.myRoot.transform);
+			c.myLabel = Make<UILabel>("ChatLabel", c.myLabelPanel.transform);
+			c.myInput = Make<UIInput>("ChatInput", c.myRoot.transform);
+			c.nickNameObj = Make("NickName", c.myRoot.transform);
+			c.nickNameInput = Make<UIInput>("NickNameInput", c.nickNameObj.transform);
+			c.dirtyWordTextAsset = new TextAsset("badword,worse");
+			Make<ChatButton>("WorldTab", c.myRoot.transform).chatType = 0;
+			Make<ChatButton>("GuildTab", c.myRoot.transform).chatType = 1;
+			Make<ChatButton>("PrivateTab", c.myRoot.transform).chatType = 2;
+			LobbyMessage("SendButton", c.myRoot.transform, c.gameObject, "Send");
+			LobbyMessage("ChatClose", c.myRoot.transform, c.gameObject, "CloseChat");
+		});
+	}
+
+	// The friends window: the player's id, the inviters, the friend rows (an inactive prefab) with
+	// their army and remove buttons; and the army panel, kept through scenes.
+	static void LobbyFriends(Transform buttons)
+	{
+		GameObject window = LobbyOpen("FriendsButton", buttons, Off("FriendsWindow"));
+		Build<NewFriendWarning>("NewFriend", n => {
+			n.myRenderer = n.gameObject.AddComponent<MeshRenderer>();
+			n.alwaysTest = true;
+		}, buttons.Find("FriendsButton"));
+		Transform t = window.transform;
+		Make<InviterDisplayer>("Inviters", t).myTextMesh = Make<UILabel>("Label", t.Find("Inviters"));
+		Make<IdDisplayer>("IdDisplayer", t).myTextMesh = Make<UILabel>("Id", t.Find("IdDisplayer"));
+		FriendUIManager list = Make<FriendUIManager>("FriendUIManager", t);
+		list.friendRoot = Make("FriendRoot", list.transform).transform;
+		list.friendRootTable = list.friendRoot.gameObject.AddComponent<UITable>();
+		list.friendPrefab = Prefab<FriendRemoveDisplayer>("FriendRow", list.transform, row => {
+			row.avatarSprite = Make<UISprite>("Avatar", row.transform);
+			row.nameLabel = Make<UILabel>("Name", row.transform);
+			row.infoLabel1 = Make<UILabel>("Info1", row.transform);
+			row.infoLabel2 = Make<UILabel>("Info2", row.transform);
+			row.infoLabel3 = Make<UILabel>("Info3", row.transform);
+			row.lastLogicLabel = Make<UILabel>("LastLogin", row.transform);
+			LobbyMessage("ArmyButton", row.transform, row.gameObject, "OnClickBut1");
+			LobbyMessage("RemoveButton", row.transform, row.gameObject, "OnClickBut2");
+		});
+		LobbyClose("FriendsClose", window);
+		Build<FriendUnitsDisplayer>("FriendUnitsDisplayer", d => {
+			d.container = Off("Army", d.transform);
+			d.nameDisplayer = Make<TextMesh>("Name", d.container.transform);
+			d.actionButton = LobbyMessage("ActionButton", d.container.transform, d.gameObject, "ActionButtonClick");
+			d.actionButtonLabel = Make<UILabel>("Label", d.actionButton.transform);
+			d.unitPos = new Transform[0];
+			d.unitPowerBar = new BattlePowerMetor[0];
+			d.unitPoses = new FriendUnitPos[0];
+			Make<FriendUnitsDisplayerClose>("ArmyClose", d.container.transform);
+		});
 	}
 }

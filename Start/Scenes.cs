@@ -176,6 +176,8 @@ public static partial class Scenes
 		Make<GachaManager>("GachaManager");
 		Make<FriendManager>("FriendManager");
 		Make<ShopManager>("ShopManager");
+		Make<QianDaoJiangLiMessage>("QianDaoJiangLiMessage");
+		Build<AudioManager>("AudioManager", a => a.musicSource = Make<AudioSource>("Music", a.transform));
 		AwardDisplayer award = Make<AwardDisplayer>("AwardDisplayer");
 		award.myCamera = Make("AwardCamera", award.transform);
 		award.myCamera.SetActive(false);

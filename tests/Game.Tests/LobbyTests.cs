@@ -6,17 +6,16 @@ public class LobbyTests : GameTest
 {
 	public LobbyTests(ServerFixture f) : base(f) { }
 
-	// An option button as the options window holds it: the component and its caption mesh.
-	static T Option<T>(string name, System.Action<T, TextMesh> join) where T : Component
+	static T Find<T>(string name) where T : Component
 	{
-		return Scenes.Build<T>(name, o => join(o, Scenes.Make<TextMesh>("Caption", o.transform)));
+		return GameObject.Find(name).GetComponent<T>();
 	}
 
 	[Fact]
 	public void LobbyRegeneratesEnergyAndShowsTheBadges()
 	{
 		LoginToMenu();
-		BadgeDisplayer badge = Scenes.Build<BadgeDisplayer>("Badge", b => b.myTextMesh = Scenes.Make<UILabel>("Label", b.transform));
+		BadgeDisplayer badge = Find<BadgeDisplayer>("Badge");
 		PlayerData.singleTon.playerBadge = 7;
 		PlayerData.singleTon.playerEnergy = PlayerData.singleTon.playerEnergyMax - 1;
 		double before = PlayerData.singleTon.playerEnergy;
@@ -32,7 +31,7 @@ public class LobbyTests : GameTest
 		LoginToMenu();
 		Timer timer = Timer.singleTon;
 		int tries = timer.pvpRemainTime, gems = ServerPlayer().Gem, serverTries = ServerPlayer().PvpTries;
-		timer.StartCoroutine(timer.TryBuyingPvpCount());
+		Tap(GameObject.Find("BuyPvpButton"));
 		Assert.True(RunUntil(() => Scenes.PopupText() != null && Scenes.PopupText().Contains("Add Battletimes")));
 		Assert.Contains("Add Battletimes " + timer.buyPvpGemCount, Scenes.PopupText());
 		Assert.True(timer.buyPvpGemCount > 0);
@@ -50,7 +49,7 @@ public class LobbyTests : GameTest
 		Timer timer = Timer.singleTon;
 		int tries = timer.pvpRemainTime;
 		PlayerData.singleTon.playerGem = 0;
-		timer.StartCoroutine(timer.TryBuyingPvpCount());
+		Tap(GameObject.Find("BuyPvpButton"));
 		Assert.True(RunUntil(() => Scenes.PopupText() != null && Scenes.PopupText().Contains("Add Battletimes")));
 		TapPopupButton(LocLang.GetLocString("_Yes"));
 		Engine.Run(5);
@@ -63,16 +62,19 @@ public class LobbyTests : GameTest
 	public void PopupsWaitTheirTurnAndTheSpinnerGivesWay()
 	{
 		LoginToMenu();
-		PopupManager.CallAsshole("");
+		// The PvP try asks the server behind the spinner; the energy popup takes the spinner's place.
 		PlayerData.singleTon.playerEnergy = PlayerData.singleTon.playerEnergyMax;
-		PlayerData.singleTon.PlayerWantToRefill();
-		PlayerData.singleTon.PopLowBadge();
+		Tap(GameObject.Find("BuyPvpButton"));
+		Assert.Equal("Asshole", PopupManager.singleTon.curCall.kind);
+		Tap(GameObject.Find("BuyEnergyButton"));
 		Engine.Run(2);
+		Assert.Equal(LocLang.GetLocString("Iap_FuelFull") + " | " + LocLang.GetLocString("_Confirm"), Scenes.PopupText());
+		Assert.True(RunUntil(() => server.LastRequest("user/buy_pvp_gems/") != null && PopupManager.singleTon.waitingCalls.Count == 1));
 		Assert.Equal(LocLang.GetLocString("Iap_FuelFull") + " | " + LocLang.GetLocString("_Confirm"), Scenes.PopupText());
 		TapPopupButton("OK");
 		Engine.Run(2);
-		Assert.Contains(LocLang.GetLocString("Badge_Low"), Scenes.PopupText());
-		TapPopupButton("OK");
+		Assert.Contains("Add Battletimes", Scenes.PopupText());
+		TapPopupButton(LocLang.GetLocString("_No"));
 		Engine.Run(2);
 		Assert.Null(Scenes.PopupText());
 	}
@@ -83,23 +85,17 @@ public class LobbyTests : GameTest
 		LoginToMenu();
 		GlobalOption.langIndex = 0;
 		Engine.Run(1);
-		UILabel label = Scenes.Make<UILabel>("YesLabel");
-		label.gameObject.SetActive(false);
-		NGUILang lang = label.gameObject.AddComponent<NGUILang>();
-		lang.myTextMesh = label;
-		lang.myText = "_Yes";
-		lang.newType = true;
-		lang.alwaysRefleshing = true;
-		label.gameObject.SetActive(true);
-		LangOption option = Option<LangOption>("LangOption", (o, m) => o.myMesh = m);
+		Tap(GameObject.Find("OptionsButton"));
+		UILabel label = Find<UILabel>("OptionsClose/Label");
+		LangOption option = Find<LangOption>("LangOption");
 		Engine.Run(1);
-		Assert.Equal("Yes", label.text);
+		Assert.Equal("Close", label.text);
 		Assert.Equal("English", option.myMesh.text);
 		Tap(option.gameObject);
 		Engine.Run(1);
 		Assert.Equal(1, GlobalOption.langIndex);
 		Assert.Equal(1, PlayerPrefs.GetInt("langIndex"));
-		Assert.Equal("是", label.text);
+		Assert.Equal("关闭", label.text);
 		Assert.Equal("中文", option.myMesh.text);
 		Assert.Equal("服务器列表", LocLang.GetLocString("StartGame_ServerList"));
 	}
@@ -113,12 +109,13 @@ public class LobbyTests : GameTest
 		GlobalOption.graphicLevel = 1;
 		GlobalOption.enableDamageNum = true;
 		GlobalOption.enableMusic = true;
-		AudioManager audio = Scenes.Build<AudioManager>("AudioManager", a => a.musicSource = Scenes.Make<AudioSource>("Music", a.transform));
-		MusicOption music = Option<MusicOption>("MusicOption", (o, m) => o.myMesh = m);
-		SoundOption sound = Option<SoundOption>("SoundOption", (o, m) => o.myMesh = m);
-		PadPosOption pad = Option<PadPosOption>("PadPosOption", (o, m) => o.myMesh = m);
-		GraphicOption graphic = Option<GraphicOption>("GraphicOption", (o, m) => o.myMesh = m);
-		DamageNumOption damage = Option<DamageNumOption>("DamageNumOption", (o, m) => o.myMesh = m);
+		AudioManager audio = AudioManager.singleTon;
+		Tap(GameObject.Find("OptionsButton"));
+		MusicOption music = Find<MusicOption>("MusicOption");
+		SoundOption sound = Find<SoundOption>("SoundOption");
+		PadPosOption pad = Find<PadPosOption>("PadPosOption");
+		GraphicOption graphic = Find<GraphicOption>("GraphicOption");
+		DamageNumOption damage = Find<DamageNumOption>("DamageNumOption");
 		foreach (Component c in new Component[] { sound, music, pad, graphic, damage }) Tap(c.gameObject);
 		Engine.Run(1);
 		Assert.Equal(LocLang.GetLocString("Option_Sound_OFF"), sound.myMesh.text);
@@ -138,15 +135,11 @@ public class LobbyTests : GameTest
 	public void AccountButtonsOpenTheirWindowsAndLogoutReturnsToStart()
 	{
 		LoginToMenu();
-		StaticUIManager ui = Scenes.Build<StaticUIManager>("StaticUIManager", s => {
-			s.changePsdWindow = Scenes.Make("ChangePsdWindow", s.transform);
-			s.registerWindow = Scenes.Make("RegisterWindow", s.transform);
-			s.emailWindow = Scenes.Make("EmailWindow", s.transform);
-			foreach (GameObject w in new[] { s.changePsdWindow, s.registerWindow, s.emailWindow }) w.SetActive(false);
-		});
+		StaticUIManager ui = StaticUIManager.singleTon;
 		GlobalOption.playerEmail = string.Empty;
-		AccountOption account = Option<AccountOption>("AccountOption", (o, m) => o.myMesh = m);
-		BindEmailButton email = Option<BindEmailButton>("BindEmailButton", (o, m) => o.myMesh = m);
+		Tap(GameObject.Find("OptionsButton"));
+		AccountOption account = Find<AccountOption>("AccountOption");
+		BindEmailButton email = Find<BindEmailButton>("BindEmailButton");
 		Engine.Run(1);
 		Assert.Equal("绑定账号", account.myMesh.text);
 		Assert.Equal("绑定邮箱", email.myMesh.text);
@@ -155,7 +148,7 @@ public class LobbyTests : GameTest
 		Assert.True(ui.registerWindow.activeSelf);
 		Assert.False(ui.changePsdWindow.activeSelf);
 		Assert.True(ui.emailWindow.activeSelf);
-		Tap(Scenes.Make<LogoutButton>("LogoutButton").gameObject);
+		Tap(GameObject.Find("LogoutButton"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Start" && !ApplicationLoader.loading));
 	}
 
@@ -191,7 +184,6 @@ public class LobbyTests : GameTest
 	public void ANewDayBringsBackTheSignInAwardTheDismissedBadgesAndTheLevelBattles()
 	{
 		LoginToMenu();
-		Scenes.Make<QianDaoJiangLiMessage>("QianDaoJiangLiMessage");
 		QianDaoJiangLiMessage.continuum[1] = "true";
 		WarningManager.AddWarning("MissionManager");
 		WarningManager.RemoveWarning("MissionManager");
@@ -218,19 +210,7 @@ public class LobbyTests : GameTest
 	public void TheMarqueeFliesTheServersMessagesInTurn()
 	{
 		LoginToMenu();
-		HeadTextManager marquee = Scenes.Build<HeadTextManager>("HeadTextManager", m => {
-			m.birthPos = Scenes.Make("Birth", m.transform).transform;
-			m.birthPos.localPosition = new Vector3(400, 0, 0);
-			m.deathPos = Scenes.Make("Death", m.transform).transform;
-			m.deathPos.localPosition = new Vector3(-400, 0, 0);
-			m.itemPrefab = Scenes.Build<HeadTextItem>("HeadTextItem", i => {
-				i.myTF = i.transform;
-				i.myLabel = Scenes.Make<UILabel>("Label", i.transform);
-				i.myCol = i.gameObject.AddComponent<BoxCollider>();
-				i.myFlySpeed = 300;
-			}, m.transform);
-			m.itemPrefab.gameObject.SetActive(false);
-		});
+		HeadTextManager marquee = HeadTextManager.singleTon;
 		HeadTextManager.PushJson("{\"type\":\"sys\",\"msg\":\"Servers restart at three\"}");
 		HeadTextManager.PushJson("{\"type\":\"sys\",\"msg\":\"Double money today\"}");
 		Engine.Step();

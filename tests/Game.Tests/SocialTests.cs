@@ -37,26 +37,23 @@ public class SocialTests : GameTest
 		}
 	}
 
-	// The chat window as the lobby scene holds it, hidden until opened.
-	static ChatManager BuildChat()
+	// Opens the chat window from the lobby.
+	static ChatManager OpenChat()
 	{
-		return Scenes.Build<ChatManager>("ChatManager", c => {
-			c.myRoot = Scenes.Make("ChatRoot");
-			c.myCamera = Scenes.Make<Camera>("ChatCamera", c.myRoot.transform);
-			c.myLabelPanel = Scenes.Make<UIPanel>("ChatPanel", c.myRoot.transform);
-			c.myLabel = Scenes.Make<UILabel>("ChatLabel", c.myLabelPanel.transform);
-			c.myInput = Scenes.Make<UIInput>("ChatInput", c.myRoot.transform);
-			c.nickNameObj = Scenes.Make("NickName", c.myRoot.transform);
-			c.nickNameInput = Scenes.Make<UIInput>("NickNameInput", c.nickNameObj.transform);
-			c.dirtyWordTextAsset = new TextAsset("badword,worse");
-		});
+		Tap(GameObject.Find("ChatButton"));
+		return ChatManager.singleTon;
+	}
+
+	static void Send(string text)
+	{
+		ChatManager.singleTon.myInput.text = text;
+		Tap(GameObject.Find("SendButton"));
 	}
 
 	[Fact]
 	public void ChatLobbyPublicAndPrivateMessagesReachTheirAddressees()
 	{
 		LoginToMenu("ChatA");
-		ChatManager chat = BuildChat();
 		Assert.True(RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby")), "game client did not join the lobby room");
 
 		RawChatUser bob = new RawChatUser(server.ChatPort, "ChatB");
@@ -64,25 +61,23 @@ public class SocialTests : GameTest
 		Assert.True(RunUntil(() => bob.Pump(() => bob.joined) && eve.Pump(() => eve.joined)));
 
 		// Bob speaks in the world room; the open chat window shows it with his VIP tag.
-		ChatManager.OpenChat(0);
+		ChatManager chat = OpenChat();
 		Room lobby = bob.sfs.JoinedRooms[0];
 		bob.sfs.Send(new PublicMessageRequest("0\r\t\n{n}pubMsg{n}ChatB{n}2{n}hello pilots", null, lobby));
 		Assert.True(RunUntil(() => chat.myLabel.text.Contains("hello pilots")));
 		Assert.Contains("[ffff00][VIP2][-][8888ff]ChatB:[-]hello pilots", chat.myLabel.text);
 
 		// The player speaks in the world room; both other users hear it.
-		chat.myInput.text = "hi all";
-		chat.gameObject.SendMessage("Send");
+		Send("hi all");
 		Assert.Equal(string.Empty, chat.myInput.text);
 		Assert.True(RunUntil(() => bob.Pump(() => bob.publicMessages.Exists(m => m.EndsWith("{n}pubMsg{n}ChatA{n}0{n}hi all")))
 			&& eve.Pump(() => eve.publicMessages.Exists(m => m.Contains("hi all")))));
 		Assert.True(RunUntil(() => chat.myLabel.text.Contains("ChatA:[-]hi all")));
 
 		// A private line to Bob reaches Bob only.
-		chat.SelectGroup(2);
+		Tap(GameObject.Find("PrivateTab"));
 		chat.nickNameInput.text = "ChatB";
-		chat.myInput.text = "psst";
-		chat.gameObject.SendMessage("Send");
+		Send("psst");
 		Assert.True(RunUntil(() => bob.Pump(() => bob.extensionMessages.Contains("{n}priMsg{n}ChatA{n}ChatB{n}psst"))));
 		Engine.Run(30);
 		eve.sfs.ProcessEvents();
@@ -110,21 +105,10 @@ public class SocialTests : GameTest
 		amy.FriendApplies.Add(cid.Uid);
 		cid.Tanks["0"] = new System.Collections.Generic.Dictionary<string, string> { ["c"] = cid.AddPart("TANK-T01").Id };
 
-		InviterDisplayer inviters = Scenes.Build<InviterDisplayer>("Inviters", d => d.myTextMesh = Scenes.Make<UILabel>("Label", d.transform));
-		IdDisplayer id = Scenes.Build<IdDisplayer>("IdDisplayer", d => d.myTextMesh = Scenes.Make<UILabel>("Id", d.transform));
-		FriendUIManager screen = Scenes.Build<FriendUIManager>("FriendUIManager", m => {
-			m.friendRoot = Scenes.Make("FriendRoot", m.transform).transform;
-			m.friendRootTable = m.friendRoot.gameObject.AddComponent<UITable>();
-			FriendRemoveDisplayer row = Scenes.Make<FriendRemoveDisplayer>("FriendRow", m.transform);
-			row.avatarSprite = Scenes.Make<UISprite>("Avatar", row.transform);
-			row.nameLabel = Scenes.Make<UILabel>("Name", row.transform);
-			row.infoLabel1 = Scenes.Make<UILabel>("Info1", row.transform);
-			row.infoLabel2 = Scenes.Make<UILabel>("Info2", row.transform);
-			row.infoLabel3 = Scenes.Make<UILabel>("Info3", row.transform);
-			row.lastLogicLabel = Scenes.Make<UILabel>("LastLogin", row.transform);
-			row.gameObject.SetActive(false);
-			m.friendPrefab = row;
-		});
+		Tap(GameObject.Find("FriendsButton"));
+		InviterDisplayer inviters = GameObject.Find("Inviters").GetComponent<InviterDisplayer>();
+		IdDisplayer id = GameObject.Find("IdDisplayer").GetComponent<IdDisplayer>();
+		FriendUIManager screen = FriendUIManager.singleTon;
 		Assert.True(RunUntil(() => screen.friendRoot.childCount == 1));
 		FriendRemoveDisplayer bobRow = screen.friendRoot.GetChild(0).GetComponent<FriendRemoveDisplayer>();
 		Assert.Equal("Bob", bobRow.nameLabel.text);
@@ -135,7 +119,7 @@ public class SocialTests : GameTest
 		Assert.Equal(LocLang.GetLocString("FriendsManager_myID") + amy.Uid.ToUpper(), id.myTextMesh.text);
 
 		// The row's remove button: the server drops the friendship both ways and the row goes.
-		bobRow.gameObject.SendMessage("OnClickBut2");
+		Tap(GameObject.Find("FriendRoot/" + bobRow.name + "/RemoveButton"));
 		Assert.True(RunUntil(() => screen.friendRoot.childCount == 0));
 		Assert.Equal(bob.Uid, server.LastRequest("friend/remove/").Form["fid"]);
 		Assert.DoesNotContain(bob.Uid, amy.Friends);
@@ -144,17 +128,8 @@ public class SocialTests : GameTest
 
 		// The inviter's army panel, over the lobby's static UI, offers a friend invite outside the friends
 		// scene; accepting makes both friends, and its close button brings the static UI back.
-		StaticUIManager ui = Scenes.Build<StaticUIManager>("StaticUIManager", s => s.staticUiGroup = Scenes.Make("StaticUi", s.transform));
-		FriendUnitsDisplayer units = Scenes.Build<FriendUnitsDisplayer>("FriendUnitsDisplayer", d => {
-			d.container = Scenes.Make("Container", d.transform);
-			d.nameDisplayer = Scenes.Make<TextMesh>("Name", d.container.transform);
-			d.actionButton = Scenes.Make("ActionButton", d.container.transform);
-			d.actionButtonLabel = Scenes.Make<UILabel>("Label", d.actionButton.transform);
-			d.unitPos = new Transform[0];
-			d.unitPowerBar = new BattlePowerMetor[0];
-			d.unitPoses = new FriendUnitPos[0];
-		});
-		FriendUnitsDisplayerClose close = Scenes.Make<FriendUnitsDisplayerClose>("CloseButton", units.container.transform);
+		StaticUIManager ui = StaticUIManager.singleTon;
+		FriendUnitsDisplayer units = FriendUnitsDisplayer.singleTon;
 		Engine.Step();
 		FriendData cidData = FriendManager.singleTon.inviterList[0];
 		Assert.Equal("Cid", cidData.nickName);
@@ -164,12 +139,12 @@ public class SocialTests : GameTest
 		Assert.True(cidData.bp > 0);
 		Assert.EndsWith(LocLang.GetLocString("yao_zdl") + cidData.bp, units.nameDisplayer.text);
 		Assert.Equal(LocLang.GetLocString("FriendUnitsDisplayer_Friends"), units.actionButtonLabel.text);
-		units.StartCoroutine(units.ActionButtonClick());
+		Tap(units.actionButton);
 		Assert.True(RunUntil(() => !units.actionButton.activeSelf));
 		Assert.Equal(cid.Uid, server.LastRequest("friend/invite/").Form["fid"]);
 		Assert.Contains(cid.Uid, amy.Friends);
 		Assert.Contains(amy.Uid, cid.Friends);
-		Tap(close.gameObject);
+		Tap(GameObject.Find("ArmyClose"));
 		Assert.True(RunUntil(() => !units.container.activeSelf && ui.staticUiGroup.activeSelf));
 		Assert.True(ui.uiDisplaying);
 	}
@@ -178,22 +153,19 @@ public class SocialTests : GameTest
 	public void ChatBlocksListedWordsAndTellsWhenTheAddresseeIsNotOnline()
 	{
 		LoginToMenu("ChatC");
-		ChatManager chat = BuildChat();
 		Assert.True(RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby")));
-		ChatManager.OpenChat(0);
+		ChatManager chat = OpenChat();
 
-		chat.myInput.text = "you worse pilot";
-		chat.gameObject.SendMessage("Send");
+		Send("you worse pilot");
 		Assert.Contains(LocLang.GetLocString("Chat_MessageIllegal"), Scenes.PopupText());
 		Assert.Equal("you worse pilot", chat.myInput.text);
 		Engine.Run(30);
 		Assert.Empty(SFSLobbyBinding.GetPublicMessages("TheLobby", 50));
 		TapPopupButton("OK");
 
-		chat.SelectGroup(2);
+		Tap(GameObject.Find("PrivateTab"));
 		chat.nickNameInput.text = "Nobody";
-		chat.myInput.text = "anyone?";
-		chat.gameObject.SendMessage("Send");
+		Send("anyone?");
 		Assert.True(RunUntil(() => chat.myLabel.text.Contains("[888888]" + LocLang.GetLocString("Dou_Addon_Dou_NotOnLine") + "[-]")));
 	}
 }
