@@ -48,7 +48,7 @@ public static partial class Scenes
 	static T LobbyOption<T>(string name, Transform parent, Action<T, TextMesh> join) where T : Component
 	{
 		T option = Make<T>(name, parent);
-		join(option, Make<TextMesh>("Caption", option.transform));
+		join(option, Make<TextMesh>(name + "Caption", option.transform));
 		return option;
 	}
 
@@ -68,9 +68,9 @@ public static partial class Scenes
 			LobbyClose("EmailClose", s.emailWindow);
 		});
 		Transform head = ui.headGroup.transform;
-		Build<PlayerNameDisplayer>("PlayerName", d => d.myLabel = Make<UILabel>("Label", d.transform), head);
-		Build<PlayerIdDisplayer>("PlayerId", d => d.myLabel = Make<UILabel>("Label", d.transform), head);
-		Build<BadgeDisplayer>("Badge", b => b.myTextMesh = Make<UILabel>("Label", b.transform), head);
+		Build<PlayerNameDisplayer>("PlayerName", d => d.myLabel = Make<UILabel>("Name", d.transform), head);
+		Build<PlayerIdDisplayer>("PlayerId", d => d.myLabel = Make<UILabel>("Id", d.transform), head);
+		Build<BadgeDisplayer>("Badge", b => b.myTextMesh = Make<UILabel>("Badges", b.transform), head);
 		Build<BigPortaitDisplayer>("Portrait", p => p.myProtait = Make<UISprite>("Sprite", p.transform), head);
 		Build<VipLevelTag>("VipTag", v => v.mySprite = Make<UISprite>("Sprite", v.transform), head);
 		Make<StaticUIRefillButton>("BuyEnergyButton", head);
@@ -83,7 +83,7 @@ public static partial class Scenes
 			m.deathPos.localPosition = new Vector3(-400, 0, 0);
 			m.itemPrefab = Prefab<HeadTextItem>("HeadTextItem", m.transform, i => {
 				i.myTF = i.transform;
-				i.myLabel = Make<UILabel>("Label", i.transform);
+				i.myLabel = Make<UILabel>("Marquee", i.transform);
 				i.myCol = i.gameObject.AddComponent<BoxCollider>();
 				i.myFlySpeed = 300;
 			});
@@ -107,7 +107,7 @@ public static partial class Scenes
 		Make<LogoutButton>("LogoutButton", w);
 		LobbyClose("OptionsClose", w.gameObject);
 		// The close caption follows the language.
-		UILabel caption = Make<UILabel>("Label", w.Find("OptionsClose"));
+		UILabel caption = Make<UILabel>("CloseCaption", w.Find("OptionsClose"));
 		NGUILang lang = caption.gameObject.AddComponent<NGUILang>();
 		lang.myTextMesh = caption;
 		lang.myText = "_Close";
@@ -124,10 +124,10 @@ public static partial class Scenes
 		ItemUIManager box = window.AddComponent<ItemUIManager>();
 		Transform t = window.transform;
 		box.firstGroupOfType = new[] { Make<ItemDisplayerGroup>("Group0", t) };
-		box.page = Make<UILabel>("Page", t);
-		box.curCountLabel = Make<UILabel>("Count", t);
-		box.myItemNameLabel = Make<UILabel>("Name", t);
-		box.myItemInfoLabel = Make<UILabel>("Info", t);
+		box.page = Make<UILabel>("ItemPage", t);
+		box.curCountLabel = Make<UILabel>("UseCount", t);
+		box.myItemNameLabel = Make<UILabel>("ItemName", t);
+		box.myItemInfoLabel = Make<UILabel>("ItemInfo", t);
 		box.purchaseButton = LobbyMessage("BuyButton", t, window, "BuyItem");
 		box.showInfoButton = LobbyMessage("InfoButton", t, window, "ShowItemInfo");
 		box.useButton = LobbyMessage("UseButton", t, window, "UseCurItem");
@@ -147,7 +147,7 @@ public static partial class Scenes
 			b.myKey = key;
 			b.autoReport = first;
 			b.myTexture = Make<UITexture>("Texture", b.transform);
-			b.myLabel = Make<UILabel>("Label", b.transform);
+			b.myLabel = Make<UILabel>(key, b.transform);
 			first = false;
 		}
 		LobbyClose("ItemBoxClose", window);
@@ -160,8 +160,8 @@ public static partial class Scenes
 		Make<IapOpenButton>("TopUpButton", buttons);
 		Build<ShouChongLibao>("ShouChongLibao", g => {
 			g.myTF = Off("FirstChargeWindow", g.transform);
-			g.titleLabel = Make<UILabel>("Title", g.myTF.transform);
-			g.chongzhi = Make<UILabel>("Charge", g.myTF.transform);
+			g.titleLabel = Make<UILabel>("FirstChargeTitle", g.myTF.transform);
+			g.chongzhi = Make<UILabel>("FirstChargeText", g.myTF.transform);
 			g.iconAnchor = Anchors("Anchor", 4, g.myTF.transform);
 			g.icon = new GenricIcon[4];
 			LobbyMessage("FirstChargeTopUp", g.myTF.transform, g.gameObject, "ShouChong");
@@ -171,8 +171,8 @@ public static partial class Scenes
 		Build<NewPackage>("NewPackage", g => {
 			g.num = 1;
 			g.myKey = "GEM_300";
-			g.titleLabel = Make<UILabel>("Title", g.transform);
-			g.btnLabel = Make<UILabel>("Price", g.transform);
+			g.titleLabel = Make<UILabel>("PackageTitle", g.transform);
+			g.btnLabel = Make<UILabel>("PackagePrice", g.transform);
 			g.iconAnchor = new Transform[0];
 			g.icon = new GenricIcon[0];
 			g.iconinfoLabel = new UILabel[0];
@@ -202,9 +202,9 @@ public static partial class Scenes
 			m.winnerGroup = Make("Winner", m.myRoot.transform);
 			m.normalIconAnchor = Anchors("VipGiftAnchor", 4, m.normalGroup.transform);
 			m.normalIcon = new GenricIcon[4];
-			Make<VipLevelTitle>("VipTitle", m.myRoot.transform).myLabel = Make<UILabel>("Label", m.myRoot.transform.Find("VipTitle"));
-			Make<VipLevelCountDown>("VipNext", m.myRoot.transform).myLabel = Make<UILabel>("Label", m.myRoot.transform.Find("VipNext"));
-			Make<VipLevelBar>("VipBar", m.myRoot.transform).mySprite = Make<UISprite>("Sprite", m.myRoot.transform.Find("VipBar"));
+			Build<VipLevelTitle>("VipTitle", v => v.myLabel = Make<UILabel>("VipTitleText", v.transform), m.myRoot.transform);
+			Build<VipLevelCountDown>("VipNext", v => v.myLabel = Make<UILabel>("VipNextText", v.transform), m.myRoot.transform);
+			Build<VipLevelBar>("VipBar", v => v.mySprite = Make<UISprite>("VipBarSprite", v.transform), m.myRoot.transform);
 			LobbyMessage("IapClose", m.myRoot.transform, m.gameObject, "CloseIapMenu");
 			m.myRoot.SetActive(false);
 		});
@@ -240,9 +240,17 @@ public static partial class Scenes
 			n.myRenderer = n.gameObject.AddComponent<MeshRenderer>();
 			n.alwaysTest = true;
 		}, buttons.Find("FriendsButton"));
+		WarningIndicator warning = Build<WarningIndicator>("FriendWarning", w => {
+			w.myWarningTexture = w.gameObject.AddComponent<MeshRenderer>();
+			w.myWarningIndex = new[] { "friend" };
+		}, buttons.Find("FriendsButton"));
+		Build<WarningFlash>("FriendWarningFlash", f => {
+			f.myWarningTag = warning;
+			f.mySprite = warning.myWarningTexture;
+		}, warning.transform);
 		Transform t = window.transform;
-		Make<InviterDisplayer>("Inviters", t).myTextMesh = Make<UILabel>("Label", t.Find("Inviters"));
-		Make<IdDisplayer>("IdDisplayer", t).myTextMesh = Make<UILabel>("Id", t.Find("IdDisplayer"));
+		Make<InviterDisplayer>("Inviters", t).myTextMesh = Make<UILabel>("InvitersText", t.Find("Inviters"));
+		Make<IdDisplayer>("IdDisplayer", t).myTextMesh = Make<UILabel>("FriendId", t.Find("IdDisplayer"));
 		FriendUIManager list = Make<FriendUIManager>("FriendUIManager", t);
 		list.friendRoot = Make("FriendRoot", list.transform).transform;
 		list.friendRootTable = list.friendRoot.gameObject.AddComponent<UITable>();
@@ -259,9 +267,9 @@ public static partial class Scenes
 		LobbyClose("FriendsClose", window);
 		Build<FriendUnitsDisplayer>("FriendUnitsDisplayer", d => {
 			d.container = Off("Army", d.transform);
-			d.nameDisplayer = Make<TextMesh>("Name", d.container.transform);
+			d.nameDisplayer = Make<TextMesh>("ArmyName", d.container.transform);
 			d.actionButton = LobbyMessage("ActionButton", d.container.transform, d.gameObject, "ActionButtonClick");
-			d.actionButtonLabel = Make<UILabel>("Label", d.actionButton.transform);
+			d.actionButtonLabel = Make<UILabel>("ActionText", d.actionButton.transform);
 			d.unitPos = new Transform[0];
 			d.unitPowerBar = new BattlePowerMetor[0];
 			d.unitPoses = new FriendUnitPos[0];

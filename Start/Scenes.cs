@@ -177,6 +177,7 @@ public static partial class Scenes
 		Make<FriendManager>("FriendManager");
 		Make<ShopManager>("ShopManager");
 		Make<QianDaoJiangLiMessage>("QianDaoJiangLiMessage");
+		Build<IconManager>("IconManager", m => m.itemIcons = new Texture[7]);
 		Build<AudioManager>("AudioManager", a => a.musicSource = Make<AudioSource>("Music", a.transform));
 		AwardDisplayer award = Make<AwardDisplayer>("AwardDisplayer");
 		award.myCamera = Make("AwardCamera", award.transform);

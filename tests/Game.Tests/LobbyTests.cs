@@ -86,7 +86,7 @@ public class LobbyTests : GameTest
 		GlobalOption.langIndex = 0;
 		Engine.Run(1);
 		Tap(GameObject.Find("OptionsButton"));
-		UILabel label = Find<UILabel>("OptionsClose/Label");
+		UILabel label = Find<UILabel>("CloseCaption");
 		LangOption option = Find<LangOption>("LangOption");
 		Engine.Run(1);
 		Assert.Equal("Close", label.text);
