@@ -12,7 +12,7 @@ public static partial class Scenes
 		IconTemplate();
 		StaticUIManager ui = LobbyStatus();
 		Transform buttons = ui.staticUiGroup.transform;
-		LobbyOptions(ui, buttons);
+		LobbyOptions(buttons);
 		LobbyItemBox(buttons);
 		LobbyTopUp(buttons);
 		LobbyChat(buttons);
@@ -53,7 +53,7 @@ public static partial class Scenes
 	}
 
 	// The fixed UI: the head bar with the player's status, the buy-energy and buy-PvP-try
-	// buttons, the account windows; the marquee and the notice.
+	// buttons, the account windows; the background, the notice and the marquee.
 	static StaticUIManager LobbyStatus()
 	{
 		StaticUIManager ui = Build<StaticUIManager>("StaticUIManager", s => {
@@ -75,6 +75,7 @@ public static partial class Scenes
 		Build<VipLevelTag>("VipTag", v => v.mySprite = Make<UISprite>("Sprite", v.transform), head);
 		Make<StaticUIRefillButton>("BuyEnergyButton", head);
 		LobbyMessage("BuyPvpButton", head, Timer.singleTon.gameObject, "TryBuyingPvpCount");
+		Make<MenuBg>("MenuBg");
 		Make<NewsDisplayer>("NewsDisplayer");
 		Build<HeadTextManager>("HeadTextManager", m => {
 			m.birthPos = Make("Birth", m.transform).transform;
@@ -92,7 +93,7 @@ public static partial class Scenes
 	}
 
 	// The options window: language, sound, music, graphics, damage numbers, pad side, account.
-	static void LobbyOptions(StaticUIManager ui, Transform buttons)
+	static void LobbyOptions(Transform buttons)
 	{
 		Transform w = LobbyOpen("OptionsButton", buttons, Off("OptionsWindow")).transform;
 		LobbyOption<LangOption>("LangOption", w, (o, m) => o.myMesh = m);
