@@ -12,9 +12,9 @@ public static partial class Scenes
 		IconTemplate();
 		if (!GiftManager.singleTon) Make<GiftManager>("GiftManager");
 		DailyGiftManager daily = DailyGiftWindow();
-		Opener("DailyGiftButton", daily.gameObject);
+		OpenButton("DailyGiftButton", null, daily.gameObject);
 		MissionUIManager missions = MissionWindow();
-		Opener("MissionsButton", missions.gameObject);
+		OpenButton("MissionsButton", null, missions.gameObject);
 		// A scene loaded with the key DailyTask or DailyAward opens that window.
 		Build<DailyWindowShow>("DailyWindowShow", d => {
 			d.DailyTask = missions.gameObject;
@@ -24,29 +24,13 @@ public static partial class Scenes
 		Make<LevelUpAward>("LevelAwardButton").gameObject.AddComponent<BoxCollider>();
 		SevenDayWindow();
 		Make<SevenDaysAward>("SevenDayButton").gameObject.AddComponent<BoxCollider>();
-		Opener("GiftButton", GiftWindow().gameObject);
-		Opener("InviterButton", InviterWindow().gameObject);
+		OpenButton("GiftButton", null, GiftWindow().gameObject);
+		OpenButton("InviterButton", null, InviterWindow().gameObject);
 		HappeningsPages();
-		Opener("HappeningsButton", HappeningsHub().gameObject);
+		OpenButton("HappeningsButton", null, HappeningsHub().gameObject);
 		ReportWindow();
 		Make<ReportButton>("ReportButton").gameObject.AddComponent<BoxCollider>();
 		HelpWindows();
-	}
-
-	// A lobby button that shows target (SimpleOpen).
-	static void Opener(string name, GameObject target)
-	{
-		SimpleOpen button = Make<SimpleOpen>(name);
-		button.target = target;
-		button.gameObject.AddComponent<BoxCollider>();
-	}
-
-	// A window's button that hides target (SimpleClose).
-	static void Closer(string name, GameObject target)
-	{
-		SimpleClose button = Make<SimpleClose>(name, target.transform);
-		button.target = target;
-		button.gameObject.AddComponent<BoxCollider>();
 	}
 
 	// J21: the 28 days of the sign-in award; today's day is tapped to take it.
@@ -65,7 +49,7 @@ public static partial class Scenes
 			m.dailyGift = item;
 			m.table = Make<UITable>("Table", m.transform).transform;
 			m.dailyCount = Make<UILabel>("DailyCount", m.transform);
-			Closer("DailyGiftClose", m.gameObject);
+			CloseButton("DailyGiftClose", m.transform, m.gameObject);
 		});
 	}
 
@@ -96,7 +80,7 @@ public static partial class Scenes
 			m.pageLabel = Build<SplitPages>("Pages", p => p.pageLights = new GameObject[] { Make("QuestsLight", quests.transform), Make("DailyLight", dailyTab.transform), Make("RandomLight", m.transform) }, m.transform);
 			m.missionlRoot = Make("MissionList", m.transform);
 			m.randomRoot = Make("RandomTask", m.transform);
-			Closer("MissionsClose", m.gameObject);
+			CloseButton("MissionsClose", m.transform, m.gameObject);
 		});
 	}
 
@@ -158,7 +142,7 @@ public static partial class Scenes
 			m.giftPrefab = row;
 			m.giftRoot = Make("GiftRoot", m.transform).transform;
 			m.giftRootTable = m.giftRoot.gameObject.AddComponent<UITable>();
-			Closer("GiftClose", m.gameObject);
+			CloseButton("GiftClose", m.transform, m.gameObject);
 		});
 	}
 
@@ -168,7 +152,7 @@ public static partial class Scenes
 		return Prefab<InviterGroup>("InviterGroup", null, g => {
 			g.input = Make<UIInput>("InviterInput", g.transform);
 			MessageButton("InviterConfirm", g.transform, g.gameObject, "Confirm");
-			Closer("InviterClose", g.gameObject);
+			CloseButton("InviterClose", g.transform, g.gameObject);
 		});
 	}
 
@@ -254,7 +238,7 @@ public static partial class Scenes
 			row.buttonLabel = Make<UILabel>("ButtonLabel", row.myBut);
 			row.gameObject.SetActive(false);
 			m.reportPrefab = row;
-			Closer("ReportClose", m.myRoot);
+			CloseButton("ReportClose", m.myRoot.transform, m.myRoot);
 		});
 	}
 
@@ -264,12 +248,12 @@ public static partial class Scenes
 	{
 		GameObject help = Off("HelpWindow");
 		Make<KefuNumber>("ServiceNumber", help.transform).label = Make<UILabel>("ServiceLabel", help.transform);
-		Closer("HelpClose", help);
+		CloseButton("HelpClose", help.transform, help);
 		OlHelpManager ol = Prefab<OlHelpManager>("OlHelpManager", null, m => {
 			m.displayLabel = Make<UILabel>("Talk", m.transform);
 			m.myInput = Make<UIInput>("FeedbackInput", m.transform);
 			MessageButton("SendButton", m.transform, m.gameObject, "Send");
-			Closer("OlClose", m.gameObject);
+			CloseButton("OlClose", m.transform, m.gameObject);
 		});
 		// The lobby's fixed UI holds the windows its option buttons open.
 		StaticUIManager ui = StaticUIManager.singleTon;

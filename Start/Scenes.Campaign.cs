@@ -9,11 +9,11 @@ public static partial class Scenes
 	static void CampaignButtons()
 	{
 		IconTemplate();
-		CampGoTo("CampaignButton", "LevelSelect");
-		CampGoTo("EliteButton", "Elite");
-		CampGoTo("RaidButton", "Event");
-		CampGoTo("ArenaButton", "Pvp");
-		CampGoTo("BossButton", "PveEventLevelSelect");
+		GoToButton("CampaignButton", "LevelSelect");
+		GoToButton("EliteButton", "Elite");
+		GoToButton("RaidButton", "Event");
+		GoToButton("ArenaButton", "Pvp");
+		GoToButton("BossButton", "PveEventLevelSelect");
 		SearchManager sweep = Prefab<SearchManager>("SearchManager", null, s => {
 			Transform t = s.transform;
 			s.searchLabel = Make<UILabel>("Times", t);
@@ -29,15 +29,9 @@ public static partial class Scenes
 			MessageButton("SweepMaxButton", t, s.gameObject, "SearchTimeMax");
 			MessageButton("SweepStartButton", t, s.gameObject, "StartSearch");
 			MessageButton("SweepBuyButton", t, s.gameObject, "ClickBuySearchTime");
-			Make<SimpleClose>("SweepCloseButton", t).target = s.gameObject;
+			CloseButton("SweepCloseButton", t, s.gameObject);
 		});
-		Make<SimpleOpen>("SweepButton").target = sweep.gameObject;
-	}
-
-	// A button that loads a scene (these screens read no key code).
-	static void CampGoTo(string name, string scene)
-	{
-		Make<NGUITapAndGoToAnotherScene>(name).sceneName = scene;
+		OpenButton("SweepButton", null, sweep.gameObject);
 	}
 
 	// A level row of the map: its fight button opens it.
@@ -105,7 +99,7 @@ public static partial class Scenes
 			m.allieDisplayRoot = m.allieDisplayRootTable.transform;
 			m.allieDisplayPrefab = AllieRow(t);
 		});
-		CampGoTo("BackButton", "Menu");
+		GoToButton("BackButton", "Menu");
 	}
 
 	// The elite levels in one list, the day's battle counter and its purchase button.
@@ -133,7 +127,7 @@ public static partial class Scenes
 			c.counterLabel = Make<UILabel>("Counter", c.transform);
 			c.purchaseButton = MessageButton("PurchaseButton", c.transform, c.gameObject, "Purchase");
 		});
-		CampGoTo("BackButton", "Menu");
+		GoToButton("BackButton", "Menu");
 	}
 
 	// The raid camps, a camp's levels (a tap on a row opens it) and the ally list.
@@ -167,7 +161,7 @@ public static partial class Scenes
 			m.allieDisplayRoot = m.allieDisplayRootTable.transform;
 			m.allieDisplayPrefab = AllieRow(t);
 		});
-		CampGoTo("BackButton", "Menu");
+		GoToButton("BackButton", "Menu");
 	}
 
 	// The arena: an opponent's row of the ranking with its challenge button.
@@ -185,7 +179,7 @@ public static partial class Scenes
 			d.rankLabel = Make<UILabel>("Rank", t);
 			MessageButton("ChallengeButton", t, d.gameObject, "OnClickBut1");
 		});
-		CampGoTo("BackButton", "Menu");
+		GoToButton("BackButton", "Menu");
 	}
 
 	// The window of the arena's random award, opened by the award window's close after a won
@@ -259,6 +253,6 @@ public static partial class Scenes
 			w.bonusRateLabel = Many<UILabel>("Rate", 3, w.myRoot.transform);
 			MessageButton("ScoreCloseButton", w.myRoot.transform, w.gameObject, "Close");
 		});
-		CampGoTo("BackButton", "Menu");
+		GoToButton("BackButton", "Menu");
 	}
 }

@@ -8,12 +8,11 @@ public static partial class Scenes
 	// The lobby's buttons to the shop scenes; the market's button wears the free-draw badge.
 	static void MarketButtons()
 	{
-		NGUITapAndGoToAnotherScene market = Make<NGUITapAndGoToAnotherScene>("EquipMarketButton");
-		market.sceneName = "EquipMarket";
+		NGUITapAndGoToAnotherScene market = GoToButton("EquipMarketButton", "EquipMarket");
 		NewFreeGacha badge = Make<NewFreeGacha>("FreeGachaBadge", market.transform);
 		badge.myRenderer = badge.gameObject.AddComponent<MeshRenderer>();
-		Make<NGUITapAndGoToAnotherScene>("AmmShopButton").sceneName = "AmmShop";
-		Make<NGUITapAndGoToAnotherScene>("MysShopButton").sceneName = "MysShop";
+		GoToButton("AmmShopButton", "AmmShop");
+		GoToButton("MysShopButton", "MysShop");
 	}
 
 	// The black market: the build buttons with their prices, the limited-draw list with its
@@ -23,7 +22,7 @@ public static partial class Scenes
 		IconTemplate();
 		GenricIcon.singleTon.needLongInfo = true;
 		Make<StaticUIManager>("StaticUIManager");
-		Make<NGUITapAndGoToAnotherScene>("BackButton");
+		GoToButton("BackButton", "Menu");
 		Build<BlackMarketManager>("BlackMarketManager", m => {
 			m.UIStaff = new[] { Make("UI", m.transform) };
 			m.animationStaff = new[] { Off("Anim", m.transform) };
@@ -91,7 +90,7 @@ public static partial class Scenes
 	{
 		IconTemplate();
 		GenricIcon.singleTon.needLongInfo = true;
-		Make<NGUITapAndGoToAnotherScene>("BackButton");
+		GoToButton("BackButton", "Menu");
 		Build<AmmShopUIManager>("AmmShopUIManager", m => {
 			m.itemRoot = Make("Items", m.transform).transform;
 			m.itemRootTable = m.itemRoot.gameObject.AddComponent<UITable>();

@@ -24,26 +24,6 @@ public static partial class Scenes
 		MarketButtons();
 	}
 
-	// A lobby button sending its NGUI button message to target.
-	static GameObject LobbyMessage(string name, Transform parent, GameObject target, string function)
-	{
-		UIButtonMessage button = Make<UIButtonMessage>(name, parent);
-		button.target = target;
-		button.functionName = function;
-		return button.gameObject;
-	}
-
-	static GameObject LobbyOpen(string name, Transform parent, GameObject window)
-	{
-		Make<SimpleOpen>(name, parent).target = window;
-		return window;
-	}
-
-	static void LobbyClose(string name, GameObject window)
-	{
-		Make<SimpleClose>(name, window.transform).target = window;
-	}
-
 	// An option button of the options window: the component and its caption mesh.
 	static T LobbyOption<T>(string name, Transform parent, Action<T, TextMesh> join) where T : Component
 	{
@@ -63,9 +43,9 @@ public static partial class Scenes
 			s.changePsdWindow = Off("ChangePsdWindow", s.transform);
 			s.registerWindow = Off("RegisterWindow", s.transform);
 			s.emailWindow = Off("EmailWindow", s.transform);
-			LobbyClose("ChangePsdClose", s.changePsdWindow);
-			LobbyClose("RegisterClose", s.registerWindow);
-			LobbyClose("EmailClose", s.emailWindow);
+			CloseButton("ChangePsdClose", s.changePsdWindow.transform, s.changePsdWindow);
+			CloseButton("RegisterClose", s.registerWindow.transform, s.registerWindow);
+			CloseButton("EmailClose", s.emailWindow.transform, s.emailWindow);
 		});
 		Transform head = ui.headGroup.transform;
 		Build<PlayerNameDisplayer>("PlayerName", d => d.myLabel = Make<UILabel>("Name", d.transform), head);
@@ -74,7 +54,7 @@ public static partial class Scenes
 		Build<BigPortaitDisplayer>("Portrait", p => p.myProtait = Make<UISprite>("Sprite", p.transform), head);
 		Build<VipLevelTag>("VipTag", v => v.mySprite = Make<UISprite>("Sprite", v.transform), head);
 		Make<StaticUIRefillButton>("BuyEnergyButton", head);
-		LobbyMessage("BuyPvpButton", head, Timer.singleTon.gameObject, "TryBuyingPvpCount");
+		MessageButton("BuyPvpButton", head, Timer.singleTon.gameObject, "TryBuyingPvpCount");
 		Make<MenuBg>("MenuBg");
 		Make<NewsDisplayer>("NewsDisplayer");
 		Build<HeadTextManager>("HeadTextManager", m => {
@@ -95,7 +75,7 @@ public static partial class Scenes
 	// The options window: language, sound, music, graphics, damage numbers, pad side, account.
 	static void LobbyOptions(Transform buttons)
 	{
-		Transform w = LobbyOpen("OptionsButton", buttons, Off("OptionsWindow")).transform;
+		Transform w = OpenButton("OptionsButton", buttons, Off("OptionsWindow")).transform;
 		LobbyOption<LangOption>("LangOption", w, (o, m) => o.myMesh = m);
 		LobbyOption<SoundOption>("SoundOption", w, (o, m) => o.myMesh = m);
 		LobbyOption<MusicOption>("MusicOption", w, (o, m) => o.myMesh = m);
@@ -106,7 +86,7 @@ public static partial class Scenes
 		LobbyOption<ChangePsdButton>("ChangePsdButton", w, (o, m) => o.myMesh = m);
 		LobbyOption<BindEmailButton>("BindEmailButton", w, (o, m) => o.myMesh = m);
 		Make<LogoutButton>("LogoutButton", w);
-		LobbyClose("OptionsClose", w.gameObject);
+		CloseButton("OptionsClose", w, w.gameObject);
 		// The close caption follows the language.
 		UILabel caption = Make<UILabel>("CloseCaption", w.Find("OptionsClose"));
 		NGUILang lang = caption.gameObject.AddComponent<NGUILang>();
@@ -121,7 +101,7 @@ public static partial class Scenes
 	static void LobbyItemBox(Transform buttons)
 	{
 		GameObject window = Off("ItemBoxWindow");
-		LobbyOpen("ItemBoxButton", buttons, window);
+		OpenButton("ItemBoxButton", buttons, window);
 		ItemUIManager box = window.AddComponent<ItemUIManager>();
 		Transform t = window.transform;
 		box.firstGroupOfType = new[] { Make<ItemDisplayerGroup>("Group0", t) };
@@ -129,18 +109,18 @@ public static partial class Scenes
 		box.curCountLabel = Make<UILabel>("UseCount", t);
 		box.myItemNameLabel = Make<UILabel>("ItemName", t);
 		box.myItemInfoLabel = Make<UILabel>("ItemInfo", t);
-		box.purchaseButton = LobbyMessage("BuyButton", t, window, "BuyItem");
-		box.showInfoButton = LobbyMessage("InfoButton", t, window, "ShowItemInfo");
-		box.useButton = LobbyMessage("UseButton", t, window, "UseCurItem");
+		box.purchaseButton = MessageButton("BuyButton", t, window, "BuyItem");
+		box.showInfoButton = MessageButton("InfoButton", t, window, "ShowItemInfo");
+		box.useButton = MessageButton("UseButton", t, window, "UseCurItem");
 		box.useSupplies = Off("UseSupplies", t);
 		box.useSuppliesBGTexture = Make<UITexture>("UseTexture", box.useSupplies.transform);
 		box.useSuppliesLabel = Make<UILabel>("UseLabel", box.useSupplies.transform);
-		LobbyMessage("UseAdd", box.useSupplies.transform, window, "Add");
-		LobbyMessage("UseDec", box.useSupplies.transform, window, "Dec");
-		LobbyMessage("UseMax", box.useSupplies.transform, window, "ToMax");
-		LobbyMessage("UseMin", box.useSupplies.transform, window, "ToMin");
-		LobbyMessage("UseConfirm", box.useSupplies.transform, window, "UseItem");
-		LobbyClose("UseCancel", box.useSupplies);
+		MessageButton("UseAdd", box.useSupplies.transform, window, "Add");
+		MessageButton("UseDec", box.useSupplies.transform, window, "Dec");
+		MessageButton("UseMax", box.useSupplies.transform, window, "ToMax");
+		MessageButton("UseMin", box.useSupplies.transform, window, "ToMin");
+		MessageButton("UseConfirm", box.useSupplies.transform, window, "UseItem");
+		CloseButton("UseCancel", box.useSupplies.transform, box.useSupplies);
 		Make<ItemSelectedForItemBox>("Selected", t);
 		bool first = true;
 		foreach (string key in new[] { "UPART_1", "UDRV_1", "EPART", "SP1", "SP2", "BP1", "BP2", "VOUCHER_M" }) {
@@ -151,7 +131,7 @@ public static partial class Scenes
 			b.myLabel = Make<UILabel>(key, b.transform);
 			first = false;
 		}
-		LobbyClose("ItemBoxClose", window);
+		CloseButton("ItemBoxClose", window.transform, window);
 	}
 
 	// Top-up: the store with its inactive goods button prefab and VIP labels, the first-charge
@@ -165,8 +145,8 @@ public static partial class Scenes
 			g.chongzhi = Make<UILabel>("FirstChargeText", g.myTF.transform);
 			g.iconAnchor = Anchors("Anchor", 4, g.myTF.transform);
 			g.icon = new GenricIcon[4];
-			LobbyMessage("FirstChargeTopUp", g.myTF.transform, g.gameObject, "ShouChong");
-			LobbyMessage("FirstChargeClose", g.myTF.transform, g.gameObject, "CloseShouChongLibao");
+			MessageButton("FirstChargeTopUp", g.myTF.transform, g.gameObject, "ShouChong");
+			MessageButton("FirstChargeClose", g.myTF.transform, g.gameObject, "CloseShouChongLibao");
 		});
 		Make<OpenPacks>("FirstChargeButton", buttons);
 		Build<NewPackage>("NewPackage", g => {
@@ -177,8 +157,8 @@ public static partial class Scenes
 			g.iconAnchor = new Transform[0];
 			g.icon = new GenricIcon[0];
 			g.iconinfoLabel = new UILabel[0];
-			LobbyMessage("PackageBuy", g.transform, g.gameObject, "Buy");
-			LobbyMessage("PackageClose", g.transform, g.gameObject, "ClosePackage");
+			MessageButton("PackageBuy", g.transform, g.gameObject, "Buy");
+			MessageButton("PackageClose", g.transform, g.gameObject, "ClosePackage");
 		});
 		Build<IapManager>("IapManager", m => {
 			m.myRoot = Make("IapRoot", m.transform);
@@ -206,7 +186,7 @@ public static partial class Scenes
 			Build<VipLevelTitle>("VipTitle", v => v.myLabel = Make<UILabel>("VipTitleText", v.transform), m.myRoot.transform);
 			Build<VipLevelCountDown>("VipNext", v => v.myLabel = Make<UILabel>("VipNextText", v.transform), m.myRoot.transform);
 			Build<VipLevelBar>("VipBar", v => v.mySprite = Make<UISprite>("VipBarSprite", v.transform), m.myRoot.transform);
-			LobbyMessage("IapClose", m.myRoot.transform, m.gameObject, "CloseIapMenu");
+			MessageButton("IapClose", m.myRoot.transform, m.gameObject, "CloseIapMenu");
 			m.myRoot.SetActive(false);
 		});
 	}
@@ -227,8 +207,8 @@ public static partial class Scenes
 			Make<ChatButton>("WorldTab", c.myRoot.transform).chatType = 0;
 			Make<ChatButton>("GuildTab", c.myRoot.transform).chatType = 1;
 			Make<ChatButton>("PrivateTab", c.myRoot.transform).chatType = 2;
-			LobbyMessage("SendButton", c.myRoot.transform, c.gameObject, "Send");
-			LobbyMessage("ChatClose", c.myRoot.transform, c.gameObject, "CloseChat");
+			MessageButton("SendButton", c.myRoot.transform, c.gameObject, "Send");
+			MessageButton("ChatClose", c.myRoot.transform, c.gameObject, "CloseChat");
 		});
 	}
 
@@ -236,7 +216,7 @@ public static partial class Scenes
 	// their army and remove buttons; and the army panel, kept through scenes.
 	static void LobbyFriends(Transform buttons)
 	{
-		GameObject window = LobbyOpen("FriendsButton", buttons, Off("FriendsWindow"));
+		GameObject window = OpenButton("FriendsButton", buttons, Off("FriendsWindow"));
 		Build<NewFriendWarning>("NewFriend", n => {
 			n.myRenderer = n.gameObject.AddComponent<MeshRenderer>();
 			n.alwaysTest = true;
@@ -262,14 +242,14 @@ public static partial class Scenes
 			row.infoLabel2 = Make<UILabel>("Info2", row.transform);
 			row.infoLabel3 = Make<UILabel>("Info3", row.transform);
 			row.lastLogicLabel = Make<UILabel>("LastLogin", row.transform);
-			LobbyMessage("ArmyButton", row.transform, row.gameObject, "OnClickBut1");
-			LobbyMessage("RemoveButton", row.transform, row.gameObject, "OnClickBut2");
+			MessageButton("ArmyButton", row.transform, row.gameObject, "OnClickBut1");
+			MessageButton("RemoveButton", row.transform, row.gameObject, "OnClickBut2");
 		});
-		LobbyClose("FriendsClose", window);
+		CloseButton("FriendsClose", window.transform, window);
 		Build<FriendUnitsDisplayer>("FriendUnitsDisplayer", d => {
 			d.container = Off("Army", d.transform);
 			d.nameDisplayer = Make<TextMesh>("ArmyName", d.container.transform);
-			d.actionButton = LobbyMessage("ActionButton", d.container.transform, d.gameObject, "ActionButtonClick");
+			d.actionButton = MessageButton("ActionButton", d.container.transform, d.gameObject, "ActionButtonClick");
 			d.actionButtonLabel = Make<UILabel>("ActionText", d.actionButton.transform);
 			d.unitPos = new Transform[0];
 			d.unitPowerBar = new BattlePowerMetor[0];

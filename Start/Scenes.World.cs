@@ -10,16 +10,11 @@ public static partial class Scenes
 	// the guild hall scene.
 	static void WorldButtons()
 	{
-		Make("DartDeliveryButton").AddComponent<SimpleOpen>().target = DartDeliveryWindow().gameObject;
-		Make("TaxButton").AddComponent<SimpleOpen>().target = TaxWindow().gameObject;
-		Make("CityHallButton").AddComponent<SimpleOpen>().target = CityHallWindow().gameObject;
-		Make("LabourButton").AddComponent<SimpleOpen>().target = LabourWindow().gameObject;
-		Make<NGUITapAndGoToAnotherScene>("GuildHallButton").sceneName = "DaTing";
-	}
-
-	static void CloseButton(string name, Transform parent, GameObject target)
-	{
-		Make<SimpleClose>(name, parent).target = target;
+		OpenButton("DartDeliveryButton", null, DartDeliveryWindow().gameObject);
+		OpenButton("TaxButton", null, TaxWindow().gameObject);
+		OpenButton("CityHallButton", null, CityHallWindow().gameObject);
+		OpenButton("LabourButton", null, LabourWindow().gameObject);
+		GoToButton("GuildHallButton", "DaTing");
 	}
 
 	// The dart delivery window: the escort panels (prepare with the go button, the convoy run,
@@ -122,7 +117,7 @@ public static partial class Scenes
 			h.cityPicObj = Many<UITexture>("CityPic", 3, h.transform);
 			foreach (UITexture pic in h.cityPicObj) pic.material = new Material(Shader.Find("Unlit/Texture"));
 			h.cityPic = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
-			Make<SimpleOpen>("CityMapButton", h.transform).target = map.gameObject;
+			OpenButton("CityMapButton", h.transform, map.gameObject);
 			CloseButton("CloseCityHall", h.transform, h.gameObject);
 		});
 	}
@@ -264,6 +259,6 @@ public static partial class Scenes
 				b.lable = Make<UILabel>("Label", b.transform);
 			}
 		});
-		Make<NGUITapAndGoToAnotherScene>("BackButton").sceneName = "Menu";
+		GoToButton("BackButton", "Menu");
 	}
 }

@@ -135,6 +135,28 @@ public static partial class Scenes
 		return button.gameObject;
 	}
 
+	// A button that shows window (SimpleOpen); gives the window back.
+	public static GameObject OpenButton(string name, Transform parent, GameObject window)
+	{
+		Make<SimpleOpen>(name, parent).target = window;
+		return window;
+	}
+
+	// A window's button that hides window (SimpleClose).
+	public static void CloseButton(string name, Transform parent, GameObject window)
+	{
+		Make<SimpleClose>(name, parent).target = window;
+	}
+
+	// A button that loads a scene (NGUITapAndGoToAnotherScene), with the key code the scene reads.
+	public static NGUITapAndGoToAnotherScene GoToButton(string name, string scene, string keyCode = "", Transform parent = null)
+	{
+		NGUITapAndGoToAnotherScene button = Make<NGUITapAndGoToAnotherScene>(name, parent);
+		button.sceneName = scene;
+		button.keyCode = keyCode;
+		return button;
+	}
+
 	static void Opening()
 	{
 		Make<OpeningManager>("OpeningManager").waitTime = 1f;
