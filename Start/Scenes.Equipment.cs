@@ -1,5 +1,6 @@
 // The equipment scenes: parts warehouse, strengthen, unit assembly, shard snatch; their lobby buttons.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,17 +8,460 @@ public static partial class Scenes
 {
 	static void EquipmentButtons()
 	{
+		EquipSceneButton("GarageButton", "PartManagement", "Factory_UpgradeSelect{st}0");
+		EquipSceneButton("BarracksButton", "PartManagement", "Factory_UpgradeSelect{st}2");
+		EquipSceneButton("UnitAssemblyButton", "UnitAssembly", string.Empty);
+		EquipSceneButton("ShardSnatchButton", "DuoBao", string.Empty);
 	}
+
+	static void EquipSceneButton(string name, string scene, string keyCode)
+	{
+		NGUITapAndGoToAnotherScene go = Make<NGUITapAndGoToAnotherScene>(name);
+		go.gameObject.AddComponent<BoxCollider>();
+		go.sceneName = scene;
+		go.keyCode = keyCode;
+	}
+
+	// A button whose tap sends function to target (NGUI's UIButtonMessage).
+	static GameObject EquipButton(string name, Transform parent, GameObject target, string function)
+	{
+		GameObject go = Make(name, parent);
+		go.AddComponent<BoxCollider>();
+		UIButtonMessage message = go.AddComponent<UIButtonMessage>();
+		message.target = target;
+		message.functionName = function;
+		return go;
+	}
+
+	// The star, flag and rarity icons the unit screens clone.
+	static void UnitIcons()
+	{
+		Build<UnitStarIcon>("UnitStarIcon", i => i.stars = Many<UISprite>("Star", 5, i.transform));
+		Build<UnitFlagIcon>("UnitFlagIcon", i => i.flag = Make<UISprite>("Flag", i.transform));
+		Build<UnitMeshBG>("UnitMeshBG", i => i.meshBGName = Make<UISprite>("Bg", i.transform));
+	}
+
+	// The upgrade animation the strengthen and warehouse screens play.
+	static UpgradeAnimListener UpgradeAnim(Transform parent)
+	{
+		GameObject anim = Off("UpgradeAnim", parent);
+		anim.AddComponent<Animation>();
+		UpgradeAnimListener listener = anim.AddComponent<UpgradeAnimListener>();
+		listener.lightObject = Make("Light", anim.transform);
+		listener.lightObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent Colored"));
+		listener.cameraBloom = anim.AddComponent<FastBloom>();
+		return listener;
+	}
+
+	static UILabel[][] LabelRows(string name, int rows, int count, Transform parent)
+	{
+		return Enumerable.Range(0, rows).Select(r => Many<UILabel>(name + r + "_", count, parent)).ToArray();
+	}
+
+	// ---- PartManagement: the warehouse (targets, sell, parts to take apart) and the strengthen screen ----
 
 	static void PartManagement()
 	{
+		IconTemplate();
+		UnitIcons();
+		Build<PartManagementManager>("PartManagementManager", m => {
+			Transform t = m.transform;
+			m.titleLabel1 = Make<UILabel>("Title1", t);
+			m.titleLabel2 = Make<UILabel>("Title2", t);
+			m.titleLabel3 = Make<UILabel>("Title3", t);
+			m.stroageDisplayer = Build<WarehouseCountDisplayer>("Count", d => d.myTextMesh = Make<UILabel>("Label", d.transform), t);
+			m.stroageDisplayer2 = Build<WarehouseCountDisplayer>("Count2", d => d.myTextMesh = Make<UILabel>("Label", d.transform), t);
+			Make<ExtendStroage>("ExtendButton", t).gameObject.AddComponent<BoxCollider>();
+			m.shardIcon = Many("ShardIcon", 3, t);
+			m.sellRoot = Make("SellRoot", t);
+			m.exchangeRootGO = Make("ExchangeRoot", t);
+			m.labelGroup = Make("LabelGroup", t);
+			m.sellTipGroup = Make("SellTip", m.sellRoot.transform);
+			m.SellConfirmGroup = Make("SellConfirm", m.sellRoot.transform);
+			m.SellConfirmButtonLabel = Make<UILabel>("SellConfirmLabel", m.SellConfirmGroup.transform);
+			m.sellConformInfo = Make<TextMesh>("SellInfo", m.SellConfirmGroup.transform);
+			EquipButton("ConfirmSell", m.SellConfirmGroup.transform, m.gameObject, "ConfirmSell");
+			m.SellRootPanel = Make<UIPanel>("SellPanel", m.sellRoot.transform);
+			m.exchangeRootPanel = Make<UIPanel>("ExchangePanel", t);
+			m.sellPartRootTable = Make<UITable>("SellTable", m.SellRootPanel.transform);
+			m.sellPartRoot = m.sellPartRootTable.transform;
+			m.SellPartPrefab = Prefab<SellPartDisplayer>("SellPart", t, d => {
+				d.gameObject.AddComponent<BoxCollider>();
+				d.myTF = d.transform;
+				d.myHideWidgets = new UIWidget[0];
+				d.myIconAnchor = Make("IconAnchor", d.transform).transform;
+				d.nameLabel = Make<UILabel>("Name", d.transform);
+				d.priceLabel = Make<UILabel>("Price", d.transform);
+				d.levelLabel = Make<UILabel>("Level", d.transform);
+				d.infoLabel = Many<UILabel>("Info", 3, d.transform);
+				d.bg = Make<UISprite>("Bg", d.transform);
+				d.bg.spriteName = "newButton_part";
+				d.btnBg = Many("ButtonBg", 2, d.transform);
+			});
+			TargetPage(m);
+			UpgradePages(m);
+		});
+		StrengthenScreen();
 	}
+
+	// The warehouse's list of parts to strengthen, with each row's upgrade and evolve buttons.
+	static void TargetPage(PartManagementManager m)
+	{
+		Transform t = m.transform;
+		m.upgradeTargetRootGO = Make("UpgradeTargetRoot", t);
+		m.sellBtnObj = EquipButton("SellButton", m.upgradeTargetRootGO.transform, m.gameObject, "StartSell");
+		m.upgradeTargetPanel = Make<UIPanel>("UpgradeTargetPanel", m.upgradeTargetRootGO.transform);
+		m.upgradeTargetRootTable = Make<UITable>("UpgradeTargetTable", m.upgradeTargetPanel.transform);
+		m.upgradeTargetRoot = m.upgradeTargetRootTable.transform;
+		m.upgradeTargetPrefab = Prefab<UpgradeTargetDisplayer>("TargetRow", t, d => {
+			Transform r = d.transform;
+			d.myTF = r;
+			d.myHideWidgets = new UIWidget[0];
+			d.myIconAnchor = Make("IconAnchor", r).transform;
+			d.nameLabel = Make<UILabel>("Name", r);
+			d.levelLabel = Make<UILabel>("Level", r);
+			d.infoLabel = Many<UILabel>("Info", 3, r);
+			d.upgradeButton = EquipButton("Upgrade", r, d.gameObject, "ToUpgrade");
+			d.evolutionButton = EquipButton("Evolve", r, d.gameObject, "ToEvolution");
+			d.equipingCheck = Make<UITexture>("Equiping", r);
+			d.equipingCheck.gameObject.SetActive(false);
+		});
+	}
+
+	// The warehouse's upgrade pages: target, parts to take apart, result.
+	static void UpgradePages(PartManagementManager m)
+	{
+		Transform t = m.transform;
+		m.modeSelectRoot = Make("ModeSelect", t);
+		m.upgradeDisassembleRootGO = Make("DisassembleRoot", t);
+		m.upgradeResultRootGO = Make("ResultRoot", t);
+		m.haveUpgradeTargetGroup = Make("HaveTarget", t);
+		m.haveNoUpgradeTargetGroup = Make("NoTarget", t);
+		m.upgradeModeSelectGroup = Make("UpgradeMode", t);
+		m.partUpgradeGroup = Make("PartUpgrade", t);
+		m.itemUpgradeGroup = Make("ItemUpgrade", t);
+		m.upgradeDisassembleNoPartGroup = Make("NoPart", t);
+		m.upgradeDisassemblePartGroup = Make("PartGroup", t);
+		m.canUpgradeGroup = Make("CanUpgrade", m.upgradeResultRootGO.transform);
+		m.cantUpgradeGroup = Make("CantUpgrade", m.upgradeResultRootGO.transform);
+		EquipButton("AddMaterials", m.upgradeResultRootGO.transform, m.gameObject, "StartUpgradDisassemble");
+		EquipButton("ConfirmDis", m.canUpgradeGroup.transform, m.gameObject, "ConfirmDis");
+		EquipButton("MaterialsDone", m.upgradeDisassembleRootGO.transform, m.gameObject, "BackFromUpgradeDissamblySelect");
+		m.disassembleConformInfo = Make<TextMesh>("DisInfo", t);
+		m.upgradeDisassembleTotalXpLabel = Make<TextMesh>("DisXp", t);
+		m.upgradeDisassembleTotalCostLabel = Make<TextMesh>("DisCost", t);
+		m.upgradeResultTotalXpLabel = Make<TextMesh>("ResultXp", t);
+		m.upgradeResultTotalCostLabel = Make<TextMesh>("ResultCost", t);
+		m.upgradeEmulatior = Build<UpgradeEmulator>("Emulator", e => {
+			e.myTF = e.transform;
+			e.iconBG = Make<UITexture>("IconBG", e.transform);
+			e.icon = Make<UITexture>("Icon", e.transform);
+			e.nameLabel = Make<UILabel>("Name", e.transform);
+			e.infoLabel = Make<UILabel>("Info", e.transform);
+			e.myPanel = Make("Panel", e.transform);
+			e.part_yes_group = Make("Yes", e.transform);
+			e.part_no_group = Make("No", e.transform);
+		}, t);
+		m.upgradeDisassemblePanel = Make<UIPanel>("DisPanel", m.upgradeDisassembleRootGO.transform);
+		m.upgradeDisassembleTable = Make<UITable>("DisTable", m.upgradeDisassemblePanel.transform);
+		m.upgradeDisassembleRoot = m.upgradeDisassembleTable.transform;
+		m.upgradeResultPanel = Make<UIPanel>("ResultPanel", m.upgradeResultRootGO.transform);
+		m.upgradeResultTable = Make<UITable>("ResultTable", m.upgradeResultPanel.transform);
+		m.upgradeResultRoot = m.upgradeResultTable.transform;
+		m.upgradeDisassemblePrefab = Prefab<DisassemblyPartDisplayer>("DisRow", t, d => {
+			Transform r = d.transform;
+			d.gameObject.AddComponent<BoxCollider>();
+			d.myTF = r;
+			d.myHideWidgets = new UIWidget[0];
+			d.iconBG = Make<UITexture>("IconBG", r);
+			d.icon = Make<UITexture>("Icon", r);
+			d.nameLabel = Make<UILabel>("Name", r);
+			d.infoLabel1 = Make<UILabel>("Info1", r);
+			d.infoLabel2 = Make<UILabel>("Info2", r);
+			d.infoLabel3 = Make<UILabel>("Info3", r);
+			d.bg = Make<UISprite>("Bg", r);
+			d.bg.spriteName = "newButton_part";
+			d.evolutionIcon = Make<UISprite>("Evolution", r);
+		});
+		m.upgradeResultPrefab = Prefab<DisassemblyResultDisplayer>("ResultRow", t, d => {
+			Transform r = d.transform;
+			d.myTF = r;
+			d.myHideWidgets = new UIWidget[0];
+			d.iconBG = Make<UITexture>("IconBG", r);
+			d.icon = Make<UITexture>("Icon", r);
+			d.nameLabel = Make<UILabel>("Name", r);
+			d.infoLabel1 = Make<UILabel>("Info1", r);
+			d.infoLabel2 = Make<UILabel>("Info2", r);
+			d.infoLabel3 = Make<UILabel>("Info3", r);
+			d.evolutionIcon = Make<UISprite>("Evolution", r);
+		});
+		m.upgradeAnimSpt = UpgradeAnim(t);
+	}
+
+	// The strengthen screen: kept across scenes, its root hidden until a part is picked to strengthen.
+	static void StrengthenScreen()
+	{
+		Build<StrengthenManager>("StrengthenManager", s => {
+			s.myRoot = Make("StrengthenRoot");
+			Transform t = s.myRoot.transform;
+			s.myCamera = Make<Camera>("StrengthenCamera", t);
+			s.background = Many("Background", 2, t);
+			s.RootGroups = Many("RootGroup", 5, t);
+			s.upgradeDisassemblePanel = Make<UIPanel>("DisassemblePanel", t);
+			s.upgradeResultPanel = Make<UIPanel>("ResultPanel", t);
+			s.equipStars = Many("EquipStar", 5, t);
+			s.driverStars = Many("DriverStar", 5, t);
+			s.driverStars[1].transform.localPosition = new Vector3(30, 0, 0);
+			s.driverName = Make<UILabel>("DriverName", t);
+			s.driverIconPicture = Make<UITexture>("DriverIcon", t);
+			s.driverIconPicture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+			s.driverInfo1 = Many<UILabel>("DriverInfo1_", 6, t);
+			s.driverInfo2 = Many<UILabel>("DriverInfo2_", 6, t);
+			s.driverUpgradeJiantou = Many("DriverArrow", 6, t);
+			s.driverSurBookNum = Make<UILabel>("BooksOwned", t);
+			s.driverCurBookNum = Make<UILabel>("BooksUsed", t);
+			s.driverXHJQ = Make<UILabel>("DriverCost", t);
+			EquipButton("DriverConfirm", s.RootGroups[2].transform, s.gameObject, "ConfirmUpgradeDriver");
+			s.upgradeAnimSpt = UpgradeAnim(t);
+			TankPages(s);
+			PurifyPage(s);
+		});
+	}
+
+	// The equipment refine (purify) page: the tier picker, the arm that works on the icon, stat bars.
+	static void PurifyPage(StrengthenManager s)
+	{
+		Transform t = s.myRoot.transform;
+		s.SophisticatedType = new[] { "elementary", "intermediate", "advanced" };
+		Build<SophisticatedArms>("Tiers", a => {
+			a.mylabel = Make<UILabel>("Cost", a.transform);
+			a.myTexture = Many<UISprite>("Tier", 3, a.transform);
+		}, t);
+		GameObject arm = Off("MechArm", t);
+		s.myMechArm = arm.AddComponent<MechArm>();
+		s.myMechArm.rightArmAnim = Make<Animation>("RightArm", arm.transform);
+		s.myMechArm.leftArmAnim = Make<Animation>("LeftArm", arm.transform);
+		s.myMechArm.myPat = Make<ParticleEmitter>("Sparks", arm.transform);
+		s.equipName = Make<UILabel>("EquipName", t);
+		s.equipIconPicture = Make<UITexture>("EquipIcon", t);
+		s.equipIconPicture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+		s.equipInfo1Bar = Many<UIFilledSprite>("PurifyBar", 4, t);
+		s.equipInfo1 = Many<UILabel>("PurifyInfo", 4, t);
+		s.equipUpdateInfo = Many<UILabel>("PurifyChange", 4, t);
+		s.equipUpdate = Make("PurifyChanges", t);
+		s.equipBtn = Many("PurifyButtons", 2, s.RootGroups[1].transform);
+		EquipButton("Purify", s.equipBtn[0].transform, s.gameObject, "ConfirmUpgradeEquip1");
+		EquipButton("PurifySave", s.equipBtn[1].transform, s.gameObject, "SaveEquipInfo");
+	}
+
+	// The tank pages (level-up with parts, evolution, stars): a blank unit model (no part models).
+	static void TankPages(StrengthenManager s)
+	{
+		Transform t = s.myRoot.transform;
+		GameObject unit = Off("UnitBase", t);
+		s.unitBasePrefab = unit.AddComponent<Unit>();
+		s.StrengthenGroup = Make("StrengthenGroup", s.RootGroups[0].transform);
+		s.StrengthenDownGroup = Many("DownGroup", 2, t);
+		s.equipSelectGroup = Make("EquipSelect", s.RootGroups[0].transform);
+		s.itemUpgradeGroup = Make("ItemUpgrade", t);
+		s.jiaHaoBtn = EquipButton("AddParts", s.StrengthenGroup.transform, s.gameObject, "StartUpgradDisassemble");
+		s.infoGroups = Many("InfoGroup", 2, t);
+		s.QiangHuaBtn = Many("QiangHua", 2, s.StrengthenGroup.transform);
+		EquipButton("UpgradeConfirm", s.QiangHuaBtn[0].transform, s.gameObject, "ConfirmDis");
+		EquipButton("StarUpButton", s.StrengthenGroup.transform, s.gameObject, "StarUP");
+		s.unitPos = Make("UnitPos", t).transform;
+		s.starAnchor = Make("StarAnchor", t).transform;
+		s.flagAnchor = Make("FlagAnchor", t).transform;
+		s.meshBGAnchor = Make("MeshBGAnchor", t).transform;
+		s.levelBar = Many<UIFilledSprite>("LevelBar", 2, t);
+		s.starBar = Many<UIFilledSprite>("StarBar", 2, t);
+		s.equipInfos = Many<UILabel>("EquipInfo", 8, t);
+		s.equipUpgradeInfos = Many<UILabel>("EquipUpgradeInfo", 15, t);
+		s.tankUpgradeJiantou = Many("TankArrow", 5, t);
+		// the parts to feed, picked from a list
+		s.upgradeDisassembleTable = Make<UITable>("DisassembleTable", s.upgradeDisassemblePanel.transform);
+		s.upgradeDisassembleRoot = s.upgradeDisassembleTable.transform;
+		s.upgradeDisassemblePanel.transform.parent = s.equipSelectGroup.transform;
+		EquipButton("PartsDone", s.equipSelectGroup.transform, s.gameObject, "BackFromUpgradeDissamblySelect");
+		s.upgradeDisassemblePrefab = Prefab<StrengthenPartDisplayer>("FeedRow", t, d => {
+			Transform r = d.transform;
+			d.gameObject.AddComponent<BoxCollider>();
+			d.myTF = r;
+			d.myHideWidgets = new UIWidget[0];
+			d.myIconAnchor = Make("IconAnchor", r).transform;
+			d.nameLabel = Make<UILabel>("Name", r);
+			d.infoLabel1 = Make<UILabel>("Info1", r);
+			d.infoLabel2 = Make<UILabel>("Info2", r);
+			d.infoLabel3 = Make<UILabel>("Info3", r);
+			d.btnBg = Many("ButtonBg", 2, r);
+			d.btnBg[1].SetActive(false);
+			d.evolutionIcon = Make<UISprite>("Evolution", r);
+		});
+		s.upgradeResultTable = Make<UITable>("ResultTable", s.upgradeResultPanel.transform);
+		s.upgradeResultRoot = s.upgradeResultTable.transform;
+		s.upgradeResultPrefab = Prefab<StrengthenResultDisplayer>("ResultRow", t, r => {
+			r.myTF = r.transform;
+			r.myHideWidgets = new UIWidget[0];
+			r.myIconAnchor = Make("IconAnchor", r.transform).transform;
+			r.nameLabel = Make<UILabel>("Name", r.transform);
+			r.infoLabel1 = Make<UILabel>("Info1", r.transform);
+			r.infoLabel2 = Make<UILabel>("Info2", r.transform);
+			r.infoLabel3 = Make<UILabel>("Info3", r.transform);
+			r.evolutionIcon = Make<UISprite>("Evolution", r.transform);
+		});
+		// evolution page
+		s.upgradeGroups = Many("EvolveGroup", 2, s.RootGroups[3].transform);
+		EquipButton("EvolveConfirm", s.upgradeGroups[0].transform, s.gameObject, "ConfirmEvolveTank");
+		s.upgradeUnitPos = Make("EvolveUnitPos", t).transform;
+		s.upgradeResultUnitPos = Make("EvolveResultUnitPos", t).transform;
+		s.upgradeLevelBar = Many<UIFilledSprite>("EvolveLevelBar", 3, t);
+		s.upgradeStarsBar = Many<UIFilledSprite>("EvolveStarBar", 3, t);
+		s.upgradeTankName = Many<UILabel>("EvolveName", 3, t);
+		UILabel[][] evolve = LabelRows("EvolveInfo", 3, 12, t);
+		s.upgradeInfo1 = evolve[0];
+		s.upgradeInfo2 = evolve[1];
+		s.upgradeInfo3 = evolve[2];
+		s.upgradeJiantou1 = Many("EvolveArrowA", 8, t);
+		s.upgradeJiantou2 = Many("EvolveArrowB", 8, t);
+		s.upgradeNeedMoney = Make<UILabel>("EvolveCost", t);
+		s.upgradeMaterialTF = Anchors("Material", 4, t);
+		s.upgradestarAnchor = Anchors("EvolveStarAnchor", 3, t);
+		s.upgradeFlagAnchor = Anchors("EvolveFlagAnchor", 2, t);
+		s.upgradeMeshBGAnchor = Anchors("EvolveMeshAnchor", 2, t);
+		// star page
+		s.upstarGroups = Many("StarGroup", 2, s.RootGroups[4].transform);
+		EquipButton("StarUpConfirm", s.upstarGroups[0].transform, s.gameObject, "ConfirmStarUpTank");
+		s.upstarUnitPos = Make("StarUnitPos", t).transform;
+		s.upstarResultUnitPos = Make("StarResultUnitPos", t).transform;
+		s.upstarLevelBar = Many<UIFilledSprite>("StarLevelBar", 3, t);
+		s.upstarBar = Many<UIFilledSprite>("StarStarBar", 3, t);
+		s.upstarTankName = Many<UILabel>("StarName", 3, t);
+		UILabel[][] star = LabelRows("StarInfo", 3, 12, t);
+		s.upstarInfo1 = star[0];
+		s.upstarInfo2 = star[1];
+		s.upstarInfo3 = star[2];
+		s.upstarJiantou1 = Many("StarArrowA", 8, t);
+		s.upstarJiantou2 = Many("StarArrowB", 8, t);
+		s.upstarNeedMoney = Make<UILabel>("StarCost", t);
+		s.upstarAnchor = Anchors("StarStarAnchor", 3, t);
+		s.upstarFlagAnchor = Anchors("StarFlagAnchor", 2, t);
+		s.upstarMeshBGAnchor = Anchors("StarMeshAnchor", 2, t);
+	}
+
+	// ---- UnitAssembly: the unit list, then a unit's part slots, part picker and colours ----
 
 	static void UnitAssembly()
 	{
+		IconTemplate();
+		UnitIcons();
+		Build<UnityAssemblyManager>("UnityAssemblyManager", a => {
+			Transform t = a.transform;
+			a.unitSelectRoot = Make("UnitSelectRoot", t);
+			a.unitAssemblyRoot = Off("UnitAssemblyRoot", t);
+			a.unitChangePartRoot = Off("UnitChangePartRoot", t);
+			a.equipCompatibleTypeArray = new[] { "Chassic", "Turret", "Accessories1", "Accessories2", "1Shell2Engine3Armor4Radio", "Driver" };
+			a.SelectablePartRootPanel = Make<UIPanel>("SelectablePanel", a.unitChangePartRoot.transform);
+			a.selectablePartRootTable = Make<UITable>("SelectableTable", a.SelectablePartRootPanel.transform);
+			a.selectablePartRoot = a.selectablePartRootTable.transform;
+			a.selectablePartPrefab = Prefab<NewSelectablePartDisplayer>("SelectablePart", t, d => {
+				Transform r = d.transform;
+				d.gameObject.AddComponent<BoxCollider>();
+				d.myTF = r;
+				d.myIconAchor = Make("IconAnchor", r).transform;
+				d.nameLabel = Make<UILabel>("Name", r);
+				d.levelLabel = Make<UILabel>("Level", r);
+				d.infoLabel = Many<UILabel>("Info", 3, r);
+				d.partSetTag = Make<UISprite>("SetTag", r);
+				d.equipingCheck = Make<UITexture>("Equiping", r);
+				d.equipingCheck.gameObject.SetActive(false);
+			});
+			a.unitBasePrefab = Off("UnitBase", t).AddComponent<Unit>();
+			a.displayPosition = Make("DisplayPosition", t).transform;
+			a.unitCreatPosition = Make("UnitCreatPosition", t).transform;
+			a.myTagDisplayer = Make<UnitTagDisplayer>("Tags", t);
+			a.starAnchor = Make("StarAnchor", t).transform;
+			a.flagAnchor = Make("FlagAnchor", t).transform;
+			a.meshBGAnchor = Make("MeshBGAnchor", t).transform;
+			Transform edit = a.unitAssemblyRoot.transform;
+			a.equipingPartDisplayers = Enumerable.Range(0, 6).Select(i => Build<EquipingPartDisplayer>("Slot" + i, d => {
+				d.gameObject.AddComponent<BoxCollider>();
+				d.myIndex = i;
+				d.UnlockLevel = 1;
+				d.lockSprite = Make("Lock", d.transform);
+				d.nameLabel = Make<UILabel>("Name", d.transform);
+				d.levelLabel = Make<UILabel>("Level", d.transform);
+				d.infoLabels = Many<UILabel>("Info", 3, d.transform);
+				d.namelabelFixer = Make<AutoSinkFixer>("NameFixer", d.transform);
+				d.namelabelFixer.myLabel = d.nameLabel;
+				d.unEquipButton = Make("UnEquip", d.transform);
+				d.unEquipButton.AddComponent<BoxCollider>();
+				d.unEquipButton.AddComponent<UnequipPart>().myIndex = i;
+				d.myIcon = Make<GenricIcon>("Icon", d.transform);
+				d.myNullIcon = Make("NullIcon", d.transform);
+			}, edit)).ToArray();
+			a.uitPropDisplayer = Many<UILabel>("Prop", 8, edit);
+			a.uitEBuffDisplayer = Many<UILabel>("EBuff", 3, edit);
+			EquipButton("OneKeyEquip", edit, a.gameObject, "OneClickEquip");
+			// the colour menu: slid in by the paint button, its colours shown by the colours button
+			a.menu = Many("Menu", 2, edit);
+			a.btn = Many("MenuButton", 2, edit);
+			a.back = Make("Back", edit);
+			a.asGroup = Make("AssemblyGroup", edit);
+			a.propGroup = Make("PropGroup", edit);
+			a.colorButton = EquipButton("PaintButton", a.menu[0].transform, a.gameObject, "MoveToObj");
+			EquipButton("ColorsButton", a.menu[1].transform, a.gameObject, "ToColor");
+			EquipButton("SaveColor", a.btn[1].transform, a.gameObject, "SaveColor");
+			EquipButton("CancelColor", a.btn[1].transform, a.gameObject, "CancleColor");
+			a.colorGroup = Off("ColorGroup", a.menu[1].transform);
+			Make<ChooseColor>("ColorMenu", a.colorGroup.transform);
+			for (int c = 1; c <= 4; c++) {
+				ColorBtn color = Make<ColorBtn>("Color" + c, a.colorGroup.transform);
+				color.gameObject.AddComponent<BoxCollider>();
+				color.myKey = "c" + c;
+			}
+		});
+		Build<UnitSelectManager>("UnitSelectManager", u => {
+			u.unitButtons = Enumerable.Range(0, 5).Select(i => Build<UnitSelectButton>("Unit" + i, b => {
+				Transform r = b.transform;
+				b.gameObject.AddComponent<BoxCollider>();
+				b.myIndex = i;
+				b.myPos = r;
+				b.myNameLabel = Make<UILabel>("Name", r);
+				b.backBg = Make<UITexture>("Bg", r);
+				b.backBg.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+				b.unlockLabel = Make<UILabel>("Unlock", r);
+				b.addIcon = Make("Add", r);
+				b.starAnchor = Make("StarAnchor", r).transform;
+				b.meshBGAnchor = Make("MeshBGAnchor", r).transform;
+			}, u.transform)).ToArray();
+		}, UnityAssemblyManager.singleTon.unitSelectRoot.transform);
+		StrengthenScreen();
 	}
+
+	// ---- DuoBao: shard snatch, combining shards into parts ----
 
 	static void DuoBao()
 	{
+		IconTemplate();
+		Build<DuoBaoManager>("DuoBaoManager", m => {
+			Transform t = m.transform;
+			m.shardShowRoot = Make("ShardShow", t);
+			m.qiangDuoRoot = Make("QiangDuo", t);
+			m.shardDisplayRootTable = Make<UITable>("ShardTable", m.shardShowRoot.transform);
+			m.shardDisplayRoot = m.shardDisplayRootTable.transform;
+			m.shardDisplayPrefab = Prefab<DuoBaoShardDisplayer>("ShardCard", t, d => {
+				Transform r = d.transform;
+				d.myTF = r;
+				d.iconBG = Make<UITexture>("IconBG", r);
+				d.icon = Make<UITexture>("Icon", r);
+				d.nameLabel = Make<UILabel>("Name", r);
+				d.infoLabel1 = Make<UILabel>("Owned", r);
+				d.infoLabel2 = Make<UILabel>("Need", r);
+				GameObject combine = EquipButton("Combine", r, d.gameObject, "OnClickButHeCheng");
+				d.heChengButtonLabel = Make<UILabel>("Label", combine.transform);
+				d.qingDuoButtonLabel = Make<UILabel>("SnatchLabel", Make("Snatch", r).transform);
+				d.bg = Make<UISprite>("Bg", r);
+			});
+		});
 	}
 }
