@@ -73,8 +73,9 @@ public static partial class Scenes
 			m.stroageDisplayer2 = Build<WarehouseCountDisplayer>("Count2", d => d.myTextMesh = Make<UILabel>("Label", d.transform), t);
 			Make<ExtendStroage>("ExtendButton", t).gameObject.AddComponent<BoxCollider>();
 			m.shardIcon = Many("ShardIcon", 3, t);
-			m.sellRoot = Make("SellRoot", t);
-			m.exchangeRootGO = Make("ExchangeRoot", t);
+			// the pages, each shown by the page the scene key opens
+			m.sellRoot = Off("SellRoot", t);
+			m.exchangeRootGO = Off("ExchangeRoot", t);
 			m.labelGroup = Make("LabelGroup", t);
 			m.sellTipGroup = Make("SellTip", m.sellRoot.transform);
 			m.SellConfirmGroup = Make("SellConfirm", m.sellRoot.transform);
@@ -82,7 +83,7 @@ public static partial class Scenes
 			m.sellConformInfo = Make<TextMesh>("SellInfo", m.SellConfirmGroup.transform);
 			EquipButton("ConfirmSell", m.SellConfirmGroup.transform, m.gameObject, "ConfirmSell");
 			m.SellRootPanel = Make<UIPanel>("SellPanel", m.sellRoot.transform);
-			m.exchangeRootPanel = Make<UIPanel>("ExchangePanel", t);
+			m.exchangeRootPanel = Make<UIPanel>("ExchangePanel", m.exchangeRootGO.transform);
 			m.sellPartRootTable = Make<UITable>("SellTable", m.SellRootPanel.transform);
 			m.sellPartRoot = m.sellPartRootTable.transform;
 			m.SellPartPrefab = Prefab<SellPartDisplayer>("SellPart", t, d => {
@@ -108,7 +109,7 @@ public static partial class Scenes
 	static void TargetPage(PartManagementManager m)
 	{
 		Transform t = m.transform;
-		m.upgradeTargetRootGO = Make("UpgradeTargetRoot", t);
+		m.upgradeTargetRootGO = Off("UpgradeTargetRoot", t);
 		m.sellBtnObj = EquipButton("SellButton", m.upgradeTargetRootGO.transform, m.gameObject, "StartSell");
 		m.upgradeTargetPanel = Make<UIPanel>("UpgradeTargetPanel", m.upgradeTargetRootGO.transform);
 		m.upgradeTargetRootTable = Make<UITable>("UpgradeTargetTable", m.upgradeTargetPanel.transform);
@@ -132,26 +133,27 @@ public static partial class Scenes
 	static void UpgradePages(PartManagementManager m)
 	{
 		Transform t = m.transform;
-		m.modeSelectRoot = Make("ModeSelect", t);
-		m.upgradeDisassembleRootGO = Make("DisassembleRoot", t);
-		m.upgradeResultRootGO = Make("ResultRoot", t);
-		m.haveUpgradeTargetGroup = Make("HaveTarget", t);
-		m.haveNoUpgradeTargetGroup = Make("NoTarget", t);
-		m.upgradeModeSelectGroup = Make("UpgradeMode", t);
-		m.partUpgradeGroup = Make("PartUpgrade", t);
-		m.itemUpgradeGroup = Make("ItemUpgrade", t);
-		m.upgradeDisassembleNoPartGroup = Make("NoPart", t);
-		m.upgradeDisassemblePartGroup = Make("PartGroup", t);
-		m.canUpgradeGroup = Make("CanUpgrade", m.upgradeResultRootGO.transform);
-		m.cantUpgradeGroup = Make("CantUpgrade", m.upgradeResultRootGO.transform);
-		EquipButton("AddMaterials", m.upgradeResultRootGO.transform, m.gameObject, "StartUpgradDisassemble");
+		m.modeSelectRoot = Off("ModeSelect", t);
+		m.upgradeDisassembleRootGO = Off("DisassembleRoot", t);
+		m.upgradeResultRootGO = Off("ResultRoot", t);
+		Transform dis = m.upgradeDisassembleRootGO.transform, result = m.upgradeResultRootGO.transform;
+		m.haveUpgradeTargetGroup = Make("HaveTarget", result);
+		m.haveNoUpgradeTargetGroup = Make("NoTarget", result);
+		m.upgradeModeSelectGroup = Make("UpgradeMode", result);
+		m.partUpgradeGroup = Make("PartUpgrade", result);
+		m.itemUpgradeGroup = Off("ItemUpgrade", result);
+		m.upgradeDisassembleNoPartGroup = Make("NoPart", dis);
+		m.upgradeDisassemblePartGroup = Make("PartGroup", dis);
+		m.canUpgradeGroup = Make("CanUpgrade", result);
+		m.cantUpgradeGroup = Make("CantUpgrade", result);
+		EquipButton("AddMaterials", result, m.gameObject, "StartUpgradDisassemble");
 		EquipButton("ConfirmDis", m.canUpgradeGroup.transform, m.gameObject, "ConfirmDis");
-		EquipButton("MaterialsDone", m.upgradeDisassembleRootGO.transform, m.gameObject, "BackFromUpgradeDissamblySelect");
-		m.disassembleConformInfo = Make<TextMesh>("DisInfo", t);
-		m.upgradeDisassembleTotalXpLabel = Make<TextMesh>("DisXp", t);
-		m.upgradeDisassembleTotalCostLabel = Make<TextMesh>("DisCost", t);
-		m.upgradeResultTotalXpLabel = Make<TextMesh>("ResultXp", t);
-		m.upgradeResultTotalCostLabel = Make<TextMesh>("ResultCost", t);
+		EquipButton("MaterialsDone", dis, m.gameObject, "BackFromUpgradeDissamblySelect");
+		m.disassembleConformInfo = Make<TextMesh>("DisInfo", dis);
+		m.upgradeDisassembleTotalXpLabel = Make<TextMesh>("DisXp", dis);
+		m.upgradeDisassembleTotalCostLabel = Make<TextMesh>("DisCost", dis);
+		m.upgradeResultTotalXpLabel = Make<TextMesh>("ResultXp", m.partUpgradeGroup.transform);
+		m.upgradeResultTotalCostLabel = Make<TextMesh>("ResultCost", m.partUpgradeGroup.transform);
 		m.upgradeEmulatior = Build<UpgradeEmulator>("Emulator", e => {
 			e.myTF = e.transform;
 			e.iconBG = Make<UITexture>("IconBG", e.transform);
@@ -161,11 +163,11 @@ public static partial class Scenes
 			e.myPanel = Make("Panel", e.transform);
 			e.part_yes_group = Make("Yes", e.transform);
 			e.part_no_group = Make("No", e.transform);
-		}, t);
-		m.upgradeDisassemblePanel = Make<UIPanel>("DisPanel", m.upgradeDisassembleRootGO.transform);
+		}, result);
+		m.upgradeDisassemblePanel = Make<UIPanel>("DisPanel", dis);
 		m.upgradeDisassembleTable = Make<UITable>("DisTable", m.upgradeDisassemblePanel.transform);
 		m.upgradeDisassembleRoot = m.upgradeDisassembleTable.transform;
-		m.upgradeResultPanel = Make<UIPanel>("ResultPanel", m.upgradeResultRootGO.transform);
+		m.upgradeResultPanel = Make<UIPanel>("ResultPanel", result);
 		m.upgradeResultTable = Make<UITable>("ResultTable", m.upgradeResultPanel.transform);
 		m.upgradeResultRoot = m.upgradeResultTable.transform;
 		m.upgradeDisassemblePrefab = Prefab<DisassemblyPartDisplayer>("DisRow", t, d => {
@@ -206,22 +208,22 @@ public static partial class Scenes
 			Transform t = s.myRoot.transform;
 			s.myCamera = Make<Camera>("StrengthenCamera", t);
 			s.background = Many("Background", 2, t);
+			// the pages: 0 tank level-up, 1 refine, 2 driver, 3 evolution, 4 stars
 			s.RootGroups = Many("RootGroup", 5, t);
-			s.upgradeDisassemblePanel = Make<UIPanel>("DisassemblePanel", t);
-			s.upgradeResultPanel = Make<UIPanel>("ResultPanel", t);
-			s.equipStars = Many("EquipStar", 5, t);
-			s.driverStars = Many("DriverStar", 5, t);
+			s.equipStars = Many("EquipStar", 5, s.RootGroups[1].transform);
+			Transform driver = s.RootGroups[2].transform;
+			s.driverStars = Many("DriverStar", 5, driver);
 			s.driverStars[1].transform.localPosition = new Vector3(30, 0, 0);
-			s.driverName = Make<UILabel>("DriverName", t);
-			s.driverIconPicture = Make<UITexture>("DriverIcon", t);
+			s.driverName = Make<UILabel>("DriverName", driver);
+			s.driverIconPicture = Make<UITexture>("DriverIcon", driver);
 			s.driverIconPicture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
-			s.driverInfo1 = Many<UILabel>("DriverInfo1_", 6, t);
-			s.driverInfo2 = Many<UILabel>("DriverInfo2_", 6, t);
-			s.driverUpgradeJiantou = Many("DriverArrow", 6, t);
-			s.driverSurBookNum = Make<UILabel>("BooksOwned", t);
-			s.driverCurBookNum = Make<UILabel>("BooksUsed", t);
-			s.driverXHJQ = Make<UILabel>("DriverCost", t);
-			EquipButton("DriverConfirm", s.RootGroups[2].transform, s.gameObject, "ConfirmUpgradeDriver");
+			s.driverInfo1 = Many<UILabel>("DriverInfo1_", 6, driver);
+			s.driverInfo2 = Many<UILabel>("DriverInfo2_", 6, driver);
+			s.driverUpgradeJiantou = Many("DriverArrow", 6, driver);
+			s.driverSurBookNum = Make<UILabel>("BooksOwned", driver);
+			s.driverCurBookNum = Make<UILabel>("BooksUsed", driver);
+			s.driverXHJQ = Make<UILabel>("DriverCost", driver);
+			EquipButton("DriverConfirm", driver, s.gameObject, "ConfirmUpgradeDriver");
 			s.upgradeAnimSpt = UpgradeAnim(t);
 			TankPages(s);
 			PurifyPage(s);
@@ -231,7 +233,7 @@ public static partial class Scenes
 	// The equipment refine (purify) page: the tier picker, the arm that works on the icon, stat bars.
 	static void PurifyPage(StrengthenManager s)
 	{
-		Transform t = s.myRoot.transform;
+		Transform t = s.RootGroups[1].transform;
 		s.SophisticatedType = new[] { "elementary", "intermediate", "advanced" };
 		Build<SophisticatedArms>("Tiers", a => {
 			a.mylabel = Make<UILabel>("Cost", a.transform);
@@ -249,7 +251,7 @@ public static partial class Scenes
 		s.equipInfo1 = Many<UILabel>("PurifyInfo", 4, t);
 		s.equipUpdateInfo = Many<UILabel>("PurifyChange", 4, t);
 		s.equipUpdate = Make("PurifyChanges", t);
-		s.equipBtn = Many("PurifyButtons", 2, s.RootGroups[1].transform);
+		s.equipBtn = Many("PurifyButtons", 2, t);
 		EquipButton("Purify", s.equipBtn[0].transform, s.gameObject, "ConfirmUpgradeEquip1");
 		EquipButton("PurifySave", s.equipBtn[1].transform, s.gameObject, "SaveEquipInfo");
 	}
@@ -257,12 +259,11 @@ public static partial class Scenes
 	// The tank pages (level-up with parts, evolution, stars): a blank unit model (no part models).
 	static void TankPages(StrengthenManager s)
 	{
-		Transform t = s.myRoot.transform;
-		GameObject unit = Off("UnitBase", t);
-		s.unitBasePrefab = unit.AddComponent<Unit>();
-		s.StrengthenGroup = Make("StrengthenGroup", s.RootGroups[0].transform);
+		Transform t = s.RootGroups[0].transform;
+		s.unitBasePrefab = Off("UnitBase", s.myRoot.transform).AddComponent<Unit>();
+		s.StrengthenGroup = Make("StrengthenGroup", t);
 		s.StrengthenDownGroup = Many("DownGroup", 2, t);
-		s.equipSelectGroup = Make("EquipSelect", s.RootGroups[0].transform);
+		s.equipSelectGroup = Make("EquipSelect", t);
 		s.itemUpgradeGroup = Make("ItemUpgrade", t);
 		s.jiaHaoBtn = EquipButton("AddParts", s.StrengthenGroup.transform, s.gameObject, "StartUpgradDisassemble");
 		s.infoGroups = Many("InfoGroup", 2, t);
@@ -279,9 +280,9 @@ public static partial class Scenes
 		s.equipUpgradeInfos = Many<UILabel>("EquipUpgradeInfo", 15, t);
 		s.tankUpgradeJiantou = Many("TankArrow", 5, t);
 		// the parts to feed, picked from a list
+		s.upgradeDisassemblePanel = Make<UIPanel>("DisassemblePanel", s.equipSelectGroup.transform);
 		s.upgradeDisassembleTable = Make<UITable>("DisassembleTable", s.upgradeDisassemblePanel.transform);
 		s.upgradeDisassembleRoot = s.upgradeDisassembleTable.transform;
-		s.upgradeDisassemblePanel.transform.parent = s.equipSelectGroup.transform;
 		EquipButton("PartsDone", s.equipSelectGroup.transform, s.gameObject, "BackFromUpgradeDissamblySelect");
 		s.upgradeDisassemblePrefab = Prefab<StrengthenPartDisplayer>("FeedRow", t, d => {
 			Transform r = d.transform;
@@ -297,6 +298,7 @@ public static partial class Scenes
 			d.btnBg[1].SetActive(false);
 			d.evolutionIcon = Make<UISprite>("Evolution", r);
 		});
+		s.upgradeResultPanel = Make<UIPanel>("ResultPanel", t);
 		s.upgradeResultTable = Make<UITable>("ResultTable", s.upgradeResultPanel.transform);
 		s.upgradeResultRoot = s.upgradeResultTable.transform;
 		s.upgradeResultPrefab = Prefab<StrengthenResultDisplayer>("ResultRow", t, r => {
@@ -310,7 +312,8 @@ public static partial class Scenes
 			r.evolutionIcon = Make<UISprite>("Evolution", r.transform);
 		});
 		// evolution page
-		s.upgradeGroups = Many("EvolveGroup", 2, s.RootGroups[3].transform);
+		t = s.RootGroups[3].transform;
+		s.upgradeGroups = Many("EvolveGroup", 2, t);
 		EquipButton("EvolveConfirm", s.upgradeGroups[0].transform, s.gameObject, "ConfirmEvolveTank");
 		s.upgradeUnitPos = Make("EvolveUnitPos", t).transform;
 		s.upgradeResultUnitPos = Make("EvolveResultUnitPos", t).transform;
@@ -329,7 +332,8 @@ public static partial class Scenes
 		s.upgradeFlagAnchor = Anchors("EvolveFlagAnchor", 2, t);
 		s.upgradeMeshBGAnchor = Anchors("EvolveMeshAnchor", 2, t);
 		// star page
-		s.upstarGroups = Many("StarGroup", 2, s.RootGroups[4].transform);
+		t = s.RootGroups[4].transform;
+		s.upstarGroups = Many("StarGroup", 2, t);
 		EquipButton("StarUpConfirm", s.upstarGroups[0].transform, s.gameObject, "ConfirmStarUpTank");
 		s.upstarUnitPos = Make("StarUnitPos", t).transform;
 		s.upstarResultUnitPos = Make("StarResultUnitPos", t).transform;

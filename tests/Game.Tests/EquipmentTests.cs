@@ -66,6 +66,7 @@ public class EquipmentTests : GameTest
 	{
 		TapOn(lobbyButton);
 		Assert.True(RunUntil(() => Application.loadedLevelName == "PartManagement" && PartManagementManager.singleTon && !ApplicationLoader.loading));
+		Settle();
 		return PartManagementManager.singleTon;
 	}
 
