@@ -103,6 +103,7 @@ public static partial class Scenes
 			UpgradePages(m);
 		});
 		StrengthenScreen();
+		EquipSceneButton("BackToLobby", "Menu", string.Empty);
 	}
 
 	// The warehouse's list of parts to strengthen, with each row's upgrade and evolve buttons.
@@ -225,6 +226,7 @@ public static partial class Scenes
 			s.driverXHJQ = Make<UILabel>("DriverCost", driver);
 			EquipButton("DriverConfirm", driver, s.gameObject, "ConfirmUpgradeDriver");
 			s.upgradeAnimSpt = UpgradeAnim(t);
+			EquipButton("StrengthenBack", t, s.gameObject, "BackFromStrengthen");
 			TankPages(s);
 			PurifyPage(s);
 		});
@@ -262,14 +264,15 @@ public static partial class Scenes
 		Transform t = s.RootGroups[0].transform;
 		s.unitBasePrefab = Off("UnitBase", s.myRoot.transform).AddComponent<Unit>();
 		s.StrengthenGroup = Make("StrengthenGroup", t);
-		s.StrengthenDownGroup = Many("DownGroup", 2, t);
+		s.StrengthenDownGroup = Many("DownGroup", 2, s.StrengthenGroup.transform);
 		s.equipSelectGroup = Make("EquipSelect", t);
 		s.itemUpgradeGroup = Make("ItemUpgrade", t);
-		s.jiaHaoBtn = EquipButton("AddParts", s.StrengthenGroup.transform, s.gameObject, "StartUpgradDisassemble");
+		// the plus shows when the star bar is full
+		s.jiaHaoBtn = EquipButton("StarUpButton", s.StrengthenGroup.transform, s.gameObject, "StarUP");
+		EquipButton("AddParts", s.StrengthenDownGroup[0].transform, s.gameObject, "StartUpgradDisassemble");
 		s.infoGroups = Many("InfoGroup", 2, t);
-		s.QiangHuaBtn = Many("QiangHua", 2, s.StrengthenGroup.transform);
+		s.QiangHuaBtn = Many("QiangHua", 2, s.StrengthenDownGroup[1].transform);
 		EquipButton("UpgradeConfirm", s.QiangHuaBtn[0].transform, s.gameObject, "ConfirmDis");
-		EquipButton("StarUpButton", s.StrengthenGroup.transform, s.gameObject, "StarUP");
 		s.unitPos = Make("UnitPos", t).transform;
 		s.starAnchor = Make("StarAnchor", t).transform;
 		s.flagAnchor = Make("FlagAnchor", t).transform;
@@ -406,6 +409,8 @@ public static partial class Scenes
 			a.uitPropDisplayer = Many<UILabel>("Prop", 8, edit);
 			a.uitEBuffDisplayer = Many<UILabel>("EBuff", 3, edit);
 			EquipButton("OneKeyEquip", edit, a.gameObject, "OneClickEquip");
+			EquipButton("BackToUnits", edit, a.gameObject, "PlayerWantToBack");
+			EquipButton("PickerBack", a.unitChangePartRoot.transform, a.gameObject, "PlayerWantToBackFromPartSelect");
 			// the colour menu: slid in by the paint button, its colours shown by the colours button
 			a.menu = Many("Menu", 2, edit);
 			a.btn = Many("MenuButton", 2, edit);
@@ -440,6 +445,7 @@ public static partial class Scenes
 			}, u.transform)).ToArray();
 		}, UnityAssemblyManager.singleTon.unitSelectRoot.transform);
 		StrengthenScreen();
+		EquipSceneButton("BackToLobby", "Menu", string.Empty);
 	}
 
 	// ---- DuoBao: shard snatch, combining shards into parts ----
@@ -467,5 +473,6 @@ public static partial class Scenes
 				d.bg = Make<UISprite>("Bg", r);
 			});
 		});
+		EquipSceneButton("BackToLobby", "Menu", string.Empty);
 	}
 }
