@@ -81,7 +81,7 @@ public class EquipmentTests : GameTest
 		return StrengthenManager.singleTon;
 	}
 
-	// The plus button's list of parts to feed: the part tapped, then back to the tank.
+	// The add-parts button's list of parts to feed: the part tapped, then back to the tank.
 	static void Feed(StrengthenManager screen, EquipInstance part)
 	{
 		TapOn("AddParts");
