@@ -8,29 +8,10 @@ public static partial class Scenes
 {
 	static void EquipmentButtons()
 	{
-		EquipSceneButton("GarageButton", "PartManagement", "Factory_UpgradeSelect{st}0");
-		EquipSceneButton("BarracksButton", "PartManagement", "Factory_UpgradeSelect{st}2");
-		EquipSceneButton("UnitAssemblyButton", "UnitAssembly", string.Empty);
-		EquipSceneButton("ShardSnatchButton", "DuoBao", string.Empty);
-	}
-
-	static void EquipSceneButton(string name, string scene, string keyCode)
-	{
-		NGUITapAndGoToAnotherScene go = Make<NGUITapAndGoToAnotherScene>(name);
-		go.gameObject.AddComponent<BoxCollider>();
-		go.sceneName = scene;
-		go.keyCode = keyCode;
-	}
-
-	// A button whose tap sends function to target (NGUI's UIButtonMessage).
-	static GameObject EquipButton(string name, Transform parent, GameObject target, string function)
-	{
-		GameObject go = Make(name, parent);
-		go.AddComponent<BoxCollider>();
-		UIButtonMessage message = go.AddComponent<UIButtonMessage>();
-		message.target = target;
-		message.functionName = function;
-		return go;
+		GoToButton("GarageButton", "PartManagement", "Factory_UpgradeSelect{st}0");
+		GoToButton("BarracksButton", "PartManagement", "Factory_UpgradeSelect{st}2");
+		GoToButton("UnitAssemblyButton", "UnitAssembly");
+		GoToButton("ShardSnatchButton", "DuoBao");
 	}
 
 	// The star, flag and rarity icons the unit screens clone.
@@ -81,7 +62,7 @@ public static partial class Scenes
 			m.SellConfirmGroup = Make("SellConfirm", m.sellRoot.transform);
 			m.SellConfirmButtonLabel = Make<UILabel>("SellConfirmLabel", m.SellConfirmGroup.transform);
 			m.sellConformInfo = Make<TextMesh>("SellInfo", m.SellConfirmGroup.transform);
-			EquipButton("ConfirmSell", m.SellConfirmGroup.transform, m.gameObject, "ConfirmSell");
+			MessageButton("ConfirmSell", m.SellConfirmGroup.transform, m.gameObject, "ConfirmSell");
 			m.SellRootPanel = Make<UIPanel>("SellPanel", m.sellRoot.transform);
 			m.exchangeRootPanel = Make<UIPanel>("ExchangePanel", m.exchangeRootGO.transform);
 			m.sellPartRootTable = Make<UITable>("SellTable", m.SellRootPanel.transform);
@@ -103,7 +84,7 @@ public static partial class Scenes
 			UpgradePages(m);
 		});
 		StrengthenScreen();
-		EquipSceneButton("BackToLobby", "Menu", string.Empty);
+		GoToButton("BackToLobby", "Menu");
 	}
 
 	// The warehouse's list of parts to strengthen, with each row's upgrade and evolve buttons.
@@ -111,7 +92,7 @@ public static partial class Scenes
 	{
 		Transform t = m.transform;
 		m.upgradeTargetRootGO = Off("UpgradeTargetRoot", t);
-		m.sellBtnObj = EquipButton("SellButton", m.upgradeTargetRootGO.transform, m.gameObject, "StartSell");
+		m.sellBtnObj = MessageButton("SellButton", m.upgradeTargetRootGO.transform, m.gameObject, "StartSell");
 		m.upgradeTargetPanel = Make<UIPanel>("UpgradeTargetPanel", m.upgradeTargetRootGO.transform);
 		m.upgradeTargetRootTable = Make<UITable>("UpgradeTargetTable", m.upgradeTargetPanel.transform);
 		m.upgradeTargetRoot = m.upgradeTargetRootTable.transform;
@@ -123,8 +104,8 @@ public static partial class Scenes
 			d.nameLabel = Make<UILabel>("Name", r);
 			d.levelLabel = Make<UILabel>("Level", r);
 			d.infoLabel = Many<UILabel>("Info", 3, r);
-			d.upgradeButton = EquipButton("Upgrade", r, d.gameObject, "ToUpgrade");
-			d.evolutionButton = EquipButton("Evolve", r, d.gameObject, "ToEvolution");
+			d.upgradeButton = MessageButton("Upgrade", r, d.gameObject, "ToUpgrade");
+			d.evolutionButton = MessageButton("Evolve", r, d.gameObject, "ToEvolution");
 			d.equipingCheck = Make<UITexture>("Equiping", r);
 			d.equipingCheck.gameObject.SetActive(false);
 		});
@@ -147,9 +128,9 @@ public static partial class Scenes
 		m.upgradeDisassemblePartGroup = Make("PartGroup", dis);
 		m.canUpgradeGroup = Make("CanUpgrade", result);
 		m.cantUpgradeGroup = Make("CantUpgrade", result);
-		EquipButton("AddMaterials", result, m.gameObject, "StartUpgradDisassemble");
-		EquipButton("ConfirmDis", m.canUpgradeGroup.transform, m.gameObject, "ConfirmDis");
-		EquipButton("MaterialsDone", dis, m.gameObject, "BackFromUpgradeDissamblySelect");
+		MessageButton("AddMaterials", result, m.gameObject, "StartUpgradDisassemble");
+		MessageButton("ConfirmDis", m.canUpgradeGroup.transform, m.gameObject, "ConfirmDis");
+		MessageButton("MaterialsDone", dis, m.gameObject, "BackFromUpgradeDissamblySelect");
 		m.disassembleConformInfo = Make<TextMesh>("DisInfo", dis);
 		m.upgradeDisassembleTotalXpLabel = Make<TextMesh>("DisXp", dis);
 		m.upgradeDisassembleTotalCostLabel = Make<TextMesh>("DisCost", dis);
@@ -224,9 +205,9 @@ public static partial class Scenes
 			s.driverSurBookNum = Make<UILabel>("BooksOwned", driver);
 			s.driverCurBookNum = Make<UILabel>("BooksUsed", driver);
 			s.driverXHJQ = Make<UILabel>("DriverCost", driver);
-			EquipButton("DriverConfirm", driver, s.gameObject, "ConfirmUpgradeDriver");
+			MessageButton("DriverConfirm", driver, s.gameObject, "ConfirmUpgradeDriver");
 			s.upgradeAnimSpt = UpgradeAnim(t);
-			EquipButton("StrengthenBack", t, s.gameObject, "BackFromStrengthen");
+			MessageButton("StrengthenBack", t, s.gameObject, "BackFromStrengthen");
 			TankPages(s);
 			PurifyPage(s);
 		});
@@ -254,8 +235,8 @@ public static partial class Scenes
 		s.equipUpdateInfo = Many<UILabel>("PurifyChange", 4, t);
 		s.equipUpdate = Make("PurifyChanges", t);
 		s.equipBtn = Many("PurifyButtons", 2, t);
-		EquipButton("Purify", s.equipBtn[0].transform, s.gameObject, "ConfirmUpgradeEquip1");
-		EquipButton("PurifySave", s.equipBtn[1].transform, s.gameObject, "SaveEquipInfo");
+		MessageButton("Purify", s.equipBtn[0].transform, s.gameObject, "ConfirmUpgradeEquip1");
+		MessageButton("PurifySave", s.equipBtn[1].transform, s.gameObject, "SaveEquipInfo");
 	}
 
 	// The tank pages (level-up with parts, evolution, stars): a blank unit model (no part models).
@@ -268,11 +249,11 @@ public static partial class Scenes
 		s.equipSelectGroup = Make("EquipSelect", t);
 		s.itemUpgradeGroup = Make("ItemUpgrade", t);
 		// the plus shows when the star bar is full
-		s.jiaHaoBtn = EquipButton("StarUpButton", s.StrengthenGroup.transform, s.gameObject, "StarUP");
-		EquipButton("AddParts", s.StrengthenDownGroup[0].transform, s.gameObject, "StartUpgradDisassemble");
+		s.jiaHaoBtn = MessageButton("StarUpButton", s.StrengthenGroup.transform, s.gameObject, "StarUP");
+		MessageButton("AddParts", s.StrengthenDownGroup[0].transform, s.gameObject, "StartUpgradDisassemble");
 		s.infoGroups = Many("InfoGroup", 2, t);
 		s.QiangHuaBtn = Many("QiangHua", 2, s.StrengthenDownGroup[1].transform);
-		EquipButton("UpgradeConfirm", s.QiangHuaBtn[0].transform, s.gameObject, "ConfirmDis");
+		MessageButton("UpgradeConfirm", s.QiangHuaBtn[0].transform, s.gameObject, "ConfirmDis");
 		s.unitPos = Make("UnitPos", t).transform;
 		s.starAnchor = Make("StarAnchor", t).transform;
 		s.flagAnchor = Make("FlagAnchor", t).transform;
@@ -286,7 +267,7 @@ public static partial class Scenes
 		s.upgradeDisassemblePanel = Make<UIPanel>("DisassemblePanel", s.equipSelectGroup.transform);
 		s.upgradeDisassembleTable = Make<UITable>("DisassembleTable", s.upgradeDisassemblePanel.transform);
 		s.upgradeDisassembleRoot = s.upgradeDisassembleTable.transform;
-		EquipButton("PartsDone", s.equipSelectGroup.transform, s.gameObject, "BackFromUpgradeDissamblySelect");
+		MessageButton("PartsDone", s.equipSelectGroup.transform, s.gameObject, "BackFromUpgradeDissamblySelect");
 		s.upgradeDisassemblePrefab = Prefab<StrengthenPartDisplayer>("FeedRow", t, d => {
 			Transform r = d.transform;
 			d.gameObject.AddComponent<BoxCollider>();
@@ -317,7 +298,7 @@ public static partial class Scenes
 		// evolution page
 		t = s.RootGroups[3].transform;
 		s.upgradeGroups = Many("EvolveGroup", 2, t);
-		EquipButton("EvolveConfirm", s.upgradeGroups[0].transform, s.gameObject, "ConfirmEvolveTank");
+		MessageButton("EvolveConfirm", s.upgradeGroups[0].transform, s.gameObject, "ConfirmEvolveTank");
 		s.upgradeUnitPos = Make("EvolveUnitPos", t).transform;
 		s.upgradeResultUnitPos = Make("EvolveResultUnitPos", t).transform;
 		s.upgradeLevelBar = Many<UIFilledSprite>("EvolveLevelBar", 3, t);
@@ -337,7 +318,7 @@ public static partial class Scenes
 		// star page
 		t = s.RootGroups[4].transform;
 		s.upstarGroups = Many("StarGroup", 2, t);
-		EquipButton("StarUpConfirm", s.upstarGroups[0].transform, s.gameObject, "ConfirmStarUpTank");
+		MessageButton("StarUpConfirm", s.upstarGroups[0].transform, s.gameObject, "ConfirmStarUpTank");
 		s.upstarUnitPos = Make("StarUnitPos", t).transform;
 		s.upstarResultUnitPos = Make("StarResultUnitPos", t).transform;
 		s.upstarLevelBar = Many<UIFilledSprite>("StarLevelBar", 3, t);
@@ -408,19 +389,19 @@ public static partial class Scenes
 			}, edit)).ToArray();
 			a.uitPropDisplayer = Many<UILabel>("Prop", 8, edit);
 			a.uitEBuffDisplayer = Many<UILabel>("EBuff", 3, edit);
-			EquipButton("OneKeyEquip", edit, a.gameObject, "OneClickEquip");
-			EquipButton("BackToUnits", edit, a.gameObject, "PlayerWantToBack");
-			EquipButton("PickerBack", a.unitChangePartRoot.transform, a.gameObject, "PlayerWantToBackFromPartSelect");
+			MessageButton("OneKeyEquip", edit, a.gameObject, "OneClickEquip");
+			MessageButton("BackToUnits", edit, a.gameObject, "PlayerWantToBack");
+			MessageButton("PickerBack", a.unitChangePartRoot.transform, a.gameObject, "PlayerWantToBackFromPartSelect");
 			// the colour menu: slid in by the paint button, its colours shown by the colours button
 			a.menu = Many("Menu", 2, edit);
 			a.btn = Many("MenuButton", 2, edit);
 			a.back = Make("Back", edit);
 			a.asGroup = Make("AssemblyGroup", edit);
 			a.propGroup = Make("PropGroup", edit);
-			a.colorButton = EquipButton("PaintButton", a.menu[0].transform, a.gameObject, "MoveToObj");
-			EquipButton("ColorsButton", a.menu[1].transform, a.gameObject, "ToColor");
-			EquipButton("SaveColor", a.btn[1].transform, a.gameObject, "SaveColor");
-			EquipButton("CancelColor", a.btn[1].transform, a.gameObject, "CancleColor");
+			a.colorButton = MessageButton("PaintButton", a.menu[0].transform, a.gameObject, "MoveToObj");
+			MessageButton("ColorsButton", a.menu[1].transform, a.gameObject, "ToColor");
+			MessageButton("SaveColor", a.btn[1].transform, a.gameObject, "SaveColor");
+			MessageButton("CancelColor", a.btn[1].transform, a.gameObject, "CancleColor");
 			a.colorGroup = Off("ColorGroup", a.menu[1].transform);
 			Make<ChooseColor>("ColorMenu", a.colorGroup.transform);
 			for (int c = 1; c <= 4; c++) {
@@ -445,7 +426,7 @@ public static partial class Scenes
 			}, u.transform)).ToArray();
 		}, UnityAssemblyManager.singleTon.unitSelectRoot.transform);
 		StrengthenScreen();
-		EquipSceneButton("BackToLobby", "Menu", string.Empty);
+		GoToButton("BackToLobby", "Menu");
 	}
 
 	// ---- DuoBao: shard snatch, combining shards into parts ----
@@ -467,12 +448,12 @@ public static partial class Scenes
 				d.nameLabel = Make<UILabel>("Name", r);
 				d.infoLabel1 = Make<UILabel>("Owned", r);
 				d.infoLabel2 = Make<UILabel>("Need", r);
-				GameObject combine = EquipButton("Combine", r, d.gameObject, "OnClickButHeCheng");
+				GameObject combine = MessageButton("Combine", r, d.gameObject, "OnClickButHeCheng");
 				d.heChengButtonLabel = Make<UILabel>("Label", combine.transform);
 				d.qingDuoButtonLabel = Make<UILabel>("SnatchLabel", Make("Snatch", r).transform);
 				d.bg = Make<UISprite>("Bg", r);
 			});
 		});
-		EquipSceneButton("BackToLobby", "Menu", string.Empty);
+		GoToButton("BackToLobby", "Menu");
 	}
 }
