@@ -216,7 +216,7 @@ public static partial class Scenes
 			rechargeTab.partNum = 1;
 			rechargeTab.prefabName = "recharge";
 			rechargeTab.gameObject.AddComponent<BoxCollider>();
-			Make<NGUITapAndGoToAnotherScene>("HappeningsClose", m.transform).gameObject.AddComponent<BoxCollider>();
+			GoToButton("HappeningsClose", "Menu", "", m.transform);
 		});
 	}
 

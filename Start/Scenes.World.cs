@@ -232,7 +232,7 @@ public static partial class Scenes
 			row.line2 = Make("Line2", row.transform);
 			row.costLabel = Make<UILabel>("Cost", row.transform);
 			row.attackLabel = Make<UILabel>("Attack", row.transform);
-			row.btnGo = MessageButton("Go", row.transform, row.gameObject, "OnClickBut1").AddComponent<BoxCollider>();
+			row.btnGo = MessageButton("Go", row.transform, row.gameObject, "OnClickBut1").GetComponent<BoxCollider>();
 		});
 	}
 
