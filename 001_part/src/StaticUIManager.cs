@@ -39,6 +39,7 @@ public class StaticUIManager : MonoBehaviour
 		uiAdjustForLongerScreen = Mathf.Clamp01(((float)Screen.height / Screen.width - 1.5f) / (16f / 9f - 1.5f));
 		if(upBorder) widgetUpBorder = upBorder.position.y;
 		if(downBorder) widgetDownBorder = downBorder.position.y;
+		FuelCapChanged();
 	}
 
 	public virtual void FuelCapChanged () {
