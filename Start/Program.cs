@@ -27,13 +27,10 @@ public static class Program
 		Engine.RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading, 30f);
 		Console.WriteLine("scene: " + Application.loadedLevelName);
 		if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
-		if (Application.loadedLevelName != "Menu" && PlayerData.singleTon.newUser) {
-			// A new player: the host does not play the tutorial's cut scenes and battle; it goes on
-			// to the creation screen, where the player names itself.
-			Console.WriteLine("new player: creating \"Pilot\"");
-			Scenes.CreatePlayer("Pilot");
-			Engine.RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading, 30f);
-			Console.WriteLine("scene: " + Application.loadedLevelName);
+		if (Application.loadedLevelName == "CutScene") {
+			// A new player: the cut scenes, the tutorial battle, the creation screen, by taps.
+			if (!Scenes.PlayNewPlayer("Pilot", Console.Out)) Console.WriteLine("new player: stuck in " + Application.loadedLevelName);
+			if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
 		}
 		PlayerData player = PlayerData.singleTon;
 		Console.WriteLine("player " + player.playerId + " " + player.playerName + ": level " + player.playerLevel

@@ -112,6 +112,7 @@ public static partial class Scenes
 			metor.colorArray = new Color[] { Color.gray, Color.white, Color.green, Color.blue, new Color(0, 1, 1, 1), Color.yellow, Color.red };
 			metor.gameObject.SetActive(false);
 			g.battlePowerMetorPrefab = metor;
+			TutorialBattle(g);
 		}, root);
 	}
 

@@ -153,20 +153,7 @@ public static partial class Scenes
 		Make<RandomEquipManager>("RandomEquipManager");
 		Make<SupportManager>("SupportManager");
 		Make<MissionManager>("MissionManager");
-		Build<TurtManager>("TurtManager", turt => {
-			turt.myCamera = Make("TurtCamera", turt.transform);
-			turt.myCamera.SetActive(false);
-			turt.selfTurt = Make<SelfTurtPosReporter>("SelfTurt", turt.transform);
-			turt.selfTurt.gameObject.SetActive(false);
-			TurtLesson lesson = new TurtLesson();
-			lesson.myIndex = "Lesson_0";
-			lesson.myBelongCamp = "FirstBattle";
-			TurtCampain camp = new TurtCampain();
-			camp.myKey = "FirstBattle";
-			camp.myTurtLessons.Add(lesson);
-			turt.myLessons.Add(lesson);
-			turt.myCamps.Add(camp);
-		});
+		Build<TurtManager>("TurtManager", Tutorial);
 		Build<ItemManager>("ItemManager", items => {
 			foreach (string key in new[] { "UPART_1", "UDRV_1", "EPART", "SP1", "SP2", "BP1", "BP2", "VOUCHER_M" })
 				items.myItems.Add(new ConsumeItem { key = key, canPurchase = true, canUse = true, useScene = string.Empty });
@@ -250,6 +237,9 @@ public static partial class Scenes
 			m.nameInput = Make<UIInput>("NameInput", m.detailGroup.transform);
 			m.inviterInput = Make<UIInput>("InviterInput", m.detailGroup.transform);
 			m.nameTextMesh = Make<UILabel>("NameLabel", m.detailGroup.transform);
+			UIButtonMessage start = Make<UIButtonMessage>("StartGameButton", m.detailGroup.transform);
+			start.target = m.gameObject;
+			start.functionName = "StartGame";
 		});
 	}
 
@@ -257,12 +247,8 @@ public static partial class Scenes
 	// NGUI button message calls StartGame.
 	public static void CreatePlayer(string name)
 	{
-		if (Application.loadedLevelName != "PlayerCreat") Application.LoadLevel("PlayerCreat");
-		Engine.Run(2);
-		PlayerCreatManager creat = PlayerCreatManager.singleTon;
-		creat.nameInput.text = name;
-		creat.nameTextMesh.text = name;
-		creat.gameObject.SendMessage("StartGame");
+		GameObject.Find("NameInput").GetComponent<UIInput>().text = name;
+		UICamera.Tap(GameObject.Find("StartGameButton"));
 	}
 
 	// The labels of the popup on screen, or null when none shows.

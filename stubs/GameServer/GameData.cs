@@ -59,6 +59,9 @@ namespace GameServer {
 		static GameData() {
 			Part("TANK-T01", "Chassic", 1, 10);
 			Part("TANK-T02", "Chassic", 2, 20);
+			// The tutorial battle's units (GameManager.Start, game modes 99 and 100).
+			foreach (string key in new[] { "AV-SMLT", "TK-HSHT", "TD-LB", "TK-HBMT", "TK-M48A1MT", "TK-T80LT", "TK-T44MT", "AV-T60LT", "TD-SU152", "TK-ISHT" })
+				Part(key, "Chassic", 1, 0);
 			Part("TANK-G01", "Turret", 1, 10);
 			Part("TANK-M01", "Turret", 2, 20);
 			Part("TANK-A01", "Accessories1", 1, 10);

@@ -57,17 +57,25 @@ public abstract class GameTest
 			&& ServerSelectManager.singleTon.curServerData != null && !string.IsNullOrEmpty(GlobalOption.playerUdid)), "boot: " + Scenes.PopupText());
 	}
 
-	// Boots, taps start, and, for a device the server does not know, creates the player on the
-	// creation screen; ends in the lobby.
-	protected void LoginToMenu(string name = null)
+	// Boots, taps start, and, for a device the server does not know, names the player on the
+	// creation screen by typing and tapping its start button; ends in the lobby. With tutorial, the
+	// new player first plays the cut scenes and the tutorial battle by taps; without, the creation
+	// screen is opened straight from the cut scenes, as the editor opens a scene.
+	protected void LoginToMenu(string name = null, bool tutorial = false)
 	{
 		if (Application.loadedLevelName != "Start" || string.IsNullOrEmpty(GlobalOption.playerUdid)) BootToStart();
 		Tap(GameObject.Find("GameStartButton"));
 		Assert.True(RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading), "login: " + Scenes.PopupText());
-		if (Application.loadedLevelName != "Menu") {
-			Scenes.CreatePlayer(name ?? "Pilot" + (++nextDevice));
-			Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading), "create: " + Scenes.PopupText());
+		if (Application.loadedLevelName == "Menu") return;
+		name = name ?? "Pilot" + (++nextDevice);
+		if (tutorial) {
+			Assert.True(Scenes.PlayNewPlayer(name, System.IO.TextWriter.Null), "new player stuck in " + Application.loadedLevelName + ": " + Scenes.PopupText());
+			return;
 		}
+		Application.LoadLevel("PlayerCreat");
+		Engine.Run(2);
+		Scenes.CreatePlayer(name);
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading), "create: " + Scenes.PopupText());
 	}
 
 	protected GameServer.Player ServerPlayer()
