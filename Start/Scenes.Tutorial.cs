@@ -190,8 +190,64 @@ public static partial class Scenes
 		return turt.GetCurProgress() != lesson;
 	}
 
-	// The game's debug screens, in one scene the editor opens: each on a button of its own.
+	// A debug screen's button: the tapped object with its caption.
+	static T TestButton<T>(string name) where T : Component
+	{
+		T button = Make<T>(name);
+		button.gameObject.AddComponent<BoxCollider>();
+		Make<UILabel>(name + "Label", button.transform).text = name;
+		return button;
+	}
+
+	// The game's debug screens, in one scene the editor opens (the host's load Test): the popup
+	// testers on buttons of their own, the JSON tester with its serialize button, the grid of
+	// testJS, and the helpers; the ones that act at once wait inactive for their buttons: DestroyAll
+	// (clears the saved settings) and GroundTester (marks and logs the ground under it, until closed).
 	static void Test()
 	{
+		TestButton<TestInput>("TestInput");
+		TestButton<TestSize>("TestSize");
+		TestButton<TestInti>("TestInti");
+		TestButton<TestOneButton>("TestOneButton");
+		TestButton<TestTwoButtons>("TestTwoButtons");
+		TestButton<TestThreeButtons>("TestThreeButtons");
+		TestButton<TestLong>("TestLong").testText = "A long text, line by line.\nIt goes on.\nAnd on.\nAnd ends here.";
+		TestButton<TestTexture>("TestTexture").tex = new Texture2D(64, 64);
+		TestButton<TestAssHole>("TestAssHole");
+		TestButton<TestChange>("TestChange");
+		TestButton<TestOffset>("TestOffset");
+		JSONTest json = Make<JSONTest>("JSONTest");
+		UIButtonMessage serialize = TestButton<UIButtonMessage>("JSONSerializeButton");
+		serialize.target = json.gameObject;
+		serialize.functionName = "SerializeObject";
+		Build<testJS>("testJS", t => {
+			t.picShu = 10;
+			t.item = Off("TestItem", t.transform);
+			t.drgCollider = Off("DragCollider", t.transform);
+			t.lablePos = Make("TitlePos", t.transform).transform;
+			t.buttonPos = Make("ButtonPos", t.transform).transform;
+			t.BJPos = Make("Background", t.transform).transform;
+			t.uipanel = Make<UIPanel>("ItemPanel", t.transform);
+		});
+		Make<LocalSwitcher>("LocalSwitcher");
+		Make<JumpToStart>("JumpToStart");
+		Make<ColorTest>("ColorTest");
+		Make<ScreenRatioSetup>("ScreenRatioSetup");
+		Build<ParticleTest>("ParticleTest", p => p.ps = Make<ParticleSystem>("Particles", p.transform));
+		Build<FpsCounter>("FpsCounter", f => f.myText = Make<Text>("FpsText", f.transform));
+		GameObject clear = Off("DestroyAll");
+		clear.AddComponent<DestroyAll>();
+		TestButton<SimpleOpen>("DestroyAllButton").target = clear;
+		GameObject ground = Make("Ground");
+		ground.layer = LayerMask.NameToLayer("Ground");
+		ground.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+		ground.transform.position = new Vector3(0, -1, 0);
+		GameObject window = Off("GroundTestWindow");
+		GroundTester g = Make<GroundTester>("GroundTester", window.transform);
+		g.transform.position = new Vector3(2, 5, 3);
+		g.testLayer = 1 << ground.layer;
+		g.kengTF = Make("GroundMark", g.transform).transform;
+		Make<SimpleClose>("GroundTestClose", window.transform).target = window;
+		TestButton<SimpleOpen>("GroundTestButton").target = window;
 	}
 }

@@ -1,19 +1,25 @@
 using System.Collections;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J39 the game's debug screens.
+// J39 the game's debug screens, in the scene Test the editor opens.
 public class DebugTests : GameTest
 {
 	public DebugTests(ServerFixture f) : base(f) { }
 
+	// Logs in and opens the scene Test as the host's load does.
+	void LoadTest()
+	{
+		LoginToMenu();
+		ApplicationLoader.singleTon.StartCoroutine(ApplicationLoader.singleTon.LoadLevel("Test"));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Test" && !ApplicationLoader.loading, 5f));
+	}
+
 	[Fact]
 	public void DebugTwoButtonScreenQueuesItsPopupsAndReportsTheTappedButton()
 	{
-		TestTwoButtons screen = Scenes.Make<TestTwoButtons>("TestTwoButtons");
-		screen.gameObject.AddComponent<BoxCollider>();
-		Tap(screen.gameObject);
+		LoadTest();
+		Tap(GameObject.Find("TestTwoButtons"));
 		Assert.Equal("谁傻逼？ | 傻逼 傻逼  | 阿明 | 周一凡", Scenes.PopupText());
 		Assert.Equal(2, PopupManager.singleTon.waitingCalls.Count);
 		TapPopupButton("阿明");
@@ -24,14 +30,26 @@ public class DebugTests : GameTest
 	}
 
 	[Fact]
-	public void DebugJsonScreenSerializesItsNestedSample()
+	public void DebugJsonScreenSerializesItsNestedSampleAndTheOtherScreensRun()
 	{
-		JSONTest screen = Scenes.Make<JSONTest>("JSONTest");
-		screen.SendMessage("SerializeObject");
-		Hashtable parsed = JSONUtils.ParseJSON(screen.textAfter);
+		LoadTest();
+		Tap(GameObject.Find("JSONSerializeButton"));
+		Hashtable parsed = JSONUtils.ParseJSON(GameObject.Find("JSONTest").GetComponent<JSONTest>().textAfter);
 		Assert.Equal("001", parsed["ID"]);
 		Hashtable data = (Hashtable)parsed["Data"];
 		Assert.Equal("Sample Person", data["Name"]);
 		Assert.Equal(new object[] { "Small Song", "Big Song", "Old Song" }, ((UnityScript.Lang.Array)data["Wife"]).ToBuiltin(typeof(object)));
+		Assert.Equal(10, GameObject.Find("ItemPanel").transform.childCount);
+		Assert.Equal(new Color(0f, 0.5f, 0f, 1f), GameObject.Find("ColorTest").GetComponent<ColorTest>().myColor);
+
+		PlayerPrefs.SetInt("DebugMark", 1);
+		Tap(GameObject.Find("DestroyAllButton"));
+		Engine.Run(2);
+		Assert.False(PlayerPrefs.HasKey("DebugMark"));
+		Tap(GameObject.Find("GroundTestButton"));
+		Engine.Run(2);
+		Assert.Equal(new Vector3(2, -0.5f, 3), GameObject.Find("GroundMark").transform.position);
+		Tap(GameObject.Find("GroundTestClose"));
+		Assert.Null(GameObject.Find("GroundTester"));
 	}
 }
