@@ -176,14 +176,15 @@ public static partial class Scenes
 		return lobby;
 	}
 
-	// Waits for the tutorial's talk and taps it through.
+	// Waits for the tutorial's talk and taps it through, telling each line.
 	static bool TapTalk(TextWriter log)
 	{
 		TurtManager turt = TurtManager.singleTon;
 		if (!Engine.RunUntil(() => TurtManager.displaying && turt.talkingGroupTF.gameObject.activeInHierarchy, 10f)) return false;
-		log.WriteLine("tutorial " + turt.GetCurProgress() + ": " + turt.bullShirTextDisplayer.curText);
 		string lesson = turt.GetCurProgress();
 		for (int i = 0; i < 20 && turt.GetCurProgress() == lesson; i++) {
+			if (turt.bullShirTextDisplayer.refleshing) UICamera.Tap(turt.panelTF.gameObject);
+			log.WriteLine("tutorial " + lesson + ": " + turt.bullShitText.text);
 			UICamera.Tap(turt.panelTF.gameObject);
 			Engine.Run(1);
 		}
