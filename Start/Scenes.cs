@@ -237,10 +237,19 @@ public static partial class Scenes
 			m.nameInput = Make<UIInput>("NameInput", m.detailGroup.transform);
 			m.inviterInput = Make<UIInput>("InviterInput", m.detailGroup.transform);
 			m.nameTextMesh = Make<UILabel>("NameLabel", m.detailGroup.transform);
-			UIButtonMessage start = Make<UIButtonMessage>("StartGameButton", m.detailGroup.transform);
-			start.target = m.gameObject;
-			start.functionName = "StartGame";
+			for (int i = 0; i < 3; i++) Make<FactionSelecter>("SelectFaction" + i, m.factionSelectGroup.transform).myIndex = i;
+			CreatButton("FactionBackButton", "BackToFactionSelect", m);
+			CreatButton("RandomNameButton", "PickArandomName", m);
+			CreatButton("StartGameButton", "StartGame", m);
 		});
+	}
+
+	// A button of the creation screen's detail page: its NGUI button message calls the manager.
+	static void CreatButton(string name, string function, PlayerCreatManager m)
+	{
+		UIButtonMessage button = Make<UIButtonMessage>(name, m.detailGroup.transform);
+		button.target = m.gameObject;
+		button.functionName = function;
 	}
 
 	// The player's part on the creation screen: types a name and taps the start button, whose

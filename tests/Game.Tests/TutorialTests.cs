@@ -62,9 +62,14 @@ public class TutorialTests : GameTest
 		Assert.True(GameManager.battleFinish);
 		Tap(GameObject.Find("ContinueButton"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "PlayerCreat" && !ApplicationLoader.loading, 5f));
+		Tap(GameObject.Find("FactionBackButton"));
+		Assert.True(RunUntil(() => GameObject.Find("SelectFaction2") != null, 1f));
+		Tap(GameObject.Find("SelectFaction2"));
+		Assert.True(RunUntil(() => GameObject.Find("StartGameButton") != null, 1f));
 		Scenes.CreatePlayer("Tutor");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
 		Assert.Equal("Tutor", PlayerData.singleTon.playerName);
+		Assert.Equal(2, ServerPlayer().Job);
 		int saves = RequestCount("user/update/tutorial/");
 		Assert.Equal("", ServerPlayer().Tutorial);
 
