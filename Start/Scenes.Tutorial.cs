@@ -61,21 +61,21 @@ public static partial class Scenes
 		g.turtReporters = new[] { talk.gameObject, redo.gameObject, next };
 	}
 
-	static Transform Anchor(string name, Transform parent, float x, float y)
+	static Transform TurtAnchor(string name, Transform parent, float x, float y)
 	{
 		Transform tf = Make(name, parent).transform;
 		tf.localPosition = new Vector3(x, y, 0);
 		return tf;
 	}
 
-	static TurtLesson Lesson(TurtManager turt, string index, string camp)
+	static TurtLesson TurtLessonOf(TurtManager turt, string index, string camp)
 	{
 		TurtLesson lesson = new TurtLesson { myIndex = index, myBelongCamp = camp, myIndexNum = turt.myLessons.Count };
 		turt.myLessons.Add(lesson);
 		return lesson;
 	}
 
-	static void Campaign(TurtManager turt, string key, int level, params TurtLesson[] lessons)
+	static void TurtCampaign(TurtManager turt, string key, int level, params TurtLesson[] lessons)
 	{
 		TurtCampain camp = new TurtCampain { myKey = key, myStartLevel = level };
 		camp.myTurtLessons.AddRange(lessons);
@@ -86,7 +86,7 @@ public static partial class Scenes
 	// player's (the battle's talk ends the arrange phase, the lobby's welcome starts by itself),
 	// FakeBattle (the second tutorial battle), then the idle slot. The talk panel's button message
 	// calls TapBullShit.
-	static void Tutorial(TurtManager t)
+	static void TurtOverlay(TurtManager t)
 	{
 		Transform root = t.transform;
 		t.myCamera = Make("TurtCamera", root);
@@ -105,10 +105,10 @@ public static partial class Scenes
 		t.halfPixelLength = 1f / 320f;
 		t.turtPosCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.3f, 1f));
 		t.talkingGroupTF = Make("TalkingGroup", overlay).transform;
-		t.talkingUpTF = Anchor("TalkingUp", overlay, 0, 2);
-		t.talkingDownTF = Anchor("TalkingDown", overlay, 0, -2);
+		t.talkingUpTF = TurtAnchor("TalkingUp", overlay, 0, 2);
+		t.talkingDownTF = TurtAnchor("TalkingDown", overlay, 0, -2);
 		t.girlTF = Make("Girl", t.talkingGroupTF).transform;
-		t.girlTFRight = Anchor("GirlRight", overlay, 3, 0);
+		t.girlTFRight = TurtAnchor("GirlRight", overlay, 3, 0);
 		t.girlRenderer = t.girlTF.gameObject.AddComponent<MeshRenderer>();
 		t.girlRenderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
 		t.girlPics = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
@@ -117,11 +117,11 @@ public static partial class Scenes
 		UIButtonMessage tap = t.panelTF.gameObject.AddComponent<UIButtonMessage>();
 		tap.target = t.gameObject;
 		tap.functionName = "TapBullShit";
-		t.panelTFRight = Anchor("PanelRight", overlay, 2, 0);
+		t.panelTFRight = TurtAnchor("PanelRight", overlay, 2, 0);
 		t.bullShitText = Make<UILabel>("TalkText", t.panelTF);
 		t.textTF = t.bullShitText.transform;
-		t.textTFRight = Anchor("TextRight", overlay, 1, 0);
-		t.textTFLeft = Anchor("TextLeft", overlay, -1, 0);
+		t.textTFRight = TurtAnchor("TextRight", overlay, 1, 0);
+		t.textTFLeft = TurtAnchor("TextLeft", overlay, -1, 0);
 		t.bullShirTextDisplayer = t.bullShitText.gameObject.AddComponent<TurtTextSlowDisplay>();
 		t.bullShirTextDisplayer.myLabel = t.bullShitText;
 		t.talkAnim = t.girlTF.gameObject.AddComponent<TurtTalkAnim>();
@@ -129,20 +129,20 @@ public static partial class Scenes
 		t.talkAnim.frames = t.girlPics;
 		t.talkAnim.textDisplayer = t.bullShirTextDisplayer;
 		t.skipButtonTF = Make("SkipButton", t.talkingGroupTF).transform;
-		t.skipButtonRight = Anchor("SkipRight", overlay, 4, 0);
+		t.skipButtonRight = TurtAnchor("SkipRight", overlay, 4, 0);
 		t.myCamera.SetActive(false);
 		t.selfTurt = Make<SelfTurtPosReporter>("SelfTurt", root);
 		t.selfTurt.gameObject.SetActive(false);
-		TurtLesson battle = Lesson(t, "Movie2", "Movie");
+		TurtLesson battle = TurtLessonOf(t, "Movie2", "Movie");
 		battle.autoComplete = true;
 		battle.noNeedArrow = true;
-		TurtLesson welcome = Lesson(t, "Movie3", "Movie");
+		TurtLesson welcome = TurtLessonOf(t, "Movie3", "Movie");
 		welcome.autoStart = true;
 		welcome.autoScene = "Menu";
-		Campaign(t, "Movie", 0, battle, welcome);
-		Campaign(t, "FakeBattle", 0, Lesson(t, "FakeBattle_0.5", "FakeBattle"), Lesson(t, "FakeBattle_1", "FakeBattle"),
-			Lesson(t, "FakeBattle_2", "FakeBattle"));
-		Lesson(t, "Idle", string.Empty);
+		TurtCampaign(t, "Movie", 0, battle, welcome);
+		TurtCampaign(t, "FakeBattle", 0, TurtLessonOf(t, "FakeBattle_0.5", "FakeBattle"), TurtLessonOf(t, "FakeBattle_1", "FakeBattle"),
+			TurtLessonOf(t, "FakeBattle_2", "FakeBattle"));
+		TurtLessonOf(t, "Idle", string.Empty);
 	}
 
 	// A new player's way to the lobby, by taps: each cut scene, the tutorial battle's talk, the
@@ -159,7 +159,7 @@ public static partial class Scenes
 		}
 		if (Application.loadedLevelName != "MainGame") return false;
 		log.WriteLine("scene: MainGame");
-		if (!TapTalk(log)) return false;
+		if (!TapTurtTalk(log)) return false;
 		if (!Engine.RunUntil(() => GameManager.singleTon.turtReporters[2].activeSelf, 300f)) return false;
 		log.WriteLine("tutorial battle over: " + MainGameManager.singleTon.playerUnits.Count + " of yours, "
 			+ MainGameManager.singleTon.enemyUnits.Count + " enemies left");
@@ -170,14 +170,14 @@ public static partial class Scenes
 		CreatePlayer(name);
 		if (!Engine.RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading, 30f)) return false;
 		log.WriteLine("scene: Menu");
-		if (!TapTalk(log)) return false;
+		if (!TapTurtTalk(log)) return false;
 		bool lobby = Engine.RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading && !Engine.Busy, 30f);
 		Engine.Run(1);
 		return lobby;
 	}
 
 	// Waits for the tutorial's talk and taps it through, telling each line.
-	static bool TapTalk(TextWriter log)
+	static bool TapTurtTalk(TextWriter log)
 	{
 		TurtManager turt = TurtManager.singleTon;
 		if (!Engine.RunUntil(() => TurtManager.displaying && turt.talkingGroupTF.gameObject.activeInHierarchy, 10f)) return false;
@@ -192,7 +192,7 @@ public static partial class Scenes
 	}
 
 	// A debug screen's button: the tapped object with its caption.
-	static T TestButton<T>(string name) where T : Component
+	static T DebugButton<T>(string name) where T : Component
 	{
 		T button = Make<T>(name);
 		button.gameObject.AddComponent<BoxCollider>();
@@ -206,19 +206,19 @@ public static partial class Scenes
 	// (clears the saved settings) and GroundTester (marks and logs the ground under it, until closed).
 	static void Test()
 	{
-		TestButton<TestInput>("TestInput");
-		TestButton<TestSize>("TestSize");
-		TestButton<TestInti>("TestInti");
-		TestButton<TestOneButton>("TestOneButton");
-		TestButton<TestTwoButtons>("TestTwoButtons");
-		TestButton<TestThreeButtons>("TestThreeButtons");
-		TestButton<TestLong>("TestLong").testText = "A long text, line by line.\nIt goes on.\nAnd on.\nAnd ends here.";
-		TestButton<TestTexture>("TestTexture").tex = new Texture2D(64, 64);
-		TestButton<TestAssHole>("TestAssHole");
-		TestButton<TestChange>("TestChange");
-		TestButton<TestOffset>("TestOffset");
+		DebugButton<TestInput>("TestInput");
+		DebugButton<TestSize>("TestSize");
+		DebugButton<TestInti>("TestInti");
+		DebugButton<TestOneButton>("TestOneButton");
+		DebugButton<TestTwoButtons>("TestTwoButtons");
+		DebugButton<TestThreeButtons>("TestThreeButtons");
+		DebugButton<TestLong>("TestLong").testText = "A long text, line by line.\nIt goes on.\nAnd on.\nAnd ends here.";
+		DebugButton<TestTexture>("TestTexture").tex = new Texture2D(64, 64);
+		DebugButton<TestAssHole>("TestAssHole");
+		DebugButton<TestChange>("TestChange");
+		DebugButton<TestOffset>("TestOffset");
 		JSONTest json = Make<JSONTest>("JSONTest");
-		UIButtonMessage serialize = TestButton<UIButtonMessage>("JSONSerializeButton");
+		UIButtonMessage serialize = DebugButton<UIButtonMessage>("JSONSerializeButton");
 		serialize.target = json.gameObject;
 		serialize.functionName = "SerializeObject";
 		Build<testJS>("testJS", t => {
@@ -238,7 +238,7 @@ public static partial class Scenes
 		Build<FpsCounter>("FpsCounter", f => f.myText = Make<Text>("FpsText", f.transform));
 		GameObject clear = Off("DestroyAll");
 		clear.AddComponent<DestroyAll>();
-		TestButton<SimpleOpen>("DestroyAllButton").target = clear;
+		DebugButton<SimpleOpen>("DestroyAllButton").target = clear;
 		GameObject ground = Make("Ground");
 		ground.layer = LayerMask.NameToLayer("Ground");
 		ground.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
@@ -249,6 +249,6 @@ public static partial class Scenes
 		g.testLayer = 1 << ground.layer;
 		g.kengTF = Make("GroundMark", g.transform).transform;
 		Make<SimpleClose>("GroundTestClose", window.transform).target = window;
-		TestButton<SimpleOpen>("GroundTestButton").target = window;
+		DebugButton<SimpleOpen>("GroundTestButton").target = window;
 	}
 }

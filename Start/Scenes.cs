@@ -153,7 +153,7 @@ public static partial class Scenes
 		Make<RandomEquipManager>("RandomEquipManager");
 		Make<SupportManager>("SupportManager");
 		Make<MissionManager>("MissionManager");
-		Build<TurtManager>("TurtManager", Tutorial);
+		Build<TurtManager>("TurtManager", TurtOverlay);
 		Build<ItemManager>("ItemManager", items => {
 			foreach (string key in new[] { "UPART_1", "UDRV_1", "EPART", "SP1", "SP2", "BP1", "BP2", "VOUCHER_M" })
 				items.myItems.Add(new ConsumeItem { key = key, canPurchase = true, canUse = true, useScene = string.Empty });
@@ -238,14 +238,14 @@ public static partial class Scenes
 			m.inviterInput = Make<UIInput>("InviterInput", m.detailGroup.transform);
 			m.nameTextMesh = Make<UILabel>("NameLabel", m.detailGroup.transform);
 			for (int i = 0; i < 3; i++) Make<FactionSelecter>("SelectFaction" + i, m.factionSelectGroup.transform).myIndex = i;
-			CreatButton("FactionBackButton", "BackToFactionSelect", m);
-			CreatButton("RandomNameButton", "PickArandomName", m);
-			CreatButton("StartGameButton", "StartGame", m);
+			CreatDetailButton("FactionBackButton", "BackToFactionSelect", m);
+			CreatDetailButton("RandomNameButton", "PickArandomName", m);
+			CreatDetailButton("StartGameButton", "StartGame", m);
 		});
 	}
 
 	// A button of the creation screen's detail page: its NGUI button message calls the manager.
-	static void CreatButton(string name, string function, PlayerCreatManager m)
+	static void CreatDetailButton(string name, string function, PlayerCreatManager m)
 	{
 		UIButtonMessage button = Make<UIButtonMessage>(name, m.detailGroup.transform);
 		button.target = m.gameObject;
