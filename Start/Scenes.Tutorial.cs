@@ -38,25 +38,23 @@ public static partial class Scenes
 	}
 
 	// What MainGame holds for the tutorial battle (game modes 99 and 100): the battle button's group
-	// and the map material it hides and sets, the layers its UI camera takes once the battle runs, and
-	// the tutorial's reporters: the battle's talk (Movie2, ends the arrange phase), the second
-	// battle's end (FakeBattle_2) and the first battle's end, a button on to the creation screen.
+	// and the map material it hides and sets, and the tutorial's reporters: the battle's talk
+	// (Movie2, ends the arrange phase), the second battle's end (FakeBattle_2) and the first
+	// battle's end, a button on to the creation screen.
 	static void TutorialBattle(GameManager g)
 	{
 		g.toBattleButtonGroup = Make("ToBattleGroup", g.transform);
 		g.toBattleButton.transform.parent = g.toBattleButtonGroup.transform;
 		g.mapMat = new Material(Shader.Find("Diffuse"));
 		g.mapTextures = new[] { "Ground0" };
-		g.gameLayer = -1;
 		g.playerUnitPosArray = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
 		TurtPosReporter talk = Make<TurtPosReporter>("TurtBattle", g.transform);
 		talk.myIndex = "Movie2";
 		TurtPosReporter redo = Make<TurtPosReporter>("TurtBattleEnd", g.transform);
 		redo.myIndex = "FakeBattle_2";
 		redo.gameObject.SetActive(false);
-		GameObject next = Off("ContinueButton", g.transform);
-		next.AddComponent<BoxCollider>();
-		next.AddComponent<NGUITapAndGoToAnotherScene>().sceneName = "PlayerCreat";
+		GameObject next = GoToButton("ContinueButton", "PlayerCreat", "", g.transform).gameObject;
+		next.SetActive(false);
 		Make<UILabel>("ContinueLabel", next.transform).text = "Continue";
 		g.turtReporters = new[] { talk.gameObject, redo.gameObject, next };
 	}
@@ -248,7 +246,7 @@ public static partial class Scenes
 		g.transform.position = new Vector3(2, 5, 3);
 		g.testLayer = 1 << ground.layer;
 		g.kengTF = Make("GroundMark", g.transform).transform;
-		Make<SimpleClose>("GroundTestClose", window.transform).target = window;
+		CloseButton("GroundTestClose", window.transform, window);
 		DebugButton<SimpleOpen>("GroundTestButton").target = window;
 	}
 }

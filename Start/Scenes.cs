@@ -276,18 +276,10 @@ public static partial class Scenes
 			m.inviterInput = Make<UIInput>("InviterInput", m.detailGroup.transform);
 			m.nameTextMesh = Make<UILabel>("NameLabel", m.detailGroup.transform);
 			for (int i = 0; i < 3; i++) Make<FactionSelecter>("SelectFaction" + i, m.factionSelectGroup.transform).myIndex = i;
-			CreatDetailButton("FactionBackButton", "BackToFactionSelect", m);
-			CreatDetailButton("RandomNameButton", "PickArandomName", m);
-			CreatDetailButton("StartGameButton", "StartGame", m);
+			MessageButton("FactionBackButton", m.detailGroup.transform, m.gameObject, "BackToFactionSelect");
+			MessageButton("RandomNameButton", m.detailGroup.transform, m.gameObject, "PickArandomName");
+			MessageButton("StartGameButton", m.detailGroup.transform, m.gameObject, "StartGame");
 		});
-	}
-
-	// A button of the creation screen's detail page: its NGUI button message calls the manager.
-	static void CreatDetailButton(string name, string function, PlayerCreatManager m)
-	{
-		UIButtonMessage button = Make<UIButtonMessage>(name, m.detailGroup.transform);
-		button.target = m.gameObject;
-		button.functionName = function;
 	}
 
 	// The player's part on the creation screen: types a name and taps the start button, whose
