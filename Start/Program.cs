@@ -62,7 +62,13 @@ public static class Program
 			int idle = 0;
 			Engine.RunUntil(() => (idle = ApplicationLoader.loading || Engine.Busy ? 0 : idle + 1) >= 10, 30f);
 			Console.WriteLine("scene: " + Application.loadedLevelName);
-			if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
+			if (Scenes.PopupText() != null) {
+				Console.WriteLine("popup: " + Scenes.PopupText());
+				System.Collections.Generic.List<string> buttons = new System.Collections.Generic.List<string>();
+				foreach (PopupButton button in PopupManager.singleTon.curDisPlayObj.GetComponentsInChildren<PopupButton>())
+					buttons.Add(button.name);
+				Console.WriteLine("popup buttons: " + string.Join(" ", buttons));
+			}
 		}
 		return string.IsNullOrEmpty(Application.loadedLevelName) ? 1 : 0;
 	}
@@ -84,9 +90,9 @@ public static class Program
 			break;
 		case "show":
 			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
-				Console.WriteLine(label.name + ": " + label.text);
+				if (!string.IsNullOrEmpty(label.text)) Console.WriteLine(label.name + ": " + label.text);
 			foreach (TextMesh mesh in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
-				Console.WriteLine(mesh.name + ": " + mesh.text);
+				if (!string.IsNullOrEmpty(mesh.text)) Console.WriteLine(mesh.name + ": " + mesh.text);
 			break;
 		case "load":
 			ApplicationLoader.singleTon.StartCoroutine(ApplicationLoader.singleTon.LoadLevel(arg));
