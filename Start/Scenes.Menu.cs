@@ -22,6 +22,26 @@ public static partial class Scenes
 		WorldButtons();
 		EquipmentButtons();
 		MarketButtons();
+		LobbyWarnings();
+	}
+
+	// The red badge (WarningTexture) on each lobby button whose screen sets or clears its warning.
+	static void LobbyWarnings()
+	{
+		string[][] badges = {
+			new[] { "DailyGift", "qiandao" },
+			new[] { "Missions", "MissionManager" },
+			new[] { "LevelAward", "levelupgift" },
+			new[] { "SevenDay", "7daygift" },
+			new[] { "Report", "new_msg" },
+			new[] { "DartDelivery", "escort" },
+			new[] { "Tax", "tax" },
+		};
+		foreach (string[] b in badges)
+			Build<WarningTexture>(b[0] + "Warning", w => {
+				w.myWarningTexture = w.gameObject.AddComponent<UITexture>();
+				w.myWarningIndex = new[] { b[1] };
+			}, GameObject.Find(b[0] + "Button").transform);
 	}
 
 	// An option button of the options window: the component and its caption mesh.
@@ -53,6 +73,12 @@ public static partial class Scenes
 		Build<BadgeDisplayer>("Badge", b => b.myTextMesh = Make<UILabel>("Badges", b.transform), head);
 		Build<BigPortaitDisplayer>("Portrait", p => p.myProtait = Make<UISprite>("Sprite", p.transform), head);
 		Build<VipLevelTag>("VipTag", v => v.mySprite = Make<UISprite>("Sprite", v.transform), head);
+		// One sprite name a VIP level, as many as the levels the game holds.
+		Build<VipLevelTagWithName>("VipNameTag", v => {
+			v.mySprite = Make<UISprite>("Sprite", v.transform);
+			v.mySpriteNames = new string[PlayerData.singleTon.playerVipExpArray.Length];
+			for (int i = 0; i < v.mySpriteNames.Length; i++) v.mySpriteNames[i] = "vip_name_" + i;
+		}, head);
 		Make<StaticUIRefillButton>("BuyEnergyButton", head);
 		MessageButton("BuyPvpButton", head, Timer.singleTon.gameObject, "TryBuyingPvpCount");
 		Make<MenuBg>("MenuBg");
@@ -217,10 +243,12 @@ public static partial class Scenes
 	static void LobbyFriends(Transform buttons)
 	{
 		GameObject window = OpenButton("FriendsButton", buttons, Off("FriendsWindow"));
-		Build<NewFriendWarning>("NewFriend", n => {
+		NewFriendWarning invite = Build<NewFriendWarning>("NewFriend", n => {
 			n.myRenderer = n.gameObject.AddComponent<MeshRenderer>();
 			n.alwaysTest = true;
 		}, buttons.Find("FriendsButton"));
+		// The new-invite marker flashes while an invite waits.
+		invite.gameObject.AddComponent<NewFriendFlash>().mySprite = invite.myRenderer;
 		WarningIndicator warning = Build<WarningIndicator>("FriendWarning", w => {
 			w.myWarningTexture = w.gameObject.AddComponent<MeshRenderer>();
 			w.myWarningIndex = new[] { "friend" };

@@ -226,4 +226,21 @@ public class LobbyTests : GameTest
 		Assert.True(first.canFlyNext);
 		Assert.True(RunUntil(() => !first, 20f));
 	}
+
+	[Fact]
+	public void ALobbyBadgeShowsWhileItsWarningIsSetButNotOverTheTutorial()
+	{
+		LoginToMenu();
+		UITexture badge = Find<UITexture>("MissionsWarning");
+		WarningManager.AddWarning("MissionManager");
+		Engine.Step();
+		Assert.True(badge.enabled);
+		// The tutorial at its lobby lesson: the welcome talk shows over the lobby.
+		TurtManager turt = TurtManager.singleTon;
+		turt.curTurtCamp = turt.campDic["Movie"];
+		turt.curLessonIndex = turt.myLessons.FindIndex(l => l.myIndex == "Movie3");
+		Assert.True(RunUntil(() => TurtManager.displaying, 2f));
+		Engine.Step();
+		Assert.False(badge.enabled);
+	}
 }
