@@ -14,7 +14,10 @@ public static partial class Scenes
 		DailyGiftManager daily = DailyGiftWindow();
 		OpenButton("DailyGiftButton", null, daily.gameObject);
 		MissionUIManager missions = MissionWindow();
-		OpenButton("MissionsButton", null, missions.gameObject);
+		// The missions button carries the new-mission badge.
+		SimpleOpen missionsButton = Make<SimpleOpen>("MissionsButton");
+		missionsButton.target = missions.gameObject;
+		Make<NewMissionWarning>("NewMissionWarning", missionsButton.transform);
 		// A scene loaded with the key DailyTask or DailyAward opens that window.
 		Build<DailyWindowShow>("DailyWindowShow", d => {
 			d.DailyTask = missions.gameObject;
@@ -24,7 +27,13 @@ public static partial class Scenes
 		Make<LevelUpAward>("LevelAwardButton").gameObject.AddComponent<BoxCollider>();
 		SevenDayWindow();
 		Make<SevenDaysAward>("SevenDayButton").gameObject.AddComponent<BoxCollider>();
-		OpenButton("GiftButton", null, GiftWindow().gameObject);
+		NoviceGiftWindow();
+		Make<OpenNoviceGiftWindow>("NoviceGiftButton").gameObject.AddComponent<BoxCollider>();
+		// The gift inbox's button carries the badge that shows while a gift waits.
+		SimpleOpen giftButton = Make<SimpleOpen>("GiftButton");
+		giftButton.target = GiftWindow().gameObject;
+		NewGift badge = Make<NewGift>("NewGift", giftButton.transform);
+		badge.myRenderer = badge.gameObject.AddComponent<MeshRenderer>();
 		OpenButton("InviterButton", null, InviterWindow().gameObject);
 		HappeningsPages();
 		OpenButton("HappeningsButton", null, HappeningsHub().gameObject);
@@ -125,6 +134,29 @@ public static partial class Scenes
 				m.IconList.Add(slots);
 			}
 			MessageButton("SevenDayClose", m.myCamera.transform, m.gameObject, "CloseRecruitsPackage");
+		});
+	}
+
+	// J25: the other seven-day gift window, opened by the lobby's OpenNoviceGiftWindow button: a
+	// day's button shows its three gifts, the receive button takes the day shown.
+	static void NoviceGiftWindow()
+	{
+		Build<NoviceGift>("NoviceGift", m => {
+			m.myCamera = Make("NoviceGiftWindow", m.transform);
+			m.myCamera.SetActive(false);
+			m.dayLabel = new UILabel[7];
+			m.sevenPoinPos = new Transform[7];
+			for (int day = 0; day < 7; day++) {
+				GiftDaySelect select = Make<GiftDaySelect>("NoviceDay" + (day + 1), m.myCamera.transform);
+				select.days = day + 1;
+				select.gameObject.AddComponent<BoxCollider>();
+				m.dayLabel[day] = select.gameObject.AddComponent<UILabel>();
+				m.sevenPoinPos[day] = Make("Icon", select.transform).transform;
+			}
+			m.threePoinPos = Anchors("Gift", 3, m.myCamera.transform);
+			m.buttonBG = MessageButton("NoviceReceiveButton", m.myCamera.transform, m.gameObject, "ReceiveGift").AddComponent<UISprite>();
+			m.buttonLabel = Make<UILabel>("Label", m.buttonBG.transform);
+			MessageButton("NoviceGiftClose", m.myCamera.transform, m.gameObject, "CloseNoviceGiftWindow");
 		});
 	}
 
@@ -242,12 +274,25 @@ public static partial class Scenes
 		});
 	}
 
-	// J37: help (the service number) and the support conversation, opened through the lobby's
+	// J37: help (the service number and the help pages) and the support conversation, opened through the lobby's
 	// fixed UI (OpenHelp, OpenOlService).
 	static void HelpWindows()
 	{
 		GameObject help = Off("HelpWindow");
 		Make<KefuNumber>("ServiceNumber", help.transform).label = Make<UILabel>("ServiceLabel", help.transform);
+		// The help pages: a topic's button (HelpClass, reading its Help_<name>_<n> lines) fills the
+		// table from the hidden text and picture rows; the lobby page shows first.
+		HelpManager pages = Make<HelpManager>("HelpManager", help.transform);
+		pages.myPanel = Make<UIDraggablePanel>("HelpPanel", pages.transform);
+		pages.myTable = Make<UITable>("HelpTable", pages.myPanel.transform);
+		pages.textPrefab = Off("HelpText", pages.myTable.transform).transform;
+		Make<UILabel>("HelpLine", pages.textPrefab);
+		pages.picPrefab = Make<UITexture>("HelpPic", pages.myTable.transform);
+		pages.picPrefab.gameObject.SetActive(false);
+		pages.defaultClass = Make<HelpClass>("Lobby", pages.transform);
+		pages.defauleClassInBattle = Make<HelpClass>("Battle", pages.transform);
+		pages.defaultClass.gameObject.AddComponent<BoxCollider>();
+		pages.defauleClassInBattle.gameObject.AddComponent<BoxCollider>();
 		CloseButton("HelpClose", help.transform, help);
 		OlHelpManager ol = Prefab<OlHelpManager>("OlHelpManager", null, m => {
 			m.displayLabel = Make<UILabel>("Talk", m.transform);

@@ -558,7 +558,7 @@ public class PlayerData : MonoBehaviour {
 			}else LimitedAwardManager.Limited_lmt_gift=null;
 			
 			if(hash.Contains("month_card"))	MonthCardsManager.month_card=hash["month_card"] as UnityScript.Lang.Array;
-            if (hash.Contains("novice_gift_status")) RecruitsPackage.novice_gift_status = hash["novice_gift_status"] as UnityScript.Lang.Array;
+            if (hash.Contains("novice_gift_status")) RecruitsPackage.novice_gift_status = NoviceGift.novice_gift_status = hash["novice_gift_status"] as UnityScript.Lang.Array;
 
 
             Debug.Log("111111");

@@ -196,6 +196,32 @@ public class ActivityTests : GameTest
 	}
 
 	[Fact]
+	public void NoviceGiftShowsADaysGiftsAndReceivesTheFirstDay()
+	{
+		LoginToMenu();
+		NoviceGift.GetInfoList = true;
+		Tap(GameObject.Find("NoviceGiftButton"));
+		NoviceGift window = NoviceGift.singleTon;
+		Assert.True(RunUntil(() => window.sevenPoinPos[6].childCount == 1 && window.threePoinPos[0].childCount == 1));
+		Assert.True(window.buttonBG.collider.enabled);
+		// Day 2 shows its three gifts and cannot be taken yet.
+		Tap(GameObject.Find("NoviceDay2"));
+		Assert.True(RunUntil(() => window.recevieGiftDays == 2));
+		Assert.Equal(new[] { "2000", "10", "2" }, window.threePoinPos.Select(a => a.GetComponentsInChildren<GenricIcon>()[0].info.text).ToArray());
+		Assert.False(window.buttonBG.collider.enabled);
+		int moneyBefore = PlayerData.singleTon.playerMoney;
+
+		Tap(GameObject.Find("NoviceDay1"));
+		Assert.True(RunUntil(() => window.buttonBG.collider.enabled));
+		Tap(GameObject.Find("NoviceReceiveButton"));
+		Assert.True(RunUntil(() => !window.buttonBG.collider.enabled));
+		Assert.Equal("1", server.LastRequest("activity/novice_gift_recv/").Form["award_days"]);
+		Assert.Equal(moneyBefore + 1000, PlayerData.singleTon.playerMoney);
+		Assert.Equal(ServerPlayer().Money, PlayerData.singleTon.playerMoney);
+		Assert.Equal("2", NoviceGift.novice_gift_status[0]);
+	}
+
+	[Fact]
 	public void HappeningsHubShowsTheListedActivityAndItsConsumeAwardIsClaimed()
 	{
 		LoginToMenu();
@@ -291,5 +317,18 @@ public class ActivityTests : GameTest
 		Assert.StartsWith("[ffff00]Helpme[-]  [888888]", help.displayLabel.text);
 		Assert.EndsWith("[-]\nWhere is my tank?\n\n", help.displayLabel.text);
 		Assert.Equal(string.Empty, help.myInput.text);
+	}
+
+	[Fact]
+	public void HelpTopicTappedShowsItsPage()
+	{
+		LoginToMenu();
+		Tap(GameObject.Find("HelpButton"));
+		Transform table = HelpManager.singleTon.myTable.transform;
+		// The lobby page's two lines, then the battle topic's one, beside the hidden row templates.
+		Assert.True(RunUntil(() => table.childCount == 4));
+		Tap(GameObject.Find("Battle"));
+		Assert.True(RunUntil(() => table.childCount == 3));
+		Assert.Equal(LocLang.GetLocString("Help_Battle_0"), table.Find("000").GetComponentsInChildren<UILabel>()[0].text);
 	}
 }
