@@ -274,8 +274,8 @@ public static partial class Scenes
 		});
 	}
 
-	// J37: help (the service number and the help pages) and the support conversation, opened through the lobby's
-	// fixed UI (OpenHelp, OpenOlService).
+	// J37: help (the service number and the help pages) and the support conversation, opened
+	// through the lobby's fixed UI (OpenHelp, OpenOlService).
 	static void HelpWindows()
 	{
 		GameObject help = Off("HelpWindow");
@@ -287,8 +287,7 @@ public static partial class Scenes
 		pages.myTable = Make<UITable>("HelpTable", pages.myPanel.transform);
 		pages.textPrefab = Off("HelpText", pages.myTable.transform).transform;
 		Make<UILabel>("HelpLine", pages.textPrefab);
-		pages.picPrefab = Make<UITexture>("HelpPic", pages.myTable.transform);
-		pages.picPrefab.gameObject.SetActive(false);
+		pages.picPrefab = Off("HelpPic", pages.myTable.transform).AddComponent<UITexture>();
 		pages.defaultClass = Make<HelpClass>("Lobby", pages.transform);
 		pages.defauleClassInBattle = Make<HelpClass>("Battle", pages.transform);
 		pages.defaultClass.gameObject.AddComponent<BoxCollider>();
