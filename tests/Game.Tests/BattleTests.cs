@@ -61,8 +61,8 @@ public class BattleTests : GameTest
 		Dictionary<string, string> result = SentResult();
 		Assert.Equal("1", result["win"]);
 		Assert.Equal("1_1", result["tollgate_id"]);
-		// The result screen; its confirm button leads back to the lobby.
-		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curWindow));
+		// The result screen; its confirm button, live once the exp bar is filled, leads back to the lobby.
+		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curWindow && AwardDisplayer.singleTon.curWindow.confirmButtonCollider.enabled));
 		Assert.Equal(LocLang.GetLocString("Award_BattleSuc"), AwardDisplayer.singleTon.curWindow.titleLabel.text);
 		Tap(GameObject.Find("ConfirmButton"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
