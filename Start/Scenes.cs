@@ -181,7 +181,13 @@ public static partial class Scenes
 		});
 		Make<UCGameSDKListener>("UCGameSDKListener");
 		Make<LevelManager>("LevelManager");
-		Make<RandomEquipManager>("RandomEquipManager");
+		// The base types with the properties their parts show, as the part library's inspector lists them.
+		Build<RandomEquipManager>("RandomEquipManager", r => {
+			string[][] shown = { new[] { "Chassic", "HP", "HP {value}{l}耐久 {value}" },
+				new[] { "Turret", "damage1", "Damage {value}{l}伤害 {value}" }, new[] { "Accessories1", "Armor", "Armor {value}{l}装甲 {value}" } };
+			foreach (string[] b in shown)
+				r.baseDataDic[b[0]] = new BaseEquipData { key = b[0], basicProps = new[] { new BaseProp { key = b[1], name = b[2] } } };
+		});
 		Make<SupportManager>("SupportManager");
 		Make<MissionManager>("MissionManager");
 		Build<TurtManager>("TurtManager", TurtOverlay);

@@ -43,9 +43,6 @@ public class ActivityTests : GameTest
 	public void GiftInboxListsTheGiftAndReceivingItShowsThePartAndEmptiesTheList()
 	{
 		LoginToMenu();
-		// The part's base type with one shown property, as the scene's equipment manager lists it.
-		string baseType = RandomEquipManager.singleTon.advanceDatasDic["TANK-M01"].myBaseEquipType;
-		RandomEquipManager.singleTon.baseDataDic[baseType] = new BaseEquipData { key = baseType, basicProps = new[] { new BaseProp { key = "dmg1" } } };
 		Tap(GameObject.Find("GiftButton"));
 		GiftUIManager inbox = GiftUIManager.singleTon;
 		Assert.True(RunUntil(() => inbox.giftRoot.childCount == 1));

@@ -261,8 +261,6 @@ public class EquipmentTests : GameTest
 		PlayerData.singleTon.playerLevel = 5;
 		EquipInstance fed = GivePart("TANK-T02", 3);
 		EquipInstance target = PlayerData.singleTon.playerUnits[0].myParts[0];
-		// The chassis stats the scene's part library lists.
-		RandomEquipManager.singleTon.baseDataDic["Chassic"].basicProps = new[] { new BaseProp { key = "HP", name = "HP {value}" } };
 		// The part's popup asks the warehouse to open on its upgrade.
 		PartManagementManager.spEquip = target;
 		PartManagementManager.spOrder = 2;
@@ -451,8 +449,6 @@ public class EquipmentTests : GameTest
 		ServerPlayer().Chips["TANK-G01"] = 12;
 		PlayerData.singleTon.SetShardsCount(new Hashtable { { "TANK-G01", "12" } });
 		int parts = ServerPlayer().Parts.Count;
-		// The turret stats the scene's part library lists.
-		RandomEquipManager.singleTon.baseDataDic["Turret"].basicProps = new[] { new BaseProp { key = "damage1" } };
 		TapOn("ShardSnatchButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "DuoBao" && !ApplicationLoader.loading));
 		DuoBaoManager screen = DuoBaoManager.singleTon;
