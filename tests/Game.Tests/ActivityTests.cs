@@ -14,7 +14,7 @@ public class ActivityTests : GameTest
 	{
 		LoginToMenu();
 		int moneyBefore = PlayerData.singleTon.playerMoney;
-		Tap(GameObject.Find("DailyGiftButton"));
+		Tap("DailyGiftButton");
 		Engine.Run(2);
 		DailyGiftManager screen = DailyGiftManager.singleTon;
 		Assert.Equal(28, screen.table.childCount);
@@ -43,7 +43,7 @@ public class ActivityTests : GameTest
 	public void GiftInboxListsTheGiftAndReceivingItShowsThePartAndEmptiesTheList()
 	{
 		LoginToMenu();
-		Tap(GameObject.Find("GiftButton"));
+		Tap("GiftButton");
 		GiftUIManager inbox = GiftUIManager.singleTon;
 		Assert.True(RunUntil(() => inbox.giftRoot.childCount == 1));
 		GiftDisplayer row = inbox.giftRoot.GetChild(0).GetComponent<GiftDisplayer>();
@@ -52,7 +52,7 @@ public class ActivityTests : GameTest
 		Assert.True(GiftManager.haveGift);
 		int gemBefore = PlayerData.singleTon.playerGem;
 
-		Tap(GameObject.Find("GiftRoot/1/GetButton"));
+		Tap("GiftRoot/1/GetButton");
 		Assert.True(RunUntil(() => PopupManager.IsDisplaying() && !GiftManager.haveGift));
 		Assert.Equal(0, inbox.giftRoot.childCount);
 		Assert.Equal("1", server.LastRequest("user/receive/gift/").Form["gift_id"]);
@@ -63,10 +63,10 @@ public class ActivityTests : GameTest
 
 	static InviterGroup InviterScreen(string code)
 	{
-		Tap(GameObject.Find("InviterButton"));
+		Tap("InviterButton");
 		Engine.Run(1);
 		GameObject.Find("InviterInput").GetComponent<UIInput>().text = code;
-		Tap(GameObject.Find("InviterConfirm"));
+		Tap("InviterConfirm");
 		return GameObject.Find("InviterGroup").GetComponent<InviterGroup>();
 	}
 
@@ -114,7 +114,7 @@ public class ActivityTests : GameTest
 	public void MissionsListFinishedAndOpenOnesAndAFinishedOnePaysItsAward()
 	{
 		LoginToMenu();
-		Tap(GameObject.Find("MissionsButton"));
+		Tap("MissionsButton");
 		MissionUIManager screen = MissionUIManager.singleTon;
 		Assert.True(RunUntil(() => screen.missionRoot.childCount == 3));
 		// Row names: 7 = claimable, 8 = in progress, then the mission key.
@@ -124,14 +124,14 @@ public class ActivityTests : GameTest
 		Assert.Equal("1000", finished.myIcon[0].info.text);
 		int moneyBefore = PlayerData.singleTon.playerMoney;
 
-		Tap(GameObject.Find("MissionRoot/71/GetButton"));
+		Tap("MissionRoot/71/GetButton");
 		Assert.True(RunUntil(() => Rows(screen.missionRoot).SequenceEqual(new[] { "82", "83" })));
 		Assert.Equal("1", server.LastRequest("task/award/").Form["task_id"]);
 		Assert.Equal(moneyBefore + 1000, PlayerData.singleTon.playerMoney);
 		Assert.Equal(ServerPlayer().Money, PlayerData.singleTon.playerMoney);
 
 		// The daily page lists the day's missions, none done yet.
-		Tap(GameObject.Find("DailyTab"));
+		Tap("DailyTab");
 		Assert.True(RunUntil(() => Rows(screen.missionRoot).SequenceEqual(new[] { "8101", "8102" })));
 		Assert.True(screen.pageLabel.pageLights[1].activeSelf);
 		Assert.NotNull(server.LastRequest("mission/get_daily_mission/"));
@@ -144,7 +144,7 @@ public class ActivityTests : GameTest
 		ServerPlayer().Level = 5;
 		PlayerData.singleTon.playerLevel = 5;
 		ChongJiJiangLiMessage window = ChongJiJiangLiMessage.singleTon;
-		Tap(GameObject.Find("LevelAwardButton"));
+		Tap("LevelAwardButton");
 		Assert.True(window.myCamera.activeSelf);
 		Assert.True(RunUntil(() => window.levelAwardRoot.childCount == 3));
 		LevelAwardDisplayer five = window.levelAwardRoot.Find("item05").GetComponent<LevelAwardDisplayer>();
@@ -152,7 +152,7 @@ public class ActivityTests : GameTest
 		Assert.False(window.levelAwardRoot.Find("item10").GetComponent<LevelAwardDisplayer>().buttonBG.collider.enabled);
 		int gemBefore = PlayerData.singleTon.playerGem;
 
-		Tap(GameObject.Find("item05/ClaimButton"));
+		Tap("item05/ClaimButton");
 		Assert.True(RunUntil(() => !five.buttonBG.collider.enabled));
 		Assert.Equal("5", server.LastRequest("activity/level/recv_award/").Form["award_lv"]);
 		Assert.Equal(gemBefore + 20, PlayerData.singleTon.playerGem);
@@ -160,8 +160,8 @@ public class ActivityTests : GameTest
 		Assert.Equal("smallbutton_blue", five.buttonBG.spriteName);
 
 		// Reopened, the row shows as claimed.
-		Tap(GameObject.Find("LevelAwardClose"));
-		Tap(GameObject.Find("LevelAwardButton"));
+		Tap("LevelAwardClose");
+		Tap("LevelAwardButton");
 		Assert.True(RunUntil(() => window.levelAwardRoot.childCount == 3 && window.levelAwardRoot.Find("item05") != five.transform));
 		Assert.False(window.levelAwardRoot.Find("item05").GetComponent<LevelAwardDisplayer>().buttonBG.collider.enabled);
 	}
@@ -173,7 +173,7 @@ public class ActivityTests : GameTest
 		RecruitsPackage.GetInfoList = true;
 		RecruitsPackage window = RecruitsPackage.singleTon;
 		Engine.Run(1);
-		Tap(GameObject.Find("SevenDayButton"));
+		Tap("SevenDayButton");
 		Assert.True(window.myCamera.activeSelf);
 		Assert.True(RunUntil(() => !window.buttonBG[1].collider.enabled));
 		Assert.True(window.buttonBG[0].collider.enabled);
@@ -182,7 +182,7 @@ public class ActivityTests : GameTest
 		Assert.Equal(new[] { "2000", "10", "2" }, window.IconList[1].afm.Select(a => a.gameObject.GetComponentsInChildren<GenricIcon>()[0].info.text).ToArray());
 		int moneyBefore = PlayerData.singleTon.playerMoney, itemsBefore = ItemManager.singleTon.myItemDic["UPART_1"].count;
 
-		Tap(GameObject.Find("DayButton1"));
+		Tap("DayButton1");
 		Assert.True(RunUntil(() => !window.buttonBG[0].collider.enabled));
 		Assert.Equal("1", server.LastRequest("activity/novice_gift_recv/").Form["award_days"]);
 		Assert.Equal(moneyBefore + 1000, PlayerData.singleTon.playerMoney);
@@ -197,20 +197,20 @@ public class ActivityTests : GameTest
 	{
 		LoginToMenu();
 		NoviceGift.GetInfoList = true;
-		Tap(GameObject.Find("NoviceGiftButton"));
+		Tap("NoviceGiftButton");
 		NoviceGift window = NoviceGift.singleTon;
 		Assert.True(RunUntil(() => window.sevenPoinPos[6].childCount == 1 && window.threePoinPos[0].childCount == 1));
 		Assert.True(window.buttonBG.collider.enabled);
 		// Day 2 shows its three gifts and cannot be taken yet.
-		Tap(GameObject.Find("NoviceDay2"));
+		Tap("NoviceDay2");
 		Assert.True(RunUntil(() => window.recevieGiftDays == 2));
 		Assert.Equal(new[] { "2000", "10", "2" }, window.threePoinPos.Select(a => a.GetComponentsInChildren<GenricIcon>()[0].info.text).ToArray());
 		Assert.False(window.buttonBG.collider.enabled);
 		int moneyBefore = PlayerData.singleTon.playerMoney;
 
-		Tap(GameObject.Find("NoviceDay1"));
+		Tap("NoviceDay1");
 		Assert.True(RunUntil(() => window.buttonBG.collider.enabled));
-		Tap(GameObject.Find("NoviceReceiveButton"));
+		Tap("NoviceReceiveButton");
 		Assert.True(RunUntil(() => !window.buttonBG.collider.enabled));
 		Assert.Equal("1", server.LastRequest("activity/novice_gift_recv/").Form["award_days"]);
 		Assert.Equal(moneyBefore + 1000, PlayerData.singleTon.playerMoney);
@@ -232,7 +232,7 @@ public class ActivityTests : GameTest
 		Assert.True(RunUntil(() => ServerPlayer().ConsumeTotal == 100 && !ApplicationLoader.loading));
 		Engine.Run(2);
 
-		Tap(GameObject.Find("HappeningsButton"));
+		Tap("HappeningsButton");
 		HappeningsManager hub = HappeningsManager.singleTon;
 		Assert.True(RunUntil(() => ConsumeActivityManager.singleTon && ConsumeActivityManager.singleTon.consumeAwardRoot.childCount == 2));
 		HappingButton consumeTab = hub.texGameObjectFather.Find("consume").GetComponent<HappingButton>();
@@ -245,7 +245,7 @@ public class ActivityTests : GameTest
 		Assert.False(shown.consumeAwardRoot.Find("000000500").GetComponent<ConsumeAwardDisplayer>().buttonBG.collider.enabled);
 		int moneyBefore = PlayerData.singleTon.playerMoney;
 
-		Tap(GameObject.Find("000000100/ClaimButton"));
+		Tap("000000100/ClaimButton");
 		Assert.True(RunUntil(() => !reached.buttonBG.collider.enabled));
 		Assert.Equal("100", server.LastRequest("activity/consume/award/").Form["spend"]);
 		Assert.Equal(moneyBefore + 1000, PlayerData.singleTon.playerMoney);
@@ -257,9 +257,9 @@ public class ActivityTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().RechargeTotal = 60;
-		Tap(GameObject.Find("HappeningsButton"));
+		Tap("HappeningsButton");
 		Assert.True(RunUntil(() => ConsumeActivityManager.singleTon));
-		Tap(GameObject.Find("RechargeTab"));
+		Tap("RechargeTab");
 		Assert.True(RunUntil(() => RechargeAwardManager.singleTon && RechargeAwardManager.singleTon.rechargeAwardRoot.childCount == 2));
 		RechargeAwardManager screen = RechargeAwardManager.singleTon;
 		Assert.Equal(60, screen.spend);
@@ -269,7 +269,7 @@ public class ActivityTests : GameTest
 		Assert.False(screen.rechargeAwardRoot.Find("000000300").GetComponent<RechargeAwardDisplayer>().buttonBG.collider.enabled);
 		int gemBefore = PlayerData.singleTon.playerGem;
 
-		Tap(GameObject.Find("000000060/ClaimButton"));
+		Tap("000000060/ClaimButton");
 		Assert.True(RunUntil(() => !reached.buttonBG.collider.enabled));
 		Assert.Equal("60", server.LastRequest("activity/recharge/award/").Form["recharge"]);
 		Assert.Equal(gemBefore + 10, PlayerData.singleTon.playerGem);
@@ -285,7 +285,7 @@ public class ActivityTests : GameTest
 		GameServer.Player other = OtherPlayer("Friend");
 		OtherClientSends("friend/invite/", "uid", other.Uid, "token", other.Token, "fid", me.Uid);
 		ReportUIManager reports = ReportUIManager.singleTon;
-		Tap(GameObject.Find("ReportButton"));
+		Tap("ReportButton");
 		Assert.True(reports.myRoot.activeSelf);
 		Assert.True(RunUntil(() => reports.reportRoot.childCount == 1));
 		ReportUIItem report = reports.reportRoot.GetChild(0).GetComponent<ReportUIItem>();
@@ -293,7 +293,7 @@ public class ActivityTests : GameTest
 		Assert.Equal("Menu", report.myItem.gotoScene);
 		Assert.False(me.NewMsg);
 
-		Tap(GameObject.Find("ReportRoot/0/GoButton"));
+		Tap("ReportRoot/0/GoButton");
 		Assert.False(reports.myRoot.activeSelf);
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading && !reports));
 	}
@@ -302,13 +302,13 @@ public class ActivityTests : GameTest
 	public void FeedbackSentToSupportShowsInTheConversation()
 	{
 		LoginToMenu("Helpme");
-		Tap(GameObject.Find("ServiceButton"));
+		Tap("ServiceButton");
 		OlHelpManager help = GameObject.Find("OlHelpManager").GetComponent<OlHelpManager>();
 		Assert.True(RunUntil(() => server.LastRequest("feedback/show/") != null && !ApplicationLoader.loading));
 		Assert.Equal(string.Empty, help.displayLabel.text);
 
 		GameObject.Find("FeedbackInput").GetComponent<UIInput>().text = "Where is my tank?";
-		Tap(GameObject.Find("SendButton"));
+		Tap("SendButton");
 		Assert.True(RunUntil(() => help.myTalkingList.Count == 1));
 		Assert.Equal("Where is my tank?", server.LastRequest("feedback/submit/").Form["feedback"]);
 		Assert.StartsWith("[ffff00]Helpme[-]  [888888]", help.displayLabel.text);
@@ -320,11 +320,11 @@ public class ActivityTests : GameTest
 	public void HelpTopicTappedShowsItsPage()
 	{
 		LoginToMenu();
-		Tap(GameObject.Find("HelpButton"));
+		Tap("HelpButton");
 		Transform table = HelpManager.singleTon.myTable.transform;
 		// The lobby page's two lines, then the battle topic's one, beside the hidden row templates.
 		Assert.True(RunUntil(() => table.childCount == 4));
-		Tap(GameObject.Find("Battle"));
+		Tap("Battle");
 		Assert.True(RunUntil(() => table.childCount == 3));
 		Assert.Equal(LocLang.GetLocString("Help_Battle_0"), table.Find("000").GetComponentsInChildren<UILabel>()[0].text);
 	}

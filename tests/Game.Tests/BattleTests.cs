@@ -13,7 +13,7 @@ public class BattleTests : GameTest
 	// unit and the level's first `enemies` enemy units.
 	void StartLevel(string key, int enemies, int difficulty)
 	{
-		Tap(GameObject.Find("CampaignButton"));
+		Tap("CampaignButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "LevelSelect" && !ApplicationLoader.loading));
 		requestsBefore = server.RequestLog.Count;
 		// A fresh game: no strategy was picked before (the static outlives the engine reset).
@@ -64,7 +64,7 @@ public class BattleTests : GameTest
 		// The result screen; its confirm button, live once the exp bar is filled, leads back to the lobby.
 		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curWindow && AwardDisplayer.singleTon.curWindow.confirmButtonCollider.enabled));
 		Assert.Equal(LocLang.GetLocString("Award_BattleSuc"), AwardDisplayer.singleTon.curWindow.titleLabel.text);
-		Tap(GameObject.Find("ConfirmButton"));
+		Tap("ConfirmButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
 	}
 
@@ -168,13 +168,13 @@ public class BattleTests : GameTest
 		GameServer.Player me = ServerPlayer();
 		int myElo = me.Elo, otherElo = other.Elo, tries = me.PvpTries;
 		double bp = me.Bp;
-		Tap(GameObject.Find("ArenaButton"));
+		Tap("ArenaButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Pvp" && !ApplicationLoader.loading));
 		FriendData fd = new FriendData();
 		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name }, { "level", "1" }, { "elo", new UnityScript.Lang.Array { "2", "1000" } } });
 		requestsBefore = server.RequestLog.Count;
 		GameObject.Find("PvpDisplayer").GetComponent<PvpDisplayer>().Inti(fd);
-		Tap(GameObject.Find("ChallengeButton"));
+		Tap("ChallengeButton");
 		Assert.True(RunUntil(InBattle), "battle: " + Scenes.PopupText());
 		Assert.Equal(1, GlobalOption.gameMode);
 		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);

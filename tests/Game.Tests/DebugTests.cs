@@ -19,7 +19,7 @@ public class DebugTests : GameTest
 	public void DebugTwoButtonScreenQueuesItsPopupsAndReportsTheTappedButton()
 	{
 		LoadTest();
-		Tap(GameObject.Find("TestTwoButtons"));
+		Tap("TestTwoButtons");
 		Assert.Equal("谁傻逼？ | 傻逼 傻逼  | 阿明 | 周一凡", Scenes.PopupText());
 		Assert.Equal(2, PopupManager.singleTon.waitingCalls.Count);
 		TapPopupButton("阿明");
@@ -33,7 +33,7 @@ public class DebugTests : GameTest
 	public void DebugJsonScreenSerializesItsNestedSampleAndTheOtherScreensRun()
 	{
 		LoadTest();
-		Tap(GameObject.Find("JSONSerializeButton"));
+		Tap("JSONSerializeButton");
 		Hashtable parsed = JSONUtils.ParseJSON(GameObject.Find("JSONTest").GetComponent<JSONTest>().textAfter);
 		Assert.Equal("001", parsed["ID"]);
 		Hashtable data = (Hashtable)parsed["Data"];
@@ -43,13 +43,13 @@ public class DebugTests : GameTest
 		Assert.Equal(new Color(0f, 0.5f, 0f, 1f), GameObject.Find("ColorTest").GetComponent<ColorTest>().myColor);
 
 		PlayerPrefs.SetInt("DebugMark", 1);
-		Tap(GameObject.Find("DestroyAllButton"));
+		Tap("DestroyAllButton");
 		Engine.Run(2);
 		Assert.False(PlayerPrefs.HasKey("DebugMark"));
-		Tap(GameObject.Find("GroundTestButton"));
+		Tap("GroundTestButton");
 		Engine.Run(2);
 		Assert.Equal(new Vector3(2, -0.5f, 3), GameObject.Find("GroundMark").transform.position);
-		Tap(GameObject.Find("GroundTestClose"));
+		Tap("GroundTestClose");
 		Assert.Null(GameObject.Find("GroundTester"));
 	}
 }

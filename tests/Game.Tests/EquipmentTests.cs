@@ -48,13 +48,6 @@ public class EquipmentTests : GameTest
 		return PlayerData.singleTon.playerUnits[0].myParts[0];
 	}
 
-	static void TapOn(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		Assert.True(go != null, "no " + name + " popup: " + Scenes.PopupText());
-		Tap(go);
-	}
-
 	// Runs until the loader is idle and the game's requests are answered.
 	static void Settle()
 	{
@@ -64,7 +57,7 @@ public class EquipmentTests : GameTest
 
 	static PartManagementManager Warehouse(string lobbyButton)
 	{
-		TapOn(lobbyButton);
+		Tap(lobbyButton);
 		Assert.True(RunUntil(() => Application.loadedLevelName == "PartManagement" && PartManagementManager.singleTon && !ApplicationLoader.loading));
 		Settle();
 		return PartManagementManager.singleTon;
@@ -84,12 +77,12 @@ public class EquipmentTests : GameTest
 	// The add-parts button's list of parts to feed: the part tapped, then back to the tank.
 	static void Feed(StrengthenManager screen, EquipInstance part)
 	{
-		TapOn("AddParts");
+		Tap("AddParts");
 		StrengthenPartDisplayer row = null;
 		Assert.True(RunUntil(() => (row = screen.upgradeDisassembleRoot.GetComponentsInChildren<StrengthenPartDisplayer>().FirstOrDefault(r => r.myEquip == part)) != null));
 		Tap(row.gameObject);
 		Assert.Contains(part, screen.disassembleParts);
-		TapOn("PartsDone");
+		Tap("PartsDone");
 		Settle();
 	}
 
@@ -108,7 +101,7 @@ public class EquipmentTests : GameTest
 		Assert.Equal(1, ServerPlayer().Parts[target.webId].Level);
 		string gain = screen.equipUpgradeInfos[2].text;
 
-		TapOn("UpgradeConfirm");
+		Tap("UpgradeConfirm");
 		Assert.True(RunUntil(() => server.LastRequest("equip/upgrade/") != null && screen.disassembleParts.Count == 0 && !UICamera.noFuckingControl), Sent());
 		int level = ServerPlayer().Parts[target.webId].Level;
 		Assert.Equal("+" + (level - 1), gain);
@@ -130,15 +123,15 @@ public class EquipmentTests : GameTest
 		Assert.True(RunUntil(() => screen.equipInfos[1].text != ""));
 		Assert.False(target.CouldStarUp());
 		Feed(screen, fed);
-		TapOn("UpgradeConfirm");
+		Tap("UpgradeConfirm");
 		Assert.True(RunUntil(() => server.LastRequest("equip/upgrade/") != null && screen.disassembleParts.Count == 0 && !UICamera.noFuckingControl), Sent());
 		Assert.True(target.CouldStarUp());
 		Assert.Equal("100%", screen.equipInfos[3].text);
 
-		TapOn("StarUpButton");
+		Tap("StarUpButton");
 		Assert.True(RunUntil(() => screen.upstarNeedMoney.text.EndsWith(" 2000")), Sent());
 		Assert.True(screen.RootGroups[4].activeSelf);
-		TapOn("StarUpConfirm");
+		Tap("StarUpConfirm");
 		Assert.True(RunUntil(() => server.LastRequest("equip/upstar/") != null && !UICamera.noFuckingControl && screen.upstarGroups[1].activeSelf), Sent());
 
 		Assert.Equal(1, ServerPlayer().Parts[target.webId].Star);
@@ -163,7 +156,7 @@ public class EquipmentTests : GameTest
 		screen.UpgradeEquip(driver);
 		Assert.True(RunUntil(() => screen.RootGroups[1].activeSelf && screen.equipInfo1[2].text == "20/40" && SophisticatedArms.singleTon.mylabel.text != ""), screen.equipInfo1[2].text);
 		Assert.EndsWith("500", SophisticatedArms.singleTon.mylabel.text);
-		TapOn("Purify");
+		Tap("Purify");
 		Assert.True(RunUntil(() => screen.equipBtn[1].activeSelf && !screen.myMechArm.gameObject.activeSelf), Sent());
 
 		Assert.Equal("elementary", server.LastRequest("equip/teqp/purify_preview/").Form["lv_type"]);
@@ -175,7 +168,7 @@ public class EquipmentTests : GameTest
 		Assert.Equal(armor == 20 ? "" : (armor - 20).ToString("+0.00;-0.00"), screen.equipUpdateInfo[2].text);
 		Assert.Equal(20, driver.GetPropStandard("Armor_add"));
 
-		TapOn("PurifySave");
+		Tap("PurifySave");
 		Assert.True(RunUntil(() => server.LastRequest("equip/teqp/purify_confirm/") != null && screen.equipBtn[0].activeSelf), Sent());
 		Assert.Equal(armor, (float)ServerPlayer().Parts[driver.webId].Purified[2]);
 		Assert.Equal(armor, driver.GetPropStandard("Armor_add"));
@@ -192,7 +185,7 @@ public class EquipmentTests : GameTest
 		StrengthenManager screen = Strengthen("GarageButton", target, "Evolve");
 		Assert.True(RunUntil(() => screen.upgradeNeedMoney.text.EndsWith(" 1000")), Sent());
 		Assert.True(screen.RootGroups[3].activeSelf);
-		TapOn("EvolveConfirm");
+		Tap("EvolveConfirm");
 		Assert.True(RunUntil(() => server.LastRequest("equip/evolution/") != null && !UICamera.noFuckingControl && screen.upgradeGroups[1].activeSelf), Sent());
 
 		Assert.Equal(1, ServerPlayer().Parts[target.webId].Elv);
@@ -215,7 +208,7 @@ public class EquipmentTests : GameTest
 		StrengthenManager screen = Strengthen("BarracksButton", driver, "Upgrade");
 		Assert.True(RunUntil(() => screen.driverSurBookNum.text == "3" && screen.driverCurBookNum.text == "1"));
 		Assert.True(screen.RootGroups[2].activeSelf);
-		TapOn("DriverConfirm");
+		Tap("DriverConfirm");
 		Assert.True(RunUntil(() => screen.driverSurBookNum.text == "2" && !UICamera.noFuckingControl), Sent());
 
 		Assert.Equal("UDRV_1:1", server.LastRequest("equip/teqp/upgrade_driver/").Form["prop_use"]);
@@ -234,7 +227,7 @@ public class EquipmentTests : GameTest
 		string driverId = ServerPartId("DRV-D01");
 		int money = ServerPlayer().Money;
 		PartManagementManager screen = Warehouse("BarracksButton");
-		TapOn("SellButton");
+		Tap("SellButton");
 		Assert.True(RunUntil(() => screen.sellRoot.activeSelf && screen.sellPartRoot.childCount == 1 && screen.stroageDisplayer.myTextMesh.text.EndsWith("1/10")));
 		SellPartDisplayer row = screen.sellPartRoot.GetChild(0).GetComponent<SellPartDisplayer>();
 		Assert.Equal(driverId, row.myEquip.webId);
@@ -242,7 +235,7 @@ public class EquipmentTests : GameTest
 		Tap(row.gameObject);
 		Assert.Equal(new[] { row.myEquip }, screen.sellParts);
 		Assert.EndsWith("100", screen.sellConformInfo.text);
-		TapOn("ConfirmSell");
+		Tap("ConfirmSell");
 		Assert.True(RunUntil(() => SentAndShows("equip/teqp/sell/")), Sent());
 
 		Assert.Equal(driverId, server.LastRequest("equip/teqp/sell/").Form["tpkg_id_list"]);
@@ -268,18 +261,18 @@ public class EquipmentTests : GameTest
 		PartManagementManager screen = Warehouse("GarageButton");
 		Assert.True(RunUntil(() => screen.upgradeResultRootGO.activeSelf && screen.upgradeEmulatior.nameLabel.text != ""));
 
-		TapOn("AddMaterials");
+		Tap("AddMaterials");
 		Assert.True(RunUntil(() => screen.upgradeDisassembleRoot.childCount > 0 && screen.upgradeDisassembleRoot.GetChild(0).GetComponent<DisassemblyPartDisplayer>().intied));
 		DisassemblyPartDisplayer row = screen.upgradeDisassembleRoot.GetComponentsInChildren<DisassemblyPartDisplayer>().Single(r => r.myEquip == fed);
 		Assert.Equal(1, screen.upgradeDisassembleRoot.childCount);
 		Tap(row.gameObject);
 		Assert.Equal(new[] { fed }, screen.disassembleParts);
 		Assert.EndsWith("60", screen.upgradeDisassembleTotalXpLabel.text);
-		TapOn("MaterialsDone");
+		Tap("MaterialsDone");
 		Assert.True(RunUntil(() => server.LastRequest("equip/upgrade/preview/") != null && screen.upgradeResultRoot.childCount == 1), Sent());
 		Assert.Contains("→ 2/", screen.upgradeEmulatior.infoLabel.text);
 
-		TapOn("ConfirmDis");
+		Tap("ConfirmDis");
 		Assert.True(RunUntil(() => server.LastRequest("equip/upgrade/") != null && screen.disassembleParts.Count == 0 && !UICamera.noFuckingControl), Sent());
 		Assert.Equal(fed.webId, server.LastRequest("equip/upgrade/").Form["dis_part_list"]);
 		Assert.False(ServerPlayer().Parts.ContainsKey(fed.webId));
@@ -295,7 +288,7 @@ public class EquipmentTests : GameTest
 		LoginToMenu();
 		int gem = ServerPlayer().Gem, max = PlayerData.singleTon.GetPlayerPartsMax(0), price = PlayerData.extendPrice[0];
 		Warehouse("GarageButton");
-		TapOn("ExtendButton");
+		Tap("ExtendButton");
 		Assert.True(RunUntil(() => Scenes.PopupText() != null));
 		TapPopupButton(LocLang.GetLocString("_Yes"));
 		Assert.True(RunUntil(() => PlayerData.singleTon.GetPlayerPartsMax(0) > max), Sent());
@@ -316,7 +309,7 @@ public class EquipmentTests : GameTest
 		PlayerData.singleTon.playerGem = 0;
 		int max = PlayerData.singleTon.GetPlayerPartsMax(0);
 		Warehouse("GarageButton");
-		TapOn("ExtendButton");
+		Tap("ExtendButton");
 		Assert.True(RunUntil(() => Scenes.PopupText() != null));
 		TapPopupButton(LocLang.GetLocString("_Yes"));
 		// The game's gem-low popup, which offers the top-up.
@@ -333,9 +326,9 @@ public class EquipmentTests : GameTest
 	// From the lobby to the unit list, the first unit tapped.
 	UnityAssemblyManager EditFirstUnit()
 	{
-		TapOn("UnitAssemblyButton");
+		Tap("UnitAssemblyButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "UnitAssembly" && !ApplicationLoader.loading));
-		TapOn("Unit0");
+		Tap("Unit0");
 		UnityAssemblyManager screen = UnityAssemblyManager.singleTon;
 		Assert.True(RunUntil(() => screen.unitAssemblyRoot.activeSelf));
 		Settle();
@@ -345,7 +338,7 @@ public class EquipmentTests : GameTest
 	// A slot tapped, then the part in its picker.
 	static void PickPart(UnityAssemblyManager screen, int slot, EquipInstance part)
 	{
-		TapOn("Slot" + slot);
+		Tap("Slot" + slot);
 		NewSelectablePartDisplayer row = null;
 		Assert.True(RunUntil(() => (row = screen.selectablePartRoot.GetComponentsInChildren<NewSelectablePartDisplayer>().FirstOrDefault(r => r.myEquip == part)) != null), Scenes.PopupText());
 		Tap(row.gameObject);
@@ -358,7 +351,7 @@ public class EquipmentTests : GameTest
 		string driverId = ServerPartId("DRV-D01");
 		UnityAssemblyManager screen = EditFirstUnit();
 
-		TapOn("OneKeyEquip");
+		Tap("OneKeyEquip");
 		Assert.True(RunUntil(() => screen.curUnitEditing.myParts.Count > 5 && screen.curUnitEditing.myParts[5]), "one key: " + Scenes.PopupText());
 
 		Assert.Equal(driverId, ServerPlayer().Tanks["0"]["5"]);
@@ -383,7 +376,7 @@ public class EquipmentTests : GameTest
 		Assert.Empty(PlayerData.singleTon.GetAllParts(false, "Driver"));
 		Assert.Equal(driver.RefleshNguiColorName(false), screen.equipingPartDisplayers[5].nameLabel.text);
 
-		TapOn("Slot5/UnEquip");
+		Tap("Slot5/UnEquip");
 		Assert.True(RunUntil(() => server.LastRequest("equip/teqp/unsetup/") != null && !ServerPlayer().Tanks["0"].ContainsKey("5")), Sent());
 		Assert.Equal(driver.webId, server.LastRequest("equip/teqp/unsetup/").Form["tpkg_id"]);
 		Assert.Null(screen.curUnitEditing.myParts[5]);
@@ -399,14 +392,14 @@ public class EquipmentTests : GameTest
 		UnityAssemblyManager screen = EditFirstUnit();
 
 		// The paint menu slid in, its colours shown.
-		TapOn("PaintButton");
+		Tap("PaintButton");
 		Engine.RunFor(0.5f);
-		TapOn("ColorsButton");
+		Tap("ColorsButton");
 		Engine.RunFor(1f);
 		Assert.Equal("c1", ChooseColor.singleTon.myKey);
-		TapOn("Color2");
+		Tap("Color2");
 		Assert.Equal("c2", screen.newColor.key);
-		TapOn("SaveColor");
+		Tap("SaveColor");
 		Assert.True(RunUntil(() => server.LastRequest("equip/set_coat/") != null && screen.back.activeSelf), Sent());
 
 		Assert.Equal(chassis.webId, server.LastRequest("equip/set_coat/").Form["des_id"]);
@@ -423,9 +416,9 @@ public class EquipmentTests : GameTest
 		EquipInstance old = UnitChassis(), chassis = GivePart("TANK-T02");
 		string turret = ServerPlayer().Tanks["0"]["1"];
 		UnityAssemblyManager screen = EditFirstUnit();
-		TapOn("ColorsButton");
+		Tap("ColorsButton");
 		Engine.RunFor(1f);
-		TapOn("Color1");
+		Tap("Color1");
 
 		PickPart(screen, 0, chassis);
 		Assert.True(RunUntil(() => server.LastRequest("equip/assemble/") != null && ServerPlayer().Tanks["0"]["c"] == chassis.webId), Sent());
@@ -449,7 +442,7 @@ public class EquipmentTests : GameTest
 		ServerPlayer().Chips["TANK-G01"] = 12;
 		PlayerData.singleTon.SetShardsCount(new Hashtable { { "TANK-G01", "12" } });
 		int parts = ServerPlayer().Parts.Count;
-		TapOn("ShardSnatchButton");
+		Tap("ShardSnatchButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "DuoBao" && !ApplicationLoader.loading));
 		DuoBaoManager screen = DuoBaoManager.singleTon;
 		Engine.Run(2);

@@ -49,6 +49,14 @@ public abstract class GameTest
 		UICamera.Tap(go);
 	}
 
+	// Taps the active object of that name or path, as the host's tap does.
+	protected static void Tap(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, "no " + name + " popup: " + Scenes.PopupText());
+		UICamera.Tap(go);
+	}
+
 	// Boots the game from its first scene to the Start screen with the server list and a sign-in id.
 	protected static void BootToStart()
 	{
@@ -64,7 +72,7 @@ public abstract class GameTest
 	protected void LoginToMenu(string name = null, bool tutorial = false)
 	{
 		if (Application.loadedLevelName != "Start" || string.IsNullOrEmpty(GlobalOption.playerUdid)) BootToStart();
-		Tap(GameObject.Find("GameStartButton"));
+		Tap("GameStartButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading), "login: " + Scenes.PopupText());
 		if (Application.loadedLevelName == "Menu") return;
 		name = name ?? "Pilot" + (++nextDevice);

@@ -11,7 +11,7 @@ public class LevelTests : GameTest
 	// Taps the lobby button that loads scene and waits until its screen is up.
 	static void Open(string button, string scene)
 	{
-		Tap(GameObject.Find(button));
+		Tap(button);
 		Assert.True(RunUntil(() => Application.loadedLevelName == scene && !ApplicationLoader.loading), Scenes.PopupText());
 		Engine.Step();
 	}
@@ -36,7 +36,7 @@ public class LevelTests : GameTest
 	// The sweep window, opened from the lobby.
 	static SearchManager OpenSweep()
 	{
-		Tap(GameObject.Find("SweepButton"));
+		Tap("SweepButton");
 		return GameObject.Find("SearchManager").GetComponent<SearchManager>();
 	}
 
@@ -138,12 +138,12 @@ public class LevelTests : GameTest
 		Assert.True(search.oneTimeMoney > 0);
 		Assert.EndsWith("\n" + search.oneTimeMoney, search.searchIncomeLabel_2.text);
 
-		Tap(GameObject.Find("SweepAddButton"));
+		Tap("SweepAddButton");
 		Assert.Equal("2", search.searchLabel.text);
 		Assert.EndsWith("\n" + 2 * search.oneTimeMoney, search.searchIncomeLabel_2.text);
 		int money = PlayerData.singleTon.playerMoney;
 		double energy = PlayerData.singleTon.playerEnergy;
-		Tap(GameObject.Find("SweepStartButton"));
+		Tap("SweepStartButton");
 		Assert.True(RunUntil(() => search.timesLeft == 8));
 		Assert.Equal("2", server.LastRequest("tollgate/mopup/").Form["times"]);
 		Assert.Equal(8, ServerPlayer().MopupTimes);
@@ -209,7 +209,7 @@ public class LevelTests : GameTest
 		Assert.EndsWith("50", displayer.infoLabel2.text);
 		Assert.Equal("00000007", displayer.gameObject.name);
 
-		Tap(GameObject.Find("ChallengeButton"));
+		Tap("ChallengeButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
 		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);
 		Assert.Equal(1, GlobalOption.gameMode);
@@ -284,7 +284,7 @@ public class LevelTests : GameTest
 		Assert.True(RunUntil(() => search.oneTimeMoney > 0));
 		Assert.Equal(LocLang.GetLocString("SearchManager_Time").Replace("{0}", "0"), search.searchLeftLabel.text);
 		int sweeps = RequestCount("tollgate/mopup/");
-		Tap(GameObject.Find("SweepStartButton"));
+		Tap("SweepStartButton");
 		Engine.Step();
 		Assert.Equal(LocLang.GetLocString("SearchManager_NoTimeLeft"), PopupManager.singleTon.curTextLabel.text);
 		TapPopupButton("OK");
@@ -292,7 +292,7 @@ public class LevelTests : GameTest
 
 		int gem = PlayerData.singleTon.playerGem;
 		int cost = (int)Mathf.Ceil(SearchManager.buyTimeCost * 10);
-		Tap(GameObject.Find("SweepBuyButton"));
+		Tap("SweepBuyButton");
 		Engine.Step();
 		Assert.Contains("" + cost, PopupManager.singleTon.curTextLabel.text);
 		TapPopupButton(LocLang.GetLocString("_Yes"));
@@ -322,7 +322,7 @@ public class LevelTests : GameTest
 		award.GenerateItemList(new Hashtable { { "money_add", "100" }, { "pvp_award", awards } }, level, level);
 		award.PopWindow("Win");
 		Engine.Step();
-		Tap(GameObject.Find("ConfirmButton"));
+		Tap("ConfirmButton");
 		Engine.Step();
 		RandomAwardWindow window = award.curRandomAwardWindow;
 		Assert.True(window && window.gameObject.activeSelf);
@@ -351,7 +351,7 @@ public class LevelTests : GameTest
 		Assert.Equal(gem - 10 + 5, me.Gem);
 
 		// The rest at once for the all price; the window closes.
-		Tap(GameObject.Find("TakeAllButton"));
+		Tap("TakeAllButton");
 		Assert.True(RunUntil(() => !award.curRandomAwardWindow));
 		Assert.Equal("all", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
 		Assert.Equal(gem - 10 + 5 - 30, PlayerData.singleTon.playerGem);
@@ -382,7 +382,7 @@ public class LevelTests : GameTest
 		invites.Inti(inviters);
 		Assert.True(invites.myInviterDisplayer[1].gameObject.activeSelf);
 		Assert.Equal(LocLang.GetLocString("Boss_AboveDisplayer").Replace("{num}", "1"), invites.countLabel.text);
-		Tap(GameObject.Find("InviteCloseButton"));
+		Tap("InviteCloseButton");
 		Assert.False(invites.myRoot.activeSelf);
 
 		// The score of a boss fight by its finder who also dealt the most damage (bonuses from the config).
@@ -400,7 +400,7 @@ public class LevelTests : GameTest
 		Assert.Equal(LocLang.GetLocString("Boss_MVP"), score.bonusTitleLabel[1].text);
 		Assert.Equal("+20%", score.bonusRateLabel[1].text);
 		Assert.Equal(string.Empty, score.bonusTitleLabel[2].text);
-		Tap(GameObject.Find("ScoreCloseButton"));
+		Tap("ScoreCloseButton");
 		Assert.False(score.myRoot.activeSelf);
 		Assert.True(manager.eventSelectRoot.activeSelf);
 		Assert.False(manager.allieSelectRoot.activeSelf);

@@ -31,7 +31,7 @@ public class LobbyTests : GameTest
 		LoginToMenu();
 		Timer timer = Timer.singleTon;
 		int tries = timer.pvpRemainTime, gems = ServerPlayer().Gem, serverTries = ServerPlayer().PvpTries;
-		Tap(GameObject.Find("BuyPvpButton"));
+		Tap("BuyPvpButton");
 		Assert.True(RunUntil(() => Scenes.PopupText() != null && Scenes.PopupText().Contains("Add Battletimes")));
 		Assert.Contains("Add Battletimes " + timer.buyPvpGemCount, Scenes.PopupText());
 		Assert.True(timer.buyPvpGemCount > 0);
@@ -49,7 +49,7 @@ public class LobbyTests : GameTest
 		Timer timer = Timer.singleTon;
 		int tries = timer.pvpRemainTime;
 		PlayerData.singleTon.playerGem = 0;
-		Tap(GameObject.Find("BuyPvpButton"));
+		Tap("BuyPvpButton");
 		Assert.True(RunUntil(() => Scenes.PopupText() != null && Scenes.PopupText().Contains("Add Battletimes")));
 		TapPopupButton(LocLang.GetLocString("_Yes"));
 		Engine.Run(5);
@@ -64,9 +64,9 @@ public class LobbyTests : GameTest
 		LoginToMenu();
 		// The PvP try asks the server behind the spinner; the energy popup takes the spinner's place.
 		PlayerData.singleTon.playerEnergy = PlayerData.singleTon.playerEnergyMax;
-		Tap(GameObject.Find("BuyPvpButton"));
+		Tap("BuyPvpButton");
 		Assert.Equal("Asshole", PopupManager.singleTon.curCall.kind);
-		Tap(GameObject.Find("BuyEnergyButton"));
+		Tap("BuyEnergyButton");
 		Engine.Run(2);
 		Assert.Equal(LocLang.GetLocString("Iap_FuelFull") + " | " + LocLang.GetLocString("_Confirm"), Scenes.PopupText());
 		Assert.True(RunUntil(() => server.LastRequest("user/buy_pvp_gems/") != null && PopupManager.singleTon.waitingCalls.Count == 1));
@@ -85,7 +85,7 @@ public class LobbyTests : GameTest
 		LoginToMenu();
 		GlobalOption.langIndex = 0;
 		Engine.Run(1);
-		Tap(GameObject.Find("OptionsButton"));
+		Tap("OptionsButton");
 		UILabel label = Find<UILabel>("CloseCaption");
 		LangOption option = Find<LangOption>("LangOption");
 		Engine.Run(1);
@@ -110,7 +110,7 @@ public class LobbyTests : GameTest
 		GlobalOption.enableDamageNum = true;
 		GlobalOption.enableMusic = true;
 		AudioManager audio = AudioManager.singleTon;
-		Tap(GameObject.Find("OptionsButton"));
+		Tap("OptionsButton");
 		MusicOption music = Find<MusicOption>("MusicOption");
 		SoundOption sound = Find<SoundOption>("SoundOption");
 		PadPosOption pad = Find<PadPosOption>("PadPosOption");
@@ -137,7 +137,7 @@ public class LobbyTests : GameTest
 		LoginToMenu();
 		StaticUIManager ui = StaticUIManager.singleTon;
 		GlobalOption.playerEmail = string.Empty;
-		Tap(GameObject.Find("OptionsButton"));
+		Tap("OptionsButton");
 		AccountOption account = Find<AccountOption>("AccountOption");
 		BindEmailButton email = Find<BindEmailButton>("BindEmailButton");
 		Engine.Run(1);
@@ -148,7 +148,7 @@ public class LobbyTests : GameTest
 		Assert.True(ui.registerWindow.activeSelf);
 		Assert.False(ui.changePsdWindow.activeSelf);
 		Assert.True(ui.emailWindow.activeSelf);
-		Tap(GameObject.Find("LogoutButton"));
+		Tap("LogoutButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Start" && !ApplicationLoader.loading));
 	}
 

@@ -11,7 +11,7 @@ public class MarketTests : GameTest
 	// Goes from the lobby to the medal shop and finds the row of goods key.
 	AmmItemDisplayer OpenMedalShop(string key)
 	{
-		Tap(GameObject.Find("AmmShopButton"));
+		Tap("AmmShopButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "AmmShop" && !ApplicationLoader.loading), "medal shop: " + Scenes.PopupText());
 		Engine.Step();
 		return GameObject.Find(key).GetComponent<AmmItemDisplayer>();
@@ -29,7 +29,7 @@ public class MarketTests : GameTest
 		Assert.Same(item, row.myIcon.myItem);
 		Assert.EndsWith(" 10", row.infoLabel2.text);
 
-		Tap(GameObject.Find("1/GetButton"));
+		Tap("1/GetButton");
 		Assert.True(RunUntil(() => row.myAmmItem.todayBrought == 1), "exchange: " + Scenes.PopupText());
 		Engine.Step();
 		Assert.Equal("1", server.LastRequest("munitions/exchange/").Form["key"]);
@@ -42,7 +42,7 @@ public class MarketTests : GameTest
 	// Goes from the lobby to the black market and waits for its limited-draw list.
 	BlackMarketManager OpenBlackMarket()
 	{
-		Tap(GameObject.Find("EquipMarketButton"));
+		Tap("EquipMarketButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "EquipMarket" && !ApplicationLoader.loading
 			&& BlackMarketManager.singleTon.buyItemRoot.gameObject.activeSelf), "limited draws: " + Scenes.PopupText());
 		return BlackMarketManager.singleTon;
@@ -55,7 +55,7 @@ public class MarketTests : GameTest
 		BlackMarketManager market = OpenBlackMarket();
 		int money = PlayerData.singleTon.playerMoney, parts = PlayerData.singleTon.playerParts.Count;
 
-		Tap(GameObject.Find("BuildMoney1"));
+		Tap("BuildMoney1");
 		Assert.True(RunUntil(() => market.animationStaff[0].activeSelf && market.youCanContinue == 0 && market.returnButton.activeSelf), "draw: " + Scenes.PopupText());
 		Assert.Equal("money", server.LastRequest("equip/draw/").Form["type"]);
 		Assert.Equal(money - BlackMarketManager.equipPrice[0], ServerPlayer().Money);
@@ -65,7 +65,7 @@ public class MarketTests : GameTest
 		Assert.Same(part, market.oneCreatDisplayer.myIcon.myItem);
 		Assert.False(market.UIStaff[0].activeSelf);
 
-		Tap(GameObject.Find("ReturnButton"));
+		Tap("ReturnButton");
 		Assert.True(RunUntil(() => market.UIStaff[0].activeSelf && !market.oneCreatGroup.activeSelf && !ApplicationLoader.loading));
 	}
 
@@ -77,7 +77,7 @@ public class MarketTests : GameTest
 		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
 		int owned = item.count;
 		AmmItemDisplayer row = OpenMedalShop("1");
-		Tap(GameObject.Find("1/GetButton"));
+		Tap("1/GetButton");
 		Assert.True(RunUntil(() => server.LastRequest("munitions/exchange/") != null && PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind != "Asshole"), "refused: " + Scenes.PopupText());
 		Assert.Equal(LocLang.GetLocString("Badge_Low"), PopupManager.singleTon.curCall.text);
 		Engine.RunFor(1);
@@ -104,7 +104,7 @@ public class MarketTests : GameTest
 		Assert.All(buttons, b => Assert.True(b.iconBG.material.mainTexture && b.iconBG.material.mainTexture == b.myItem.myPic));
 		int parts = PlayerData.singleTon.playerParts.Count;
 
-		Tap(GameObject.Find("BuildGem1"));
+		Tap("BuildGem1");
 		Assert.True(RunUntil(() => PlayerData.singleTon.playerParts.Count == parts + 1), "free draw: " + Scenes.PopupText());
 		Assert.Equal("gem", server.LastRequest("equip/draw/").Form["type"]);
 		Assert.Equal(0, ServerPlayer().Gem);

@@ -9,7 +9,7 @@ public class ShopTests : GameTest
 	// Opens the item box from the lobby; its first box, the part upgrade item, reports itself.
 	static ItemUIManager OpenItemBox()
 	{
-		Tap(GameObject.Find("ItemBoxButton"));
+		Tap("ItemBoxButton");
 		return ItemUIManager.singleTon;
 	}
 
@@ -29,7 +29,7 @@ public class ShopTests : GameTest
 		Assert.True(box.purchaseButton.activeSelf);
 		Assert.True(RunUntil(() => server.LastRequest("storage/bought_info/") != null && item.todayCanbuy > 0));
 
-		Tap(GameObject.Find("BuyButton"));
+		Tap("BuyButton");
 		Assert.True(RunUntil(() => Popup<PopupBuyItem>() != null), "buy window: " + Scenes.PopupText());
 		TapPopupButton("+");
 		TapPopupButton("+");
@@ -53,13 +53,13 @@ public class ShopTests : GameTest
 		IapManager store = IapManager.singleTon;
 		Assert.True(RunUntil(() => NewPackage.singleTon.btnLabel.text.StartsWith("30 ")), "package: " + Scenes.PopupText());
 
-		Tap(GameObject.Find("TopUpButton"));
+		Tap("TopUpButton");
 		Assert.True(RunUntil(() => store.myRoot.activeSelf), "store: " + Scenes.PopupText());
 		IapButton[] buttons = store.iapRoot.GetComponentsInChildren<IapButton>().Where(b => b.gameObject.activeSelf).ToArray();
 		Assert.Equal(new[] { "GEM_60", "GEM_300", "MONTHCARD" }, buttons.Select(b => b.myItem.myKey));
 		Assert.Equal("x60", buttons[0].gemAmountLabel.text);
 
-		Tap(GameObject.Find("IapTable/" + buttons[0].name));
+		Tap("IapTable/" + buttons[0].name);
 		Assert.True(RunUntil(() => UCGameSDKStandIn.payRequests.Count == 1), "order: " + Scenes.PopupText());
 		GameServer.Order order = server.Orders.Single(o => o.Uid == PlayerData.singleTon.playerId);
 		Assert.Equal("GEM_60", order.GoodsId);
@@ -82,7 +82,7 @@ public class ShopTests : GameTest
 		ItemUIManager box = OpenItemBox();
 		Assert.True(RunUntil(() => server.LastRequest("storage/bought_info/") != null));
 		Engine.Step();
-		Tap(GameObject.Find("BuyButton"));
+		Tap("BuyButton");
 		Assert.True(RunUntil(() => server.LastRequest("storage/can_buy/") != null && PopupManager.IsDisplaying() && PopupManager.singleTon.curCall.kind != "Asshole"), "ask: " + Scenes.PopupText());
 		return box;
 	}

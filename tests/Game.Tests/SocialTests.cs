@@ -40,14 +40,14 @@ public class SocialTests : GameTest
 	// Opens the chat window from the lobby.
 	static ChatManager OpenChat()
 	{
-		Tap(GameObject.Find("ChatButton"));
+		Tap("ChatButton");
 		return ChatManager.singleTon;
 	}
 
 	static void Send(string text)
 	{
 		ChatManager.singleTon.myInput.text = text;
-		Tap(GameObject.Find("SendButton"));
+		Tap("SendButton");
 	}
 
 	[Fact]
@@ -75,7 +75,7 @@ public class SocialTests : GameTest
 		Assert.True(RunUntil(() => chat.myLabel.text.Contains("ChatA:[-]hi all")));
 
 		// A private line to Bob reaches Bob only.
-		Tap(GameObject.Find("PrivateTab"));
+		Tap("PrivateTab");
 		chat.nickNameInput.text = "ChatB";
 		Send("psst");
 		Assert.True(RunUntil(() => bob.Pump(() => bob.extensionMessages.Contains("{n}priMsg{n}ChatA{n}ChatB{n}psst"))));
@@ -105,7 +105,7 @@ public class SocialTests : GameTest
 		amy.FriendApplies.Add(cid.Uid);
 		cid.Tanks["0"] = new System.Collections.Generic.Dictionary<string, string> { ["c"] = cid.AddPart("TANK-T01").Id };
 
-		Tap(GameObject.Find("FriendsButton"));
+		Tap("FriendsButton");
 		InviterDisplayer inviters = GameObject.Find("Inviters").GetComponent<InviterDisplayer>();
 		IdDisplayer id = GameObject.Find("IdDisplayer").GetComponent<IdDisplayer>();
 		FriendUIManager screen = FriendUIManager.singleTon;
@@ -119,7 +119,7 @@ public class SocialTests : GameTest
 		Assert.Equal(LocLang.GetLocString("FriendsManager_myID") + amy.Uid.ToUpper(), id.myTextMesh.text);
 
 		// The row's remove button: the server drops the friendship both ways and the row goes.
-		Tap(GameObject.Find("FriendRoot/" + bobRow.name + "/RemoveButton"));
+		Tap("FriendRoot/" + bobRow.name + "/RemoveButton");
 		Assert.True(RunUntil(() => screen.friendRoot.childCount == 0));
 		Assert.Equal(bob.Uid, server.LastRequest("friend/remove/").Form["fid"]);
 		Assert.DoesNotContain(bob.Uid, amy.Friends);
@@ -144,7 +144,7 @@ public class SocialTests : GameTest
 		Assert.Equal(cid.Uid, server.LastRequest("friend/invite/").Form["fid"]);
 		Assert.Contains(cid.Uid, amy.Friends);
 		Assert.Contains(amy.Uid, cid.Friends);
-		Tap(GameObject.Find("ArmyClose"));
+		Tap("ArmyClose");
 		Assert.True(RunUntil(() => !units.container.activeSelf && ui.staticUiGroup.activeSelf));
 		Assert.True(ui.uiDisplaying);
 	}
@@ -163,7 +163,7 @@ public class SocialTests : GameTest
 		Assert.Empty(SFSLobbyBinding.GetPublicMessages("TheLobby", 50));
 		TapPopupButton("OK");
 
-		Tap(GameObject.Find("PrivateTab"));
+		Tap("PrivateTab");
 		chat.nickNameInput.text = "Nobody";
 		Send("anyone?");
 		Assert.True(RunUntil(() => chat.myLabel.text.Contains("[888888]" + LocLang.GetLocString("Dou_Addon_Dou_NotOnLine") + "[-]")));

@@ -14,7 +14,7 @@ public class TutorialTests : GameTest
 
 	static void TapTalk()
 	{
-		Tap(GameObject.Find("TalkPanel"));
+		Tap("TalkPanel");
 	}
 
 	[Fact]
@@ -22,16 +22,16 @@ public class TutorialTests : GameTest
 	{
 		BootToStart();
 		LocLang.singleTon.ImportDic(Texts, true);
-		Tap(GameObject.Find("GameStartButton"));
+		Tap("GameStartButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "CutScene" && !ApplicationLoader.loading));
 		CutSceneManager cut = GameObject.Find("CutSceneManager").GetComponent<CutSceneManager>();
 		for (int i = 1; i < Scenes.CutSceneCount; i++) {
-			Tap(GameObject.Find("TapCollider"));
+			Tap("TapCollider");
 			Assert.True(RunUntil(() => cut.curScene == i && !ApplicationLoader.loading, 2f));
 			Assert.True(cut.cutScenes[i].activeSelf);
 			Assert.False(cut.cutScenes[i - 1].activeSelf);
 		}
-		Tap(GameObject.Find("TapCollider"));
+		Tap("TapCollider");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading, 5f));
 		Assert.Equal(99, GlobalOption.gameMode);
 
@@ -60,11 +60,11 @@ public class TutorialTests : GameTest
 
 		Assert.True(RunUntil(() => game.turtReporters[2].activeSelf, 300f), "the tutorial battle did not end");
 		Assert.True(GameManager.battleFinish);
-		Tap(GameObject.Find("ContinueButton"));
+		Tap("ContinueButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "PlayerCreat" && !ApplicationLoader.loading, 5f));
-		Tap(GameObject.Find("FactionBackButton"));
+		Tap("FactionBackButton");
 		Assert.True(RunUntil(() => GameObject.Find("SelectFaction2") != null, 1f));
-		Tap(GameObject.Find("SelectFaction2"));
+		Tap("SelectFaction2");
 		Assert.True(RunUntil(() => GameObject.Find("StartGameButton") != null, 1f));
 		Scenes.CreatePlayer("Tutor");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));

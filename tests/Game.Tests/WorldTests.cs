@@ -19,7 +19,7 @@ public class WorldTests : GameTest
 		bob.EscortStart = System.DateTime.Now;
 		LoginToMenu("Dart");
 		PlayerPrefs.DeleteAll();
-		Tap(GameObject.Find("DartDeliveryButton"));
+		Tap("DartDeliveryButton");
 		DartDeliveryManager dart = DartDeliveryManager.singleTon;
 		Assert.True(RunUntil(() => dart.surplusAssaultTimes.text == "3/3"));
 		Assert.Equal("銭 2000", dart.transportReward.text);
@@ -29,7 +29,7 @@ public class WorldTests : GameTest
 
 		// The go button starts a convoy; with no robbers it runs to the end and the award is paid.
 		int money = ServerPlayer().Money;
-		Tap(GameObject.Find("GoButton"));
+		Tap("GoButton");
 		Assert.True(RunUntil(() => dart.transportGroups[1].activeSelf));
 		Assert.Equal(1, ServerPlayer().EscortTimes);
 		Assert.EndsWith(" 2", dart.surplusTransportTimes.text);
@@ -43,7 +43,7 @@ public class WorldTests : GameTest
 		Assert.True(RunUntil(() => Scenes.PopupText() == null && dart.transportGroups[0].activeSelf));
 
 		// The rob tab lets cars drive by; pressing Bob's car shows him as the target.
-		Tap(GameObject.Find("RobTab"));
+		Tap("RobTab");
 		Assert.True(dart.assaultGroups[0].activeSelf);
 		CarBtnPrefab bobCar = null;
 		Assert.True(RunUntil(() => (bobCar = System.Array.Find(dart.carRoot.GetComponentsInChildren<CarBtnPrefab>(), c => !CarBtnPrefab.surplusCars.Contains(c))) != null, 30));
@@ -63,7 +63,7 @@ public class WorldTests : GameTest
 		p.TaxClock = System.DateTime.Now.AddHours(-2);
 		p.Level = 12;
 		PlayerData.singleTon.playerLevel = 12;
-		Tap(GameObject.Find("TaxButton"));
+		Tap("TaxButton");
 		TaxManager tax = GameObject.Find("TaxManager").GetComponent<TaxManager>();
 		Assert.True(RunUntil(() => tax.taxGroup.activeSelf));
 		Assert.Equal("200", tax.taxCurLabel1.text);
@@ -75,14 +75,14 @@ public class WorldTests : GameTest
 
 		// Collect: the server pays the due tax and the panel turns to its empty view.
 		int money = p.Money;
-		Tap(GameObject.Find("CollectButton"));
+		Tap("CollectButton");
 		Assert.True(RunUntil(() => tax.cantNormalGroup.activeSelf));
 		Assert.Equal(money + 200, p.Money);
 		Assert.Equal(p.Money, PlayerData.singleTon.playerMoney);
 
 		// Forced levy: costs the configured gems, pays a quarter of the cap and uses one of three.
 		int gem = p.Gem;
-		Tap(GameObject.Find("LevyButton"));
+		Tap("LevyButton");
 		Assert.True(RunUntil(() => tax.watTaxMTime == 2));
 		Assert.Equal(20, TaxManager.forceTaxPrice);
 		Assert.Equal(gem - 20, p.Gem);
@@ -99,7 +99,7 @@ public class WorldTests : GameTest
 		GameServer.Player sam = OtherPlayer("Sam"), fay = OtherPlayer("Fay"), oz = OtherPlayer("Oz");
 		p.Slaves["0"] = sam.Uid;
 		sam.Owner = p.Uid;
-		Tap(GameObject.Find("LabourButton"));
+		Tap("LabourButton");
 		GrabSlaveManager labour = GrabSlaveManager.singleTon;
 		Assert.True(RunUntil(() => labour.factoryLabels[0].text == "Sam"));
 		Assert.True(labour.operateButtons[0].activeSelf);
@@ -108,13 +108,13 @@ public class WorldTests : GameTest
 
 		// Blackmail the slave of factory 0: 100 money a slave level.
 		int money = p.Money;
-		Tap(GameObject.Find("Operate0/Blackmail"));
+		Tap("Operate0/Blackmail");
 		Assert.True(RunUntil(() => p.Money == money + 300));
 		Assert.True(RunUntil(() => PlayerData.singleTon.playerMoney == money + 300));
 		Assert.Equal("0", server.LastRequest("occupy/blackmail/").Form["index"]);
 
 		// The grab button of an empty factory lists the players to capture, not the own slave.
-		Tap(GameObject.Find("Grab1"));
+		Tap("Grab1");
 		Assert.Equal(1, GrabSlaveManager.clickedGrabFactoryIndex);
 		Transform targets = selectMessage.mySelectMessage.PvpRoot;
 		Assert.True(RunUntil(() => targets.childCount > 0 && System.Array.Exists(targets.GetComponentsInChildren<friendListDisplayer>(), r => r.nameLabel.text == "Fay")));
@@ -125,7 +125,7 @@ public class WorldTests : GameTest
 		p.Owner = oz.Uid;
 		p.Friends.Add(fay.Uid);
 		fay.Friends.Add(p.Uid);
-		Tap(GameObject.Find("HelpTab"));
+		Tap("HelpTab");
 		Assert.True(RunUntil(() => labour.listRoot.childCount == 1));
 		SlaveDisplayer fayRow = labour.listRoot.GetChild(0).GetComponent<SlaveDisplayer>();
 		Assert.Equal("Fay", fayRow.nameLabel.text);
@@ -154,7 +154,7 @@ public class WorldTests : GameTest
 	// The guild hall scene, from its lobby button.
 	static daTing EnterGuildHall()
 	{
-		Tap(GameObject.Find("GuildHallButton"));
+		Tap("GuildHallButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "DaTing" && !ApplicationLoader.loading && daTing.dating));
 		return daTing.dating;
 	}
@@ -173,7 +173,7 @@ public class WorldTests : GameTest
 
 		// Alms of the first kind: the configured money goes, contribution and guild exp come.
 		int money = p.Money;
-		Tap(GameObject.Find("BuildButton0"));
+		Tap("BuildButton0");
 		Assert.True(RunUntil(() => union.playerUnionAlmsID == 1));
 		Assert.Equal(money - 1000, p.Money);
 		Assert.Equal(p.Money, PlayerData.singleTon.playerMoney);
@@ -184,13 +184,13 @@ public class WorldTests : GameTest
 		Assert.True(union.playerUnionAlmsCD > 3600);
 
 		// The supply tab: the reward of guild level 1; claiming spends the contribution.
-		Tap(GameObject.Find("SupplyTab"));
+		Tap("SupplyTab");
 		Assert.True(hall.buJi.activeSelf);
 		Assert.Equal("10", hall.bj_label2.text);
 		Assert.Equal("5", hall.bj_label2_1.text);
 		Assert.True(hall.bj_buttonLingt.activeSelf);
 		int badge = p.Badge;
-		Tap(GameObject.Find("SupplyButton"));
+		Tap("SupplyButton");
 		Assert.True(RunUntil(() => hall.bj_buttonHui.activeSelf));
 		Assert.False(hall.bj_buttonLingt.activeSelf);
 		Assert.Equal(badge + 10, p.Badge);
@@ -204,7 +204,7 @@ public class WorldTests : GameTest
 	{
 		LoginToMenu("Poor");
 		int requests = server.RequestLog.Count;
-		Tap(GameObject.Find("TaxButton"));
+		Tap("TaxButton");
 		Engine.Run(10);
 		Assert.NotNull(Scenes.PopupText());
 		TapPopupButton("OK");
@@ -214,7 +214,7 @@ public class WorldTests : GameTest
 		daTing hall = EnterGuildHall();
 		int gem = ServerPlayer().Gem;
 		Assert.True(gem < 200);
-		Tap(GameObject.Find("BuildButton2"));
+		Tap("BuildButton2");
 		Engine.Run(10);
 		Assert.NotNull(Scenes.PopupText());
 		Assert.DoesNotContain(server.RequestLog.GetRange(requests, server.RequestLog.Count - requests), r => r.Path == "tollgate/get_tax/" || r.Path == "guild/alms/");
@@ -227,7 +227,7 @@ public class WorldTests : GameTest
 	{
 		LoginToMenu();
 		JoinGuild().playerUnionName = "Iron Wolves";
-		Tap(GameObject.Find("CityHallButton"));
+		Tap("CityHallButton");
 		initialCityMes hall = GameObject.Find("CityHall").GetComponent<initialCityMes>();
 		Assert.True(RunUntil(() => hall.cityLabel[2].text != ""), "city hall: " + Scenes.PopupText());
 		Assert.Equal(LocLang.GetLocString("CityName_c1"), hall.cityLabel[0].text);
@@ -238,12 +238,12 @@ public class WorldTests : GameTest
 		GameServer.Player top = OtherPlayer("Warlord");
 		top.Level = 999;
 		contralMap.style = 2; // the war view, as the city hall's war entry (not in this code) sets it
-		Tap(GameObject.Find("CityMapButton"));
+		Tap("CityMapButton");
 		Engine.Step();
 		contralMap map = contralMap.contralmap;
 		Assert.True(map.cityWarWindow.activeSelf);
 		Assert.False(map.cityMesWindow.activeSelf);
-		Tap(GameObject.Find("c1"));
+		Tap("c1");
 		Assert.True(RunUntil(() => map.cityLevel.text == "LV1" && map.usersLab[0].text == "Warlord"), "city: " + Scenes.PopupText());
 		Assert.Equal("c1", server.LastRequest("city/refresh/").Form["cid"]);
 		Assert.Equal(LocLang.GetLocString("yao_chengShiWeiZhanLing"), map.gongHuiNameLable.text);
@@ -253,14 +253,14 @@ public class WorldTests : GameTest
 		Assert.True(map.sttack.activeSelf);
 
 		int refreshes = RequestCount("city/refresh/");
-		Tap(GameObject.Find("RefreshButton"));
+		Tap("RefreshButton");
 		Engine.Run(3);
 		Assert.Equal(refreshes, RequestCount("city/refresh/"));
 		Engine.RunFor(2.5f);
-		Tap(GameObject.Find("RefreshButton"));
+		Tap("RefreshButton");
 		Assert.True(RunUntil(() => RequestCount("city/refresh/") == refreshes + 1));
 
-		Tap(GameObject.Find("StyleTab2"));
+		Tap("StyleTab2");
 		Assert.True(map.styleWindow[2].activeSelf && map.styleTexure[2].activeSelf && !map.styleTexureL[2].activeSelf);
 		Assert.False(map.styleWindow[0].activeSelf || map.styleTexure[0].activeSelf);
 		Assert.True(map.styleTexureL[0].activeSelf);
