@@ -1,9 +1,3 @@
-using System.Collections.Generic;
-using Sfs2X;
-using Sfs2X.Core;
-using Sfs2X.Entities;
-using Sfs2X.Entities.Data;
-using Sfs2X.Requests;
 using UnityEngine;
 using Xunit;
 
