@@ -149,12 +149,12 @@ public static partial class Scenes
 		CloseButton("UseCancel", box.useSupplies.transform, box.useSupplies);
 		Make<ItemSelectedForItemBox>("Selected", t);
 		bool first = true;
-		foreach (string key in new[] { "UPART_1", "UDRV_1", "EPART", "SP1", "SP2", "BP1", "BP2", "VOUCHER_M" }) {
-			ItemDisplayerForItemBox b = Make<ItemDisplayerForItemBox>("Box_" + key, box.firstGroupOfType[0].transform);
-			b.myKey = key;
+		foreach (ConsumeItem item in ItemManager.singleTon.myItems) {
+			ItemDisplayerForItemBox b = Make<ItemDisplayerForItemBox>("Box_" + item.key, box.firstGroupOfType[0].transform);
+			b.myKey = item.key;
 			b.autoReport = first;
 			b.myTexture = Make<UITexture>("Texture", b.transform);
-			b.myLabel = Make<UILabel>(key, b.transform);
+			b.myLabel = Make<UILabel>(item.key, b.transform);
 			first = false;
 		}
 		CloseButton("ItemBoxClose", window.transform, window);
