@@ -1,14 +1,17 @@
 // The host program: starts the engine stand-in, points the game at the server stand-in, loads the
 // game's first scene, taps the start button as NGUI does, prints what the screens show, then takes
-// the player's actions from standard input.
+// the player's actions from standard input. Its argument names the device and its player (default
+// Pilot): each device keeps its own saved settings, and with them its UC sign-in.
 using System;
 using System.IO;
 using UnityEngine;
 
 public static class Program
 {
-	public static int Main()
+	public static int Main(string[] args)
 	{
+		string device = args.Length > 0 ? args[0] : "Pilot";
+		Environment.SetEnvironmentVariable("UNITY_PREFS_FILE", Path.Combine(Path.GetTempPath(), "game-device-" + device + ".txt"));
 		Scenes.Setup(Environment.GetEnvironmentVariable("GAME_SERVER"));
 		Application.LoadLevel("Opening");
 		Engine.RunUntil(() => Application.loadedLevelName == "Start" && ServerSelectManager.singleTon
@@ -29,7 +32,7 @@ public static class Program
 		if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
 		if (Application.loadedLevelName == "CutScene") {
 			// A new player: the cut scenes, the tutorial battle, the creation screen, by taps.
-			if (!Scenes.PlayNewPlayer("Pilot", Console.Out)) Console.WriteLine("new player: stuck in " + Application.loadedLevelName);
+			if (!Scenes.PlayNewPlayer(device, Console.Out)) Console.WriteLine("new player: stuck in " + Application.loadedLevelName);
 			if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
 		}
 		PlayerData player = PlayerData.singleTon;

@@ -1,7 +1,8 @@
 // Stand-in for the UC game SDK (Java class com.mmt.tksj.uc.MainActivity), which the game reaches
 // through AndroidJavaObject in 002_part/src/UCGameSDKBinding.cs. Sign-in and billing are not
 // rebuilt: sign-in answers LoginSucceeded with a session id that the server stand-in's
-// platform/uc/login_check/ accepts; a payment stays unpaid unless a test's own call completes it.
+// platform/uc/login_check/ accepts, kept in the device's saved settings as the SDK keeps its
+// signed-in user, so a device signs in to the same account each time; a payment stays unpaid unless a test's own call completes it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,10 +23,17 @@ public static class UCGameSDKStandIn
 		Engine.RegisterJava(JavaClass, Call);
 	}
 
-	// A session id of the sign-in: "uc-" and 32 hex digits.
-	static string NewSessionId()
+	const string SessionKey = "UCGameSDK.session";
+
+	// The device's session id, "uc-" and 32 hex digits: the saved one, else a new one, saved.
+	static string SessionId()
 	{
-		return "uc-" + Guid.NewGuid().ToString("N");
+		string sid = PlayerPrefs.GetString(SessionKey);
+		if (sid.Length > 0) return sid;
+		sid = "uc-" + Guid.NewGuid().ToString("N");
+		PlayerPrefs.SetString(SessionKey, sid);
+		PlayerPrefs.Save();
+		return sid;
 	}
 
 	static object Call(string method, object[] args)
@@ -38,7 +46,7 @@ public static class UCGameSDKStandIn
 			callbackObject = (string)args[0];
 			break;
 		case "Login":
-			Answer("LoginSucceeded", NewSessionId());
+			Answer("LoginSucceeded", SessionId());
 			break;
 		case "Exit":
 			Answer("ExitResult", "0");
