@@ -35,15 +35,31 @@ public static class Program
 			if (!Scenes.PlayNewPlayer(device, Console.Out)) Console.WriteLine("new player: stuck in " + Application.loadedLevelName);
 			if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
 		}
-		PlayerData player = PlayerData.singleTon;
-		Console.WriteLine("player " + player.playerId + " " + player.playerName + ": level " + player.playerLevel
-			+ ", money " + player.playerMoney + ", gems " + player.playerGem + ", energy " + (int)player.playerEnergy + "/" + player.playerEnergyMax);
+		Console.WriteLine(PlayerLine());
 		GameObject name = GameObject.Find("PlayerName");
 		if (name) Console.WriteLine("lobby name label: " + name.GetComponent<PlayerNameDisplayer>().myLabel.text);
 		Engine.RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby"), 10f);
 		Console.WriteLine("chat: " + (SFSLobbyBinding.IsJoinedRoom("TheLobby") ? "joined TheLobby" : "not connected"));
 		if (Application.loadedLevelName != "Menu") return 1;
 		return Play(Console.In);
+	}
+
+	static string PlayerLine()
+	{
+		PlayerData player = PlayerData.singleTon;
+		return "player " + player.playerId + " " + player.playerName + ": level " + player.playerLevel + ", money " + player.playerMoney
+			+ ", gems " + player.playerGem + ", medals " + player.playerBadge + ", energy " + (int)player.playerEnergy + "/" + player.playerEnergyMax;
+	}
+
+	// The shortest name or Parent/Child path by which GameObject.Find finds this very object, or null.
+	static string TapName(GameObject go)
+	{
+		string path = go.name;
+		for (Transform t = go.transform.parent; ; t = t.parent) {
+			if (GameObject.Find(path) == go) return path;
+			if (t == null) return GameObject.Find("/" + path) == go ? "/" + path : null;
+			path = t.name + "/" + path;
+		}
 	}
 
 	// The player's actions, one a line, until the input ends: tap NAME, type NAME TEXT, wait
@@ -92,10 +108,16 @@ public static class Program
 			Engine.RunFor(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
 			break;
 		case "show":
+			Console.WriteLine(PlayerLine());
 			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
 				if (!string.IsNullOrEmpty(label.text)) Console.WriteLine(label.name + ": " + label.text);
 			foreach (TextMesh mesh in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
 				if (!string.IsNullOrEmpty(mesh.text)) Console.WriteLine(mesh.name + ": " + mesh.text);
+			// What a tap reaches: the active objects with an enabled collider.
+			foreach (Collider collider in UnityEngine.Object.FindObjectsOfType(typeof(Collider))) {
+				string name = collider.enabled ? TapName(collider.gameObject) : null;
+				if (name != null) Console.WriteLine("tap " + name);
+			}
 			break;
 		case "load":
 			ApplicationLoader.singleTon.StartCoroutine(ApplicationLoader.singleTon.LoadLevel(arg));

@@ -15,7 +15,7 @@ public static partial class Scenes
 		OpenButton("DailyGiftButton", null, daily.gameObject);
 		MissionUIManager missions = MissionWindow();
 		// The missions button carries the new-mission badge.
-		SimpleOpen missionsButton = Make<SimpleOpen>("MissionsButton");
+		SimpleOpen missionsButton = Button<SimpleOpen>("MissionsButton");
 		missionsButton.target = missions.gameObject;
 		Make<NewMissionWarning>("NewMissionWarning", missionsButton.transform);
 		// A scene loaded with the key DailyTask or DailyAward opens that window.
@@ -30,7 +30,7 @@ public static partial class Scenes
 		NoviceGiftWindow();
 		Make<OpenNoviceGiftWindow>("NoviceGiftButton").gameObject.AddComponent<BoxCollider>();
 		// The gift inbox's button carries the badge that shows while a gift waits.
-		SimpleOpen giftButton = Make<SimpleOpen>("GiftButton");
+		SimpleOpen giftButton = Button<SimpleOpen>("GiftButton");
 		giftButton.target = GiftWindow().gameObject;
 		NewGift badge = Make<NewGift>("NewGift", giftButton.transform);
 		badge.myRenderer = badge.gameObject.AddComponent<MeshRenderer>();

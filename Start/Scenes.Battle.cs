@@ -104,7 +104,10 @@ public static partial class Scenes
 			g.toBattleButton = MessageButton("ToBattleButton", g.transform, g.gameObject, "EndArrangePhase");
 			g.returnButton = MessageButton("ReturnButton", g.transform, BattleResultManager.singleTon.gameObject, "Quit");
 			g.helpButton = Make("HelpButton", g.transform);
-			g.stgButton = Build<MainGameStgButton>("StgButton", s => s.myLabel = Make<UILabel>("Label", s.transform), g.transform).gameObject;
+			g.stgButton = Build<MainGameStgButton>("StgButton", s => {
+				s.myLabel = Make<UILabel>("Label", s.transform);
+				s.gameObject.AddComponent<BoxCollider>();
+			}, g.transform).gameObject;
 			g.skipButton = Off("SkipButton", g.transform);
 			g.skipMask = Off("SkipMask", g.transform);
 			g.animators = new GameObject[] { Off("GoAnim", g.transform), Off("FightAnim", g.transform), Off("HeroAnim", g.transform) };

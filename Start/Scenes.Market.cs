@@ -29,7 +29,7 @@ public static partial class Scenes
 			Transform ui = m.UIStaff[0].transform, anim = m.animationStaff[0].transform;
 			string[] builds = { "BuildMoney1", "BuildMoney9", "BuildGem1", "BuildGem9", "BuildVoucher" };
 			for (int i = 0; i < builds.Length; i++) {
-				BuildEqButton build = Make<BuildEqButton>(builds[i], ui);
+				BuildEqButton build = Button<BuildEqButton>(builds[i], ui);
 				build.myIndex = i;
 				EqupipPriceDisplayer price = Make<EqupipPriceDisplayer>(builds[i] + "Price", build.transform);
 				price.myIndex = i;
@@ -37,11 +37,11 @@ public static partial class Scenes
 				price.myFreeGachaIndex = i == 2 ? 0 : i == 4 ? 1 : -1;
 				if (price.myFreeGachaIndex >= 0) price.myFreeGachaLabel = Make<UILabel>(builds[i] + "NextFree", price.transform);
 			}
-			UIButtonMessage more = Make<UIButtonMessage>("BuyMoreButton", anim);
+			UIButtonMessage more = Button<UIButtonMessage>("BuyMoreButton", anim);
 			more.target = m.gameObject;
 			more.functionName = "BuyAgain";
 			m.buyMoreButton = more.gameObject;
-			UIButtonMessage back = Make<UIButtonMessage>("ReturnButton", anim);
+			UIButtonMessage back = Button<UIButtonMessage>("ReturnButton", anim);
 			back.target = m.gameObject;
 			back.functionName = "ReturnFromAnim";
 			m.returnButton = back.gameObject;
@@ -49,7 +49,7 @@ public static partial class Scenes
 			m.buyItemPanel = Make<UIPanel>("LimitPanel", ui);
 			m.buyItemRootTable = Make<UITable>("LimitTable", m.buyItemPanel.transform);
 			m.buyItemRoot = m.buyItemRootTable.transform;
-			m.buyItemPrefab = Make<LimitTimeBuildEquipButton>("LimitButton", m.transform);
+			m.buyItemPrefab = Button<LimitTimeBuildEquipButton>("LimitButton", m.transform);
 			m.buyItemPrefab.myLabel = Make<UILabel>("Cost", m.buyItemPrefab.transform);
 			m.buyItemPrefab.iconBG = Make<UITexture>("Picture", m.buyItemPrefab.transform);
 			m.buyItemPrefab.gameObject.SetActive(false);
@@ -76,6 +76,7 @@ public static partial class Scenes
 			c.iconAnchor = Make("IconAnchor", c.iconGroup.transform).transform;
 			c.nameLabel = Make<UILabel>("Name", c.transform);
 			c.flash = new GameObject[0];
+			c.gameObject.AddComponent<BoxCollider>();
 		}, parent);
 	}
 
@@ -100,7 +101,7 @@ public static partial class Scenes
 				d.nameLabel = Make<UILabel>("Name", d.transform);
 				d.infoLabel1 = Make<UILabel>("Info1", d.transform);
 				d.infoLabel2 = Make<UILabel>("Info2", d.transform);
-				UIButtonMessage get = Make<UIButtonMessage>("GetButton", d.transform);
+				UIButtonMessage get = Button<UIButtonMessage>("GetButton", d.transform);
 				get.target = d.gameObject;
 				get.functionName = "GoGet";
 			});

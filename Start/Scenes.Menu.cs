@@ -47,7 +47,7 @@ public static partial class Scenes
 	// An option button of the options window: the component and its caption mesh.
 	static T LobbyOption<T>(string name, Transform parent, Action<T, TextMesh> join) where T : Component
 	{
-		T option = Make<T>(name, parent);
+		T option = Button<T>(name, parent);
 		join(option, Make<TextMesh>(name + "Caption", option.transform));
 		return option;
 	}
@@ -79,7 +79,7 @@ public static partial class Scenes
 			v.mySpriteNames = new string[PlayerData.singleTon.playerVipExpArray.Length];
 			for (int i = 0; i < v.mySpriteNames.Length; i++) v.mySpriteNames[i] = "vip_name_" + i;
 		}, head);
-		Make<StaticUIRefillButton>("BuyEnergyButton", head);
+		Button<StaticUIRefillButton>("BuyEnergyButton", head);
 		MessageButton("BuyPvpButton", head, Timer.singleTon.gameObject, "TryBuyingPvpCount");
 		Make<MenuBg>("MenuBg");
 		Make<NewsDisplayer>("NewsDisplayer");
@@ -111,7 +111,7 @@ public static partial class Scenes
 		LobbyOption<AccountOption>("AccountOption", w, (o, m) => o.myMesh = m);
 		LobbyOption<ChangePsdButton>("ChangePsdButton", w, (o, m) => o.myMesh = m);
 		LobbyOption<BindEmailButton>("BindEmailButton", w, (o, m) => o.myMesh = m);
-		Make<LogoutButton>("LogoutButton", w);
+		Button<LogoutButton>("LogoutButton", w);
 		CloseButton("OptionsClose", w, w.gameObject);
 		// The close caption follows the language.
 		UILabel caption = Make<UILabel>("CloseCaption", w.Find("OptionsClose"));
@@ -150,7 +150,7 @@ public static partial class Scenes
 		Make<ItemSelectedForItemBox>("Selected", t);
 		bool first = true;
 		foreach (ConsumeItem item in ItemManager.singleTon.myItems) {
-			ItemDisplayerForItemBox b = Make<ItemDisplayerForItemBox>("Box_" + item.key, box.firstGroupOfType[0].transform);
+			ItemDisplayerForItemBox b = Button<ItemDisplayerForItemBox>("Box_" + item.key, box.firstGroupOfType[0].transform);
 			b.myKey = item.key;
 			b.autoReport = first;
 			b.myTexture = Make<UITexture>("Texture", b.transform);
@@ -164,7 +164,7 @@ public static partial class Scenes
 	// offer and the package; the store keeps itself through scenes.
 	static void LobbyTopUp(Transform buttons)
 	{
-		Make<IapOpenButton>("TopUpButton", buttons);
+		Button<IapOpenButton>("TopUpButton", buttons);
 		Build<ShouChongLibao>("ShouChongLibao", g => {
 			g.myTF = Off("FirstChargeWindow", g.transform);
 			g.titleLabel = Make<UILabel>("FirstChargeTitle", g.myTF.transform);
@@ -174,7 +174,7 @@ public static partial class Scenes
 			MessageButton("FirstChargeTopUp", g.myTF.transform, g.gameObject, "ShouChong");
 			MessageButton("FirstChargeClose", g.myTF.transform, g.gameObject, "CloseShouChongLibao");
 		});
-		Make<OpenPacks>("FirstChargeButton", buttons);
+		Button<OpenPacks>("FirstChargeButton", buttons);
 		Build<NewPackage>("NewPackage", g => {
 			g.num = 1;
 			g.myKey = "GEM_300";
@@ -193,6 +193,7 @@ public static partial class Scenes
 			m.iapRoot = m.iapRootTable.transform;
 			m.iapPrefab = Prefab<IapButton>("IapButton", m.iapRoot, b => {
 				b.myTF = b.transform;
+				b.gameObject.AddComponent<BoxCollider>();
 				b.monthCardGroup = Make("MonthCard", b.transform);
 				b.nomalIapGroup = Make("Normal", b.transform);
 				b.gemAmountLabel = Make<UILabel>("Amount", b.transform);
@@ -220,7 +221,7 @@ public static partial class Scenes
 	// The chat window, kept through scenes and hidden by its own Awake until a chat button opens it.
 	static void LobbyChat(Transform buttons)
 	{
-		Make<ChatButton>("ChatButton", buttons).chatType = 0;
+		Button<ChatButton>("ChatButton", buttons).chatType = 0;
 		Build<ChatManager>("ChatManager", c => {
 			c.myRoot = Make("ChatRoot");
 			c.myCamera = Make<Camera>("ChatCamera", c.myRoot.transform);
@@ -230,9 +231,9 @@ public static partial class Scenes
 			c.nickNameObj = Make("NickName", c.myRoot.transform);
 			c.nickNameInput = Make<UIInput>("NickNameInput", c.nickNameObj.transform);
 			c.dirtyWordTextAsset = new TextAsset("badword,worse");
-			Make<ChatButton>("WorldTab", c.myRoot.transform).chatType = 0;
-			Make<ChatButton>("GuildTab", c.myRoot.transform).chatType = 1;
-			Make<ChatButton>("PrivateTab", c.myRoot.transform).chatType = 2;
+			Button<ChatButton>("WorldTab", c.myRoot.transform).chatType = 0;
+			Button<ChatButton>("GuildTab", c.myRoot.transform).chatType = 1;
+			Button<ChatButton>("PrivateTab", c.myRoot.transform).chatType = 2;
 			MessageButton("SendButton", c.myRoot.transform, c.gameObject, "Send");
 			MessageButton("ChatClose", c.myRoot.transform, c.gameObject, "CloseChat");
 		});
@@ -282,7 +283,7 @@ public static partial class Scenes
 			d.unitPos = new Transform[0];
 			d.unitPowerBar = new BattlePowerMetor[0];
 			d.unitPoses = new FriendUnitPos[0];
-			Make<FriendUnitsDisplayerClose>("ArmyClose", d.container.transform);
+			Button<FriendUnitsDisplayerClose>("ArmyClose", d.container.transform);
 		});
 	}
 }

@@ -58,6 +58,14 @@ public static partial class Scenes
 		return Make(name, parent).AddComponent<T>();
 	}
 
+	// A scene object that takes taps: NGUI reaches only an object with a collider.
+	public static T Button<T>(string name, Transform parent = null) where T : Component
+	{
+		T button = Make<T>(name, parent);
+		button.gameObject.AddComponent<BoxCollider>();
+		return button;
+	}
+
 	// A scene object whose fields the scene sets before its Awake runs: built inactive, filled,
 	// then activated, as a loaded scene does.
 	public static T Build<T>(string name, Action<T> fill, Transform parent = null) where T : Component
@@ -138,20 +146,20 @@ public static partial class Scenes
 	// A button that shows window (SimpleOpen); gives the window back.
 	public static GameObject OpenButton(string name, Transform parent, GameObject window)
 	{
-		Make<SimpleOpen>(name, parent).target = window;
+		Button<SimpleOpen>(name, parent).target = window;
 		return window;
 	}
 
 	// A window's button that hides window (SimpleClose).
 	public static void CloseButton(string name, Transform parent, GameObject window)
 	{
-		Make<SimpleClose>(name, parent).target = window;
+		Button<SimpleClose>(name, parent).target = window;
 	}
 
 	// A button that loads a scene (NGUITapAndGoToAnotherScene), with the key code the scene reads.
 	public static NGUITapAndGoToAnotherScene GoToButton(string name, string scene, string keyCode = "", Transform parent = null)
 	{
-		NGUITapAndGoToAnotherScene button = Make<NGUITapAndGoToAnotherScene>(name, parent);
+		NGUITapAndGoToAnotherScene button = Button<NGUITapAndGoToAnotherScene>(name, parent);
 		button.sceneName = scene;
 		button.keyCode = keyCode;
 		return button;
@@ -255,13 +263,16 @@ public static partial class Scenes
 		servers.serverSelectLabel1 = Make<UILabel>("ListLabel", servers.serverSelectGroup.transform);
 		servers.serverSelectLabel0.gameObject.SetActive(false);
 		servers.serverSelectLabel1.gameObject.SetActive(false);
-		ServerSelectButton prefab = Make<ServerSelectButton>("ServerSelectButton", servers.transform);
+		ServerSelectButton prefab = Button<ServerSelectButton>("ServerSelectButton", servers.transform);
 		prefab.myLabel = Make<UILabel>("Label", prefab.transform);
 		prefab.gameObject.SetActive(false);
 		servers.serverSelectButtonPrefab = prefab;
 		servers.serverSelectGroup.SetActive(false);
-		Build<ServerButton>("ServerButton", b => b.myLabel = Make<UILabel>("Label", b.transform));
-		Make<GameStartButton>("GameStartButton");
+		Build<ServerButton>("ServerButton", b => {
+			b.myLabel = Make<UILabel>("Label", b.transform);
+			b.gameObject.AddComponent<BoxCollider>();
+		});
+		Button<GameStartButton>("GameStartButton");
 	}
 
 	static void PlayerCreat()
@@ -281,7 +292,7 @@ public static partial class Scenes
 			m.nameInput = Make<UIInput>("NameInput", m.detailGroup.transform);
 			m.inviterInput = Make<UIInput>("InviterInput", m.detailGroup.transform);
 			m.nameTextMesh = Make<UILabel>("NameLabel", m.detailGroup.transform);
-			for (int i = 0; i < 3; i++) Make<FactionSelecter>("SelectFaction" + i, m.factionSelectGroup.transform).myIndex = i;
+			for (int i = 0; i < 3; i++) Button<FactionSelecter>("SelectFaction" + i, m.factionSelectGroup.transform).myIndex = i;
 			MessageButton("FactionBackButton", m.detailGroup.transform, m.gameObject, "BackToFactionSelect");
 			MessageButton("RandomNameButton", m.detailGroup.transform, m.gameObject, "PickArandomName");
 			MessageButton("StartGameButton", m.detailGroup.transform, m.gameObject, "StartGame");
