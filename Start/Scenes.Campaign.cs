@@ -164,11 +164,23 @@ public static partial class Scenes
 		GoToButton("BackButton", "Menu");
 	}
 
-	// The arena: an opponent's row of the ranking with its challenge button.
+	// The arena: the ranking's table, the row prefab of an opponent with its challenge button, and
+	// the player's own row.
 	static void Pvp()
 	{
-		Make<PvpManager>("PvpManager");
-		Build<PvpDisplayer>("PvpDisplayer", d => {
+		Build<PvpManager>("PvpManager", m => {
+			m.pvpDisplayRootTable = Make<UITable>("PvpTable", m.transform);
+			m.pvpDisplayRoot = m.pvpDisplayRootTable.transform;
+			m.pvpDisplayPrefab = PvpRow("PvpDisplayer", m.transform);
+			MessageButton("ChallengeButton", m.pvpDisplayPrefab.transform, m.pvpDisplayPrefab.gameObject, "OnClickBut1");
+			m.selfDisplayPrefab = PvpRow("PvpSelfDisplayer", m.transform);
+		});
+		GoToButton("BackButton", "Menu");
+	}
+
+	static PvpDisplayer PvpRow(string name, Transform parent)
+	{
+		return Prefab<PvpDisplayer>(name, parent, d => {
 			Transform t = d.transform;
 			d.avatarSprite = Make<UISprite>("Avatar", t);
 			d.nameLabel = Make<UILabel>("Name", t);
@@ -177,13 +189,11 @@ public static partial class Scenes
 			d.infoLabel3 = Make<UILabel>("Info3", t);
 			d.costLabel = Make<UILabel>("Cost", t);
 			d.rankLabel = Make<UILabel>("Rank", t);
-			MessageButton("ChallengeButton", t, d.gameObject, "OnClickBut1");
 		});
-		GoToButton("BackButton", "Menu");
 	}
 
 	// The window of the arena's random award, opened by the award window's close after a won
-	// arena battle (a prefab of the AwardDisplayer).
+	// arena battle (a prefab of the AwardDisplayer); a tap on a box opens it.
 	static RandomAwardWindow RandomAwardPrefab(Transform parent)
 	{
 		return Prefab<RandomAwardWindow>("RandomAwardWindow", parent, w => {
@@ -197,7 +207,9 @@ public static partial class Scenes
 			w.boxIcons = new Transform[3];
 			for (int i = 0; i < 3; i++) {
 				w.awardIconAnchors[i] = Make("Anchor" + i, w.previewGroup.transform).transform;
-				w.boxIcons[i] = Make<UITexture>("Box" + i, w.selectGroup.transform).transform;
+				GameObject box = SendButton("Box" + i, w.selectGroup.transform, w.gameObject, "GetRandomAward", i);
+				box.AddComponent<UITexture>();
+				w.boxIcons[i] = box.transform;
 			}
 			w.stupidBoxIcon = Make("BigBox", w.animGroup.transform).transform;
 			w.anim = Make<Animator>("Animator", w.animGroup.transform);

@@ -1,10 +1,12 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
-/// The arena: challenging a ranked player costs battle energy (pvpFuelCost) and waits out the PvP
-/// cooldown, which gems (clearCdCost) can clear.
+/// The arena: the ranking the server sends, one row per opponent and the player's own row;
+/// challenging a ranked player costs battle energy (pvpFuelCost) and waits out the PvP cooldown,
+/// which gems (clearCdCost) can clear.
 /// </summary>
 [System.Serializable]
 public class PvpManager : MonoBehaviour
@@ -16,10 +18,38 @@ public class PvpManager : MonoBehaviour
 	[System.NonSerialized]
 	public static int pvpFuelCost;
 	
+	public Transform pvpDisplayRoot;
+	public UITable pvpDisplayRootTable;
+	public PvpDisplayer pvpDisplayPrefab;
+	public PvpDisplayer selfDisplayPrefab;
+	
 	private FriendData cdTarget;
 	
 	public virtual void Awake (){
 		singleTon = this;
+	}
+	
+	/// <summary>
+	/// The ranking: "list" holds the opponents with their rank, "reward" the daily award by rank
+	/// range, read as the slave list is.
+	/// </summary>
+	public virtual IEnumerator Start (){
+		WWWForm form = new WWWForm();
+		NetDataHash resultHash = new NetDataHash();
+		yield return StartCoroutine(NetDatatransformer.singleTon.SendData("pvp/list/", form, resultHash, true));
+		if(!resultHash.isValid) yield break;
+		List<FriendData> opponents = FriendManager.singleTon.HashToFriendsNew(resultHash.hash);
+		foreach(Transform child in pvpDisplayRoot) Destroy(child.gameObject);
+		foreach(FriendData fd in opponents) AddRow(pvpDisplayPrefab).Inti(fd);
+		AddRow(selfDisplayPrefab).IntiSelf();
+		pvpDisplayRootTable.Reposition();
+	}
+	
+	private PvpDisplayer AddRow (PvpDisplayer prefab){
+		PvpDisplayer row = Instantiate(prefab) as PvpDisplayer;
+		row.transform.parent = pvpDisplayRoot;
+		row.gameObject.SetActive(true);
+		return row;
 	}
 	
 	public virtual IEnumerator TapPvpApply (FriendData fd){

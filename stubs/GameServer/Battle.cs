@@ -157,7 +157,14 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>A PvP battle starts: it takes a try and the battle energy; the win leaves a random award to take.</summary>
+		/// <summary>The arena's ranking: the other players with their rank (elo), and the daily award by rank range.</summary>
+		object PvpList(Request r) {
+			Dictionary<string, object> list = new Dictionary<string, object>();
+			foreach (Player f in Players.Values.Where(x => x != r.Player)) list[f.Uid] = FriendInfo(f, r.Player);
+			return D("rc", "0", "list", list, "reward", GameData.PvpDailyBadge.ToDictionary(kv => kv.Key, kv => (object)L(L("badge", S(kv.Value)))));
+		}
+
+		/// <summary>A PvP battle starts: it takes a try and the battle energy.</summary>
 		object PvpPreprocess(Request r) {
 			Player p = r.Player;
 			if (r.Path == "pvp/preprocess2/") {
@@ -170,12 +177,7 @@ namespace GameServer {
 				if (p.Sp < 5) return Fail("SpNotEnough");
 				p.Sp -= 5;
 			}
-			p.PvpAwards = new List<Dictionary<string, object>> {
-				D("type", "money", "awd", "500"), D("type", "gem", "awd", "5"), D("type", "props", "awd", "UPART_1,1"),
-			};
-			Dictionary<string, object> d = Ok(p);
-			d["pvp_award"] = D("0", p.PvpAwards[0], "1", p.PvpAwards[1], "2", p.PvpAwards[2]);
-			return d;
+			return Ok(p);
 		}
 
 		/// <summary>Takes the next PvP random award (recv_type once) or all left (all), at the pvp_award_spend gem price.</summary>
@@ -197,8 +199,8 @@ namespace GameServer {
 		}
 
 		/// <summary>A PvP result against fid (arena, PvP event, robot event): a win moves score (elo) from the
-		/// loser to the winner and gives PvP exp and medals (badge); the arena then cools down 10 minutes.
-		/// The opponent gets a report.</summary>
+		/// loser to the winner and gives PvP exp and medals (badge); the win leaves a random award to take;
+		/// the arena then cools down 10 minutes. The opponent gets a report.</summary>
 		object PvpPostprocess(Request r) {
 			Player p = r.Player;
 			if (!Players.TryGetValue(r.Field("fid"), out Player f) || f == p) return Fail("UserNotFound");
@@ -219,6 +221,14 @@ namespace GameServer {
 			d["pvp_exp"] = S(p.PvpExp);
 			d["pvp_level"] = S(p.PvpLevel);
 			d["pvp_cd"] = S(Math.Max(0, (int)(p.PvpCdUntil - DateTime.Now).TotalSeconds));
+			d["elo_chg"] = S(win ? elo : -elo);
+			d["badge_chg"] = S(badge);
+			if (win) {
+				p.PvpAwards = new List<Dictionary<string, object>> {
+					D("type", "money", "awd", "500"), D("type", "gem", "awd", "5"), D("type", "props", "awd", "UPART_1,1"),
+				};
+				d["pvp_award"] = D("0", p.PvpAwards[0], "1", p.PvpAwards[1], "2", p.PvpAwards[2]);
+			}
 			return d;
 		}
 

@@ -13,6 +13,8 @@ namespace GameServer {
 		/// <summary>PvP random award prices (pvp_award_spend): all left at once, and the n-th single open (0 = free).</summary>
 		public static readonly int[] PvpAwardOnce = { 0, 10, 20 };
 		public const int PvpAwardAll = 30;
+		/// <summary>The arena's daily medals by rank range ("min-max", both ends in).</summary>
+		public static readonly Dictionary<string, int> PvpDailyBadge = new Dictionary<string, int> { { "1-10", 50 }, { "11-100", 30 }, { "101-100000", 10 } };
 
 		public static int ExpToNext(int level) { return level >= MaxLevel ? 0 : 100 * level; }
 		public static int PartExpToNext(int level) { return 50 * level; }

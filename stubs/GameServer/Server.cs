@@ -221,6 +221,7 @@ namespace GameServer {
 			Add("tollgate/mopup/", true, Mopup);
 			Add("tollgate/mopup/info/", true, MopupInfo);
 			Add("tollgate/buy_mopup/", true, BuyMopup);
+			Add("pvp/list/", true, PvpList);
 			Add("pvp/preprocess2/", true, PvpPreprocess);
 			Add("pvp/actv/pvp_preprocess2/", true, PvpPreprocess);
 			Add("pvp/actv/pvp_robot_preprocess2/", true, PvpPreprocess);
