@@ -155,26 +155,33 @@ public class BattleTests : GameTest
 			&& MainGameManager.singleTon.playerUnits.Count > 0 && MainGameManager.singleTon.enemyUnits.Count > 0;
 	}
 
-	// From the arena a challenge loads the battle against the opponent's units; leaving the arrange phase
-	// starts it on the server (a try and the battle energy), the units fight it out, and the result moves
-	// the score (elo) between the two players as the server computes it: the opponent's two units
-	// beat the player's one, and the score goes from the player to the opponent.
+	// The arena lists the ranking the server sends: the other player's row with his rank and the day's
+	// award for it, and the player's own row. The challenge on his row loads the battle against his unit;
+	// leaving the arrange phase starts it on the server (a try and the battle energy); the player's two
+	// units win, the score (elo) goes from him to the player, with medals, and the random award window
+	// opens on the result window's close: a box opened, then the rest taken at once.
 	[Fact]
-	public void AnArenaChallengeIsFoughtAndItsResultMovesTheScore()
+	public void AnArenaChallengeFromTheRankingIsWonAndItsRandomAwardTaken()
 	{
 		GameServer.Player other = Opponent();
-		other.Tanks["1"] = new Dictionary<string, string> { { "c", other.AddPart("TANK-T01").Id }, { "1", other.AddPart("TANK-G01").Id } };
 		LoginToMenu();
 		GameServer.Player me = ServerPlayer();
-		int myElo = me.Elo, otherElo = other.Elo, tries = me.PvpTries;
+		me.Tanks["1"] = new Dictionary<string, string> { { "c", me.AddPart("TANK-T01").Id }, { "1", me.AddPart("TANK-G01").Id } };
+		LogInAgain();
+		int myElo = me.Elo, otherElo = other.Elo, tries = me.PvpTries, badge = me.Badge;
 		double bp = me.Bp;
 		Tap("ArenaButton");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "Pvp" && !ApplicationLoader.loading));
-		FriendData fd = new FriendData();
-		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name }, { "level", "1" }, { "elo", new UnityScript.Lang.Array { "2", "1000" } } });
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Pvp" && !ApplicationLoader.loading && PvpManager.singleTon.pvpDisplayRoot.childCount > 0));
+		PvpDisplayer[] rows = PvpManager.singleTon.pvpDisplayRoot.GetComponentsInChildren<PvpDisplayer>();
+		Assert.Equal(server.Players.Count, rows.Length);
+		PvpDisplayer row = rows.Single(r => r.myFd != null && r.myFd.userID == other.Uid);
+		int otherRank = 1 + server.Players.Values.Count(p => p.Elo > other.Elo);
+		Assert.Equal(other.Name, row.nameLabel.text);
+		Assert.Equal(LocLang.GetLocString("Pvp_Ranking") + "\n" + otherRank, row.rankLabel.text);
+		Assert.Equal(LocLang.GetLocString("Pvp_DailyRewards") + "勛 " + (otherRank <= 10 ? 50 : otherRank <= 100 ? 30 : 10), row.infoLabel2.text);
+		Assert.Equal(me.Name, rows.Single(r => r.myFd == null).nameLabel.text);
 		requestsBefore = server.RequestLog.Count;
-		GameObject.Find("PvpDisplayer").GetComponent<PvpDisplayer>().Inti(fd);
-		Tap("ChallengeButton");
+		Tap(row.transform.Find("ChallengeButton").gameObject);
 		Assert.True(RunUntil(InBattle), "battle: " + Scenes.PopupText());
 		Assert.Equal(1, GlobalOption.gameMode);
 		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);
@@ -182,12 +189,26 @@ public class BattleTests : GameTest
 		Assert.Contains(server.RequestLog.Skip(requestsBefore), r => r.Path == "pvp/preprocess2/");
 		Assert.Equal(tries - 1, me.PvpTries);
 		Assert.True(me.Bp < bp, "no battle energy taken");
-		Assert.Empty(MainGameManager.singleTon.playerUnits);
-		Assert.NotEmpty(MainGameManager.singleTon.enemyUnits);
-		Assert.Equal("0", result["win"]);
+		Assert.Equal("1", result["win"]);
 		Assert.Equal(other.Uid, result["fid"]);
-		Assert.Equal(myElo - 16, me.Elo);
-		Assert.Equal(otherElo + 16, other.Elo);
+		Assert.Equal(myElo + 16, me.Elo);
+		Assert.Equal(otherElo - 16, other.Elo);
+		Assert.Equal(badge + 10, me.Badge);
+		Assert.True(RunUntil(() => PlayerData.singleTon.playerBadge == me.Badge && GameObject.Find("ConfirmButton") != null));
+		Assert.Equal(1 + server.Players.Values.Count(p => p.Elo > me.Elo), PlayerData.singleTon.playerPvpLader);
+
+		Tap("ConfirmButton");
+		Assert.True(RunUntil(() => GameObject.Find("OpenBoxesButton") != null), Scenes.PopupText());
+		Tap("OpenBoxesButton");
+		Assert.True(RunUntil(() => GameObject.Find("Box1") != null));
+		Tap("Box1");
+		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curRandomAwardWindow.getCount == 1));
+		Assert.Equal("once", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
+		Engine.Step();
+		Tap("TakeAllButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
+		Assert.Equal("all", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
+		Assert.Empty(me.PvpAwards);
 	}
 
 	// The player logs in again: the login reply brings what the server holds for it now.

@@ -190,33 +190,6 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void ArenaShowsAnOpponentAndChallengesIt()
-	{
-		GameServer.Player other = Opponent();
-		LoginToMenu();
-		Open("ArenaButton", "Pvp");
-		// A row of the ranking with the day's award by rank (no game code lists the ranking: the test sets the row).
-		Hashtable row = new Hashtable { { "nickname", other.Name }, { "element", "1" }, { "level", "3" }, { "all_power", "5400" },
-			{ "elo", new UnityScript.Lang.Array { "7", "1200" } } };
-		FriendData fd = new FriendData();
-		fd.ImportFriendDataNew(other.Uid, row);
-		FriendManager.singleTon.newResultReward = new Hashtable { { "1-10", new UnityScript.Lang.Array { new UnityScript.Lang.Array { "badge", "50" } } },
-			{ "11-50", new UnityScript.Lang.Array { new UnityScript.Lang.Array { "badge", "30" } } } };
-		PvpDisplayer displayer = GameObject.Find("PvpDisplayer").GetComponent<PvpDisplayer>();
-		displayer.Inti(fd);
-		Assert.Equal(other.Name, displayer.nameLabel.text);
-		Assert.Equal(LocLang.GetLocString("Pvp_Ranking") + "\n7", displayer.rankLabel.text);
-		Assert.EndsWith("50", displayer.infoLabel2.text);
-		Assert.Equal("00000007", displayer.gameObject.name);
-
-		Tap("ChallengeButton");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
-		Assert.Equal(other.Uid, server.LastRequest("friend/equip/").Form["fid"]);
-		Assert.Equal(1, GlobalOption.gameMode);
-		Assert.Same(fd, GlobalOption.selectedFriend);
-	}
-
-	[Fact]
 	public void BossEventShowsTheBossAndStartsTheFight()
 	{
 		Opponent(); // another player on the server, so the ally list is not empty
