@@ -20,15 +20,17 @@ namespace GameServer {
 
 		/// <summary>Starts a level: it must be open, with battles left today and energy for it (an elite
 		/// level also takes one of the day's elite battles); an ally fid comes back as helper. With boss_id
-		/// (a boss event) the level is one of the config's "boss" levels and costs the boss energy.</summary>
+		/// (a boss event) the level is one of the config's "boss" levels and costs the boss energy; a raid
+		/// level is always open.</summary>
 		object InstancePreprocess(Request r) {
 			Player p = r.Player;
 			string level = r.Field("tollgate_id");
-			bool boss = r.Field("boss_id").Length > 0;
-			if (!(boss ? (Dictionary<string, object>)GameData.Config()["boss"] : Tollgates()).TryGetValue(level, out object t)) return Fail("TollgateNotFound");
-			if (!boss && !LevelOpen(p, level)) return Fail("TollgateLocked");
-			if (!boss && p.Count(p.LevelBattles, level) >= GameData.LevelTimes) return Fail("TimesNotEnough");
-			bool elite = !boss && (string)((Dictionary<string, object>)t)["elite"] == "1";
+			bool boss = r.Field("boss_id").Length > 0, raid = !boss && GameData.RaidLevels.Contains(level);
+			object t = null;
+			if (!raid && !(boss ? (Dictionary<string, object>)GameData.Config()["boss"] : Tollgates()).TryGetValue(level, out t)) return Fail("TollgateNotFound");
+			if (!boss && !raid && !LevelOpen(p, level)) return Fail("TollgateLocked");
+			if (!boss && !raid && p.Count(p.LevelBattles, level) >= GameData.LevelTimes) return Fail("TimesNotEnough");
+			bool elite = !boss && !raid && (string)((Dictionary<string, object>)t)["elite"] == "1";
 			if (elite && p.EliteBattles >= 3 + 3 * p.EliteBought) return Fail("TimesNotEnough");
 			int cost = boss ? GameData.BossSpCost : GameData.TgSpCost;
 			if (p.Sp < cost) return Fail("SpNotEnough");
@@ -63,7 +65,7 @@ namespace GameServer {
 				d = Ok(p);
 			} else {
 				int money = GameData.LevelMoney(level), exp = GameData.LevelExp(level);
-				p.Tollgate[level] = Math.Max(star, p.Count(p.Tollgate, level));
+				if (!GameData.RaidLevels.Contains(level)) p.Tollgate[level] = Math.Max(star, p.Count(p.Tollgate, level));
 				p.Money += money;
 				int levelsUp = p.AddExp(exp);
 				Part drop = p.AddPart("TANK-G01");

@@ -39,6 +39,9 @@ namespace GameServer {
 			{ "2", new[] { "2_1", "2_2", "2_3" } },
 		};
 
+		/// <summary>The raid camp R1 (config "instance"), open at all times: a level a difficulty 1..3, with no daily limit.</summary>
+		public static readonly string[] RaidLevels = { "R1_1", "R1_2", "R1_3" };
+
 		public const int LevelTimes = 10;
 		/// <summary>The sign-in calendar: day n gives 1000 × n money, each seventh day 50 gems instead.</summary>
 		public const int DailyAwardDays = 28;
@@ -110,6 +113,11 @@ namespace GameServer {
 						"enemy", string.Join(",", Enumerable.Repeat("TANK-T01", i + 1)), "lv", S(i + 1), "hp", "1,1.5,2", "atk", "1,1.5,2");
 			}
 
+			Dictionary<string, object> raid = new Dictionary<string, object>();
+			foreach (string l in RaidLevels)
+				raid[l] = Server.D("diff", l.Substring(3), "sp", S(TgSpCost), "money", S(LevelMoney(l)), "exp", S(LevelExp(l)), "drop", "TANK-G01",
+					"land", "1", "length", "1", "anchor", "0", "enemy", string.Join(",", Enumerable.Repeat("TANK-T01", int.Parse(l.Substring(3)))), "lv", l.Substring(3), "hp", "1,1.5,2", "atk", "1,1.5,2");
+
 			Dictionary<string, object> parts = new Dictionary<string, object>(), teqp = new Dictionary<string, object>();
 			foreach (PartType t in PartTypes.Values) {
 				Dictionary<string, object> d = Server.D("id", t.Key, "name", t.Name, "base", t.Base, "rarity", S(t.Rarity), "maxlv", S(t.MaxLevel),
@@ -150,7 +158,7 @@ namespace GameServer {
 				"inviter_code", "1", "ZCSDK", "0", "acc_consume_time", today, "actv_list", "consume", "acc_recharge_time", today);
 
 			return Server.D("base", b, "level", levels, "stage", stage, "tollgate_award", award, "tollgate", tollgate,
-				"instance", new Dictionary<string, object>(),
+				"instance", Server.D("R1", Server.D("levels", raid)),
 				"boss", Server.D("boss_1", Server.D("name", "BossName_1", "boss_lv", "10", "land", "1", "length", "1", "anchor", "0",
 					"enemy", "TANK-T02", "lv", "10", "hp", "1,1,1", "atk", "1,1,1")),
 				"pvp_actv", new Dictionary<string, object>(), "robot_actv", new Dictionary<string, object>(),

@@ -154,39 +154,46 @@ public class LevelTests : GameTest
 		Assert.True(AwardDisplayer.singleTon.curWindow);
 	}
 
-	// A raid camp open at all times with one level (the server's config lists none): the raid screen
-	// lists the camp, a tap lists its level, a tap on the level lists the allies, and an ally asks
-	// the server to open the raid level.
+	// The server's raid camp, open at all times: the raid screen lists the camp, a tap lists its levels,
+	// a tap on a level lists the allies, an ally opens the raid battle, and its result is the server's.
 	[Fact]
-	public void RaidListsACampItsLevelAndStartsItWithAnAlly()
+	public void RaidListsTheCampItsLevelsAndPlaysOneWithAnAlly()
 	{
 		Opponent(); // another player on the server, so the ally list is not empty
 		LoginToMenu();
-		RaidCampainData camp = new RaidCampainData();
-		camp.IntiFromWeb("r1", new Hashtable { { "levels", new Hashtable { { "r1_1", new Hashtable { { "money", "100" }, { "exp", "10" },
-			{ "enemy", "TANK-T02" }, { "sp", "5" }, { "diff", "2" }, { "times", "3" } } } } } });
-		LevelManager.singleTon.myRaidCampains.Add(camp);
+		GameServer.Player p = ServerPlayer();
 		Open("RaidButton", "Event");
 		RaidManager manager = RaidManager.singleTon;
 		Assert.True(RunUntil(() => manager.campDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
 		Engine.Step();
 		RaidCampDisplayer row = manager.campDisplayRoot.GetChild(0).GetComponent<RaidCampDisplayer>();
-		Assert.Equal("0r1", row.name);
+		Assert.Equal("0R1", row.name);
 		Assert.Equal(LocLang.GetLocString("RaidCampDisplayer_Opening"), row.statLabel.text);
 
 		Tap(row.gameObject);
 		Assert.True(manager.levelSelectRoot.activeSelf);
-		RaidLevelDisplayer level = manager.levelDisplayRoot.GetChild(0).GetComponent<RaidLevelDisplayer>();
-		Assert.Equal(LocLang.GetLocString("RaidLevelDisplayer_intermediate"), level.diffLabel.text);
-		Assert.Equal(LocLang.GetLocString("DartDelivery_SurplusNum") + "\n3", level.leftLabel.text);
+		Assert.Equal(3, manager.levelDisplayRoot.childCount);
+		RaidLevelDisplayer level = manager.levelDisplayRoot.Find("98").GetComponent<RaidLevelDisplayer>();
+		Assert.Equal(LocLang.GetLocString("RaidLevelDisplayer_primary"), level.diffLabel.text);
+		Assert.Equal(LocLang.GetLocString("DartDelivery_SurplusNum") + "\n" + LocLang.GetLocString("RaidLevelDisplayer_unlimited"), level.leftLabel.text);
 		Tap(level.gameObject);
 		Assert.True(RunUntil(() => manager.allieDisplayRoot.childCount > 0));
-		Assert.Same(camp.myLevels[0], GlobalOption.selectedLevel);
-		Assert.Equal(1, GlobalOption.selectedLevelDiffcult);
+		Assert.Equal("R1_1", GlobalOption.selectedLevel.levelIndex);
+		Assert.Equal(0, GlobalOption.selectedLevelDiffcult);
 		BattleAllieDisplayer allie = manager.allieDisplayRoot.GetChild(0).GetComponent<BattleAllieDisplayer>();
 		TapIn(allie, "SelectButton");
-		Assert.True(RunUntil(() => server.LastRequest("instance/preprocess/") != null && server.LastRequest("instance/preprocess/").Form["tollgate_id"] == "r1_1"));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
+		Assert.Equal("R1_1", server.LastRequest("instance/preprocess/").Form["tollgate_id"]);
 		Assert.Equal(allie.myFd.userID, server.LastRequest("instance/preprocess/").Form["fid"]);
+		Assert.Equal(2, GlobalOption.gameMode);
+
+		int money = p.Money;
+		Tap("ToBattleButton");
+		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curWindow, 90f), Scenes.PopupText());
+		Assert.Equal(LocLang.GetLocString("Award_BattleSuc"), AwardDisplayer.singleTon.curWindow.titleLabel.text);
+		Assert.Equal("R1_1", server.LastRequest("instance/postprocess/").Form["tollgate_id"]);
+		Assert.Equal(money + 100, p.Money);
+		Assert.Equal(p.Money, PlayerData.singleTon.playerMoney);
 	}
 
 	[Fact]
