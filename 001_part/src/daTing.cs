@@ -102,11 +102,20 @@ public class daTing : MonoBehaviour
 		bu_font = new UILabel[3];
 	}
 
-	public virtual void Start()
+	/// <summary>
+	/// The guild's level, exp and contribution ranking come from the server each time the hall opens.
+	/// </summary>
+	public virtual IEnumerator Start()
 	{
 		dating = this;
 		head_labelBuild.text = LocLang.GetLocString("yao_build");
 		head_labelBuJi.text = LocLang.GetLocString("yao_buJi");
+		NetDataHash resultHash = new NetDataHash();
+		yield return StartCoroutine_Auto(NetDatatransformer.singleTon.SendData("guild/info/", new WWWForm(), resultHash, true));
+		if (!resultHash.isValid) yield break;
+		PlayerUnionData.unionInfo = resultHash.hash;
+		PlayerUnionData.singleTon.playerUnionLevel = int.Parse(resultHash.hash["glv"] as string);
+		PlayerUnionData.singleTon.playerUnionExp = int.Parse(resultHash.hash["gexp"] as string);
 		WindowShow(1);
 	}
 

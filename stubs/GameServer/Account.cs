@@ -79,7 +79,7 @@ namespace GameServer {
 				stageAwards[stage] = string.Join(",", Enumerable.Range(1, 3).Select(i => p.AwardsTaken.Contains("stage:" + stage + ":" + i) ? "1" : "0"));
 			Dictionary<string, object> d = D(
 				"time", DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss"), "uid", p.Uid, "token", p.Token, "playable", "1",
-				"nickname", p.Name, "element", S(p.Element), "job", S(p.Job), "level", S(p.Level), "exp", S(p.Exp),
+				"nickname", p.Name, "gid", GuildId, "gname", GuildName, "element", S(p.Element), "job", S(p.Job), "level", S(p.Level), "exp", S(p.Exp),
 				"upexp", S(GameData.ExpToNext(p.Level)), "pvp_level", S(p.PvpLevel), "pvp_exp", S(p.PvpExp),
 				"sp", S((int)p.Sp), "maxsp", S(p.MaxSp), "bp", S((int)p.Bp), "maxbp", S(p.MaxBp),
 				"money", S(p.Money), "gem", S(p.Gem), "badge", S(p.Badge),

@@ -287,7 +287,7 @@ namespace GameServer {
 			return d;
 		}
 
-		// ---- city map: cities held by guilds; this stand-in has no guilds, so every city is unowned ----
+		// ---- city map: cities held by guilds; the stand-in's one guild holds none, so every city is unowned ----
 
 		static readonly string[] Cities = GameData.Cities.Keys.ToArray();
 

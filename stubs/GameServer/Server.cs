@@ -264,6 +264,7 @@ namespace GameServer {
 			Add("occupy/postprocess/", true, OccupyPostprocess);
 			Add("guild/supply/", true, GuildSupply);
 			Add("guild/alms/", true, GuildAlms);
+			Add("guild/info/", true, GuildInfo);
 			// Missions and activities
 			Add("task/task_list/", true, TaskList);
 			Add("task/award/", true, TaskAward);

@@ -314,10 +314,21 @@ namespace GameServer {
 			return Ok(p);
 		}
 
-		// ---- guild hall: the stand-in's one guild; supply every GameData.SupplyHours for contribution (dkp),
-		// alms every 4 hours (priced as config "alms": 1 money, 2 and 3 gems) ----
+		// ---- guild hall: the stand-in's one guild, holding every player; supply every GameData.SupplyHours for
+		// contribution (dkp), alms every 4 hours (priced as config "alms": 1 money, 2 and 3 gems) ----
 
+		public const string GuildId = "G1", GuildName = "Iron Wolves";
 		int guildExp;
+
+		/// <summary>The guild hall's data (PlayerUnionData.unionInfo): the guild's level and exp, the top three by
+		/// contribution, and the player's contribution and alms and supply cooldowns (seconds, negative once free).</summary>
+		object GuildInfo(Request r) {
+			Player p = r.Player;
+			return D("rc", "0", "glv", S(GuildLevel()), "gexp", S(guildExp), "dkp_rank", DkpRank(), "dkp", S(p.GuildDkp),
+				"alms", S((long)(p.AlmsClock - DateTime.Now).TotalSeconds), "supply", S((long)(p.SupplyClock - DateTime.Now).TotalSeconds));
+		}
+
+		List<object> DkpRank() { return Players.Values.OrderByDescending(x => x.GuildDkp).Take(3).Select(x => (object)D("name", x.Name, "dkp", S(x.GuildDkp))).ToList(); }
 
 		/// <summary>The guild's level: its total exp reaches config level's "guild" (1000 × (level + 1)) to rise.</summary>
 		int GuildLevel() {
@@ -356,7 +367,7 @@ namespace GameServer {
 			d["gexp"] = S(guildExp);
 			d["dkp"] = S(p.GuildDkp);
 			d["dkp_chg"] = S(alms.dkp);
-			d["dkp_rank"] = Players.Values.OrderByDescending(x => x.GuildDkp).Take(3).Select(x => (object)D("name", x.Name, "dkp", S(x.GuildDkp))).ToList();
+			d["dkp_rank"] = DkpRank();
 			return d;
 		}
 	}

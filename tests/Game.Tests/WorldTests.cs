@@ -130,40 +130,28 @@ public class WorldTests : GameTest
 		Assert.Single(fay.History);
 	}
 
-	// What the guild screens (not in this code) would have loaded on joining a guild.
-	static PlayerUnionData JoinGuild()
-	{
-		PlayerUnionData union = PlayerUnionData.singleTon;
-		union.playerUnionId = "G1";
-		union.playerUnionLevel = 1;
-		union.playerUnionExp = 0;
-		union.playerUnionAlmsCD = -1;
-		union.playerUnionSupplyCD = -1;
-		UnityScript.Lang.Array rank = new UnityScript.Lang.Array();
-		rank.Add(new System.Collections.Hashtable { ["name"] = "Gus", ["dkp"] = "50" });
-		PlayerUnionData.unionInfo = new System.Collections.Hashtable { ["dkp_rank"] = rank };
-		return union;
-	}
-
 	// The guild hall scene, from its lobby button.
 	static daTing EnterGuildHall()
 	{
 		Tap("GuildHallButton");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "DaTing" && !ApplicationLoader.loading && daTing.dating));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "DaTing" && !ApplicationLoader.loading && daTing.dating && daTing.dating.bu_paiHangList.text != ""));
 		return daTing.dating;
 	}
 
 	[Fact]
 	public void GuildHallAlmsPaysTheConfiguredPriceAndSupplySpendsContribution()
 	{
+		OtherPlayer("Gus").GuildDkp = 50; // the guild's member first in contribution
 		LoginToMenu("Guildy");
 		GameServer.Player p = ServerPlayer();
-		PlayerUnionData union = JoinGuild();
+		PlayerUnionData union = PlayerUnionData.singleTon;
 		daTing hall = EnterGuildHall();
+		Assert.Equal(GameServer.Server.GuildId, union.playerUnionId);
 		Assert.True(hall.build.activeSelf);
+		Assert.Equal("[ffff00]LV1[-]", hall.bu_topLabel_lv.text);
 		Assert.Equal("銭1000[-]", hall.bu_label1000.text);
 		Assert.Equal("鑚 20[-]", hall.bu_label20.text);
-		Assert.Equal("1.Gus\n", hall.bu_paiHangList.text);
+		Assert.StartsWith("1.Gus\n", hall.bu_paiHangList.text);
 
 		// Alms of the first kind: the configured money goes, contribution and guild exp come.
 		int money = p.Money;
@@ -204,7 +192,6 @@ public class WorldTests : GameTest
 		TapPopupButton("OK");
 		Engine.Run(10);
 
-		JoinGuild();
 		daTing hall = EnterGuildHall();
 		int gem = ServerPlayer().Gem;
 		Assert.True(gem < 200);
@@ -220,7 +207,6 @@ public class WorldTests : GameTest
 	public void CityMapShowsTheCitiesTheirAwardsAndRankingAndSwitchesTabs()
 	{
 		LoginToMenu();
-		JoinGuild().playerUnionName = "Iron Wolves";
 		Tap("CityHallButton");
 		initialCityMes hall = GameObject.Find("CityHall").GetComponent<initialCityMes>();
 		Assert.True(RunUntil(() => hall.cityLabel[2].text != ""), "city hall: " + Scenes.PopupText());
