@@ -178,15 +178,13 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>The inbox gift (one per player): gems and a part, taken once.</summary>
+		/// <summary>The inbox gift (one per player, as user/gift/list/ lists it): the part TANK-M01, taken once.</summary>
 		object ReceiveGift(Request r) {
 			Player p = r.Player;
 			string key = "gift:" + (r.Field("gift_id").Length > 0 ? r.Field("gift_id") : "1");
 			if (!p.AwardsTaken.Add(key)) return Fail("CannotReceived");
-			p.Gem += 50;
 			Part part = p.AddPart("TANK-M01");
 			Dictionary<string, object> d = Ok(p);
-			d["gem_add"] = "50";
 			d["parts"] = D(part.Id, part.ToWeb());
 			return d;
 		}

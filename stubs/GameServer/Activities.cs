@@ -228,7 +228,7 @@ namespace GameServer {
 		/// <summary>The gifts not taken yet (the one inbox gift user/receive/gift/ gives).</summary>
 		object GiftList(Request r) {
 			Dictionary<string, object> gifts = new Dictionary<string, object>();
-			if (!r.Player.AwardsTaken.Contains("gift:1")) gifts["1"] = D("gift", L("gem", "50"), "info", "Gift_Welcome");
+			if (!r.Player.AwardsTaken.Contains("gift:1")) gifts["1"] = D("gift", L("parts", "TANK-M01"), "info", "Gift_Welcome");
 			return D("rc", "0", "gifts", gifts);
 		}
 

@@ -48,17 +48,19 @@ public class ActivityTests : GameTest
 		Assert.True(RunUntil(() => inbox.giftRoot.childCount == 1));
 		GiftDisplayer row = inbox.giftRoot.GetChild(0).GetComponent<GiftDisplayer>();
 		Assert.Equal("1", row.gameObject.name);
-		Assert.Equal("gem", row.myMission.giftType);
+		Assert.Equal("parts", row.myMission.giftType);
+		Assert.Contains("PartName_TANK-M01", row.infoLabel2.text);
 		Assert.True(GiftManager.haveGift);
 		int gemBefore = PlayerData.singleTon.playerGem;
 
 		Tap("GiftRoot/1/GetButton");
 		Assert.True(RunUntil(() => PopupManager.IsDisplaying() && !GiftManager.haveGift));
+		Assert.Contains("PartName_TANK-M01", Scenes.PopupText());
 		Assert.Equal(0, inbox.giftRoot.childCount);
 		Assert.Equal("1", server.LastRequest("user/receive/gift/").Form["gift_id"]);
-		Assert.Equal(gemBefore + 50, PlayerData.singleTon.playerGem);
-		Assert.Equal(ServerPlayer().Gem, PlayerData.singleTon.playerGem);
-		Assert.Contains(ServerPlayer().Parts.Values, p => p.Type == "TANK-M01");
+		Assert.Single(ServerPlayer().Parts.Values, p => p.Type == "TANK-M01");
+		Assert.Equal(gemBefore, ServerPlayer().Gem);
+		Assert.Equal(gemBefore, PlayerData.singleTon.playerGem);
 	}
 
 	static InviterGroup InviterScreen(string code)
