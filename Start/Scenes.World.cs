@@ -59,14 +59,14 @@ public static partial class Scenes
 			m.jieBiaoBtnGray = new[] { Make("RobGray", m.assaultGroups[0].transform) };
 			string[] tabs = { "EscortTab", "RobTab" };
 			for (int i = 0; i < tabs.Length; i++) {
-				DartDeliveryItemPage tab = Make<DartDeliveryItemPage>(tabs[i], t);
+				DartDeliveryItemPage tab = Button<DartDeliveryItemPage>(tabs[i], t);
 				tab.myIndex = i;
 				tab.myBg = Make<UISprite>("Bg", tab.transform);
 				tab.myLabel = Make<UILabel>("Label", tab.transform);
 			}
 			CloseButton("CloseDartDelivery", t, m.gameObject);
 			m.carRoot = Make("CarRoot", t).transform;
-			CarBtnPrefab car = Make<CarBtnPrefab>("CarButton", t);
+			CarBtnPrefab car = Button<CarBtnPrefab>("CarButton", t);
 			car.carPic = Make("Pic", car.transform).transform;
 			car.carPics = m.carPics;
 			car.zhunXing = Make("Aim", car.transform);
@@ -100,7 +100,7 @@ public static partial class Scenes
 			m.warTaxButton = MessageButton("LevyButton", m.canWarGroup.transform, m.gameObject, "GetWarTax");
 			m.taxAnim = Make("TaxAnim", t);
 			MessageButton("CloseTax", m.taxGroup.transform, m.gameObject, "Close");
-			Make<OpenTax>("OpenTaxButton", t);
+			Button<OpenTax>("OpenTaxButton", t);
 			CloseButton("BackFromTax", t, m.gameObject);
 		});
 	}
@@ -153,7 +153,7 @@ public static partial class Scenes
 			m.styleTexureL = Many("TabOff", 3, t);
 			m.styleTexure = Many("TabOn", 3, t);
 			m.styleWindow = Many("StyleWindow", 3, t);
-			for (int i = 0; i < 3; i++) Make<selectStyle>("StyleTab" + i, t).style = i;
+			for (int i = 0; i < 3; i++) Button<selectStyle>("StyleTab" + i, t).style = i;
 			m.sttack = MessageButton("AttackButton", t, m.gameObject, "attackOnClick");
 			m.minWindowBg = Make("MinWindowBg", t);
 			CloseButton("CloseCityMap", t, m.gameObject);
@@ -169,7 +169,7 @@ public static partial class Scenes
 			Build<selectMessage>("SelectMessage", s => {
 				s.qinLueWindow = Make("QinLue", s.transform);
 				s.friendListWindow = Off("FriendList", s.transform);
-				Make<selectFriendListBackQinLue>("FriendListBack", s.friendListWindow.transform);
+				Button<selectFriendListBackQinLue>("FriendListBack", s.friendListWindow.transform);
 				s.PvpPanel = Make<UIPanel>("Panel", s.friendListWindow.transform);
 				s.PvpRoot = Make("Root", s.PvpPanel.transform).transform;
 				s.PvpRootTable = s.PvpRoot.gameObject.AddComponent<UITable>();
@@ -188,18 +188,18 @@ public static partial class Scenes
 			m.grabButtons = new GameObject[3];
 			m.operateButtons = new GameObject[3];
 			for (int i = 0; i < 3; i++) {
-				GrabSlaveOperate grab = Make<GrabSlaveOperate>("Grab" + i, m.groupRoots[0].transform);
+				GrabSlaveOperate grab = Button<GrabSlaveOperate>("Grab" + i, m.groupRoots[0].transform);
 				grab.btnType = ButtonType.GrabSlave;
 				grab.factoryIndex = i;
 				m.grabButtons[i] = grab.gameObject;
 				m.operateButtons[i] = Make("Operate" + i, m.groupRoots[0].transform);
-				GrabSlaveOperate blackmail = Make<GrabSlaveOperate>("Blackmail", m.operateButtons[i].transform);
+				GrabSlaveOperate blackmail = Button<GrabSlaveOperate>("Blackmail", m.operateButtons[i].transform);
 				blackmail.btnType = ButtonType.BlackmailSlave;
 				blackmail.factoryIndex = i;
 			}
 			string[] tabs = { "FactoryTab", "HistoryTab", "HelpTab" };
 			for (int i = 0; i < tabs.Length; i++) {
-				GrabSaveItemPage tab = Make<GrabSaveItemPage>(tabs[i], t);
+				GrabSaveItemPage tab = Button<GrabSaveItemPage>(tabs[i], t);
 				tab.myIndex = i;
 				tab.myBg = Make<UISprite>("Bg", tab.transform);
 				tab.myLabel = Make<UILabel>("Label", tab.transform);
@@ -253,7 +253,7 @@ public static partial class Scenes
 			d.bj_buttonHui = Make("SupplyButtonGray", d.buJi.transform);
 			string[] tabs = { "BuildTab", "SupplyTab" };
 			for (int tab = 1; tab <= 2; tab++) {
-				daTingSelectButtonClick b = Make<daTingSelectButtonClick>(tabs[tab - 1], t);
+				daTingSelectButtonClick b = Button<daTingSelectButtonClick>(tabs[tab - 1], t);
 				b.button = tab;
 				b.bgSelect = Make<UISprite>("Bg", b.transform);
 				b.lable = Make<UILabel>("Label", b.transform);
