@@ -65,9 +65,11 @@ public static partial class Scenes
 		});
 	}
 
-	// The campaign map: camps, the chosen camp's levels and chest awards, the ally list.
+	// The campaign map: camps, the chosen camp's levels and chest awards (a chest's tap shows what it
+	// holds, its claim button takes it), the ally list.
 	static void LevelSelect()
 	{
+		IconTemplate();
 		Build<LevelSelectManager>("LevelSelectManager", m => {
 			Transform t = m.transform;
 			m.maskCamera = Make<Camera>("MaskCamera", t);
@@ -93,6 +95,13 @@ public static partial class Scenes
 				a.awardProgressBar = Many<UISprite>("Bar", 3, a.transform);
 				a.statRequirLabel = Many<UILabel>("Need", 3, a.transform);
 				a.statLabel = Make<UILabel>("Stat", a.transform);
+				for (int i = 0; i < 3; i++) SendButton("Chest" + i, a.transform, a.gameObject, "CheckAward", i);
+				a.awardWindowGroup = Off("ChestWindow", a.transform);
+				a.awardWindowStatLabel = Make<UILabel>("ChestStat", a.awardWindowGroup.transform);
+				a.awardWindowConfirmCollider = MessageButton("ClaimButton", a.awardWindowGroup.transform, a.gameObject, "Claim").GetComponent<Collider>();
+				a.awardWindowConfirmLabel = Make<UILabel>("ClaimText", a.awardWindowGroup.transform);
+				a.awardAnchors = Anchors("ChestItem", 3, a.awardWindowGroup.transform);
+				CloseButton("ChestCloseButton", a.awardWindowGroup.transform, a.awardWindowGroup);
 			}, m.levelSelectRoot.transform);
 			m.allieSelectRoot = Make("AllieSelect", t);
 			m.allieDisplayRootTable = Make<UITable>("AllieTable", m.allieSelectRoot.transform);

@@ -76,6 +76,13 @@ public class BattleResultManager : MonoBehaviour
 				GameManager.singleTon.BattleResultResult(string.Empty);
 				yield break;
 			}
+			// A campaign or elite level won counts at once: its stars, a battle less today, and
+			// the levels it opens.
+			if (playerWin && (GlobalOption.gameMode == 0 || GlobalOption.gameMode == 6)) {
+				GlobalOption.selectedLevel.thisLevelProgress = Mathf.Max(GlobalOption.selectedLevel.thisLevelProgress, GameManager.starRank);
+				GlobalOption.selectedLevel.theLevelBattleCountsRemain--;
+				LevelManager.singleTon.RecountProgress();
+			}
 		}
 		else
 			AwardDisplayer.singleTon.itemDic.Clear();

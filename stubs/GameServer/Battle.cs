@@ -7,6 +7,7 @@ using System.Linq;
 namespace GameServer {
 	public partial class Server {
 		static Dictionary<string, object> Tollgates() { return (Dictionary<string, object>)GameData.Config()["tollgate"]; }
+		static bool IsElite(string level) { return (string)((Dictionary<string, object>)Tollgates()[level])["elite"] == "1"; }
 
 		bool LevelOpen(Player p, string level) {
 			if (!GameData.Stages.TryGetValue(GameData.StageOf(level), out string[] levels)) return false;
@@ -15,12 +16,13 @@ namespace GameServer {
 			if (index > 0) return p.Count(p.Tollgate, levels[index - 1]) > 0;
 			string stage = GameData.StageOf(level);
 			string[] prev = GameData.Stages.TryGetValue(S(int.Parse(stage) - 1), out string[] pl) ? pl : null;
-			return prev == null || p.Count(p.Tollgate, prev[prev.Length - 1]) > 0;
+			return prev == null || p.Count(p.Tollgate, prev.Last(l => !IsElite(l))) > 0;
 		}
 
 		/// <summary>Starts a level: it must be open, with battles left today and energy for it (an elite
-		/// level also takes one of the day's elite battles); an ally fid comes back as helper. With boss_id
-		/// (a boss event) the level is one of the config's "boss" levels and costs the boss energy.</summary>
+		/// level also takes one of the day's elite battles, and the reply gives those left); an ally fid
+		/// comes back as helper. With boss_id (a boss event) the level is one of the config's "boss"
+		/// levels and costs the boss energy.</summary>
 		object InstancePreprocess(Request r) {
 			Player p = r.Player;
 			string level = r.Field("tollgate_id");
@@ -37,6 +39,7 @@ namespace GameServer {
 			if (elite) p.EliteBattles++;
 			p.Battle = level;
 			Dictionary<string, object> d = Ok(p);
+			if (elite) d["elite_info"] = L(S(3 + 3 * p.EliteBought - p.EliteBattles), S(GameData.EliteGem));
 			if (r.Field("fid").Length > 0 && Players.TryGetValue(r.Field("fid"), out Player ally))
 				d["helper"] = D("uid", ally.Uid, "nickname", ally.Name, "level", S(ally.Level), "element", S(ally.Element),
 					"tank", ally.Tanks.Count > 0 ? TankWeb(ally, ally.Tanks.Keys.First()) : D(), "is_friend", p.Friends.Contains(ally.Uid) ? "true" : "false");
@@ -76,14 +79,15 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>A camp chest (stage, award_no 1..3) needs 3, 6 or 9 stars in the camp and is taken once.</summary>
+		/// <summary>A camp chest (stage, award_no 1..3) needs a third, two thirds or all of the stars of the
+		/// camp's normal levels and is taken once.</summary>
 		object TollgateAward(Request r) {
 			Player p = r.Player;
 			string stage = r.Field("stage");
 			int no = r.Int("award_no");
 			if (!GameData.Stages.TryGetValue(stage, out string[] levels) || no < 1 || no > 3) return Fail("ParamError");
-			int stars = levels.Sum(l => p.Count(p.Tollgate, l));
-			if (stars < 3 * no) return Fail("StarNotEnough");
+			string[] normal = levels.Where(l => !IsElite(l)).ToArray();
+			if (normal.Sum(l => p.Count(p.Tollgate, l)) < normal.Length * no) return Fail("StarNotEnough");
 			if (!p.AwardsTaken.Add("stage:" + stage + ":" + no)) return Fail("CannotReceived");
 			Dictionary<string, object> d;
 			if (no == 1) { p.Money += 500; d = Ok(p); d["money_add"] = "500"; }
@@ -104,9 +108,9 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>Sweep income per run: the best level won so far.</summary>
+		/// <summary>Sweep income per run: the best normal level won so far.</summary>
 		string BestLevel(Player p) {
-			return p.Tollgate.Keys.OrderBy(k => GameData.StageOf(k).Length).ThenBy(k => k).LastOrDefault();
+			return p.Tollgate.Keys.Where(k => !IsElite(k)).OrderBy(k => GameData.StageOf(k).Length).ThenBy(k => k).LastOrDefault();
 		}
 
 		object MopupInfo(Request r) {
