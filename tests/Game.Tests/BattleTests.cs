@@ -190,16 +190,6 @@ public class BattleTests : GameTest
 		Assert.Equal(otherElo + 16, other.Elo);
 	}
 
-	// The player logs in again: the login reply brings what the server holds for it now.
-	void LogInAgain()
-	{
-		string udid = GlobalOption.playerUdid;
-		Restart();
-		BootToStart();
-		GlobalOption.playerUdid = udid;
-		LoginToMenu();
-	}
-
 	// A capture target on the labour screen: a tap on its row spends the battle energy and loads the
 	// battle (gameMode 20) against its units; the player's two units beat its one, and the server, given
 	// the win, makes it the player's slave in the first free factory.

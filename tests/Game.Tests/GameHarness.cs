@@ -86,6 +86,16 @@ public abstract class GameTest
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading), "create: " + Scenes.PopupText());
 	}
 
+	// The player logs in again: the login reply brings what the server holds for it now.
+	protected void LogInAgain()
+	{
+		string udid = GlobalOption.playerUdid;
+		Restart();
+		BootToStart();
+		GlobalOption.playerUdid = udid;
+		LoginToMenu();
+	}
+
 	protected GameServer.Player ServerPlayer()
 	{
 		return server.Players[PlayerData.singleTon.playerId];

@@ -53,7 +53,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void CampaignMapListsCampsAndLevelsAndStartsALevelWithAnAlly()
+	public void CampaignMapStartsLevelsWithAnAllyAndEachWinCountsItsStarsTheNextLevelAndTheChest()
 	{
 		Opponent(); // another player on the server, so the ally list is not empty
 		LoginToMenu();
@@ -87,10 +87,54 @@ public class LevelTests : GameTest
 		Assert.Same(allie.myFd, GlobalOption.selectedFriend);
 		Assert.InRange(PlayerData.singleTon.playerEnergy, energy - level.myLevel.levelEnergyCost - 0.5, energy - level.myLevel.levelEnergyCost + 0.5);
 		Assert.InRange(ServerPlayer().Sp, PlayerData.singleTon.playerEnergy - 0.5, PlayerData.singleTon.playerEnergy + 0.5);
+
+		// Won, the level counts on the map at once: its stars in the camp, a battle less today, the next level.
+		int stars = FightToAWin("1_1");
+		manager = OpenCamp();
+		Assert.Equal(stars + "/6", manager.campAwardDisplayer.statLabel.text);
+		Assert.Equal(level.myLevel.dailyBattleCounts - 1, LevelManager.singleTon.myLevelDic["1_1"].theLevelBattleCountsRemain);
+		Assert.False(LevelManager.singleTon.myLevelDic["1_3"].theLevelPlayable);
+		TapIn(manager.levelDisplayRoot.Find("9997"), "BattleButton");
+		Assert.True(RunUntil(() => manager.allieDisplayRoot.childCount > 0));
+		TapIn(manager.allieDisplayRoot.GetChild(0), "SelectButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
+		Assert.Equal("1_2", server.LastRequest("instance/preprocess/").Form["tollgate_id"]);
+
+		// Both normal levels won: the camp's elite level opens, and its first chest (a third of the stars) is taken.
+		stars += FightToAWin("1_2");
+		manager = OpenCamp();
+		Assert.Equal(stars + "/6", manager.campAwardDisplayer.statLabel.text);
+		Assert.True(LevelManager.singleTon.myLevelDic["1_3"].theLevelPlayable);
+		int money = PlayerData.singleTon.playerMoney;
+		Tap("Chest0");
+		Assert.Equal(stars + "/2", manager.campAwardDisplayer.awardWindowStatLabel.text);
+		Tap("ClaimButton");
+		Assert.True(RunUntil(() => PlayerData.singleTon.playerMoney == money + 500));
+		Assert.Equal("1", server.LastRequest("tollgate/award_recv/").Form["award_no"]);
+		Assert.Equal("box01", manager.campAwardDisplayer.awardIcons[0].spriteName);
+	}
+
+	// Fights the battle loaded to its end, a win, and goes back to the lobby; the level's stars the server took.
+	int FightToAWin(string level)
+	{
+		Tap(GameManager.singleTon.toBattleButton);
+		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curWindow && AwardDisplayer.singleTon.curWindow.confirmButtonCollider.enabled, 90f));
+		Assert.Equal(LocLang.GetLocString("Award_BattleSuc"), AwardDisplayer.singleTon.curWindow.titleLabel.text);
+		Tap("ConfirmButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
+		return ServerPlayer().Tollgate[level];
+	}
+
+	// The campaign map again from the lobby: it opens on the camp chosen before.
+	static LevelSelectManager OpenCamp()
+	{
+		Open("CampaignButton", "LevelSelect");
+		Assert.True(RunUntil(() => LevelSelectManager.singleTon.levelDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		return LevelSelectManager.singleTon;
 	}
 
 	[Fact]
-	public void EliteLevelsCountTheDaysBattlesAndBuyMore()
+	public void EliteLevelsOpenAfterTheCampAndCountTheDaysBattlesAndBuyMore()
 	{
 		LoginToMenu();
 		Open("EliteButton", "Elite");
@@ -105,10 +149,29 @@ public class LevelTests : GameTest
 		Assert.Equal(LocLang.GetLocString("Level_EliteBattleCounter").Replace("{amount}", "3"), counter.counterLabel.text);
 		Assert.False(counter.purchaseButton.activeSelf);
 
-		// The day's elite battles are used up (as the server counts them).
-		ServerPlayer().EliteBattles = 3;
-		LevelManager.singleTon.eliteLevelBattleRemains = 0;
-		Engine.Step();
+		// The camp's normal levels won and two of the day's elite battles used, as the server keeps them:
+		// at the next login the elite level is open, and fighting it takes the day's last elite battle.
+		ServerPlayer().Tollgate["1_1"] = 1;
+		ServerPlayer().Tollgate["1_2"] = 1;
+		ServerPlayer().EliteBattles = 2;
+		LogInAgain();
+		Open("EliteButton", "Elite");
+		manager = EliteLevelManager.singleTon;
+		counter = GameObject.Find("EliteCounter").GetComponent<EliteCounter>();
+		Assert.True(RunUntil(() => manager.campDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		LevelDisplayer elite = manager.campDisplayRoot.Find("9996").GetComponent<LevelDisplayer>();
+		Assert.False(elite.isNull);
+		Assert.Equal(LocLang.GetLocString("Level_EliteBattleCounter").Replace("{amount}", "1"), counter.counterLabel.text);
+		TapIn(elite, "BattleButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
+		Assert.Equal("1_3", server.LastRequest("instance/preprocess/").Form["tollgate_id"]);
+		Assert.Equal(0, LevelManager.singleTon.eliteLevelBattleRemains);
+		Tap(GameManager.singleTon.toBattleButton);
+		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curWindow && AwardDisplayer.singleTon.curWindow.confirmButtonCollider.enabled, 90f));
+		Tap("ConfirmButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
+		Open("EliteButton", "Elite");
+		counter = GameObject.Find("EliteCounter").GetComponent<EliteCounter>();
 		Assert.Equal(LocLang.GetLocString("Level_EliteBattleOver"), counter.counterLabel.text);
 		Assert.True(counter.purchaseButton.activeSelf);
 		int gem = PlayerData.singleTon.playerGem;
