@@ -78,6 +78,7 @@ public static partial class Scenes
 			m.campDisplayRoot = m.campDisplayRootTable.transform;
 			m.campDisplayPrefab = Prefab<CampDisplayer>("CampDisplayer", t, d => {
 				d.myTF = d.transform;
+				d.gameObject.AddComponent<BoxCollider>();
 				d.nameLabel = Make<UILabel>("Name", d.myTF);
 				d.occupyLabel = Make<UILabel>("Occupy", d.myTF);
 				d.attackCostLabel = Make<UILabel>("Tax", d.myTF);
@@ -149,6 +150,7 @@ public static partial class Scenes
 			m.campDisplayRoot = m.campDisplayRootTable.transform;
 			m.campDisplayPrefab = Prefab<RaidCampDisplayer>("RaidCampDisplayer", t, d => {
 				d.myTF = d.transform;
+				d.gameObject.AddComponent<BoxCollider>();
 				d.nameLabel = Make<UILabel>("Name", d.myTF);
 				d.timeLabel = Make<UILabel>("Time", d.myTF);
 				d.statLabel = Make<UILabel>("Stat", d.myTF);
@@ -160,6 +162,7 @@ public static partial class Scenes
 			m.levelDisplayRoot = m.levelDisplayRootTable.transform;
 			m.levelDisplayPrefab = Prefab<RaidLevelDisplayer>("RaidLevelDisplayer", t, d => {
 				d.myTF = d.transform;
+				d.gameObject.AddComponent<BoxCollider>();
 				d.nameLabel = Make<UILabel>("Name", d.myTF);
 				d.leftLabel = Make<UILabel>("Left", d.myTF);
 				d.costLabel = Make<UILabel>("Cost", d.myTF);

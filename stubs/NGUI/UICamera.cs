@@ -40,13 +40,14 @@ public class UICamera : MonoBehaviour
 
 	// A tap on go, as NGUI delivers one: OnPress(true), OnPress(false), then OnClick, each also
 	// to genericEventHandler. Nothing is delivered while noFuckingControl is set, to an inactive
-	// object, to one whose collider is turned off, or (when UI cameras exist) to an object on a
+	// object, to one without a collider or whose collider is turned off (NGUI finds what a touch
+	// is on by its collider), or (when UI cameras exist) to an object on a
 	// layer no enabled UI camera takes events from.
 	public static void Tap(GameObject go)
 	{
 		if (noFuckingControl || go == null || !go.activeInHierarchy) return;
 		Collider collider = go.GetComponent<Collider>();
-		if (collider != null && !collider.enabled) return;
+		if (collider == null || !collider.enabled) return;
 		if (cameras.Count > 0)
 		{
 			bool reached = false;
