@@ -173,15 +173,7 @@ public static partial class Scenes
 				s.PvpPanel = Make<UIPanel>("Panel", s.friendListWindow.transform);
 				s.PvpRoot = Make("Root", s.PvpPanel.transform).transform;
 				s.PvpRootTable = s.PvpRoot.gameObject.AddComponent<UITable>();
-				s.PvpPrefab = Prefab<friendListDisplayer>("TargetRow", s.transform, row => {
-					row.avatarSprite = Make<UISprite>("Avatar", row.transform);
-					row.nameLabel = Make<UILabel>("Name", row.transform);
-					row.infoLabel1 = Make<UILabel>("Info1", row.transform);
-					row.infoLabel2 = Make<UILabel>("Info2", row.transform);
-					row.infoLabel3 = Make<UILabel>("Info3", row.transform);
-					row.costLabel = Make<UILabel>("Cost", row.transform);
-					row.attackLabel = Make<UILabel>("Attack", row.transform);
-				});
+				s.PvpPrefab = SlaveRow(s.transform);
 			}, t);
 			m.groupRoots = Many("Group", 3, t);
 			m.factoryLabels = Many<UILabel>("Factory", 3, m.groupRoots[0].transform);
@@ -219,8 +211,8 @@ public static partial class Scenes
 		});
 	}
 
-	// A player row of the labour screens (a prefab: inactive, filled); its go button sends
-	// OnClickBut1 to the row.
+	// A player row of the labour screens, a capture target or a friend to ask for help (a prefab:
+	// inactive, filled); its go button sends OnClickBut1 to the row.
 	public static SlaveDisplayer SlaveRow(Transform parent)
 	{
 		return Prefab<SlaveDisplayer>("SlaveRow", parent, row => {

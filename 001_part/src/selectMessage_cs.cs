@@ -28,7 +28,7 @@ public class selectMessage : UnityEngine.MonoBehaviour
     public UnityEngine.Transform PvpRoot;
     public UITable PvpRootTable;
     public UIPanel PvpPanel;
-    public friendListDisplayer PvpPrefab;
+    public SlaveDisplayer PvpPrefab;
     public FriendData myFd;
 
     public void Awake()
@@ -66,7 +66,7 @@ public class selectMessage : UnityEngine.MonoBehaviour
     {
         // Waits one frame before rebuilding the list.
         yield return null;
-        friendListDisplayer newingPvpDisplayer = null;
+        SlaveDisplayer newingPvpDisplayer = null;
         foreach (UnityEngine.Transform child in this.PvpRoot)
         {
             // Destroy is deferred, so the old rows are still children when Reposition runs later
@@ -75,7 +75,7 @@ public class selectMessage : UnityEngine.MonoBehaviour
         }
         foreach (FriendData Data in this.Datas)
         {
-            newingPvpDisplayer = (friendListDisplayer)UnityEngine.Object.Instantiate(this.PvpPrefab);
+            newingPvpDisplayer = (SlaveDisplayer)UnityEngine.Object.Instantiate(this.PvpPrefab);
             newingPvpDisplayer.transform.parent = this.PvpRoot;
             newingPvpDisplayer.Inti(Data);
             newingPvpDisplayer.gameObject.SetActive(true);

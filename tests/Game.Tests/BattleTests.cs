@@ -211,7 +211,7 @@ public class BattleTests : GameTest
 		Assert.Empty(me.PvpAwards);
 	}
 
-	// A capture target on the labour screen: a tap on its row spends the battle energy and loads the
+	// A capture target listed by the labour screen's grab button: a tap on its row's go button spends the battle energy and loads the
 	// battle (gameMode 20) against its units; the player's two units beat its one, and the server, given
 	// the win, makes it the player's slave in the first free factory.
 	[Fact]
@@ -223,13 +223,13 @@ public class BattleTests : GameTest
 		me.Tanks["1"] = new Dictionary<string, string> { { "c", me.AddPart("TANK-T01").Id }, { "1", me.AddPart("TANK-G01").Id } };
 		LogInAgain();
 		Assert.Equal(2, PlayerData.singleTon.playerUnits.Count(u => u.isValid));
-		SlaveDisplayer row = Scenes.SlaveRow(null);
-		row.gameObject.SetActive(true);
-		FriendData fd = new FriendData();
-		fd.ImportFriendDataNew(other.Uid, new Hashtable { { "nickname", other.Name }, { "level", "1" }, { "role", "0" } });
-		row.Inti(fd);
+		Tap("LabourButton");
+		Tap("Grab0");
+		Transform targets = selectMessage.mySelectMessage.PvpRoot;
+		Assert.True(RunUntil(() => System.Array.Exists(targets.GetComponentsInChildren<SlaveDisplayer>(), r => r.myFd.userID == other.Uid)));
+		SlaveDisplayer row = System.Array.Find(targets.GetComponentsInChildren<SlaveDisplayer>(), r => r.myFd.userID == other.Uid);
 		requestsBefore = server.RequestLog.Count;
-		row.gameObject.SendMessage("OnClickBut1");
+		Tap(row.btnGo.gameObject);
 		Assert.True(RunUntil(InBattle), "battle: " + Scenes.PopupText());
 		Assert.Equal(20, GlobalOption.gameMode);
 		Assert.Equal(2, MainGameManager.singleTon.playerUnits.Count);

@@ -111,9 +111,9 @@ public class WorldTests : GameTest
 		Tap("Grab1");
 		Assert.Equal(1, GrabSlaveManager.clickedGrabFactoryIndex);
 		Transform targets = selectMessage.mySelectMessage.PvpRoot;
-		Assert.True(RunUntil(() => targets.childCount > 0 && System.Array.Exists(targets.GetComponentsInChildren<friendListDisplayer>(), r => r.nameLabel.text == "Fay")));
+		Assert.True(RunUntil(() => targets.childCount > 0 && System.Array.Exists(targets.GetComponentsInChildren<SlaveDisplayer>(), r => r.nameLabel.text == "Fay")));
 		Assert.True(selectMessage.mySelectMessage.friendListWindow.activeSelf);
-		Assert.DoesNotContain(targets.GetComponentsInChildren<friendListDisplayer>(), r => r.nameLabel.text == "Sam");
+		Assert.DoesNotContain(targets.GetComponentsInChildren<SlaveDisplayer>(), r => r.nameLabel.text == "Sam");
 
 		// Captured by Oz, the player asks friend Fay for help from the help tab.
 		p.Owner = oz.Uid;
