@@ -87,7 +87,7 @@ namespace GameServer {
 				"next_pkg_cost", L(S(ExtendCost(p, 0)), S(ExtendCost(p, 1)), S(ExtendCost(p, 2))), "leading", S(10 + 2 * p.Level), "vip", S(p.Vip), "vipexp", S(p.VipExp),
 				"pow", S(100 * p.Tanks.Count), "invite_id", p.InviteId, "register_time", p.RegisterTime.ToString("yyyy-MM-dd-HH-mm-ss"),
 				"boons_gift_actv", L(), "elo", L(S(Rank(p)), S(p.Elo)), "total_win", S(p.PvpWin), "total_lose", S(p.PvpLose),
-				"pvp_cd", S(Math.Max(0, (int)(p.PvpCdUntil - DateTime.Now).TotalSeconds)), "free_war", "0", "gift", p.AwardsTaken.Contains("gift:1") ? "false" : "true", "newboss", "false",
+				"pvp_cd", S(Math.Max(0, (int)(p.PvpCdUntil - DateTime.Now).TotalSeconds)), "free_war", "0", "gift", p.AwardsTaken.Contains("gift:1") ? "false" : "true", "newboss", Bosses.Values.Any(b => b.Finder == p.Uid && !b.Seen && BossListed(b, p)) ? "true" : "false",
 				"drawn_num", "1", "has_drawn9", "true",
 				"package", package, "tpkg", tpkg, "tanks", tanks, "chips", Counts(p.Chips), "tchips", D(),
 				"tollgate", tollgate, "tollgate_award_info", stageAwards, "elite", L(S(3 + 3 * p.EliteBought - p.EliteBattles), S(GameData.EliteGem)), "mopup_cd", "0", "skills", D(),

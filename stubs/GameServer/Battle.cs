@@ -20,7 +20,7 @@ namespace GameServer {
 
 		/// <summary>Starts a level: it must be open, with battles left today and energy for it (an elite
 		/// level also takes one of the day's elite battles); an ally fid comes back as helper. With boss_id
-		/// (a boss event) the level is one of the config's "boss" levels and costs the boss energy.</summary>
+		/// (a boss event) the level is one of the config's "boss" levels, the boss must be open to the player, and it costs the boss energy.</summary>
 		object InstancePreprocess(Request r) {
 			Player p = r.Player;
 			string level = r.Field("tollgate_id");
@@ -32,10 +32,12 @@ namespace GameServer {
 			if (elite && p.EliteBattles >= 3 + 3 * p.EliteBought) return Fail("TimesNotEnough");
 			int cost = boss ? GameData.BossSpCost : GameData.TgSpCost;
 			if (p.Sp < cost) return Fail("SpNotEnough");
+			if (boss && BossRefused(p, r) is string refused) return Fail(refused);
 			p.Sp -= cost;
 			if (!boss) p.LevelBattles[level] = p.Count(p.LevelBattles, level) + 1;
 			if (elite) p.EliteBattles++;
 			p.Battle = level;
+			p.BossFight = boss ? r.Field("boss_id") : null;
 			Dictionary<string, object> d = Ok(p);
 			if (r.Field("fid").Length > 0 && Players.TryGetValue(r.Field("fid"), out Player ally))
 				d["helper"] = D("uid", ally.Uid, "nickname", ally.Name, "level", S(ally.Level), "element", S(ally.Element),
@@ -51,12 +53,14 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>The result of the level started last: star 1..3 wins (money, exp and a drop), 0 loses.</summary>
+		/// <summary>The result of the level started last: star 1..3 wins (money, exp and a drop, and a boss for one who
+		/// has none open), 0 loses. A boss fight's result goes to BossFightResult.</summary>
 		object InstancePostprocess(Request r) {
 			Player p = r.Player;
 			string level = r.Field("tollgate_id");
 			if (p.Battle == null || p.Battle != level) return Fail("NoBattle");
 			p.Battle = null;
+			if (p.BossFight != null) return BossFightResult(p, r);
 			int star = Math.Clamp(r.Int("star"), 0, 3);
 			Dictionary<string, object> d;
 			if (star == 0) {
@@ -73,6 +77,7 @@ namespace GameServer {
 				if (levelsUp > 0) d["lv_up"] = S(levelsUp);
 				d["parts"] = D(drop.Id, drop.ToWeb());
 			}
+			if (star > 0 && FindBoss(p)) d["newboss"] = "true";
 			return d;
 		}
 

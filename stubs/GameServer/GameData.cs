@@ -152,7 +152,7 @@ namespace GameServer {
 			return Server.D("base", b, "level", levels, "stage", stage, "tollgate_award", award, "tollgate", tollgate,
 				"instance", new Dictionary<string, object>(),
 				"boss", Server.D("boss_1", Server.D("name", "BossName_1", "boss_lv", "10", "land", "1", "length", "1", "anchor", "0",
-					"enemy", "TANK-T02", "lv", "10", "hp", "1,1,1", "atk", "1,1,1")),
+					"enemy", "TANK-T01", "lv", "1", "hp", "1,1,1", "atk", "1,1,1")),
 				"pvp_actv", new Dictionary<string, object>(), "robot_actv", new Dictionary<string, object>(),
 				"skill", new Dictionary<string, object>(), "pskill", new Dictionary<string, object>(),
 				"part", parts, "teqp", teqp, "suit", new Dictionary<string, object>(),

@@ -74,6 +74,8 @@ namespace GameServer {
 		public Dictionary<string, string> PurifyPending;
 		/// <summary>The level started last (instance/preprocess/), until its result comes.</summary>
 		public string Battle;
+		/// <summary>The boss key of the boss fight started last, until its result comes.</summary>
+		public string BossFight;
 		public DateTime? EscortStart;
 		public readonly List<string> EscortRobbers = new List<string>();
 		public int GuildDkp;

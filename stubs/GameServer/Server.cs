@@ -230,6 +230,8 @@ namespace GameServer {
 			Add("pvp/actv/pvp_robot_postprocess2/", true, PvpPostprocess);
 			Add("pvp/clear_cd/", true, PvpClearCd);
 			Add("boss/postprocess/", true, BossPostprocess);
+			Add("boss/list/", true, BossList);
+			Add("boss/award/", true, BossAward);
 			Add("tollgate/tax/", true, Tax);
 			Add("tollgate/get_tax/", true, GetTax);
 			Add("tollgate/force_tax/", true, ForceTax);
