@@ -87,7 +87,14 @@ public static partial class Scenes
 		Build<BattleResultManager>("BattleResultManager", r => {
 			r.winAnim = Off("WinAnim", r.transform);
 			r.loseAnim = Off("LoseAnim", r.transform);
-			r.bossAni = Off("BossAni", r.transform);
+			// The boss banner, shown when the battle found a boss; live once its logo has scaled in.
+			r.bossAni = Prefab<BossAni>("BossAni", r.transform, b => {
+				b.barMat = new Material(Shader.Find("Unlit/Transparent Colored"));
+				b.bgMat = new Material(Shader.Find("Unlit/Transparent Colored"));
+				b.logoMat = new Material(Shader.Find("Unlit/Transparent Colored"));
+				b.logo = Make("Logo", b.transform);
+				b.gameObject.AddComponent<BoxCollider>().enabled = false;
+			}).gameObject;
 		}, root);
 		Build<GameManager>("GameManager", g => {
 			g.manager3d = MainGameManager.singleTon;
@@ -100,6 +107,7 @@ public static partial class Scenes
 			g.enemy = Side("Enemy", g.transform, 9);
 			g.allie = Side("Allie", g.transform, 1);
 			g.enemyUnitPosArray = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
+			g.enemyUnitHp = new int[0];
 			g.arrangePhase = true;
 			g.toBattleButton = MessageButton("ToBattleButton", g.transform, g.gameObject, "EndArrangePhase");
 			g.returnButton = MessageButton("ReturnButton", g.transform, BattleResultManager.singleTon.gameObject, "Quit");

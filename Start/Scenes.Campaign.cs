@@ -13,7 +13,8 @@ public static partial class Scenes
 		GoToButton("EliteButton", "Elite");
 		GoToButton("RaidButton", "Event");
 		GoToButton("ArenaButton", "Pvp");
-		GoToButton("BossButton", "PveEventLevelSelect");
+		// The boss button's marker shows while a found boss waits.
+		Build<NewBoss>("NewBoss", n => n.myRenderer = n.gameObject.AddComponent<MeshRenderer>(), GoToButton("BossButton", "PveEventLevelSelect").transform);
 		SearchManager sweep = Prefab<SearchManager>("SearchManager", null, s => {
 			Transform t = s.transform;
 			s.searchLabel = Make<UILabel>("Times", t);
@@ -208,18 +209,21 @@ public static partial class Scenes
 		});
 	}
 
-	// The boss event: the boss row, the ally list, the inviters and the score windows.
+	// The boss event: the boss rows (an inactive prefab), the ally list, the inviters (each opens the
+	// inviter's army, kept from the lobby) and the score windows.
 	static void PveEventLevelSelect()
 	{
+		Make<StaticUIManager>("StaticUIManager");
 		PveEventManager manager = Build<PveEventManager>("PveEventManager", m => {
 			m.eventSelectRoot = Make("EventSelect", m.transform);
+			m.eventDisplayRootTable = Make<UITable>("EventTable", m.eventSelectRoot.transform);
+			m.eventDisplayRoot = m.eventDisplayRootTable.transform;
 			m.allieSelectRoot = Make("AllieSelect", m.transform);
 			m.allieDisplayRootTable = Make<UITable>("AllieTable", m.allieSelectRoot.transform);
 			m.allieDisplayRoot = m.allieDisplayRootTable.transform;
 			m.allieDisplayPrefab = AllieRow(m.transform);
 		});
-		// The boss row, shown once the event it lists is set.
-		Prefab<PveEventDisplayer>("PveEventDisplayer", manager.eventSelectRoot.transform, d => {
+		manager.eventDisplayPrefab = Prefab<PveEventDisplayer>("PveEventDisplayer", manager.transform, d => {
 			Transform t = d.transform;
 			d.myTF = t;
 			d.nameLabel = Make<UILabel>("Name", t);
@@ -232,7 +236,7 @@ public static partial class Scenes
 			d.addScoreLabel = Make<UILabel>("Score", t);
 			MessageButton("FightButton", t, d.gameObject, "OnClickBut1");
 		});
-		Build<BossInviteWindow>("BossInviteWindow", w => {
+		manager.inviteWindow = Build<BossInviteWindow>("BossInviteWindow", w => {
 			w.myRoot = Off("Root", w.transform);
 			w.countLabel = Make<UILabel>("Count", w.myRoot.transform);
 			w.myInviterDisplayer = new BossInviter[2];
@@ -240,12 +244,13 @@ public static partial class Scenes
 				BossInviter row = Make<BossInviter>("Inviter" + i, w.myRoot.transform);
 				row.avatarSprite = Make<UISprite>("Avatar", row.transform);
 				row.nameMesh = Make<UILabel>("Name", row.transform);
+				MessageButton("ArmyButton", row.transform, row.gameObject, "LookDetail");
 				row.gameObject.SetActive(false);
 				w.myInviterDisplayer[i] = row;
 			}
 			MessageButton("InviteCloseButton", w.myRoot.transform, w.gameObject, "Close");
 		});
-		Build<BossScoreWindow>("BossScoreWindow", w => {
+		manager.scoreWindow = Build<BossScoreWindow>("BossScoreWindow", w => {
 			w.myRoot = Off("Root", w.transform);
 			w.standardScoreLabel = Make<UILabel>("Standard", w.myRoot.transform);
 			w.finalScoreLabel = Make<UILabel>("Final", w.myRoot.transform);

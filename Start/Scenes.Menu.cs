@@ -251,6 +251,7 @@ public static partial class Scenes
 		invite.gameObject.AddComponent<NewFriendFlash>().mySprite = invite.myRenderer;
 		WarningIndicator warning = Build<WarningIndicator>("FriendWarning", w => {
 			w.myWarningTexture = w.gameObject.AddComponent<MeshRenderer>();
+			w.myWarningTexture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
 			w.myWarningIndex = new[] { "friend" };
 		}, buttons.Find("FriendsButton"));
 		Build<WarningFlash>("FriendWarningFlash", f => {

@@ -91,11 +91,12 @@ public class BattleResultManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The boss banner: the boss found after this battle is fought from the menu.
+	/// The boss banner: the result window closes as its confirm does, back to the menu, where the
+	/// boss found after this battle is fought.
 	/// </summary>
 	public virtual void AskFightBoss()
 	{
-		GameManager.singleTon.BattleResultResult(string.Empty);
+		AwardDisplayer.singleTon.CloseWindow();
 	}
 
 	/// <summary>

@@ -17,7 +17,7 @@ public class BossInviteWindow : MonoBehaviour
 
 	/// <summary>
 	/// Fills one displayer per entry, in enumeration order, until the displayers run out; later
-	/// entries are only counted. Each value goes to ImportFriendNameAndAvatar as a UnityScript Array.
+	/// entries are only counted. Each key is the inviter's uid; each value goes to ImportFriendNameAndAvatar as a UnityScript Array.
 	/// </summary>
 	public virtual void Inti(Hashtable data)
 	{
@@ -30,6 +30,7 @@ public class BossInviteWindow : MonoBehaviour
 			if (num < myInviterDisplayer.Length)
 			{
 				FriendData friendData = new FriendData();
+				friendData.userID = dictionaryEntry.Key as string;
 				friendData.ImportFriendNameAndAvatar(dictionaryEntry.Value as UnityScript.Lang.Array);
 				UnityRuntimeServices.Update(enumerator, dictionaryEntry);
 				myInviterDisplayer[num].Inti(friendData);
