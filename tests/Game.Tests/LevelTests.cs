@@ -40,16 +40,42 @@ public class LevelTests : GameTest
 		return GameObject.Find("SearchManager").GetComponent<SearchManager>();
 	}
 
-	// The boss event scene from the lobby; its boss row shows the event given (no game code lists
-	// the events: the test sets the row as the list would).
-	static PveEventDisplayer OpenBoss(CurPveEvent boss)
+	// The boss event scene from the lobby, once it lists count bosses.
+	PveEventManager OpenBoss(int count)
 	{
 		Open("BossButton", "PveEventLevelSelect");
-		PveEventDisplayer row = PveEventManager.singleTon.eventSelectRoot.transform.Find("PveEventDisplayer").GetComponent<PveEventDisplayer>();
-		if (boss == null) return row;
-		row.Inti(boss);
-		row.gameObject.SetActive(true);
-		return row;
+		PveEventManager manager = PveEventManager.singleTon;
+		Assert.True(RunUntil(() => manager.eventDisplayRoot.childCount == count && server.LastRequest("boss/list/") != null), Scenes.PopupText());
+		Engine.Step();
+		return manager;
+	}
+
+	// The ally uid in the list the level (or boss) row opened, tapped; then the battle, fought out.
+	static void FightBeside(Transform allies, string uid)
+	{
+		Assert.True(RunUntil(() => allies.childCount > 0), Scenes.PopupText());
+		foreach (Transform allie in allies)
+			if (allie.GetComponent<BattleAllieDisplayer>().myFd.userID == uid) TapIn(allie, "SelectButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading && MainGameManager.singleTon.enemyUnits.Count > 0), Scenes.PopupText());
+		Tap(GameManager.singleTon.toBattleButton);
+		Assert.True(RunUntil(() => GameManager.battleFinish && AwardDisplayer.singleTon.curWindow, 120f), "no result");
+	}
+
+	// The boss row whose finder is named finder.
+	static PveEventDisplayer Row(PveEventManager manager, string finder)
+	{
+		foreach (Transform row in manager.eventDisplayRoot)
+			if (row.GetComponent<PveEventDisplayer>().finderLabel.text.EndsWith("\n" + finder)) return row.GetComponent<PveEventDisplayer>();
+		return null;
+	}
+
+	// Another player's boss, shared with this player, as the server keeps it.
+	GameServer.Boss SharedBoss(string finder, string with)
+	{
+		GameServer.Boss boss = new GameServer.Boss { Key = finder + "_1", Level = "boss_1", Finder = finder, Escape = System.DateTime.Now.AddHours(1) };
+		boss.Shared.Add(with);
+		server.Bosses[boss.Key] = boss;
+		return boss;
 	}
 
 	[Fact]
@@ -216,40 +242,79 @@ public class LevelTests : GameTest
 		Assert.Same(fd, GlobalOption.selectedFriend);
 	}
 
+	// A won level finds a boss (the result's banner leads back to the lobby); the boss screen lists it
+	// with its finder, and its fight button opens the allies and the boss battle; the battle won kills
+	// it, and its row then gives the score: the damage with the finder, most-damage and killer bonuses.
 	[Fact]
-	public void BossEventShowsTheBossAndStartsTheFight()
+	public void AWonLevelFindsABossThatIsFoughtAndScored()
 	{
-		Opponent(); // another player on the server, so the ally list is not empty
+		// Two friends, listed first among the allies (an ally helps once a session).
+		string allie = Opponent().Uid, allie2 = Opponent().Uid;
 		LoginToMenu();
-		// A boss this player found: its event row as the event list gives it.
-		CurPveEvent boss = new CurPveEvent();
-		boss.Inti(PlayerData.singleTon.playerId + "_1", new Hashtable { { "id", "boss_1" }, { "escape", "3600" }, { "unit", "" },
-			{ "finder", new UnityScript.Lang.Array { PlayerData.singleTon.playerId, PlayerData.singleTon.playerName } }, { "hurt", new Hashtable() }, { "share", "false" } });
-		PveEventDisplayer displayer = OpenBoss(boss);
-		PveEventManager manager = PveEventManager.singleTon;
+		ServerPlayer().Friends.AddRange(new[] { allie, allie2 });
+		PveEventManager.haveNewBoss = false; // a fresh game (the static outlives the engine reset)
+		LevelSelectManager map = OpenMap();
+		Tap(map.campDisplayRoot.GetChild(0).gameObject);
+		Assert.True(RunUntil(() => map.levelDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		TapIn(map.levelDisplayRoot.GetChild(0), "BattleButton");
+		FightBeside(map.allieDisplayRoot, allie);
+		Assert.True(PveEventManager.haveNewBoss);
+		GameObject banner = BattleResultManager.singleTon.bossAni;
+		Assert.True(RunUntil(() => banner.activeSelf && banner.GetComponent<Collider>().enabled));
+		Tap(banner);
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
 		Engine.Step();
-		LevelData level = LevelManager.singleTon.myEventLevelDic["boss_1"];
-		Assert.Equal(LocLang.GetLocString("Boss_Finder") + "\n" + PlayerData.singleTon.playerName, displayer.finderLabel.text);
-		Assert.Equal(LocLang.GetLocString("Boss_Fight"), displayer.battleTypeLabel.text);
-		Assert.Equal(LocLang.GetLocString("Boss_Cost").Replace("{num}", "" + LevelManager.eventCost), displayer.costLabel.text);
-		Assert.EndsWith("10", displayer.nameLabel.text);
-		Assert.StartsWith(LocLang.GetLocString("Boss_EscapeIn"), displayer.leftLabel.text);
+		Assert.True(GameObject.Find("BossButton/NewBoss").GetComponent<NewBoss>().myRenderer.enabled);
+
+		PveEventManager manager = OpenBoss(1);
+		Assert.False(PveEventManager.haveNewBoss);
+		PveEventDisplayer row = manager.eventDisplayRoot.GetChild(0).GetComponent<PveEventDisplayer>();
+		Assert.Equal("989", row.name);
+		Assert.EndsWith("10", row.nameLabel.text);
+		Assert.Equal(LocLang.GetLocString("Boss_Finder") + "\n" + PlayerData.singleTon.playerName, row.finderLabel.text);
+		Assert.Equal(LocLang.GetLocString("Boss_Damage") + "\n0%", row.damageLabel.text);
+		Assert.Equal(LocLang.GetLocString("Boss_Fight"), row.battleTypeLabel.text);
+		Assert.Equal(LocLang.GetLocString("Boss_Cost").Replace("{num}", "" + LevelManager.eventCost), row.costLabel.text);
+		Assert.StartsWith(LocLang.GetLocString("Boss_EscapeIn") + "\n01:59:", row.leftLabel.text);
 
 		double energy = PlayerData.singleTon.playerEnergy;
-		TapIn(displayer, "FightButton");
-		Assert.True(RunUntil(() => manager.allieDisplayRoot.childCount > 0));
+		TapIn(row, "FightButton");
 		Assert.False(manager.eventSelectRoot.activeSelf);
-		BattleAllieDisplayer allie = manager.allieDisplayRoot.GetChild(0).GetComponent<BattleAllieDisplayer>();
-		TapIn(allie, "SelectButton");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading), Scenes.PopupText());
+		FightBeside(manager.allieDisplayRoot, allie2);
 		var form = server.LastRequest("instance/preprocess/").Form;
 		Assert.Equal("boss_1", form["tollgate_id"]);
-		Assert.Equal(boss.mykey, form["boss_id"]);
-		Assert.Equal(allie.myFd.userID, form["fid"]);
+		Assert.Equal(PlayerData.singleTon.playerId + "_1", form["boss_id"]);
 		Assert.Equal(3, GlobalOption.gameMode);
-		Assert.Same(boss, GlobalOption.selectEvent);
-		Assert.Same(level, GlobalOption.selectedLevel);
+		Assert.Same(LevelManager.singleTon.myEventLevelDic["boss_1"], GlobalOption.selectedLevel);
 		Assert.InRange(PlayerData.singleTon.playerEnergy, energy - LevelManager.eventCost - 0.5, energy - LevelManager.eventCost + 0.5);
+		Assert.Equal("1", server.LastRequest("instance/postprocess/").Form["win"]);
+		Assert.Equal("boss_1", server.LastRequest("instance/postprocess/").Form["tollgate_id"]);
+		Assert.Contains(allie2, server.Bosses[PlayerData.singleTon.playerId + "_1"].Shared);
+		Tap("ConfirmButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
+
+		// Killed: the row gives the score.
+		manager = OpenBoss(1);
+		row = manager.eventDisplayRoot.GetChild(0).GetComponent<PveEventDisplayer>();
+		Assert.Equal(LocLang.GetLocString("Boss_Damage") + "\n100%", row.damageLabel.text);
+		Assert.Equal(LocLang.GetLocString("Boss_CountScore"), row.addScoreLabel.text);
+		Assert.Equal("bossfight_buttongreen", row.battleButtonSprite.spriteName);
+		TapIn(row, "FightButton");
+		BossScoreWindow score = manager.scoreWindow;
+		Assert.True(RunUntil(() => score.myRoot.activeSelf));
+		Assert.Equal(PlayerData.singleTon.playerId + "_1", server.LastRequest("boss/award/").Form["boss_id"]);
+		Assert.Equal("1000", score.standardScoreLabel.text);
+		Assert.True(RunUntil(() => score.finalScoreLabel.text == "1600" && score.bonusTitleLabel[2].text.Length > 0));
+		Assert.Equal(LocLang.GetLocString("Boss_Finder"), score.bonusTitleLabel[0].text);
+		Assert.Equal("+10%", score.bonusRateLabel[0].text);
+		Assert.Equal(LocLang.GetLocString("Boss_MVP"), score.bonusTitleLabel[1].text);
+		Assert.Equal(LocLang.GetLocString("Boss_TheFinalBlow"), score.bonusTitleLabel[2].text);
+		Tap("ScoreCloseButton");
+		Assert.False(score.myRoot.activeSelf);
+		Assert.True(RunUntil(() => manager.eventDisplayRoot.childCount == 0));
+		Assert.True(manager.eventSelectRoot.activeSelf);
+		Tap("BackButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
 	}
 
 	[Fact]
@@ -360,92 +425,67 @@ public class LevelTests : GameTest
 		Assert.Empty(me.PvpAwards);
 	}
 
+	// Three players share their bosses with this one: the invite window shows two of the finders and
+	// counts the third; a boss another player killed gives this player, who hit it for nothing, a score
+	// with no bonus; a boss that escapes on screen is not fought, and one the server finds killed since
+	// is refused.
 	[Fact]
-	public void BossInvitersAndScoreWindowShowWhoAskedAndTheBonuses()
+	public void SharedBossesInviteAndAreScoredEscapedOrRefused()
 	{
+		Opponent(); // another player on the server, so the ally list is not empty
 		LoginToMenu();
-		OpenBoss(null);
-		PveEventManager manager = PveEventManager.singleTon;
-
-		// Two inviter rows; three players asked for help.
-		BossInviteWindow invites = GameObject.Find("BossInviteWindow").GetComponent<BossInviteWindow>();
-		Hashtable inviters = new Hashtable { { "1002", new UnityScript.Lang.Array { "Bob", "2", "1" } } };
-		invites.Inti(inviters);
+		GameServer.Player me = ServerPlayer(), bob = OtherPlayer("Bob"), cid = OtherPlayer("Cid"), dan = OtherPlayer("Dan");
+		cid.Element = 2;
+		cid.Job = 1;
+		GameServer.Boss bobs = SharedBoss(bob.Uid, me.Uid), cids = SharedBoss(cid.Uid, me.Uid), dans = SharedBoss(dan.Uid, me.Uid);
+		cids.Hurt[me.Uid] = 0;
+		cids.Hurt[cid.Uid] = 1000;
+		cids.Units = "dead";
+		cids.Killer = cid.Uid;
+		dans.Escape = System.DateTime.Now.AddSeconds(3);
+		PveEventManager manager = OpenBoss(3);
+		BossInviteWindow invites = manager.inviteWindow;
 		Assert.True(invites.myRoot.activeSelf);
-		Assert.True(invites.myInviterDisplayer[0].gameObject.activeSelf);
-		Assert.False(invites.myInviterDisplayer[1].gameObject.activeSelf);
-		Assert.Equal("Bob", invites.myInviterDisplayer[0].nameMesh.text);
-		Assert.Equal("13", invites.myInviterDisplayer[0].avatarSprite.spriteName);
-		Assert.Equal(LocLang.GetLocString("Boss_totalCount").Replace("{0}", "1"), invites.countLabel.text);
-		inviters["1003"] = new UnityScript.Lang.Array { "Cid", "0", "2" };
-		inviters["1004"] = new UnityScript.Lang.Array { "Dan", "1", "0" };
-		invites.Inti(inviters);
 		Assert.True(invites.myInviterDisplayer[1].gameObject.activeSelf);
 		Assert.Equal(LocLang.GetLocString("Boss_AboveDisplayer").Replace("{num}", "1"), invites.countLabel.text);
+		foreach (BossInviter invite in invites.myInviterDisplayer) {
+			GameServer.Player finder = server.Players[invite.myFriend.userID];
+			Assert.Equal(finder.Name, invite.nameMesh.text);
+			Assert.Equal("" + finder.Job + (finder.Element + 1), invite.avatarSprite.spriteName);
+		}
 		Tap("InviteCloseButton");
 		Assert.False(invites.myRoot.activeSelf);
+		PveEventDisplayer bobRow = Row(manager, "Bob");
+		Assert.Equal(LocLang.GetLocString("Boss_FightJoin"), bobRow.battleTypeLabel.text);
+		Assert.Equal("bossfight_buttonred", bobRow.battleButtonSprite.spriteName);
 
-		// The score of a boss fight by its finder who also dealt the most damage (bonuses from the config).
-		Assert.Equal(0.1f, PveEventManager.eventFinderBonus);
-		Assert.Equal(0.2f, PveEventManager.eventMvpBonus);
-		BossScoreWindow score = GameObject.Find("BossScoreWindow").GetComponent<BossScoreWindow>();
-		manager.eventSelectRoot.SetActive(false);
-		manager.allieSelectRoot.SetActive(true);
-		score.Inti(250, true, true, false);
-		Assert.True(score.myRoot.activeSelf);
-		Assert.Equal("193", score.standardScoreLabel.text);
-		Assert.True(RunUntil(() => score.finalScoreLabel.text == "250", 30));
-		Assert.Equal(LocLang.GetLocString("Boss_Finder"), score.bonusTitleLabel[0].text);
-		Assert.Equal("+10%", score.bonusRateLabel[0].text);
-		Assert.Equal(LocLang.GetLocString("Boss_MVP"), score.bonusTitleLabel[1].text);
-		Assert.Equal("+20%", score.bonusRateLabel[1].text);
-		Assert.Equal(string.Empty, score.bonusTitleLabel[2].text);
+		// The killed boss: no bonus for this player's score of nothing.
+		TapIn(Row(manager, "Cid"), "FightButton");
+		Assert.True(RunUntil(() => manager.scoreWindow.myRoot.activeSelf));
+		Assert.Equal("0", manager.scoreWindow.standardScoreLabel.text);
+		Engine.Step();
+		Assert.Equal(LocLang.GetLocString("Boss_NoReward"), manager.scoreWindow.bonusTitleLabel[0].text);
 		Tap("ScoreCloseButton");
-		Assert.False(score.myRoot.activeSelf);
-		Assert.True(manager.eventSelectRoot.activeSelf);
-		Assert.False(manager.allieSelectRoot.activeSelf);
+		Assert.True(RunUntil(() => manager.eventDisplayRoot.childCount == 2));
+		Assert.Contains(me.Uid, cids.Scored);
 
-		// No bonus at all: the score stands as it is.
-		score.Inti(80, false, false, false);
-		Assert.Equal("80", score.standardScoreLabel.text);
-		Engine.Step();
-		Assert.Equal(LocLang.GetLocString("Boss_NoReward"), score.bonusTitleLabel[0].text);
-	}
-
-	[Fact]
-	public void ABossShowsTheDamageDoneAndAKilledBossIsNotFoughtAgain()
-	{
-		LoginToMenu();
-		// Another player's boss this player already hit: two units, 8 of 20 hit points left.
-		CurPveEvent boss = new CurPveEvent();
-		boss.Inti("1002_1", new Hashtable { { "id", "boss_1" }, { "escape", "3600" }, { "unit", "3/10{n}5/10" },
-			{ "finder", new UnityScript.Lang.Array { "1002", "Bob" } }, { "hurt", new Hashtable { { PlayerData.singleTon.playerId, "100" } } }, { "share", "false" } });
-		Assert.False(boss.isFinder);
-		Assert.False(boss.canShare);
-		PveEventDisplayer displayer = OpenBoss(boss);
-		Assert.Equal(LocLang.GetLocString("Boss_Damage") + "\n60%", displayer.damageLabel.text);
-		Assert.Equal(LocLang.GetLocString("Boss_FightAgain"), displayer.battleTypeLabel.text);
-		Assert.Equal("bossfight_buttonyellow", displayer.battleButtonSprite.spriteName);
-		Assert.Equal("989", displayer.gameObject.name);
-
-		// A hit takes 3 more points: 15% of the boss, 75% in all.
-		Vector2 hit = boss.ApplyNewDamage("0/10{n}5/10");
-		Assert.InRange(hit.x, 0.149f, 0.151f);
-		Assert.InRange(hit.y, 0.749f, 0.751f);
-		Assert.Equal("75%", boss.lossRate);
-
-		// Killed: its reward waits, and the fight button only says so.
-		boss.ApplyNewDamage("dead");
-		displayer.Inti(boss);
-		Assert.Equal(LocLang.GetLocString("Boss_CountScore"), displayer.addScoreLabel.text);
-		Assert.Equal(string.Empty, displayer.costLabel.text);
+		// Dan's boss escapes while shown: its fight button only says so.
+		PveEventDisplayer danRow = Row(manager, "Dan");
+		Assert.True(RunUntil(() => danRow.leftLabel.text.EndsWith(LocLang.GetLocString("DartDelivery_hasFlee")), 10f));
 		int starts = RequestCount("instance/preprocess/");
-		TapIn(displayer, "FightButton");
+		TapIn(danRow, "FightButton");
 		Engine.Step();
-		Assert.Equal(boss.ReturnTime(), PopupManager.singleTon.curTextLabel.text);
+		Assert.Equal(LocLang.GetLocString("DartDelivery_hasFlee"), PopupManager.singleTon.curTextLabel.text);
 		TapPopupButton("OK");
-		Assert.True(PveEventManager.singleTon.eventSelectRoot.activeSelf);
-		Assert.NotSame(boss, GlobalOption.selectEvent);
 		Assert.Equal(starts, RequestCount("instance/preprocess/"));
+
+		// Bob kills his boss meanwhile: the fight this player asks for is refused.
+		bobs.Units = "dead";
+		TapIn(Row(manager, "Bob"), "FightButton");
+		Assert.True(RunUntil(() => manager.allieDisplayRoot.childCount > 0));
+		TapIn(manager.allieDisplayRoot.GetChild(0), "SelectButton");
+		Assert.True(RunUntil(() => PopupManager.IsDisplaying() && PopupManager.singleTon.curTextLabel.text == LocLang.GetLocString("ServerEvent_BossDead")), Scenes.PopupText());
+		Assert.Equal(bobs.Key, server.LastRequest("instance/preprocess/").Form["boss_id"]);
+		Assert.Equal("PveEventLevelSelect", Application.loadedLevelName);
 	}
 }

@@ -95,7 +95,7 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void FriendsListShowsFriendsAndInvitersRemovesAFriendAndInvitesAnInviterFromItsArmy()
+	public void FriendsListShowsFriendsAndInvitersRemovesAFriendAndInvitesABossFinderFromItsArmy()
 	{
 		LoginToMenu("Amy");
 		GameServer.Player amy = ServerPlayer();
@@ -126,18 +126,22 @@ public class SocialTests : GameTest
 		Assert.DoesNotContain(amy.Uid, bob.Friends);
 		Assert.Empty(FriendManager.singleTon.friendList);
 
-		// The inviter's army panel, over the lobby's static UI, offers a friend invite outside the friends
-		// scene; accepting makes both friends, and its close button brings the static UI back.
-		StaticUIManager ui = StaticUIManager.singleTon;
+		// Cid shares his boss with Amy: the boss screen's invite window names him, and a tap opens his army
+		// over the screen, whose button invites him; he had invited her, so both are friends. Its close
+		// button brings the screen's static UI back; the lobby's friends screen then lists him.
+		GameServer.Boss boss = new GameServer.Boss { Key = cid.Uid + "_1", Level = "boss_1", Finder = cid.Uid, Escape = System.DateTime.Now.AddHours(1) };
+		boss.Shared.Add(amy.Uid);
+		server.Bosses[boss.Key] = boss;
+		Tap("FriendsClose");
+		Tap("BossButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "PveEventLevelSelect" && GameObject.Find("Inviter0") != null));
 		FriendUnitsDisplayer units = FriendUnitsDisplayer.singleTon;
-		Engine.Step();
-		FriendData cidData = FriendManager.singleTon.inviterList[0];
-		Assert.Equal("Cid", cidData.nickName);
-		units.StartCoroutine(units.SetDisplay(true, cidData));
-		Assert.True(RunUntil(() => units.actionButton.activeSelf && !ui.staticUiGroup.activeSelf));
+		Assert.Equal("Cid", GameObject.Find("Inviter0/Name").GetComponent<UILabel>().text);
+		Tap("Inviter0/ArmyButton");
+		Assert.True(RunUntil(() => units.actionButton.activeSelf && !StaticUIManager.singleTon.uiDisplaying));
 		Assert.Equal(cid.Uid, server.LastRequest("friend/equip/").Form["fid"]);
-		Assert.True(cidData.bp > 0);
-		Assert.EndsWith(LocLang.GetLocString("yao_zdl") + cidData.bp, units.nameDisplayer.text);
+		Assert.True(units.curData.bp > 0);
+		Assert.EndsWith(LocLang.GetLocString("yao_zdl") + units.curData.bp, units.nameDisplayer.text);
 		Assert.Equal(LocLang.GetLocString("FriendUnitsDisplayer_Friends"), units.actionButtonLabel.text);
 		Tap(units.actionButton);
 		Assert.True(RunUntil(() => !units.actionButton.activeSelf));
@@ -145,8 +149,13 @@ public class SocialTests : GameTest
 		Assert.Contains(cid.Uid, amy.Friends);
 		Assert.Contains(amy.Uid, cid.Friends);
 		Tap("ArmyClose");
-		Assert.True(RunUntil(() => !units.container.activeSelf && ui.staticUiGroup.activeSelf));
-		Assert.True(ui.uiDisplaying);
+		Assert.True(RunUntil(() => !units.container.activeSelf && StaticUIManager.singleTon.uiDisplaying));
+		Tap("BackButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
+		Tap("FriendsButton");
+		screen = FriendUIManager.singleTon;
+		Assert.True(RunUntil(() => screen.friendRoot.childCount == 1));
+		Assert.Equal("Cid", screen.friendRoot.GetChild(0).GetComponent<FriendRemoveDisplayer>().nameLabel.text);
 	}
 
 	[Fact]
