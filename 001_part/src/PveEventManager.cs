@@ -118,7 +118,8 @@ public class PveEventManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The score of a defeated boss: the damage dealt, with the bonuses the server found earned.
+	/// The score of a defeated boss, over the hidden list: the damage dealt, with the bonuses the
+	/// server found earned.
 	/// </summary>
 	public virtual IEnumerator GetScore (CurPveEvent pveEvent){
 		WWWForm form = new WWWForm();
@@ -127,6 +128,7 @@ public class PveEventManager : MonoBehaviour
 		yield return StartCoroutine(NetDatatransformer.singleTon.SendData("boss/award/", form, resultHash, true));
 		if(!resultHash.isValid) yield break;
 		Hashtable hash = resultHash.hash;
+		eventSelectRoot.SetActive(false);
 		scoreWindow.Inti(float.Parse(hash["score"] as string), (hash["finder"] as string) == "true", (hash["mvp"] as string) == "true", (hash["killer"] as string) == "true");
 	}
 	

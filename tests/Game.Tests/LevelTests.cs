@@ -302,6 +302,7 @@ public class LevelTests : GameTest
 		TapIn(row, "FightButton");
 		BossScoreWindow score = manager.scoreWindow;
 		Assert.True(RunUntil(() => score.myRoot.activeSelf));
+		Assert.False(manager.eventSelectRoot.activeSelf);
 		Assert.Equal(PlayerData.singleTon.playerId + "_1", server.LastRequest("boss/award/").Form["boss_id"]);
 		Assert.Equal("1000", score.standardScoreLabel.text);
 		Assert.True(RunUntil(() => score.finalScoreLabel.text == "1600" && score.bonusTitleLabel[2].text.Length > 0));
