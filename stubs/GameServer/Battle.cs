@@ -22,7 +22,8 @@ namespace GameServer {
 		/// <summary>Starts a level: it must be open, with battles left today and energy for it (an elite
 		/// level also takes one of the day's elite battles, and the reply gives those left); an ally fid
 		/// comes back as helper. With boss_id (a boss event) the level is one of the config's "boss"
-		/// levels and costs the boss energy; a raid level is always open.</summary>
+		/// levels, the boss must be open to the player, and it costs the boss energy; a raid level is
+		/// always open.</summary>
 		object InstancePreprocess(Request r) {
 			Player p = r.Player;
 			string level = r.Field("tollgate_id");
@@ -35,10 +36,12 @@ namespace GameServer {
 			if (elite && p.EliteBattles >= 3 + 3 * p.EliteBought) return Fail("TimesNotEnough");
 			int cost = boss ? GameData.BossSpCost : GameData.TgSpCost;
 			if (p.Sp < cost) return Fail("SpNotEnough");
+			if (boss && BossRefused(p, r) is string refused) return Fail(refused);
 			p.Sp -= cost;
 			if (!boss) p.LevelBattles[level] = p.Count(p.LevelBattles, level) + 1;
 			if (elite) p.EliteBattles++;
 			p.Battle = level;
+			p.BossFight = boss ? r.Field("boss_id") : null;
 			Dictionary<string, object> d = Ok(p);
 			if (elite) d["elite_info"] = L(S(3 + 3 * p.EliteBought - p.EliteBattles), S(GameData.EliteGem));
 			if (r.Field("fid").Length > 0 && Players.TryGetValue(r.Field("fid"), out Player ally))
@@ -55,12 +58,14 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>The result of the level started last: star 1..3 wins (money, exp and a drop), 0 loses.</summary>
+		/// <summary>The result of the level started last: star 1..3 wins (money, exp and a drop, and a boss for one who
+		/// has none open), 0 loses. A boss fight's result goes to BossFightResult.</summary>
 		object InstancePostprocess(Request r) {
 			Player p = r.Player;
 			string level = r.Field("tollgate_id");
 			if (p.Battle == null || p.Battle != level) return Fail("NoBattle");
 			p.Battle = null;
+			if (p.BossFight != null) return BossFightResult(p, r);
 			int star = Math.Clamp(r.Int("star"), 0, 3);
 			Dictionary<string, object> d;
 			if (star == 0) {
@@ -77,6 +82,7 @@ namespace GameServer {
 				if (levelsUp > 0) d["lv_up"] = S(levelsUp);
 				d["parts"] = D(drop.Id, drop.ToWeb());
 			}
+			if (star > 0 && FindBoss(p)) d["newboss"] = "true";
 			return d;
 		}
 
