@@ -440,7 +440,7 @@ public class EquipmentTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Chips["TANK-G01"] = 12;
-		PlayerData.singleTon.SetShardsCount(new Hashtable { { "TANK-G01", "12" } });
+		LogInAgain();
 		int parts = ServerPlayer().Parts.Count;
 		Tap("ShardSnatchButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "DuoBao" && !ApplicationLoader.loading));
