@@ -3,6 +3,7 @@
 // the player's actions from standard input. Its argument names the device and its player (default
 // Pilot): each device keeps its own saved settings, and with them its UC sign-in.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -51,13 +52,38 @@ public static class Program
 			+ ", gems " + player.playerGem + ", medals " + player.playerBadge + ", energy " + (int)player.playerEnergy + "/" + player.playerEnergyMax;
 	}
 
-	// The shortest name or Parent/Child path by which GameObject.Find finds this very object, or null.
+	// The active objects named by a name or Parent/Child path, in the order GameObject.Find takes
+	// them; "NAME[k]" is the k-th of them.
+	static List<GameObject> FindAll(string path)
+	{
+		string[] names = path.TrimStart('/').Split('/');
+		List<GameObject> found = new List<GameObject>();
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject))) {
+			Transform t = go.transform;
+			int i = names.Length - 1;
+			while (i >= 0 && t != null && t.name == names[i]) { t = t.parent; i--; }
+			if (i < 0 && (!path.StartsWith("/") || t == null)) found.Add(go);
+		}
+		return found;
+	}
+
+	static GameObject Find(string arg)
+	{
+		int open = arg.LastIndexOf('[');
+		int k;
+		if (open <= 0 || !arg.EndsWith("]") || !int.TryParse(arg.Substring(open + 1, arg.Length - open - 2), out k)) return GameObject.Find(arg);
+		List<GameObject> found = FindAll(arg.Substring(0, open));
+		return k >= 1 && k <= found.Count ? found[k - 1] : null;
+	}
+
+	// The shortest name or Parent/Child path by which GameObject.Find finds this very object; where
+	// rows of one name stand under one parent, the name and its place among them, NAME[k].
 	static string TapName(GameObject go)
 	{
 		string path = go.name;
 		for (Transform t = go.transform.parent; ; t = t.parent) {
 			if (GameObject.Find(path) == go) return path;
-			if (t == null) return GameObject.Find("/" + path) == go ? "/" + path : null;
+			if (t == null) return GameObject.Find("/" + path) == go ? "/" + path : go.name + "[" + (FindAll(go.name).IndexOf(go) + 1) + "]";
 			path = t.name + "/" + path;
 		}
 	}
@@ -95,7 +121,7 @@ public static class Program
 	static void Act(string[] words)
 	{
 		string arg = words.Length > 1 ? words[1] : "";
-		GameObject go = arg.Length > 0 ? GameObject.Find(arg) : null;
+		GameObject go = arg.Length > 0 ? Find(arg) : null;
 		switch (words[0]) {
 		case "tap":
 			if (go) UICamera.Tap(go); else Console.WriteLine("no " + arg);
@@ -115,8 +141,7 @@ public static class Program
 				if (!string.IsNullOrEmpty(mesh.text)) Console.WriteLine(mesh.name + ": " + mesh.text);
 			// What a tap reaches: the active objects with an enabled collider.
 			foreach (Collider collider in UnityEngine.Object.FindObjectsOfType(typeof(Collider))) {
-				string name = collider.enabled ? TapName(collider.gameObject) : null;
-				if (name != null) Console.WriteLine("tap " + name);
+				if (collider.enabled) Console.WriteLine("tap " + TapName(collider.gameObject));
 			}
 			break;
 		case "load":
