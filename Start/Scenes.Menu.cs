@@ -246,6 +246,7 @@ public static partial class Scenes
 		GameObject window = OpenButton("FriendsButton", buttons, Off("FriendsWindow"));
 		NewFriendWarning invite = Build<NewFriendWarning>("NewFriend", n => {
 			n.myRenderer = n.gameObject.AddComponent<MeshRenderer>();
+			n.myRenderer.material = new Material(Shader.Find("Unlit/Transparent Colored"));
 			n.alwaysTest = true;
 		}, buttons.Find("FriendsButton"));
 		// The new-invite marker flashes while an invite waits.
