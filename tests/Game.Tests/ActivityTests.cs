@@ -144,7 +144,7 @@ public class ActivityTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Level = 5;
-		PlayerData.singleTon.playerLevel = 5;
+		LogInAgain();
 		ChongJiJiangLiMessage window = ChongJiJiangLiMessage.singleTon;
 		Tap("LevelAwardButton");
 		Assert.True(window.myCamera.activeSelf);

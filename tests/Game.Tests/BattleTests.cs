@@ -10,7 +10,7 @@ public class BattleTests : GameTest
 
 	// Starts level key from the campaign map, opened from the lobby, as its "fight alone" answer
 	// does (instance/preprocess/, then MainGame), at the given difficulty, with the player's one
-	// unit and the level's first `enemies` enemy units.
+	// unit and the level's `enemies` enemy units.
 	void StartLevel(string key, int enemies, int difficulty)
 	{
 		Tap("CampaignButton");
@@ -19,7 +19,6 @@ public class BattleTests : GameTest
 		// A fresh game: no strategy was picked before (the static outlives the engine reset).
 		MainGameStgButton.st = StrategyType.CenterAdvance;
 		LevelData level = LevelManager.singleTon.myLevelDic[key];
-		level.enemyDepolyString = level.enemyDepolyString.Take(enemies).ToArray();
 		GlobalOption.selectedLevel = level;
 		GlobalOption.selectedLevelDiffcult = difficulty;
 		LevelSelectManager.singleTon.NoAllieConfirm(LocLang.GetLocString("_Yes"));
@@ -77,7 +76,7 @@ public class BattleTests : GameTest
 		LoginToMenu();
 		ServerPlayer().Tollgate["1_1"] = 3;
 		ServerPlayer().Level = 2;
-		PlayerData.singleTon.playerLevel = 2;
+		LogInAgain();
 		StartLevel("1_2", 2, 1);
 		UnitLogic mine = MainGameManager.singleTon.playerUnits[0];
 		List<UnitLogic> enemies = MainGameManager.singleTon.enemyUnits.OrderBy(u => (u.myTF.position - mine.myTF.position).sqrMagnitude).ToList();
@@ -159,7 +158,7 @@ public class BattleTests : GameTest
 	// award for it, and the player's own row. The challenge on his row loads the battle against his unit;
 	// leaving the arrange phase starts it on the server (a try and the battle energy); the player's two
 	// units win, the score (elo) goes from him to the player, with medals, and the random award window
-	// opens on the result window's close: a box opened, then the rest taken at once.
+	// opens on the result window's close: two boxes opened, then the rest taken at once.
 	[Fact]
 	public void AnArenaChallengeFromTheRankingIsWonAndItsRandomAwardTaken()
 	{
@@ -197,17 +196,31 @@ public class BattleTests : GameTest
 		Assert.True(RunUntil(() => PlayerData.singleTon.playerBadge == me.Badge && GameObject.Find("ConfirmButton") != null));
 		Assert.Equal(1 + server.Players.Values.Count(p => p.Elo > me.Elo), PlayerData.singleTon.playerPvpLader);
 
+		// The random awards: the first box is free (500 money), the next costs 10 gems (5 gems in it), the rest 30.
 		Tap("ConfirmButton");
 		Assert.True(RunUntil(() => GameObject.Find("OpenBoxesButton") != null), Scenes.PopupText());
+		RandomAwardWindow window = AwardDisplayer.singleTon.curRandomAwardWindow;
 		Tap("OpenBoxesButton");
 		Assert.True(RunUntil(() => GameObject.Find("Box1") != null));
-		Tap("Box1");
-		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curRandomAwardWindow.getCount == 1));
-		Assert.Equal("once", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
 		Engine.Step();
+		Assert.Equal(LocLang.GetLocString("RandomAward_AllCost").Replace("{amount}", "30"), window.allCostLabel.text);
+		Assert.Equal(LocLang.GetLocString("RandomAward_FreeTimes").Replace("{amount}", "1"), window.onceCostLabel.text);
+		int money = me.Money, gem = me.Gem;
+		Tap("Box1");
+		Assert.True(RunUntil(() => window.getCount == 1));
+		Assert.Equal("once", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
+		Assert.Equal(money + 500, PlayerData.singleTon.playerMoney);
+		Assert.Equal(gem, me.Gem);
+		Engine.Step();
+		Assert.Equal(LocLang.GetLocString("RandomAward_OnceCost").Replace("{amount}", "10"), window.onceCostLabel.text);
+		Tap("Box0");
+		Assert.True(RunUntil(() => window.getCount == 2));
+		Assert.Equal(gem - 10 + 5, me.Gem);
+		Assert.Equal(me.Gem, PlayerData.singleTon.playerGem);
 		Tap("TakeAllButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
 		Assert.Equal("all", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
+		Assert.Equal(gem - 10 + 5 - 30, me.Gem);
 		Assert.Empty(me.PvpAwards);
 	}
 

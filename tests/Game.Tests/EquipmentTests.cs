@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -31,16 +30,13 @@ public class EquipmentTests : GameTest
 
 	// ---- J11: strengthen a part ----
 
-	// A part the player gets: made by the server, imported by the game as its replies are.
+	// A part the player gets on the server, as the game has it after the next login.
 	EquipInstance GivePart(string type, int level = 1)
 	{
 		GameServer.Part part = ServerPlayer().AddPart(type);
 		part.Level = level;
-		Hashtable web = new Hashtable();
-		foreach (var kv in part.ToWeb()) web[kv.Key] = kv.Value;
-		var parts = RandomEquipManager.ImportEquips(new Hashtable { { part.Id, web } });
-		PlayerData.singleTon.AddEquipList(parts);
-		return parts[0];
+		LogInAgain();
+		return ClientPart(part.Id);
 	}
 
 	EquipInstance UnitChassis()
@@ -91,8 +87,7 @@ public class EquipmentTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Level = 5;
-		PlayerData.singleTon.playerLevel = 5;
-		EquipInstance target = UnitChassis(), fed = GivePart("TANK-T02", 3);
+		EquipInstance fed = GivePart("TANK-T02", 3), target = UnitChassis();
 		StrengthenManager screen = Strengthen("GarageButton", target, "Upgrade");
 		Assert.True(RunUntil(() => screen.equipInfos[1].text.EndsWith("1")), Sent());
 		Feed(screen, fed);
@@ -116,8 +111,7 @@ public class EquipmentTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Level = 10;
-		PlayerData.singleTon.playerLevel = 10;
-		EquipInstance target = UnitChassis(), fed = GivePart("TANK-T01", 5);
+		EquipInstance fed = GivePart("TANK-T01", 5), target = UnitChassis();
 		int money = ServerPlayer().Money;
 		StrengthenManager screen = Strengthen("GarageButton", target, "Upgrade");
 		Assert.True(RunUntil(() => screen.equipInfos[1].text != ""));
@@ -147,7 +141,7 @@ public class EquipmentTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Props["EPART"] = 5;
-		ItemManager.singleTon.SetItemsCount(new Hashtable { { "EPART", "5" } }, false);
+		LogInAgain();
 		EquipInstance driver = ClientPart(ServerPartId("DRV-D01"));
 		int money = ServerPlayer().Money;
 		// The barracks list opens the driver's page; the refine page is opened by its own call, as no
@@ -180,7 +174,7 @@ public class EquipmentTests : GameTest
 	public void EvolvingATankUsesASpareOfTheSameKind()
 	{
 		LoginToMenu();
-		EquipInstance target = UnitChassis(), spare = GivePart("TANK-T01");
+		EquipInstance spare = GivePart("TANK-T01"), target = UnitChassis();
 		int money = ServerPlayer().Money;
 		StrengthenManager screen = Strengthen("GarageButton", target, "Evolve");
 		Assert.True(RunUntil(() => screen.upgradeNeedMoney.text.EndsWith(" 1000")), Sent());
@@ -202,8 +196,7 @@ public class EquipmentTests : GameTest
 		LoginToMenu();
 		ServerPlayer().Level = 5;
 		ServerPlayer().Props["UDRV_1"] = 3;
-		PlayerData.singleTon.playerLevel = 5;
-		ItemManager.singleTon.SetItemsCount(new Hashtable { { "UDRV_1", "3" } }, false);
+		LogInAgain();
 		EquipInstance driver = ClientPart(ServerPartId("DRV-D01"));
 		StrengthenManager screen = Strengthen("BarracksButton", driver, "Upgrade");
 		Assert.True(RunUntil(() => screen.driverSurBookNum.text == "3" && screen.driverCurBookNum.text == "1"));
@@ -251,9 +244,7 @@ public class EquipmentTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Level = 5;
-		PlayerData.singleTon.playerLevel = 5;
-		EquipInstance fed = GivePart("TANK-T02", 3);
-		EquipInstance target = PlayerData.singleTon.playerUnits[0].myParts[0];
+		EquipInstance fed = GivePart("TANK-T02", 3), target = UnitChassis();
 		// The part's popup asks the warehouse to open on its upgrade.
 		PartManagementManager.spEquip = target;
 		PartManagementManager.spOrder = 2;
@@ -306,7 +297,7 @@ public class EquipmentTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Gem = 0;
-		PlayerData.singleTon.playerGem = 0;
+		LogInAgain();
 		int max = PlayerData.singleTon.GetPlayerPartsMax(0);
 		Warehouse("GarageButton");
 		Tap("ExtendButton");
@@ -413,7 +404,7 @@ public class EquipmentTests : GameTest
 	public void PuttingAnotherChassisOnTheUnitKeepsItsOtherParts()
 	{
 		LoginToMenu();
-		EquipInstance old = UnitChassis(), chassis = GivePart("TANK-T02");
+		EquipInstance chassis = GivePart("TANK-T02"), old = UnitChassis();
 		string turret = ServerPlayer().Tanks["0"]["1"];
 		UnityAssemblyManager screen = EditFirstUnit();
 		Tap("ColorsButton");

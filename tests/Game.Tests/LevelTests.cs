@@ -1,6 +1,5 @@
-// Campaign map, elite levels, sweep, raid, PvP arena, boss events: the host's level screens reached from the
+// Campaign map, elite levels, sweep, raid, boss events: the host's level screens reached from the
 // lobby and driven by taps, checked against what the game computed and the server got.
-using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -365,13 +364,15 @@ public class LevelTests : GameTest
 	public void LevelStartRefusesWithoutBattlesLeftToday()
 	{
 		LoginToMenu();
+		ServerPlayer().Tollgate["1_1"] = 1;
+		ServerPlayer().LevelBattles["1_1"] = GameServer.GameData.LevelTimes;
+		LogInAgain();
 		LevelSelectManager manager = OpenMap();
 		Tap(manager.campDisplayRoot.GetChild(0).gameObject);
 		Assert.True(RunUntil(() => manager.levelDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
-		LevelDisplayer level = manager.levelDisplayRoot.GetChild(0).GetComponent<LevelDisplayer>();
+		LevelDisplayer level = System.Array.Find(manager.levelDisplayRoot.GetComponentsInChildren<LevelDisplayer>(), l => l.myLevel.levelIndex == "1_1");
 		int starts = RequestCount("instance/preprocess/");
 
-		level.myLevel.theLevelBattleCountsRemain = 0;
 		TapIn(level, "BattleButton");
 		Engine.Step();
 		Assert.Equal(LocLang.GetLocString("SearchManager_NoTimeLeft"), PopupManager.singleTon.curTextLabel.text);
@@ -410,63 +411,6 @@ public class LevelTests : GameTest
 		Assert.Equal(gem - cost, PlayerData.singleTon.playerGem);
 		Assert.Equal(gem - cost, ServerPlayer().Gem);
 		Assert.Equal(LocLang.GetLocString("SearchManager_Time").Replace("{0}", "10"), search.searchLeftLabel.text);
-	}
-
-	[Fact]
-	public void PvpRandomAwardOpensBoxesAtTheConfiguredCostsAndTakesTheRest()
-	{
-		LoginToMenu();
-		Assert.Equal(new[] { 0, 10, 20 }, RandomAwardWindow.oneTimeCost);
-		Assert.Equal(30, RandomAwardWindow.getAllCost);
-		Assert.Equal(1, RandomAwardWindow.totalFreeTime);
-		AwardDisplayer award = AwardDisplayer.singleTon;
-		// A won arena battle leaves three awards on the server; its reply lists them for the window.
-		GameServer.Player me = ServerPlayer();
-		me.PvpAwards = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> {
-			GameServer.Server.D("type", "money", "awd", "500"), GameServer.Server.D("type", "gem", "awd", "5"), GameServer.Server.D("type", "props", "awd", "UPART_1,1") };
-		Hashtable awards = new Hashtable();
-		for (int i = 0; i < 3; i++)
-			awards["" + i] = new Hashtable { { "type", (string)me.PvpAwards[i]["type"] }, { "awd", (string)me.PvpAwards[i]["awd"] } };
-		float level = PlayerData.singleTon.playerLevel;
-		award.GenerateItemList(new Hashtable { { "money_add", "100" }, { "pvp_award", awards } }, level, level);
-		award.PopWindow("Win");
-		Engine.Step();
-		Tap("ConfirmButton");
-		Engine.Step();
-		RandomAwardWindow window = award.curRandomAwardWindow;
-		Assert.True(window && window.gameObject.activeSelf);
-		Assert.Equal(3, window.awardIcons.Length);
-		Assert.Contains(window.awardIcons, icon => icon.transform.parent == window.awardIconAnchors[0]);
-		Assert.Equal(LocLang.GetLocString("RandomAward_AllCost").Replace("{amount}", "30"), window.allCostLabel.text);
-		Assert.Equal(LocLang.GetLocString("RandomAward_FreeTimes").Replace("{amount}", "1"), window.onceCostLabel.text);
-		Assert.False(window.selectButtonsGroup.activeSelf);
-
-		// The free box: the first award, no gems.
-		int money = PlayerData.singleTon.playerMoney, gem = PlayerData.singleTon.playerGem, parts = me.Count(me.Props, "UPART_1");
-		window.StartCoroutine(window.GetRandomAward(2));
-		Assert.True(RunUntil(() => window.getCount == 1));
-		Assert.Equal("once", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
-		Assert.Equal(money + 500, PlayerData.singleTon.playerMoney);
-		Assert.Equal(gem, PlayerData.singleTon.playerGem);
-		Assert.Same(window.boxIcons[2].parent, window.awardIconAnchors[0].parent);
-		Assert.True(RunUntil(() => !window.boxIcons[2].gameObject.activeSelf, 2));
-		Assert.Equal(LocLang.GetLocString("RandomAward_OnceCost").Replace("{amount}", "10"), window.onceCostLabel.text);
-		Assert.True(window.selectButtonsGroup.activeSelf);
-
-		// The second box costs 10 gems and holds 5.
-		window.StartCoroutine(window.GetRandomAward(0));
-		Assert.True(RunUntil(() => window.getCount == 2));
-		Assert.Equal(gem - 10 + 5, PlayerData.singleTon.playerGem);
-		Assert.Equal(gem - 10 + 5, me.Gem);
-
-		// The rest at once for the all price; the window closes.
-		Tap("TakeAllButton");
-		Assert.True(RunUntil(() => !award.curRandomAwardWindow));
-		Assert.Equal("all", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
-		Assert.Equal(gem - 10 + 5 - 30, PlayerData.singleTon.playerGem);
-		Assert.Equal(gem - 10 + 5 - 30, me.Gem);
-		Assert.Equal(parts + 1, me.Count(me.Props, "UPART_1"));
-		Assert.Empty(me.PvpAwards);
 	}
 
 	// Three players share their bosses with this one: the invite window shows two of the finders and

@@ -15,9 +15,10 @@ public class LobbyTests : GameTest
 	public void LobbyRegeneratesEnergyAndShowsTheBadges()
 	{
 		LoginToMenu();
+		ServerPlayer().Badge = 7;
+		LogInAgain();
 		BadgeDisplayer badge = Find<BadgeDisplayer>("Badge");
-		PlayerData.singleTon.playerBadge = 7;
-		PlayerData.singleTon.playerEnergy = PlayerData.singleTon.playerEnergyMax - 1;
+		// A new player's energy is below its cap.
 		double before = PlayerData.singleTon.playerEnergy;
 		Engine.RunFor(60f);
 		Assert.Equal("勛  7", badge.myTextMesh.text);
@@ -46,9 +47,10 @@ public class LobbyTests : GameTest
 	public void APvpTryWithTooFewGemsOffersGemsAndBuysNothing()
 	{
 		LoginToMenu();
+		ServerPlayer().Gem = 0;
+		LogInAgain();
 		Timer timer = Timer.singleTon;
 		int tries = timer.pvpRemainTime;
-		PlayerData.singleTon.playerGem = 0;
 		Tap("BuyPvpButton");
 		Assert.True(RunUntil(() => Scenes.PopupText() != null && Scenes.PopupText().Contains("Add Battletimes")));
 		TapPopupButton(LocLang.GetLocString("_Yes"));
@@ -62,8 +64,9 @@ public class LobbyTests : GameTest
 	public void PopupsWaitTheirTurnAndTheSpinnerGivesWay()
 	{
 		LoginToMenu();
+		ServerPlayer().Sp = ServerPlayer().MaxSp;
+		LogInAgain();
 		// The PvP try asks the server behind the spinner; the energy popup takes the spinner's place.
-		PlayerData.singleTon.playerEnergy = PlayerData.singleTon.playerEnergyMax;
 		Tap("BuyPvpButton");
 		Assert.Equal("Asshole", PopupManager.singleTon.curCall.kind);
 		Tap("BuyEnergyButton");
@@ -164,7 +167,7 @@ public class LobbyTests : GameTest
 		LoginToMenu();
 		GameServer.Player p = ServerPlayer();
 		p.Sp = 10;
-		PlayerData.singleTon.playerEnergy = 10;
+		LogInAgain();
 		int gems = p.Gem;
 		PlayerData.singleTon.StartCoroutine(PlayerData.singleTon.ComfirmRefill(FuelChoice(PlayerData.halfFuelAmount, PlayerData.halfFuelPrice)));
 		Assert.True(RunUntil(() => server.LastRequest("user/buy_sp/") != null && p.Sp > 11 && PlayerData.singleTon.playerEnergy > 11));
@@ -184,24 +187,31 @@ public class LobbyTests : GameTest
 	public void ANewDayBringsBackTheSignInAwardTheDismissedBadgesAndTheLevelBattles()
 	{
 		LoginToMenu();
-		QianDaoJiangLiMessage.continuum[1] = "true";
-		WarningManager.AddWarning("MissionManager");
-		WarningManager.RemoveWarning("MissionManager");
+		// Today's sign-in award taken, a report to read, level 1_1's battles all fought.
+		GameServer.Player p = ServerPlayer();
+		p.DailyAwardTaken = true;
+		p.NewMsg = true;
+		p.Tollgate["1_1"] = 1;
+		p.LevelBattles["1_1"] = GameServer.GameData.LevelTimes;
+		LogInAgain();
+		Assert.Equal("true", QianDaoJiangLiMessage.continuum[1]);
+		Assert.True(WarningManager.CheckWarning("new_msg"));
+		Tap("ReportButton");
+		Assert.True(RunUntil(() => !WarningManager.CheckWarning("new_msg")));
 		LevelData level = LevelManager.singleTon.myLevelDic["1_1"];
-		level.theLevelBattleCountsRemain = 0;
 		// The clock moves in 10 s steps: two at most in 11 s (still 23:59:55), three at least in 32 s.
 		System.DateTime evening = new System.DateTime(2026, 3, 1, 23, 59, 35);
 		Timer.serverTimeToLocalTime = evening;
 		Timer.lastFrameServerTimeToLocalTime = evening;
 		Engine.RunFor(11f);
 		Assert.Equal(0, level.theLevelBattleCountsRemain);
-		Assert.False(WarningManager.CheckWarning("MissionManager"));
+		Assert.False(WarningManager.CheckWarning("new_msg"));
 
 		Engine.RunFor(21f);
 		Assert.Equal("2026-03-02", Timer.singleTon.serverTimeStr);
 		Assert.Equal("false", QianDaoJiangLiMessage.continuum[1]);
 		Assert.True(WarningManager.CheckWarning("qiandao"));
-		Assert.True(WarningManager.CheckWarning("MissionManager"));
+		Assert.True(WarningManager.CheckWarning("new_msg"));
 		Assert.Equal(level.dailyBattleCounts, level.theLevelBattleCountsRemain);
 		Assert.True(level.dailyBattleCounts > 0);
 	}
@@ -231,8 +241,9 @@ public class LobbyTests : GameTest
 	public void ALobbyBadgeShowsWhileItsWarningIsSetButNotOverTheTutorial()
 	{
 		LoginToMenu();
-		UITexture badge = Find<UITexture>("MissionsWarning");
-		WarningManager.AddWarning("MissionManager");
+		ServerPlayer().NewMsg = true;
+		LogInAgain();
+		UITexture badge = Find<UITexture>("ReportWarning");
 		Engine.Step();
 		Assert.True(badge.enabled);
 		// The tutorial at its lobby lesson: the welcome talk shows over the lobby.

@@ -91,9 +91,8 @@ public class MarketTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Gem = 0;
-		PlayerData.singleTon.playerGem = 0;
 		ServerPlayer().Level = 4;
-		PlayerData.singleTon.playerLevel = 4;
+		LogInAgain();
 		Engine.Step();
 		Assert.Equal(0, Timer.singleTon.freegacha[0]);
 		Assert.True(GameObject.Find("FreeGachaBadge").GetComponent<NewFreeGacha>().myRenderer.enabled);

@@ -92,7 +92,7 @@ public class ShopTests : GameTest
 	{
 		LoginToMenu();
 		ServerPlayer().Gem = 12;
-		PlayerData.singleTon.playerGem = 12;
+		LogInAgain();
 		ConsumeItem item = ItemManager.singleTon.myItemDic["UPART_1"];
 		int owned = item.count;
 		AskToBuyUpart();

@@ -56,7 +56,7 @@ public class WorldTests : GameTest
 		foreach (string level in new[] { "1_1", "1_2", "1_3" }) p.Tollgate[level] = 3;
 		p.TaxClock = System.DateTime.Now.AddHours(-2);
 		p.Level = 12;
-		PlayerData.singleTon.playerLevel = 12;
+		LogInAgain();
 		Tap("TaxButton");
 		TaxManager tax = GameObject.Find("TaxManager").GetComponent<TaxManager>();
 		Assert.True(RunUntil(() => tax.taxGroup.activeSelf));
