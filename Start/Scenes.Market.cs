@@ -83,6 +83,7 @@ public static partial class Scenes
 	static void MysShop()
 	{
 		Make<MysShopUIManager>("MysShopUIManager");
+		GoToButton("BackButton", "Menu");
 	}
 
 	// The medal shop: one row (a copy of the inactive row prefab) per goods of the config, each

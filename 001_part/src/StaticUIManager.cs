@@ -42,6 +42,11 @@ public class StaticUIManager : MonoBehaviour
 		FuelCapChanged();
 	}
 
+	// The head bar's energy follows the energy as it regenerates and is spent, not only its cap.
+	public virtual void Update () {
+		FuelCapChanged();
+	}
+
 	public virtual void FuelCapChanged () {
 		if(fuelLabel) fuelLabel.text = (int)PlayerData.singleTon.playerEnergy + "/" + PlayerData.singleTon.playerEnergyMax;
 	}

@@ -174,6 +174,8 @@ public class LobbyTests : GameTest
 		Assert.Equal("half", server.LastRequest("user/buy_sp/").Form["buy_type"]);
 		Assert.Equal(gems, p.Gem);
 		Assert.InRange(PlayerData.singleTon.playerEnergy, (int)p.Sp, (int)p.Sp + 1);
+		Engine.Step();
+		Assert.Equal((int)PlayerData.singleTon.playerEnergy + "/" + p.MaxSp, GameObject.Find("Energy").GetComponent<UILabel>().text);
 		Assert.True(PlayerData.halfFuelPrice > 0 && PlayerData.fuelPrice > PlayerData.halfFuelPrice);
 
 		PlayerData.singleTon.StartCoroutine(PlayerData.singleTon.ComfirmRefill(FuelChoice(PlayerData.fuelAmount, PlayerData.fuelPrice)));
