@@ -26,6 +26,7 @@ public static class Program
 			Console.WriteLine("server " + key + ": " + ServerSelectManager.singleTon.serverDic[key].displayingName);
 		Console.WriteLine("selected: " + GameObject.Find("ServerButton").GetComponent<ServerButton>().myLabel.text);
 		Console.WriteLine("sign-in id: " + GlobalOption.playerUdid);
+		Console.WriteLine("version: " + GameObject.Find("VersionLabel").GetComponent<UILabel>().text);
 
 		UICamera.Tap(GameObject.Find("GameStartButton"));
 		Engine.RunUntil(() => Application.loadedLevelName != "Start" && !ApplicationLoader.loading, 30f);

@@ -118,6 +118,9 @@ public static partial class Scenes
 			}, g.transform).gameObject;
 			g.skipButton = Off("SkipButton", g.transform);
 			g.skipMask = Off("SkipMask", g.transform);
+			// The skill buttons, swapped for the plain group in a world boss fight (mode 13055).
+			g.skillButtonGroup = Make("SkillButtons", g.transform);
+			g.noSkillButtonGroup = Off("NoSkillButtons", g.transform);
 			g.animators = new GameObject[] { Off("GoAnim", g.transform), Off("FightAnim", g.transform), Off("HeroAnim", g.transform) };
 			BattlePowerMetor metor = Make<BattlePowerMetor>("BattlePowerMetor", g.transform);
 			metor.myTF = metor.transform;

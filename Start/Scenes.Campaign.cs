@@ -177,8 +177,8 @@ public static partial class Scenes
 		GoToButton("BackButton", "Menu");
 	}
 
-	// The arena: the ranking's table, the row prefab of an opponent with its challenge button, and
-	// the player's own row.
+	// The arena: the ranking's table, the row prefab of an opponent with its challenge button, the
+	// player's own row, and the cooldown's mask with its countdown.
 	static void Pvp()
 	{
 		Build<PvpManager>("PvpManager", m => {
@@ -187,6 +187,10 @@ public static partial class Scenes
 			m.pvpDisplayPrefab = PvpRow("PvpDisplayer", m.transform);
 			MessageButton("ChallengeButton", m.pvpDisplayPrefab.transform, m.pvpDisplayPrefab.gameObject, "OnClickBut1");
 			m.selfDisplayPrefab = PvpRow("PvpSelfDisplayer", m.transform);
+		});
+		Build<PvpLeftDisplayer>("PvpCdMask", d => {
+			d.myMaskRoot = d.gameObject;
+			d.myTextLabel = Make<UILabel>("PvpCountDown", d.transform);
 		});
 		GoToButton("BackButton", "Menu");
 	}

@@ -409,6 +409,16 @@ public static partial class Scenes
 				color.gameObject.AddComponent<BoxCollider>();
 				color.myKey = "c" + c;
 			}
+			Build<ColorMaskInfo>("ColorInfo", c => {
+				c.colorDisplayer = Make<UITexture>("ColorSwatch", c.transform);
+				c.nameLabel = Make<UILabel>("ColorName", c.transform);
+				c.costLabel = Make<UILabel>("ColorCost", c.transform);
+				c.vipLabel = Make<UILabel>("ColorVip", c.transform);
+			}, a.colorGroup.transform);
+			Build<IpCostDisplayer>("IpCost", d => {
+				d.myTextMesh = Make<TextMesh>("IpCostText", d.transform);
+				d.displayBattleRank = true;
+			}, t);
 		});
 		Build<UnitSelectManager>("UnitSelectManager", u => {
 			u.unitButtons = Enumerable.Range(0, 5).Select(i => Build<UnitSelectButton>("Unit" + i, b => {

@@ -201,7 +201,8 @@ public static partial class Scenes
 	// The game's debug screens, in one scene the editor opens (the host's load Test): the popup
 	// testers on buttons of their own, the JSON tester with its serialize button, the grid of
 	// testJS, and the helpers; the ones that act at once wait inactive for their buttons: DestroyAll
-	// (clears the saved settings) and GroundTester (marks and logs the ground under it, until closed).
+	// (clears the saved settings) and GroundTester (marks and logs the ground under it, until closed);
+	// the friend testers post at their start and print the replies, the boss fight test is a button.
 	static void Test()
 	{
 		DebugButton<TestInput>("TestInput");
@@ -248,5 +249,12 @@ public static partial class Scenes
 		g.kengTF = Make("GroundMark", g.transform).transform;
 		CloseButton("GroundTestClose", window.transform, window);
 		DebugButton<SimpleOpen>("GroundTestButton").target = window;
+		Make<FriendTest>("FriendTest");
+		Make<ApplFriendTest>("ApplFriendTest");
+		Make<DeleteFriendTest>("DeleteFriendTest");
+		Make<InviteFriendTest>("InviteFriendTest");
+		Make<StrangerTest>("StrangerTest");
+		DebugButton<BossFightTest>("BossFightTest");
+		DebugButton<DartTruckTest>("DartTruckTest");
 	}
 }

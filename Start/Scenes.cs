@@ -273,6 +273,7 @@ public static partial class Scenes
 			b.gameObject.AddComponent<BoxCollider>();
 		});
 		Button<GameStartButton>("GameStartButton");
+		Build<GetVersion>("Version", v => v.versionLabel = Make<UILabel>("VersionLabel", v.transform));
 	}
 
 	static void PlayerCreat()

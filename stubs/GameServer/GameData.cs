@@ -67,6 +67,8 @@ namespace GameServer {
 			// The tutorial battle's units (GameManager.Start, game modes 99 and 100).
 			foreach (string key in new[] { "AV-SMLT", "TK-HSHT", "TD-LB", "TK-HBMT", "TK-M48A1MT", "TK-T80LT", "TK-T44MT", "AV-T60LT", "TD-SU152", "TK-ISHT" })
 				Part(key, "Chassic", 1, 0);
+			// The world boss of the game's boss fight test (BossFightTest, game mode 13055).
+			Part("BOSS-WBOSS01", "Chassic", 2, 0);
 			Part("TANK-G01", "Turret", 1, 10);
 			Part("TANK-M01", "Turret", 2, 20);
 			Part("TANK-A01", "Accessories1", 1, 10);
