@@ -47,9 +47,19 @@ public static partial class Scenes
 		UnitIcons();
 		Build<PartManagementManager>("PartManagementManager", m => {
 			Transform t = m.transform;
-			m.titleLabel1 = Make<UILabel>("Title1", t);
-			m.titleLabel2 = Make<UILabel>("Title2", t);
-			m.titleLabel3 = Make<UILabel>("Title3", t);
+			// the three tabs, each over its title: parts, second list or shards, shards or leave
+			UILabel[] titles = Enumerable.Range(0, 3).Select(i => Build<PartManagementItemPage>("Tab" + i, p => {
+				p.gameObject.AddComponent<BoxCollider>();
+				p.myIndex = i;
+				p.unlockLevel = 1;
+				p.myBg = Make<UISprite>("Bg", p.transform);
+				p.myBgSelect = "tab_selected";
+				p.myBgNoSelect = "tab";
+				p.myLabel = Make<UILabel>("Title" + (i + 1), p.transform);
+			}, t).myLabel).ToArray();
+			m.titleLabel1 = titles[0];
+			m.titleLabel2 = titles[1];
+			m.titleLabel3 = titles[2];
 			m.stroageDisplayer = Build<WarehouseCountDisplayer>("Count", d => d.myTextMesh = Make<UILabel>("Label", d.transform), t);
 			m.stroageDisplayer2 = Build<WarehouseCountDisplayer>("Count2", d => d.myTextMesh = Make<UILabel>("Label", d.transform), t);
 			Make<ExtendStroage>("ExtendButton", t).gameObject.AddComponent<BoxCollider>();
@@ -64,7 +74,6 @@ public static partial class Scenes
 			m.sellConformInfo = Make<TextMesh>("SellInfo", m.SellConfirmGroup.transform);
 			MessageButton("ConfirmSell", m.SellConfirmGroup.transform, m.gameObject, "ConfirmSell");
 			m.SellRootPanel = Make<UIPanel>("SellPanel", m.sellRoot.transform);
-			m.exchangeRootPanel = Make<UIPanel>("ExchangePanel", m.exchangeRootGO.transform);
 			m.sellPartRootTable = Make<UITable>("SellTable", m.SellRootPanel.transform);
 			m.sellPartRoot = m.sellPartRootTable.transform;
 			m.SellPartPrefab = Prefab<SellPartDisplayer>("SellPart", t, d => {
@@ -80,11 +89,63 @@ public static partial class Scenes
 				d.bg.spriteName = "newButton_part";
 				d.btnBg = Many("ButtonBg", 2, d.transform);
 			});
+			for (int r = 0; r < 3; r++) TickAll<TotalSell>("SellAll", r, m.sellRoot.transform, (b, c) => { b.myRarity = r; b.myChecker = c; });
 			TargetPage(m);
 			UpgradePages(m);
+			ShardPage(m);
 		});
 		StrengthenScreen();
 		GoToButton("BackToLobby", "Menu");
+	}
+
+	// A tick-all box: ticks every row of its rarity in the list it sits over.
+	static void TickAll<T>(string name, int rarity, Transform parent, Action<T, UISprite> fill) where T : Component
+	{
+		Build<T>(name + rarity, b => {
+			b.gameObject.AddComponent<BoxCollider>();
+			fill(b, Make<UISprite>("Check", b.transform));
+		}, parent);
+	}
+
+	// The warehouse's shard page: a row a kind of shard, with its combine, snatch and (chassis) universal chip buttons;
+	// the universal chips held and their buy button.
+	static void ShardPage(PartManagementManager m)
+	{
+		Transform t = m.exchangeRootGO.transform;
+		m.exchangeRootPanel = Make<UIPanel>("ExchangePanel", t);
+		m.exchangeRootTable = Make<UITable>("ExchangeTable", m.exchangeRootPanel.transform);
+		m.exchangeRootRoot = m.exchangeRootTable.transform;
+		m.exchangeRootPrefab = Prefab<ExchangeShardDisplayer>("ShardRow", m.transform, d => {
+			Transform r = d.transform;
+			d.myTF = r;
+			d.myIconAnchor = Make("IconAnchor", r).transform;
+			d.nameLabel = Make<UILabel>("Name", r);
+			d.infoLabel1 = Make<UILabel>("Owned", r);
+			d.infoLabel2 = Make<UILabel>("Need", r);
+			d.combineButtonLabel = Make<UILabel>("Label", MessageButton("Combine", r, d.gameObject, "OnClickBut1").transform);
+			d.buyChipGroup = Off("BuyChipGroup", r);
+			MessageButton("BuyChip", d.buyChipGroup.transform, d.gameObject, "OnClickBuyChip");
+			d.buyChipLabel = Make<UILabel>("Chips", d.buyChipGroup.transform);
+			d.robButton = MessageButton("Snatch", r, d.gameObject, "OnClickBut2");
+			d.btnLabel = Make<UILabel>("SnatchLabel", d.robButton.transform);
+			d.bg = Make<UISprite>("Bg", r);
+		});
+		Build<SuperChipDisplayer>("SuperChip", c => {
+			c.myTextMesh = Make<UILabel>("SuperChipCount", c.transform);
+			MessageButton("SuperChipBuy", c.transform, c.gameObject, "Buy");
+		}, t);
+	}
+
+	// An item upgrade panel, hidden until its button plays it in: the count of upgrade items to use (set by its
+	// buttons), their price and exp, the confirm and the close.
+	static GameObject ItemPanel(Transform parent, GameObject screen, Action<GameObject, UILabel, UILabel, UILabel> fill)
+	{
+		GameObject g = Off("ItemUpgrade", parent);
+		g.AddComponent<Animation>();
+		fill(g, Make<UILabel>("ItemCount", g.transform), Make<UILabel>("ItemPrice", g.transform), Make<UILabel>("ItemExp", g.transform));
+		foreach (string b in new[] { "Add", "Dec", "ToMax", "ToMin", "Confirm" }) MessageButton("Item" + b, g.transform, g, b);
+		MessageButton("ItemClose", g.transform, screen, "CloseUsingItemUI");
+		return g;
 	}
 
 	// The warehouse's list of parts to strengthen, with each row's upgrade and evolve buttons.
@@ -123,7 +184,15 @@ public static partial class Scenes
 		m.haveNoUpgradeTargetGroup = Make("NoTarget", result);
 		m.upgradeModeSelectGroup = Make("UpgradeMode", result);
 		m.partUpgradeGroup = Make("PartUpgrade", result);
-		m.itemUpgradeGroup = Off("ItemUpgrade", result);
+		m.itemUpgradeGroup = ItemPanel(result, m.gameObject, (g, count, price, exp) => {
+			ItemUpgradeWindow w = g.AddComponent<ItemUpgradeWindow>();
+			w.myKey = "UPART_1";
+			w.curCountLabel = count;
+			w.totalPriceLabel = price;
+			w.totalExpLabel = exp;
+		});
+		m.itemUpgradeGroupAnim = m.itemUpgradeGroup.GetComponent<Animation>();
+		MessageButton("UseItems", m.upgradeModeSelectGroup.transform, m.gameObject, "OpenUsingItemUI");
 		m.upgradeDisassembleNoPartGroup = Make("NoPart", dis);
 		m.upgradeDisassemblePartGroup = Make("PartGroup", dis);
 		m.canUpgradeGroup = Make("CanUpgrade", result);
@@ -131,6 +200,7 @@ public static partial class Scenes
 		MessageButton("AddMaterials", result, m.gameObject, "StartUpgradDisassemble");
 		MessageButton("ConfirmDis", m.canUpgradeGroup.transform, m.gameObject, "ConfirmDis");
 		MessageButton("MaterialsDone", dis, m.gameObject, "BackFromUpgradeDissamblySelect");
+		for (int r = 0; r < 3; r++) TickAll<TotalDissambly>("DisAll", r, dis, (b, c) => { b.myRarity = r; b.myChecker = c; });
 		m.disassembleConformInfo = Make<TextMesh>("DisInfo", dis);
 		m.upgradeDisassembleTotalXpLabel = Make<TextMesh>("DisXp", dis);
 		m.upgradeDisassembleTotalCostLabel = Make<TextMesh>("DisCost", dis);
@@ -247,7 +317,22 @@ public static partial class Scenes
 		s.StrengthenGroup = Make("StrengthenGroup", t);
 		s.StrengthenDownGroup = Many("DownGroup", 2, s.StrengthenGroup.transform);
 		s.equipSelectGroup = Make("EquipSelect", t);
-		s.itemUpgradeGroup = Make("ItemUpgrade", t);
+		s.itemUpgradeGroup = ItemPanel(t, s.gameObject, (g, count, price, exp) => {
+			UpgradePartManager items = g.AddComponent<UpgradePartManager>();
+			items.mykey = "UPART_1";
+			items.curCountLabel = count;
+			items.totalPriceLabel = price;
+			items.totalExpLabel = exp;
+			// the upgrade items, one a row; the frame marks the one picked
+			Transform frame = Make("ItemFrame", g.transform).transform;
+			UpgradePartItem row = Button<UpgradePartItem>("Item_UPART_1", g.transform);
+			row.myKey = "UPART_1";
+			row.myTexture = Make<UITexture>("Icon", row.transform);
+			row.myLabel = Make<UILabel>("Held", row.transform);
+			row.biankuang = frame;
+		});
+		s.itemUpgradeGroupAnim = s.itemUpgradeGroup.GetComponent<Animation>();
+		MessageButton("UseItems", s.StrengthenDownGroup[0].transform, s.gameObject, "OpenUsingItemUI");
 		// the plus shows when the star bar is full
 		s.jiaHaoBtn = MessageButton("StarUpButton", s.StrengthenGroup.transform, s.gameObject, "StarUP");
 		MessageButton("AddParts", s.StrengthenDownGroup[0].transform, s.gameObject, "StartUpgradDisassemble");
@@ -268,6 +353,7 @@ public static partial class Scenes
 		s.upgradeDisassembleTable = Make<UITable>("DisassembleTable", s.upgradeDisassemblePanel.transform);
 		s.upgradeDisassembleRoot = s.upgradeDisassembleTable.transform;
 		MessageButton("PartsDone", s.equipSelectGroup.transform, s.gameObject, "BackFromUpgradeDissamblySelect");
+		for (int r = 0; r < 3; r++) TickAll<StrengthenTotalDissambly>("FeedAll", r, s.equipSelectGroup.transform, (b, c) => { b.myRarity = r; b.myChecker = c; });
 		s.upgradeDisassemblePrefab = Prefab<StrengthenPartDisplayer>("FeedRow", t, d => {
 			Transform r = d.transform;
 			d.gameObject.AddComponent<BoxCollider>();
@@ -423,6 +509,9 @@ public static partial class Scenes
 				b.addIcon = Make("Add", r);
 				b.starAnchor = Make("StarAnchor", r).transform;
 				b.meshBGAnchor = Make("MeshBGAnchor", r).transform;
+				b.myCloseButton = Make("TakeApart", r);
+				b.myCloseButton.AddComponent<BoxCollider>();
+				b.myCloseButton.AddComponent<UnitDisButton>().myIndex = i;
 			}, u.transform)).ToArray();
 		}, UnityAssemblyManager.singleTon.unitSelectRoot.transform);
 		StrengthenScreen();

@@ -200,7 +200,7 @@ public static partial class Scenes
 		Make<MissionManager>("MissionManager");
 		Build<TurtManager>("TurtManager", TurtOverlay);
 		Build<ItemManager>("ItemManager", items => {
-			foreach (string key in new[] { "UPART_1", "UDRV_1", "EPART", "SP1", "SP2", "BP1", "BP2", "VOUCHER_M" })
+			foreach (string key in new[] { "UPART_1", "UDRV_1", "EPART", "SP1", "SP2", "BP1", "BP2", "VOUCHER_M", "SUPERCHIP" })
 				items.myItems.Add(new ConsumeItem { key = key, canPurchase = true, canUse = true, useScene = string.Empty });
 		});
 		Make<WarningManager>("WarningManager");

@@ -70,7 +70,7 @@ public class ItemUpgradeWindow : MonoBehaviour
 		// Money is taken first and the upgrade only starts if that charge succeeded.
 		if (PlayerData.singleTon.AddOrConsumeMoney(-curCount * singlePrice))
 		{
-			StartCoroutine_Auto(StrengthenManager.singleTon.ConfirmUsingItemUpgrade(curCount));
+			StartCoroutine_Auto(PartManagementManager.singleTon.ConfirmUsingItemUpgrade(curCount));
 		}
 	}
 

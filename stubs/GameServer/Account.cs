@@ -54,10 +54,11 @@ namespace GameServer {
 			if (p != null) return Fail("AccountExists");
 			p = new Player { Uid = NewUid(), Udid = r.Field("udid"), Aid = r.Field("aid"), Name = name, InviteId = inviter,
 				Job = r.Int("job"), Element = r.Int("element"), Token = Guid.NewGuid().ToString("N") };
-			// A new player starts with one unit: a chassis with a weapon.
+			// A new player starts with one unit: a chassis with a weapon; an accessory, an arm and a driver in storage.
 			Part chassis = p.AddPart("TANK-T01"), weapon = p.AddPart("TANK-G01");
 			p.Tanks["0"] = new Dictionary<string, string> { { "c", chassis.Id }, { "1", weapon.Id } };
 			p.AddPart("TANK-A01");
+			p.AddPart("TANK-S01");
 			p.AddPart("DRV-D01");
 			p.Props["UPART_1"] = 5;
 			p.Chips["TANK-T02"] = 5;

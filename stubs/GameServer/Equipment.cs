@@ -70,7 +70,7 @@ namespace GameServer {
 			string prop = r.Field("prop_id");
 			if (prop.Length > 0) {
 				if (p.Count(p.Props, prop) < r.Int("num") || r.Int("num") <= 0) return Fail("PropNotEnough");
-				exp += 50 * r.Int("num");
+				exp += GameData.Items[prop].Value * r.Int("num");
 			}
 			cost = exp;
 			if (p.Money < cost) return Fail("MoneyNotEnough");
@@ -192,17 +192,21 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>Builds a part from its shards (chip_id or tchip_id) when enough are held.</summary>
+		/// <summary>Builds a part from its shards (chip_id or tchip_id) when enough are held; a chassis's missing
+		/// shards are made up with universal chips (SUPERCHIP).</summary>
 		object SynthChip(Request r) {
 			Player p = r.Player;
 			string id = r.Field("tchip_id").Length > 0 ? r.Field("tchip_id") : r.Field("chip_id");
 			if (!GameData.PartTypes.TryGetValue(id, out GameData.PartType t) || t.ChipNeed <= 0) return Fail("ChipNotFound");
-			if (p.Count(p.Chips, id) < t.ChipNeed) return Fail("ChipNotEnough");
-			p.Chips[id] -= t.ChipNeed;
+			int chips = Math.Min(p.Count(p.Chips, id), t.ChipNeed), super = t.ChipNeed - chips;
+			if (super > 0 && (t.Base != "Chassic" || p.Count(p.Props, "SUPERCHIP") < super)) return Fail("ChipNotEnough");
+			p.Chips[id] = p.Count(p.Chips, id) - chips;
+			if (super > 0) p.Props["SUPERCHIP"] -= super;
 			Part part = p.AddPart(id);
 			Dictionary<string, object> d = Ok(p);
 			d["parts"] = D(part.Id, part.ToWeb());
 			d["chips"] = Counts(p.Chips);
+			d["props"] = Counts(p.Props);
 			return d;
 		}
 

@@ -32,7 +32,8 @@ namespace GameServer {
 			PartTypes[key] = new PartType { Key = key, Base = baseKey, Name = key, Rarity = rarity, ChipNeed = chipNeed, Driver = baseKey == "Driver" };
 		}
 
-		public class ItemType { public string Key; public int Gem, DailyLimit; }
+		/// <summary>An item: its gem price, daily limit, and for a part-upgrade item the exp one gives (value) and the money using one costs (upprice).</summary>
+		public class ItemType { public string Key; public int Gem, DailyLimit, Value, UsePrice; }
 		public static readonly Dictionary<string, ItemType> Items = new Dictionary<string, ItemType>();
 
 		/// <summary>Camps: stage key → its level ids; each level costs TgSpCost energy.</summary>
@@ -70,8 +71,9 @@ namespace GameServer {
 			Part("TANK-G01", "Turret", 1, 10);
 			Part("TANK-M01", "Turret", 2, 20);
 			Part("TANK-A01", "Accessories1", 1, 10);
+			Part("TANK-S01", "Shell", 1, 10);
 			Part("DRV-D01", "Driver", 2, 10);
-			Items["UPART_1"] = new ItemType { Key = "UPART_1", Gem = 5, DailyLimit = 20 };
+			Items["UPART_1"] = new ItemType { Key = "UPART_1", Gem = 5, DailyLimit = 20, Value = 50, UsePrice = 50 };
 			Items["UDRV_1"] = new ItemType { Key = "UDRV_1", Gem = 5, DailyLimit = 20 };
 			Items["SP1"] = new ItemType { Key = "SP1", Gem = 10, DailyLimit = 5 };
 			Items["SP2"] = new ItemType { Key = "SP2", Gem = 20, DailyLimit = 5 };
@@ -79,6 +81,7 @@ namespace GameServer {
 			Items["BP2"] = new ItemType { Key = "BP2", Gem = 20, DailyLimit = 5 };
 			Items["VOUCHER_M"] = new ItemType { Key = "VOUCHER_M", Gem = 30, DailyLimit = 10 };
 			Items["EPART"] = new ItemType { Key = "EPART", Gem = 5, DailyLimit = 20 };
+			Items["SUPERCHIP"] = new ItemType { Key = "SUPERCHIP", Gem = 5, DailyLimit = 20 };
 		}
 
 		/// <summary>Purify tiers (config "purify"): cost of one refine (gem, money, EPART items), the rate
@@ -134,7 +137,8 @@ namespace GameServer {
 			}
 
 			Dictionary<string, object> props = new Dictionary<string, object>();
-			foreach (ItemType it in Items.Values) props[it.Key] = Server.D("id", it.Key, "coin", "gem", "price", S(it.Gem), "incr", new List<object> { "0", S(it.Gem) });
+			foreach (ItemType it in Items.Values) props[it.Key] = Server.D("id", it.Key, "coin", "gem", "price", S(it.Gem), "incr", new List<object> { "0", S(it.Gem) },
+				"value", S(it.Value), "upprice", S(it.UsePrice));
 
 			Dictionary<string, object> vip = new Dictionary<string, object>();
 			for (int v = 0; v <= 5; v++) vip[S(v)] = S(100 * v * v);

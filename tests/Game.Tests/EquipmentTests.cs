@@ -59,10 +59,14 @@ public class EquipmentTests : GameTest
 		return PartManagementManager.singleTon;
 	}
 
-	// From the lobby to the warehouse's list, then a row's upgrade or evolve button.
-	static StrengthenManager Strengthen(string lobbyButton, EquipInstance part, string rowButton)
+	// From the lobby to the warehouse's list (or the list of another tab), then a row's upgrade or evolve button.
+	static StrengthenManager Strengthen(string lobbyButton, EquipInstance part, string rowButton, string tab = null)
 	{
 		PartManagementManager warehouse = Warehouse(lobbyButton);
+		if (tab != null) {
+			Tap(tab);
+			Settle();
+		}
 		UpgradeTargetDisplayer row = null;
 		Assert.True(RunUntil(() => (row = warehouse.upgradeTargetRoot.GetComponentsInChildren<UpgradeTargetDisplayer>().FirstOrDefault(r => r.myEquip == part)) != null));
 		Tap(row.transform.Find(rowButton).gameObject);
@@ -137,18 +141,17 @@ public class EquipmentTests : GameTest
 	}
 
 	[Fact]
-	public void PurifyingADriverShowsTheRolledStatsAndKeepsThemWhenSaved()
+	public void PurifyingAnArmShowsTheRolledStatsAndKeepsThemWhenSaved()
 	{
 		LoginToMenu();
 		ServerPlayer().Props["EPART"] = 5;
+		ServerPlayer().Level = 2;
 		LogInAgain();
-		EquipInstance driver = ClientPart(ServerPartId("DRV-D01"));
+		EquipInstance arm = ClientPart(ServerPartId("TANK-S01"));
 		int money = ServerPlayer().Money;
-		// The barracks list opens the driver's page; the refine page is opened by its own call, as no
-		// button of the game opens it for a driver.
-		StrengthenManager screen = Strengthen("BarracksButton", driver, "Upgrade");
-		screen.UpgradeEquip(driver);
-		Assert.True(RunUntil(() => screen.RootGroups[1].activeSelf && screen.equipInfo1[2].text == "20/40" && SophisticatedArms.singleTon.mylabel.text != ""), screen.equipInfo1[2].text);
+		// The garage's Arms tab lists the arms; an arm's upgrade opens its refine page.
+		StrengthenManager screen = Strengthen("GarageButton", arm, "Upgrade", "Tab1");
+		Assert.True(RunUntil(() => screen.RootGroups[1].activeSelf && screen.equipInfo1[2].text == "10/20" && SophisticatedArms.singleTon.mylabel.text != ""), screen.equipInfo1[2].text);
 		Assert.EndsWith("500", SophisticatedArms.singleTon.mylabel.text);
 		Tap("Purify");
 		Assert.True(RunUntil(() => screen.equipBtn[1].activeSelf && !screen.myMechArm.gameObject.activeSelf), Sent());
@@ -159,15 +162,44 @@ public class EquipmentTests : GameTest
 		Assert.Equal(4, ServerPlayer().Props["EPART"]);
 		Assert.Equal(4, ItemManager.singleTon.myItemDic["EPART"].count);
 		float armor = float.Parse(ServerPlayer().PurifyPending["amr"], System.Globalization.CultureInfo.InvariantCulture);
-		Assert.Equal(armor == 20 ? "" : (armor - 20).ToString("+0.00;-0.00"), screen.equipUpdateInfo[2].text);
-		Assert.Equal(20, driver.GetPropStandard("Armor_add"));
+		Assert.Equal(armor == 10 ? "" : (armor - 10).ToString("+0.00;-0.00"), screen.equipUpdateInfo[2].text);
+		Assert.Equal(10, arm.GetPropStandard("Armor_add"));
 
 		Tap("PurifySave");
 		Assert.True(RunUntil(() => server.LastRequest("equip/teqp/purify_confirm/") != null && screen.equipBtn[0].activeSelf), Sent());
-		Assert.Equal(armor, (float)ServerPlayer().Parts[driver.webId].Purified[2]);
-		Assert.Equal(armor, driver.GetPropStandard("Armor_add"));
-		Assert.Equal(armor + "/40", screen.equipInfo1[2].text);
+		Assert.Equal(armor, (float)ServerPlayer().Parts[arm.webId].Purified[2]);
+		Assert.Equal(armor, arm.GetPropStandard("Armor_add"));
+		Assert.Equal(armor + "/20", screen.equipInfo1[2].text);
 		Assert.False(screen.equipUpdate.activeSelf);
+	}
+
+	[Fact]
+	public void UpgradeItemsFedThroughTheItemPanelRaiseTheTankExp()
+	{
+		LoginToMenu();
+		ServerPlayer().Level = 5;
+		LogInAgain();
+		EquipInstance target = UnitChassis();
+		int money = ServerPlayer().Money, held = ServerPlayer().Props["UPART_1"];
+		StrengthenManager screen = Strengthen("GarageButton", target, "Upgrade");
+		Tap("UseItems");
+		Tap("Item_UPART_1");
+		Tap("ItemAdd");
+		Engine.Step();
+		Assert.Equal("2", GameObject.Find("ItemCount").GetComponent<UILabel>().text);
+		Tap("ItemConfirm");
+		Assert.True(RunUntil(() => server.LastRequest("equip/upgrade/") != null && !UICamera.noFuckingControl && !screen.itemUpgradeGroup.activeSelf), Sent());
+
+		Assert.Equal("UPART_1", server.LastRequest("equip/upgrade/").Form["prop_id"]);
+		Assert.Equal("2", server.LastRequest("equip/upgrade/").Form["num"]);
+		Assert.Equal(held - 2, ServerPlayer().Props["UPART_1"]);
+		Assert.Equal(held - 2, ItemManager.singleTon.myItemDic["UPART_1"].count);
+		// 2 × 50 exp: level 2 (50) and half of the next
+		Assert.Equal(2, ServerPlayer().Parts[target.webId].Level);
+		Assert.Equal(50, ServerPlayer().Parts[target.webId].Exp);
+		Assert.Equal(2, target.myLevel);
+		Assert.Equal(money - 100, ServerPlayer().Money);
+		Assert.Equal(money - 100, PlayerData.singleTon.playerMoney);
 	}
 
 	[Fact]
@@ -225,7 +257,8 @@ public class EquipmentTests : GameTest
 		SellPartDisplayer row = screen.sellPartRoot.GetChild(0).GetComponent<SellPartDisplayer>();
 		Assert.Equal(driverId, row.myEquip.webId);
 
-		Tap(row.gameObject);
+		// the tick-all box of the lowest rarity ticks the row
+		Tap("SellAll0");
 		Assert.Equal(new[] { row.myEquip }, screen.sellParts);
 		Assert.EndsWith("100", screen.sellConformInfo.text);
 		Tap("ConfirmSell");
@@ -372,6 +405,14 @@ public class EquipmentTests : GameTest
 		Assert.Equal(driver.webId, server.LastRequest("equip/teqp/unsetup/").Form["tpkg_id"]);
 		Assert.Null(screen.curUnitEditing.myParts[5]);
 		Assert.Equal(new[] { driver }, PlayerData.singleTon.GetAllParts(false, "Driver"));
+
+		// back in the unit list, the unit taken apart: empty after a new login
+		Tap("BackToUnits");
+		Assert.True(RunUntil(() => screen.unitSelectRoot.activeSelf && !ApplicationLoader.loading));
+		Tap("Unit0/TakeApart");
+		Assert.True(RunUntil(() => !ServerPlayer().Tanks.ContainsKey("0")), Sent());
+		LogInAgain();
+		Assert.False(PlayerData.singleTon.playerUnits[0].CheckValidForUse());
 	}
 
 	[Fact]
@@ -424,7 +465,44 @@ public class EquipmentTests : GameTest
 		Assert.Equal(chassis.RefleshNguiColorName(false), screen.equipingPartDisplayers[0].nameLabel.text);
 	}
 
-	// ---- J33: shard snatch (combine shards into a part) ----
+	// ---- J12, J33: the warehouse's shard page; shard snatch (combine shards into a part) ----
+
+	[Fact]
+	public void UniversalChipsBoughtOnTheShardPageCompleteAChassis()
+	{
+		LoginToMenu();
+		ServerPlayer().Chips["TANK-T02"] = 19;
+		LogInAgain();
+		int gem = ServerPlayer().Gem;
+		PartManagementManager screen = Warehouse("GarageButton");
+		Tap("Tab2");
+		ExchangeShardDisplayer row = null;
+		Assert.True(RunUntil(() => !ApplicationLoader.loading && (row = screen.exchangeRootRoot.GetComponentsInChildren<ExchangeShardDisplayer>().FirstOrDefault()) != null));
+		Engine.Step();
+		Assert.EndsWith("19", row.infoLabel1.text);
+		Assert.False(row.combineButtonLabel.transform.parent.collider.enabled);
+
+		Tap("BuyChip");
+		Assert.True(RunUntil(() => PopupManager.IsDisplaying() && PopupManager.singleTon.curDisPlayObj.GetComponent<PopupBuyItem>()));
+		TapPopupButton(LocLang.GetLocString("_Confirm"));
+		Assert.True(RunUntil(() => ItemManager.singleTon.myItemDic["SUPERCHIP"].count == 1 && !Engine.Busy), Sent());
+		Engine.Step();
+		Assert.Equal("1", GameObject.Find("SuperChipCount").GetComponent<UILabel>().text);
+		Assert.True(row.combineButtonLabel.transform.parent.collider.enabled);
+		Tap("Combine");
+		Assert.Contains(LocLang.GetLocString("ChangeShard_Ask").Replace("{num}", "1"), Scenes.PopupText());
+		TapPopupButton(LocLang.GetLocString("_Yes"));
+		Assert.True(RunUntil(() => SentAndShows("equip/synth_chip/")), Sent());
+
+		Assert.Equal("TANK-T02", server.LastRequest("equip/synth_chip/").Form["chip_id"]);
+		Assert.Equal(gem - 5, ServerPlayer().Gem);
+		Assert.Equal(0, ServerPlayer().Chips["TANK-T02"]);
+		Assert.Equal(0, ServerPlayer().Props["SUPERCHIP"]);
+		Assert.Equal(0, ItemManager.singleTon.myItemDic["SUPERCHIP"].count);
+		string newId = ServerPlayer().Parts.Keys.Last();
+		Assert.Equal("TANK-T02", ServerPlayer().Parts[newId].Type);
+		Assert.Contains(ClientPart(newId), PlayerData.singleTon.GetAllParts(false, "Chassic"));
+	}
 
 	[Fact]
 	public void CombiningEnoughShardsBuildsThePart()
