@@ -74,14 +74,14 @@ public class EquipmentTests : GameTest
 		return StrengthenManager.singleTon;
 	}
 
-	// The add-parts button's list of parts to feed: the part tapped, then back to the tank.
+	// The add-parts button's list of parts to feed: the part (the list's only one, rarity 1) ticked by the
+	// tick-all box of its rarity, then back to the tank.
 	static void Feed(StrengthenManager screen, EquipInstance part)
 	{
 		Tap("AddParts");
-		StrengthenPartDisplayer row = null;
-		Assert.True(RunUntil(() => (row = screen.upgradeDisassembleRoot.GetComponentsInChildren<StrengthenPartDisplayer>().FirstOrDefault(r => r.myEquip == part)) != null));
-		Tap(row.gameObject);
-		Assert.Contains(part, screen.disassembleParts);
+		Assert.True(RunUntil(() => screen.upgradeDisassembleRoot.GetComponentsInChildren<StrengthenPartDisplayer>().Any(r => r.myEquip == part)));
+		Tap("FeedAll0");
+		Assert.Equal(new[] { part }, screen.disassembleParts);
 		Tap("PartsDone");
 		Settle();
 	}
@@ -289,7 +289,9 @@ public class EquipmentTests : GameTest
 		Assert.True(RunUntil(() => screen.upgradeDisassembleRoot.childCount > 0 && screen.upgradeDisassembleRoot.GetChild(0).GetComponent<DisassemblyPartDisplayer>().intied));
 		DisassemblyPartDisplayer row = screen.upgradeDisassembleRoot.GetComponentsInChildren<DisassemblyPartDisplayer>().Single(r => r.myEquip == fed);
 		Assert.Equal(1, screen.upgradeDisassembleRoot.childCount);
-		Tap(row.gameObject);
+		// the tick-all box of rarity 1 ticks the row
+		Tap("DisAll0");
+		Assert.Equal("newButton_part_selected", row.bg.spriteName);
 		Assert.Equal(new[] { fed }, screen.disassembleParts);
 		Assert.EndsWith("60", screen.upgradeDisassembleTotalXpLabel.text);
 		Tap("MaterialsDone");
