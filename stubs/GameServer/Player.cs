@@ -77,7 +77,9 @@ namespace GameServer {
 		/// <summary>The boss key of the boss fight started last, until its result comes.</summary>
 		public string BossFight;
 		public DateTime? EscortStart;
+		/// <summary>The robbers of the running transport still to meet on its way, and the robberies that stand (fled from or fights lost).</summary>
 		public readonly List<string> EscortRobbers = new List<string>();
+		public int EscortLost;
 		public int GuildDkp;
 		/// <summary>The random awards left to take after a PvP battle.</summary>
 		public List<Dictionary<string, object>> PvpAwards;

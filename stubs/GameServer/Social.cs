@@ -84,10 +84,16 @@ namespace GameServer {
 				"attack_uids", Robbers(p));
 		}
 
+		/// <summary>The robbers still to meet on the way, each as the ambush panel shows him.</summary>
 		Dictionary<string, object> Robbers(Player p) {
 			Dictionary<string, object> d = new Dictionary<string, object>();
-			foreach (string u in p.EscortRobbers) if (Players.ContainsKey(u)) d[u] = Players[u].Name;
+			foreach (string u in p.EscortRobbers) if (Players.ContainsKey(u)) d[u] = FriendInfo(Players[u], p);
 			return d;
+		}
+
+		/// <summary>What the running transport brings: the award less a quarter for each robber not driven off.</summary>
+		static int EscortAward(Player p) {
+			return EscortMoney * Math.Max(0, 4 - p.EscortRobbers.Count - p.EscortLost) / 4;
 		}
 
 		object EscortTransport(Request r) {
@@ -97,6 +103,7 @@ namespace GameServer {
 			p.EscortTimes++;
 			p.EscortStart = DateTime.Now;
 			p.EscortRobbers.Clear();
+			p.EscortLost = 0;
 			Dictionary<string, object> d = Ok(p);
 			d["attack_uids"] = Robbers(p);
 			d["surplus_times"] = S(EscortMax - p.EscortTimes);
@@ -116,11 +123,11 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>Ends the player's transport: the award less a quarter for each robber.</summary>
+		/// <summary>Ends the player's transport: the award less what was robbed.</summary>
 		object EscortAttackFinish(Request r) {
 			Player p = r.Player;
 			if (p.EscortStart == null) return Fail("NoTransport");
-			int money = EscortMoney * Math.Max(0, 4 - p.EscortRobbers.Count) / 4;
+			int money = EscortAward(p);
 			p.EscortStart = null;
 			p.Money += money;
 			Dictionary<string, object> d = Ok(p);
@@ -128,15 +135,16 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>An escort battle against fid: a robber of the player's running transport is driven off by
-		/// a win; otherwise fid's running transport is robbed (a quarter of its award, three robberies a day).</summary>
+		/// <summary>An escort battle against fid: a robber met on the player's running transport is driven off by
+		/// a win, and a loss lets his robbery stand, the transport going on either way; otherwise fid's running
+		/// transport is robbed (a quarter of its award, three robberies a day).</summary>
 		object EscortPostprocess(Request r) {
 			Player p = r.Player;
 			if (!Players.TryGetValue(r.Field("fid"), out Player f)) return Fail("UserNotFound");
 			bool win = r.Field("win") == "1";
 			int money = 0;
-			if (p.EscortRobbers.Contains(f.Uid)) {
-				if (win) p.EscortRobbers.Remove(f.Uid);
+			if (p.EscortRobbers.Remove(f.Uid)) {
+				if (!win) p.EscortLost++;
 			} else {
 				if (f.EscortStart == null || f.EscortRobbers.Contains(p.Uid)) return Fail("NoTransport");
 				if (p.RobTimes >= RobMax) return Fail("TimesNotEnough");
@@ -153,14 +161,14 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>A friend (fid) helps against the robber eid: the robber is driven off and the helper earns a share.</summary>
+		/// <summary>The transport flees the robber eid met on its way: it goes on, his robbery stands, and the
+		/// reply gives what it brings now.</summary>
 		object EscortAssist(Request r) {
 			Player p = r.Player;
 			if (!p.EscortRobbers.Remove(r.Field("eid"))) return Fail("NoRobber");
-			int money = EscortMoney / 4;
-			p.Money += money;
+			p.EscortLost++;
 			Dictionary<string, object> d = Ok(p);
-			d["award_money"] = S(money);
+			d["award_money"] = S(EscortAward(p));
 			return d;
 		}
 

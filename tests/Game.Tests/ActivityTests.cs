@@ -72,15 +72,6 @@ public class ActivityTests : GameTest
 		return GameObject.Find("InviterGroup").GetComponent<InviterGroup>();
 	}
 
-	// A request of another device's client, as form fields name, value, ...
-	void OtherClientSends(string address, params string[] fields)
-	{
-		System.Collections.Generic.Dictionary<string, string> form = new System.Collections.Generic.Dictionary<string, string>();
-		for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-		using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-			Assert.True(http.PostAsync(server.BaseUrl + address, new System.Net.Http.FormUrlEncodedContent(form)).Result.IsSuccessStatusCode);
-	}
-
 	[Fact]
 	public void InviteCodeOfAnotherPlayerIsSetOnceAndTheGroupHides()
 	{

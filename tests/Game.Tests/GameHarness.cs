@@ -36,6 +36,7 @@ public abstract class GameTest
 		GlobalOption.playerUdid = string.Empty;
 		GlobalOption.usingPlayerAccount = false;
 		GlobalOption.gameMode = 0;
+		UICamera.noFuckingControl = false;
 		Scenes.Setup(server.BaseUrl);
 	}
 
@@ -118,6 +119,15 @@ public abstract class GameTest
 		GameServer.Player p = new GameServer.Player { Uid = "77" + (++otherPlayers).ToString("D4"), Name = name, Token = "other", Level = 3 };
 		server.Players[p.Uid] = p;
 		return p;
+	}
+
+	// A request of another device's client, as form fields name, value, ...
+	protected void OtherClientSends(string address, params string[] fields)
+	{
+		System.Collections.Generic.Dictionary<string, string> form = new System.Collections.Generic.Dictionary<string, string>();
+		for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+			Assert.True(http.PostAsync(server.BaseUrl + address, new System.Net.Http.FormUrlEncodedContent(form)).Result.IsSuccessStatusCode);
 	}
 
 	// How many requests to this address the server has received.

@@ -48,6 +48,69 @@ public class WorldTests : GameTest
 		Assert.False(dart.jieBiaoBtnGray[0].activeSelf);
 	}
 
+	// Starts a convoy; the robber's device sends his won rob battle; after a new login the dart screen
+	// opens again and the convoy, rebuilt from the server's robbers, stops at his ambush.
+	DartDeliveryManager RobbedConvoyMeetsItsRobber(GameServer.Player robber)
+	{
+		Tap("DartDeliveryButton");
+		DartDeliveryManager dart = DartDeliveryManager.singleTon;
+		Assert.True(RunUntil(() => dart.surplusAssaultTimes.text.Contains("/")));
+		Tap("GoButton");
+		Assert.True(RunUntil(() => dart.transportGroups[1].activeSelf));
+		OtherClientSends("escort/postprocess/", "uid", robber.Uid, "token", robber.Token, "fid", PlayerData.singleTon.playerId, "win", "1");
+		LogInAgain();
+		Tap("DartDeliveryButton");
+		dart = DartDeliveryManager.singleTon;
+		Assert.True(RunUntil(() => dart.userInfos[3].text == robber.Name), "no ambush: " + Scenes.PopupText());
+		Assert.True(dart.transportGroups[2].activeSelf);
+		Assert.False(dart.transportGroups[1].activeSelf);
+		Assert.Equal(LocLang.GetLocString("yao_level") + " " + robber.Level, dart.userInfos[4].text);
+		Assert.Matches(LocLang.GetLocString("yao_zdl") + @" [1-9]\d*$", dart.userInfos[5].text);
+		Assert.Equal(PlayerData.singleTon.playerName, dart.userInfos[0].text);
+		return dart;
+	}
+
+	// A convoy robbed on its way meets the robber: fought and beaten, he is driven off and the convoy
+	// brings its whole award; the next robbed convoy flees him, and brings a quarter less.
+	[Fact]
+	public void ARobbedConvoyFightsOffItsRobberOrFleesAndBringsLess()
+	{
+		GameServer.Player robber = Opponent();
+		LoginToMenu();
+		GameServer.Player me = ServerPlayer();
+		me.Tanks["1"] = new System.Collections.Generic.Dictionary<string, string> { { "c", me.AddPart("TANK-T01").Id }, { "1", me.AddPart("TANK-G01").Id } };
+		LogInAgain();
+		PlayerPrefs.DeleteAll();
+		DartDeliveryManager dart = RobbedConvoyMeetsItsRobber(robber);
+		Tap("FightButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainGame" && !ApplicationLoader.loading && MainGameManager.singleTon.enemyUnits.Count > 0), Scenes.PopupText());
+		Assert.Equal(GlobalOption.GameMode.Transport, GlobalOption.gameMode);
+		Assert.Equal(robber.Uid, server.LastRequest("friend/equip/").Form["fid"]);
+		Tap("ToBattleButton");
+		Assert.True(RunUntil(() => GameManager.battleFinish && server.LastRequest("escort/postprocess/").Form["uid"] == me.Uid, 90f), "no result");
+		Assert.Equal("1", server.LastRequest("escort/postprocess/").Form["win"]);
+		Assert.True(RunUntil(() => GameObject.Find("ConfirmButton") && GameObject.Find("ConfirmButton").collider.enabled));
+		Tap("ConfirmButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
+		int money = me.Money;
+		Tap("DartDeliveryButton");
+		dart = DartDeliveryManager.singleTon;
+		Assert.True(RunUntil(() => (Scenes.PopupText() ?? string.Empty).Contains(" +2000")), "arrival: " + Scenes.PopupText());
+		Assert.Equal(money + 2000, me.Money);
+
+		// The next convoy flees the robber: it goes on with the reward less his quarter.
+		TapPopupButton("OK");
+		Assert.True(RunUntil(() => Scenes.PopupText() == null && dart.transportGroups[0].activeSelf));
+		Tap("CloseDartDelivery");
+		dart = RobbedConvoyMeetsItsRobber(robber);
+		Tap("FleeButton");
+		Assert.True(RunUntil(() => dart.transportReward.text == "銭 1500"));
+		Assert.Equal(robber.Uid, server.LastRequest("escort/assist/").Form["eid"]);
+		Assert.True(RunUntil(() => (Scenes.PopupText() ?? string.Empty).Contains(" +1500")), "arrival: " + Scenes.PopupText());
+		Assert.Equal(money + 3500, me.Money);
+		Assert.Equal(me.Money, PlayerData.singleTon.playerMoney);
+	}
+
 	[Fact]
 	public void TaxCollectsWhatFullyStarredCampsYieldAndForcedLevyCostsGems()
 	{
