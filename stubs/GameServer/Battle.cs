@@ -58,7 +58,7 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>The result of the level started last: star 1..3 wins (money, exp and a drop, and a boss for one who
+		/// <summary>The result of the level started last: star 1..3 wins (money, exp, a part and the shards of its drop list, and a boss for one who
 		/// has none open), 0 loses. A boss fight's result goes to BossFightResult.</summary>
 		object InstancePostprocess(Request r) {
 			Player p = r.Player;
@@ -81,9 +81,21 @@ namespace GameServer {
 				d["exp_add"] = S(exp);
 				if (levelsUp > 0) d["lv_up"] = S(levelsUp);
 				d["parts"] = D(drop.Id, drop.ToWeb());
+				DropChips(p, level, 1, d);
 			}
 			if (star > 0 && FindBoss(p)) d["newboss"] = "true";
 			return d;
+		}
+
+		const int ChipDrop = 2;
+
+		/// <summary>The shards a level's drop list names ("C_" and the part key), ChipDrop of each a won run; the
+		/// reply's chips give the counts held.</summary>
+		static void DropChips(Player p, string level, int runs, Dictionary<string, object> d) {
+			if (!Tollgates().TryGetValue(level, out object t)) return;
+			foreach (string e in ((string)((Dictionary<string, object>)t)["drop"]).Split(','))
+				if (e.StartsWith("C_")) p.Chips[e.Substring(2)] = p.Count(p.Chips, e.Substring(2)) + ChipDrop * runs;
+			d["chips"] = Counts(p.Chips);
 		}
 
 		/// <summary>A camp chest (stage, award_no 1..3) needs a third, two thirds or all of the stars of the
@@ -127,7 +139,7 @@ namespace GameServer {
 				"sp_expend", S(GameData.TgSpCost), "remain_times", S(p.MopupTimes));
 		}
 
-		/// <summary>Runs the sweep "times" times on the best level won: energy per run, money and exp per run.</summary>
+		/// <summary>Runs the sweep "times" times on the best level won: energy per run, money, exp and shards per run.</summary>
 		object Mopup(Request r) {
 			Player p = r.Player;
 			string best = BestLevel(p);
@@ -144,6 +156,7 @@ namespace GameServer {
 			d["money_add"] = S(money);
 			d["exp_add"] = S(exp);
 			d["remain_times"] = S(p.MopupTimes);
+			DropChips(p, best, times, d);
 			return d;
 		}
 

@@ -63,6 +63,13 @@ public class BattleTests : GameTest
 		// The result screen; its confirm button, live once the exp bar is filled, leads back to the lobby.
 		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curWindow && AwardDisplayer.singleTon.curWindow.confirmButtonCollider.enabled));
 		Assert.Equal(LocLang.GetLocString("Award_BattleSuc"), AwardDisplayer.singleTon.curWindow.titleLabel.text);
+		// The shards the level's drop list names, two of each, among the window's icons.
+		GenricIcon[] icons = AwardDisplayer.singleTon.curWindow.GetComponentsInChildren<GenricIcon>();
+		foreach (string key in new[] { "TANK-T02", "TANK-G01" }) {
+			Assert.Equal(2, PlayerData.singleTon.partShardsDic[key].myShardLastChange);
+			Assert.Contains(icons, icon => icon.myItem == PlayerData.singleTon.partShardsDic[key]);
+		}
+		Assert.Equal(7, ServerPlayer().Chips["TANK-T02"]);
 		Tap("ConfirmButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading));
 	}

@@ -426,12 +426,23 @@ public class EquipmentTests : GameTest
 
 	// ---- J33: shard snatch (combine shards into a part) ----
 
+	// The shards come from play: each sweep run of a won level gives two of each shard its drop list
+	// names, shown in the sweep's result window; five runs give the ten a turret needs.
 	[Fact]
 	public void CombiningEnoughShardsBuildsThePart()
 	{
 		LoginToMenu();
-		ServerPlayer().Chips["TANK-G01"] = 12;
-		LogInAgain();
+		ServerPlayer().Tollgate["1_1"] = 3;
+		Tap("SweepButton");
+		SearchManager search = GameObject.Find("SearchManager").GetComponent<SearchManager>();
+		Assert.True(RunUntil(() => search.timesLeft > 0));
+		for (int i = 0; i < 4; i++) Tap("SweepAddButton");
+		Tap("SweepStartButton");
+		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curWindow && AwardDisplayer.singleTon.curWindow.confirmButtonCollider.enabled), Sent());
+		ShardSlot shard = PlayerData.singleTon.partShardsDic["TANK-G01"];
+		Assert.Equal(10, shard.myShardCount);
+		Assert.Contains(AwardDisplayer.singleTon.curWindow.GetComponentsInChildren<GenricIcon>(), icon => icon.myItem == shard);
+		Tap("ConfirmButton");
 		int parts = ServerPlayer().Parts.Count;
 		Tap("ShardSnatchButton");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "DuoBao" && !ApplicationLoader.loading));
@@ -439,18 +450,18 @@ public class EquipmentTests : GameTest
 		Engine.Run(2);
 		DuoBaoShardDisplayer card = screen.shardDisplayRoot.GetComponentsInChildren<DuoBaoShardDisplayer>().First(c => c.myShard.myShardIndex == "TANK-G01");
 		Assert.True(card.heChengButtonLabel.transform.parent.collider.enabled);
-		Assert.EndsWith("12", card.infoLabel1.text);
+		Assert.EndsWith("10", card.infoLabel1.text);
 
 		Tap(card.transform.Find("Combine").gameObject);
 		Assert.True(RunUntil(() => SentAndShows("equip/synth_tchip/")), Sent());
 
 		Assert.Equal("TANK-G01", server.LastRequest("equip/synth_tchip/").Form["tchip_id"]);
-		Assert.Equal(2, ServerPlayer().Chips["TANK-G01"]);
+		Assert.Equal(0, ServerPlayer().Chips["TANK-G01"]);
 		Assert.Equal(parts + 1, ServerPlayer().Parts.Count);
 		string newId = ServerPlayer().Parts.Keys.Last();
 		Assert.Single(PlayerData.singleTon.playerParts, e => e.webId == newId);
 		Assert.Contains(ClientPart(newId).RefleshName(), Scenes.PopupText());
-		Assert.Equal(2, PlayerData.singleTon.partShardsDic["TANK-G01"].myShardCount);
+		Assert.Equal(0, shard.myShardCount);
 		Engine.Run(2);
 		card = screen.shardDisplayRoot.GetComponentsInChildren<DuoBaoShardDisplayer>().First(c => c.myShard.myShardIndex == "TANK-G01");
 		Assert.False(card.heChengButtonLabel.transform.parent.collider.enabled);
