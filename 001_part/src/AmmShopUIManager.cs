@@ -15,7 +15,11 @@ public class AmmShopUIManager : MonoBehaviour {
 		singleTon = this;
 	}
 	
-	public virtual void Start(){
+	/// <summary>
+	/// One row per goods; then the server's bought info gives how many of each were exchanged
+	/// today ("munitions", beside the item shop's "con").
+	/// </summary>
+	public virtual IEnumerator Start(){
 		foreach(AmmItem item in ShopManager.singleTon.ammItems){
 			AmmItemDisplayer newDisplayer = Instantiate(itemPrefab) as AmmItemDisplayer;
 			newDisplayer.myTF.parent = itemRoot;
@@ -23,6 +27,13 @@ public class AmmShopUIManager : MonoBehaviour {
 			newDisplayer.gameObject.SetActive(true);
 		}
 		itemRootTable.Reposition();
+		NetDataHash resultHash = new NetDataHash();
+		yield return StartCoroutine(NetDatatransformer.singleTon.SendData("storage/bought_info/", new WWWForm(), resultHash, true));
+		if(resultHash.isValid){
+			Hashtable exchanged = (resultHash.hash["bought_info"] as Hashtable)["munitions"] as Hashtable;
+			foreach(AmmItem item in ShopManager.singleTon.ammItems)
+				if(exchanged.ContainsKey(item.key)) item.todayBrought = int.Parse(exchanged[item.key] as string);
+		}
 	}
 	
 	/// <summary>

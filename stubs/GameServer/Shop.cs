@@ -13,11 +13,13 @@ namespace GameServer {
 			return D("rc", "0", "can_buy", S(it.DailyLimit - p.Count(p.BoughtToday, it.Key)), "bought", S(p.Count(p.BoughtToday, it.Key)));
 		}
 
+		/// <summary>Today's buys: the items' [bought, can still buy] (con) and the medal exchanges by goods key (munitions).</summary>
 		object StorageBoughtInfo(Request r) {
 			Player p = r.Player;
 			Dictionary<string, object> con = new Dictionary<string, object>();
 			foreach (GameData.ItemType it in GameData.Items.Values) con[it.Key] = L(S(p.Count(p.BoughtToday, it.Key)), S(it.DailyLimit - p.Count(p.BoughtToday, it.Key)));
-			return D("rc", "0", "bought_info", D("con", con));
+			Dictionary<string, object> mun = GameData.Munitions.Keys.ToDictionary(k => k, k => (object)S(p.Count(p.BoughtToday, "mun:" + k)));
+			return D("rc", "0", "bought_info", D("con", con, "munitions", mun));
 		}
 
 		/// <summary>Buys num of prop_id: takes gem × num and adds the items, within the day's limit.</summary>

@@ -37,6 +37,13 @@ public class MarketTests : GameTest
 		Assert.Equal(15, PlayerData.singleTon.playerBadge);
 		Assert.Equal(owned + 1, item.count);
 		Assert.EndsWith("1/5", row.infoLabel1.text);
+
+		// After a new login the shop shows the server's count of today's exchanges.
+		LogInAgain();
+		row = OpenMedalShop("1");
+		Assert.True(RunUntil(() => row.myAmmItem.todayBrought == 1));
+		Engine.Step();
+		Assert.EndsWith("1/5", row.infoLabel1.text);
 	}
 
 	// Goes from the lobby to the black market and waits for its limited-draw list.
