@@ -1,10 +1,12 @@
 // The host program: starts the engine stand-in, points the game at the server stand-in, loads the
 // game's first scene, taps the start button as NGUI does, prints what the screens show, then takes
 // the player's actions from standard input. Its argument names the device and its player (default
-// Pilot): each device keeps its own saved settings, and with them its UC sign-in.
+// Pilot): each device keeps its own saved settings, and with them its UC sign-in; the arguments
+// after it are what a new player taps on the creation screen before its name (a portrait).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Program
@@ -33,12 +35,14 @@ public static class Program
 		if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
 		if (Application.loadedLevelName == "CutScene") {
 			// A new player: the cut scenes, the tutorial battle, the creation screen, by taps.
-			if (!Scenes.PlayNewPlayer(device, Console.Out)) Console.WriteLine("new player: stuck in " + Application.loadedLevelName);
+			if (!Scenes.PlayNewPlayer(device, Console.Out, args.Skip(1).ToArray())) Console.WriteLine("new player: stuck in " + Application.loadedLevelName);
 			if (Scenes.PopupText() != null) Console.WriteLine("popup: " + Scenes.PopupText());
 		}
 		Console.WriteLine(PlayerLine());
 		GameObject name = GameObject.Find("PlayerName");
 		if (name) Console.WriteLine("lobby name label: " + name.GetComponent<PlayerNameDisplayer>().myLabel.text);
+		GameObject portrait = GameObject.Find("Portrait");
+		if (portrait) Console.WriteLine("lobby portrait: " + portrait.GetComponent<BigPortaitDisplayer>().myProtait.spriteName);
 		Engine.RunUntil(() => SFSLobbyBinding.IsJoinedRoom("TheLobby"), 10f);
 		Console.WriteLine("chat: " + (SFSLobbyBinding.IsJoinedRoom("TheLobby") ? "joined TheLobby" : "not connected"));
 		if (Application.loadedLevelName != "Menu") return 1;

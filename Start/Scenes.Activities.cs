@@ -79,16 +79,33 @@ public static partial class Scenes
 			row.myReporter.enabled = false;
 			row.gameObject.SetActive(false);
 			m.missionPrefab = row;
-			m.missionPanel = Make<UIPanel>("Panel", m.transform);
+			m.missionlRoot = Make("MissionList", m.transform);
+			m.missionPanel = Make<UIPanel>("Panel", m.missionlRoot.transform);
 			m.missionRoot = Make("MissionRoot", m.missionPanel.transform).transform;
 			m.missionRootTable = m.missionRoot.gameObject.AddComponent<UITable>();
 			m.missionDragPanel = m.missionPanel.gameObject.AddComponent<UIDraggablePanel>();
 			// The page tabs, each lit while its page shows.
 			GameObject quests = SendButton("QuestsTab", m.transform, m.gameObject, "Inti", 0);
 			GameObject dailyTab = SendButton("DailyTab", m.transform, m.gameObject, "Inti", 1);
-			m.pageLabel = Build<SplitPages>("Pages", p => p.pageLights = new GameObject[] { Make("QuestsLight", quests.transform), Make("DailyLight", dailyTab.transform), Make("RandomLight", m.transform) }, m.transform);
-			m.missionlRoot = Make("MissionList", m.transform);
-			m.randomRoot = Make("RandomTask", m.transform);
+			GameObject randomTab = MessageButton("RandomTab", m.transform, m.gameObject, "RandomTask");
+			m.pageLabel = Build<SplitPages>("Pages", p => p.pageLights = new GameObject[] { Make("QuestsLight", quests.transform), Make("DailyLight", dailyTab.transform), Make("RandomLight", randomTab.transform) }, m.transform);
+			// The random daily task's page: the task, its rarity, the free redraws and tasks left,
+			// its award icons, and its buttons (redraw free or for gems, one more task, the award, its scene).
+			m.sbTaskManager = Build<dailyTaskManager>("RandomTask", d => {
+				Transform t = d.transform;
+				d.nameLabel = Make<UILabel>("TaskName", t);
+				d.progLabel = Make<UILabel>("TaskProg", t);
+				d.rarityLabel = Make<UILabel>("Rarity", t);
+				d.rarityTexture = Make<UITexture>("RarityIcon", t);
+				d.freeLabel = Make<UILabel>("FreeLeft", t);
+				d.remainLabel = Make<UILabel>("TasksLeft", t);
+				d.iconAnchors = Anchors("Award", 2, t);
+				d.icons = new GenricIcon[2];
+				string[][] buttons = { new[] { "FreeButton", "free" }, new[] { "GemRefreshButton", "gemRefersh" },
+					new[] { "MoreButton", "more" }, new[] { "ReceiveButton", "receive" }, new[] { "GoButton", "go" } };
+				foreach (string[] b in buttons) Button<DailyMissionRefershOnClick>(b[0], t).type = b[1];
+			}, m.transform);
+			m.randomRoot = m.sbTaskManager.gameObject;
 			CloseButton("MissionsClose", m.transform, m.gameObject);
 		});
 	}

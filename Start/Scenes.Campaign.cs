@@ -109,6 +109,20 @@ public static partial class Scenes
 			m.allieDisplayRootTable = Make<UITable>("AllieTable", m.allieSelectRoot.transform);
 			m.allieDisplayRoot = m.allieDisplayRootTable.transform;
 			m.allieDisplayPrefab = AllieRow(t);
+			// The chosen level's detail beside its allies: per difficulty won, the sweep button and,
+			// while the sweep cools down, the button that clears it for gems, each shown in turn.
+			Build<LevelDetailManager>("LevelDetail", d => {
+				for (int diff = 0; diff < 3; diff++) {
+					DetailSwipeButton swipe = Button<DetailSwipeButton>("SwipeButton" + diff, d.transform);
+					swipe.myDiff = diff;
+					swipe.myContainer = Make("Shown", swipe.transform);
+					swipe.myLabel = Make<UILabel>("Label", swipe.myContainer.transform);
+					DetailSwipeCleanButton clean = Button<DetailSwipeCleanButton>("SwipeCleanButton" + diff, d.transform);
+					clean.myDiff = diff;
+					clean.myContainer = Make("Shown", clean.transform);
+					clean.myLabel = Make<UILabel>("Label", clean.myContainer.transform);
+				}
+			}, m.allieSelectRoot.transform);
 		});
 		GoToButton("BackButton", "Menu");
 	}

@@ -144,9 +144,9 @@ public static partial class Scenes
 	}
 
 	// A new player's way to the lobby, by taps: each cut scene, the tutorial battle's talk, the
-	// continue button at the battle's end, the name typed on the creation screen and its start
-	// button, the lobby's welcome talk. Tells each step to log; false when a step does not come.
-	public static bool PlayNewPlayer(string name, TextWriter log)
+	// continue button at the battle's end, the creation screen's taps given (a portrait), the name
+	// typed there and its start button, the lobby's welcome talk. Tells each step to log; false when a step does not come.
+	public static bool PlayNewPlayer(string name, TextWriter log, params string[] creationTaps)
 	{
 		while (Application.loadedLevelName == "CutScene") {
 			CutSceneManager cut = GameObject.Find("CutSceneManager").GetComponent<CutSceneManager>();
@@ -164,6 +164,14 @@ public static partial class Scenes
 		UICamera.Tap(GameObject.Find("ContinueButton"));
 		if (!Engine.RunUntil(() => Application.loadedLevelName == "PlayerCreat" && !ApplicationLoader.loading, 10f)) return false;
 		log.WriteLine("scene: PlayerCreat");
+		Engine.Run(2);
+		foreach (string tap in creationTaps) {
+			GameObject go = GameObject.Find(tap);
+			log.WriteLine(go ? "new player: tap " + tap : "new player: no " + tap);
+			if (go) UICamera.Tap(go);
+			Engine.Run(2);
+			Engine.RunUntil(() => !ApplicationLoader.loading && !Engine.Busy, 10f);
+		}
 		log.WriteLine("new player: creating \"" + name + "\"");
 		CreatePlayer(name);
 		if (!Engine.RunUntil(() => Application.loadedLevelName == "Menu" && !ApplicationLoader.loading, 30f)) return false;

@@ -105,8 +105,8 @@ public static partial class Scenes
 		});
 	}
 
-	// The city hall window: the three cities with their holders and pictures, and the button to
-	// the city map.
+	// The city hall window: the three cities with their holders and pictures, and the entries to
+	// the city map, in info mode and in war mode.
 	static initialCityMes CityHallWindow()
 	{
 		contralMap map = CityMapWindow();
@@ -117,7 +117,12 @@ public static partial class Scenes
 			h.cityPicObj = Many<UITexture>("CityPic", 3, h.transform);
 			foreach (UITexture pic in h.cityPicObj) pic.material = new Material(Shader.Find("Unlit/Texture"));
 			h.cityPic = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
-			OpenButton("CityMapButton", h.transform, map.gameObject);
+			string[] entries = { "CityMapButton", "CityWarButton" };
+			for (int style = 1; style <= 2; style++) {
+				CityMapEntry entry = Button<CityMapEntry>(entries[style - 1], h.transform);
+				entry.map = map.gameObject;
+				entry.style = style;
+			}
 			CloseButton("CloseCityHall", h.transform, h.gameObject);
 		});
 	}

@@ -197,7 +197,11 @@ public static partial class Scenes
 				r.baseDataDic[b[0]] = new BaseEquipData { key = b[0], basicProps = new[] { new BaseProp { key = b[1], name = b[2] } } };
 		});
 		Make<SupportManager>("SupportManager");
-		Make<MissionManager>("MissionManager");
+		// The random task's rarities, as the missions' inspector names and colours them.
+		Build<MissionManager>("MissionManager", m => m.missionRandomAwardProps = new[] {
+			new MissionRandomAwardProp { myName = "Common", myColor = Color.white, myIcon = new Texture2D(1, 1) },
+			new MissionRandomAwardProp { myName = "Rare", myColor = Color.blue, myIcon = new Texture2D(1, 1) },
+			new MissionRandomAwardProp { myName = "Epic", myColor = new Color(0.6f, 0.2f, 1f), myIcon = new Texture2D(1, 1) } });
 		Build<TurtManager>("TurtManager", TurtOverlay);
 		Build<ItemManager>("ItemManager", items => {
 			foreach (string key in new[] { "UPART_1", "UDRV_1", "EPART", "SP1", "SP2", "BP1", "BP2", "VOUCHER_M" })
@@ -293,6 +297,12 @@ public static partial class Scenes
 			m.inviterInput = Make<UIInput>("InviterInput", m.detailGroup.transform);
 			m.nameTextMesh = Make<UILabel>("NameLabel", m.detailGroup.transform);
 			for (int i = 0; i < 3; i++) Button<FactionSelecter>("SelectFaction" + i, m.factionSelectGroup.transform).myIndex = i;
+			// The eight portraits of the faction, one picked with a tap.
+			for (int i = 0; i < 8; i++) {
+				PortraitButton portrait = Button<PortraitButton>("Portrait" + i, m.detailGroup.transform);
+				portrait.myIndex = i;
+				portrait.myProtait = Make<UISprite>("Sprite", portrait.transform);
+			}
 			MessageButton("FactionBackButton", m.detailGroup.transform, m.gameObject, "BackToFactionSelect");
 			MessageButton("RandomNameButton", m.detailGroup.transform, m.gameObject, "PickArandomName");
 			MessageButton("StartGameButton", m.detailGroup.transform, m.gameObject, "StartGame");

@@ -15,7 +15,7 @@ public class LevelSelectManager : MonoBehaviour
 	[System.NonSerialized]
 	public static CampainData selectCamp;
 	[System.NonSerialized]
-	public static int maxSwipeTime = 10;
+	public static int maxSwipeTime = 5;
 	
 	public Camera maskCamera;
 	

@@ -90,7 +90,7 @@ namespace GameServer {
 				"pvp_cd", S(Math.Max(0, (int)(p.PvpCdUntil - DateTime.Now).TotalSeconds)), "free_war", "0", "gift", p.AwardsTaken.Contains("gift:1") ? "false" : "true", "newboss", Bosses.Values.Any(b => b.Finder == p.Uid && !b.Seen && BossListed(b, p)) ? "true" : "false",
 				"drawn_num", "1", "has_drawn9", "true",
 				"package", package, "tpkg", tpkg, "tanks", tanks, "chips", Counts(p.Chips), "tchips", D(),
-				"tollgate", tollgate, "tollgate_award_info", stageAwards, "elite", L(S(3 + 3 * p.EliteBought - p.EliteBattles), S(GameData.EliteGem)), "mopup_cd", "0", "skills", D(),
+				"tollgate", tollgate, "tollgate_award_info", stageAwards, "elite", L(S(3 + 3 * p.EliteBought - p.EliteBattles), S(GameData.EliteGem)), "mopup_cd", S(Math.Max(0, (int)(p.MopupCdUntil - DateTime.Now).TotalSeconds)), "skills", D(),
 				"sub_task_progress", string.Join(",", p.TaskProgress.Select(t => t.Key + ":" + t.Value)), "formation", p.Formation,
 				"tutorial", p.Tutorial, "dailyaward", D("recv", p.DailyAwardTaken ? "true" : "false", "signtype", "1", "daily", S(p.DailyAwardTaken ? p.DailyAwardDays : p.DailyAwardDays % GameData.DailyAwardDays + 1)),
 				"freelucky", FreeLucky(p), "props", Counts(p.Props), "buff", D(), "continuum", L(S(p.DailyAwardDays), p.DailyAwardTaken ? "true" : "false"),

@@ -127,13 +127,21 @@ namespace GameServer {
 				"sp_expend", S(GameData.TgSpCost), "remain_times", S(p.MopupTimes));
 		}
 
-		/// <summary>Runs the sweep "times" times on the best level won: energy per run, money and exp per run.</summary>
+		/// <summary>Runs the sweep "times" times on the level sent (tollgate_id: a level won, whose battles today
+		/// it takes, then cooling down) or else on the best level won: energy per run, money and exp per run.</summary>
 		object Mopup(Request r) {
 			Player p = r.Player;
-			string best = BestLevel(p);
+			string level = r.Field("tollgate_id");
+			string best = level.Length > 0 ? level : BestLevel(p);
 			int times = Math.Max(1, r.Int("times"));
-			if (best == null) return Fail("TollgateLocked");
+			if (best == null || !p.Tollgate.ContainsKey(best)) return Fail("TollgateLocked");
 			if (times > p.MopupTimes) return Fail("TimesNotEnough");
+			if (level.Length > 0) {
+				if (DateTime.Now < p.MopupCdUntil) return Fail("InCd");
+				if (p.Count(p.LevelBattles, level) + times > GameData.LevelTimes) return Fail("TimesNotEnough");
+				p.LevelBattles[level] = p.Count(p.LevelBattles, level) + times;
+				p.MopupCdUntil = DateTime.Now.AddSeconds(GameData.MopupCd);
+			}
 			if (p.Sp < times * GameData.TgSpCost) return Fail("SpNotEnough");
 			p.Sp -= times * GameData.TgSpCost;
 			p.MopupTimes -= times;
@@ -163,6 +171,7 @@ namespace GameServer {
 			Player p = r.Player;
 			if (p.Gem < GameData.EliteGem) return Fail("GemNotEnough");
 			p.Gem -= GameData.EliteGem;
+			p.MopupCdUntil = DateTime.Now;
 			Dictionary<string, object> d = Ok(p);
 			d["mopup_cd"] = "0";
 			return d;

@@ -8,7 +8,7 @@ namespace GameServer {
 	public static class GameData {
 		public const int MaxLevel = 30, MaxPvpLevel = 10, SpRecover = 360, BpRecover = 1800;
 		public const int FreeDrawHours = 24;
-		public const int SpPrice = 20, PvpPrice = 10, MopupGem = 10, EliteGem = 20, TgSpCost = 6, BossSpCost = 10;
+		public const int SpPrice = 20, PvpPrice = 10, MopupGem = 10, EliteGem = 20, TgSpCost = 6, BossSpCost = 10, MopupCd = 60;
 		public const string Version = "1";
 		/// <summary>PvP random award prices (pvp_award_spend): all left at once, and the n-th single open (0 = free).</summary>
 		public static readonly int[] PvpAwardOnce = { 0, 10, 20 };
@@ -151,7 +151,7 @@ namespace GameServer {
 			string today = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "/" + DateTime.Today.AddDays(30).ToString("yyyy-MM-dd");
 			Dictionary<string, object> b = Server.D(
 				"maxlv", S(MaxLevel), "max_pvp_lv", S(MaxPvpLevel), "mopup_gem", S(MopupGem), "tg_sp_cost", S(TgSpCost), "tg_pve_gem", S(EliteGem),
-				"tg_mopup_cd", "60", "boss_sp_cost", S(BossSpCost), "draw_mny1", "1000", "draw_mny9", "9000", "draw_gem1", "30", "draw_gem9", "270",
+				"tg_mopup_cd", S(MopupCd), "boss_sp_cost", S(BossSpCost), "draw_mny1", "1000", "draw_mny9", "9000", "draw_gem1", "30", "draw_gem9", "270",
 				"draw_voucher", "1", "sk_lvup_allow", "3600", "clear_upcd", "10", "mshop_gem", "20", "sk_clear_cd_gem", "5",
 				"service_info", "127.0.0.1", "ext_pkg_gem", "10,10,10", "ext_pkg_size", "5,5,5", "force_tax_gem", "20", "pvp_bp_cost", "1",
 				"pvp_clear_cd_gem", "10", "apvp_sp_cost", "5", "sp_recover", S(SpRecover), "bp_recover", S(BpRecover), "hp_power", "0.1",

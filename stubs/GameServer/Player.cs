@@ -81,7 +81,7 @@ namespace GameServer {
 		public int GuildDkp;
 		/// <summary>The random awards left to take after a PvP battle.</summary>
 		public List<Dictionary<string, object>> PvpAwards;
-		public DateTime LastLogin = DateTime.Now, PvpCdUntil = DateTime.MinValue;
+		public DateTime LastLogin = DateTime.Now, PvpCdUntil = DateTime.MinValue, MopupCdUntil = DateTime.MinValue;
 		/// <summary>When the next free gem draw and free voucher draw come (MinValue = now).</summary>
 		public DateTime FreeGemDrawAt = DateTime.MinValue, FreeVoucherDrawAt = DateTime.MinValue;
 		public int RobotScore;

@@ -140,6 +140,48 @@ public class ActivityTests : GameTest
 	}
 
 	[Fact]
+	public void RandomTaskIsRedrawnFreeAndForGemsAndOnceDonePaysItsAward()
+	{
+		LoginToMenu();
+		Tap("MissionsButton");
+		Engine.Run(2);
+		Tap("RandomTab");
+		dailyTaskManager task = dailyTaskManager.singleTon;
+		Assert.True(RunUntil(() => task.remainLabel.text == "3"));
+		Assert.False(MissionUIManager.singleTon.missionlRoot.activeSelf);
+		Assert.True(MissionUIManager.singleTon.pageLabel.pageLights[2].activeSelf);
+		Assert.Equal("2", task.freeLabel.text);
+		Assert.Equal("0%", task.progLabel.text);
+
+		Tap("FreeButton");
+		Assert.True(RunUntil(() => task.freeLabel.text == "1"));
+		Assert.Equal("1", server.LastRequest("mission/random/refresh/").Form["value"]);
+		int gem = PlayerData.singleTon.playerGem;
+		Tap("GemRefreshButton");
+		Assert.True(RunUntil(() => PlayerData.singleTon.playerGem == gem - 10));
+		Assert.Equal("0", server.LastRequest("mission/random/refresh/").Form["value"]);
+		Assert.Equal(ServerPlayer().Gem, PlayerData.singleTon.playerGem);
+		Assert.Equal("1", task.freeLabel.text);
+		Assert.Equal(MissionManager.singleTon.GetMissionAwardProp(task.rarity).myName, task.rarityLabel.text);
+
+		// Whatever the task, the server counts it done: battles, stars and PvP wins since the draw.
+		ServerPlayer().LevelBattles["1_1"] = 3;
+		ServerPlayer().Tollgate["1_1"] = 3;
+		ServerPlayer().PvpWin = 2;
+		Tap("QuestsTab");
+		Tap("RandomTab");
+		Assert.True(RunUntil(() => task.progLabel.text == "100%"));
+		string done = task.curMission.missionIndex;
+		int money = PlayerData.singleTon.playerMoney + int.Parse(task.curMission.missionBonusContent[0]);
+		Tap("ReceiveButton");
+		Assert.True(RunUntil(() => task.remainLabel.text == "2"));
+		Assert.Equal(done, server.LastRequest("mission/random/award/").Form["value"]);
+		Assert.Equal(money, PlayerData.singleTon.playerMoney);
+		Assert.Equal(ServerPlayer().Money, PlayerData.singleTon.playerMoney);
+		Assert.Equal("0%", task.progLabel.text);
+	}
+
+	[Fact]
 	public void LevelUpAwardOfAReachedLevelIsClaimedOnce()
 	{
 		LoginToMenu();

@@ -385,6 +385,54 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void AWonLevelsDetailSweepsItThenCoolsDownUntilGemsClearIt()
+	{
+		Opponent(); // another player on the server, so the ally list is not empty
+		LoginToMenu();
+		ServerPlayer().Tollgate["1_1"] = 1;
+		LogInAgain();
+		LevelSelectManager manager = OpenMap();
+		Tap(manager.campDisplayRoot.GetChild(0).gameObject);
+		Assert.True(RunUntil(() => manager.levelDisplayRoot.childCount > 0 && !ApplicationLoader.loading));
+		TapIn(manager.levelDisplayRoot.Find("9998"), "BattleButton");
+		Assert.True(RunUntil(() => manager.allieDisplayRoot.childCount > 0));
+		LevelData level = LevelDetailManager.singleTon.myLevel;
+		Assert.Equal("1_1", level.levelIndex);
+		// One star: the first difficulty's sweep, as many runs as are left up to the most at once.
+		Collider swipe = GameObject.Find("SwipeButton0").GetComponent<Collider>();
+		Collider clean = GameObject.Find("SwipeCleanButton0").GetComponent<Collider>();
+		Assert.True(RunUntil(() => swipe.enabled));
+		Assert.False(clean.enabled || GameObject.Find("SwipeButton1").GetComponent<Collider>().enabled);
+		Assert.Equal(LocLang.GetLocString("LevelSelect_Raids").Replace("{0}", "5"), swipe.GetComponent<DetailSwipeButton>().myLabel.text);
+
+		int money = PlayerData.singleTon.playerMoney;
+		Tap(swipe.gameObject);
+		Assert.True(RunUntil(() => AwardDisplayer.singleTon.curWindow));
+		var form = server.LastRequest("tollgate/mopup/").Form;
+		Assert.Equal(new[] { "1_1", "0", "5" }, new[] { form["tollgate_id"], form["diff"], form["times"] });
+		Assert.Equal(money + 5 * level.beatMoney, PlayerData.singleTon.playerMoney);
+		Assert.Equal(ServerPlayer().Money, PlayerData.singleTon.playerMoney);
+		Assert.Equal(5, ServerPlayer().LevelBattles["1_1"]);
+		Assert.Equal(level.dailyBattleCounts - 5, level.theLevelBattleCountsRemain);
+		Engine.RunFor(2);
+		Assert.True(clean.enabled && !swipe.enabled);
+		Assert.Equal(LocLang.GetLocString("LevelSelect_cooling") + GlobalFormulaForEquipSystem.floatToTime2((float)LevelManager.swipeTimeLeft), clean.GetComponent<DetailSwipeCleanButton>().myLabel.text);
+		Assert.InRange(LevelManager.swipeTimeLeft, 1, LevelManager.tg_mopup_cd - 1);
+
+		Tap("ConfirmButton");
+		int gem = PlayerData.singleTon.playerGem;
+		Tap(clean.gameObject);
+		Engine.Step();
+		TapPopupButton(LocLang.GetLocString("_Yes"));
+		Assert.True(RunUntil(() => LevelManager.swipeTimeLeft == 0 && swipe.enabled));
+		Assert.NotNull(server.LastRequest("tollgate/mopup/clear_cd/"));
+		Assert.Equal(gem - LevelManager.tg_pve_gem, PlayerData.singleTon.playerGem);
+		Assert.Equal(ServerPlayer().Gem, PlayerData.singleTon.playerGem);
+		Tap(swipe.gameObject);
+		Assert.True(RunUntil(() => ServerPlayer().LevelBattles["1_1"] == 10 && !swipe.enabled && !clean.enabled));
+	}
+
+	[Fact]
 	public void SweepWithNoRunsLeftRefusesAndBuysTenMoreForGems()
 	{
 		LoginToMenu();

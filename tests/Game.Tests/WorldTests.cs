@@ -217,8 +217,7 @@ public class WorldTests : GameTest
 
 		GameServer.Player top = OtherPlayer("Warlord");
 		top.Level = 999;
-		contralMap.style = 2; // the war view, as the city hall's war entry (not in this code) sets it
-		Tap("CityMapButton");
+		Tap("CityWarButton");
 		Engine.Step();
 		contralMap map = contralMap.contralmap;
 		Assert.True(map.cityWarWindow.activeSelf);
