@@ -145,7 +145,8 @@ public static partial class Scenes
 
 	// A new player's way to the lobby, by taps: each cut scene, the tutorial battle's talk, the
 	// continue button at the battle's end, the creation screen's taps given (a portrait), the name
-	// typed there and its start button, the lobby's welcome talk. Tells each step to log; false when a step does not come.
+	// typed there and its start button, the lobby's welcome talk. Tells each step to log; false
+	// when a step does not come.
 	public static bool PlayNewPlayer(string name, TextWriter log, params string[] creationTaps)
 	{
 		while (Application.loadedLevelName == "CutScene") {
