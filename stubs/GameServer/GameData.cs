@@ -116,7 +116,7 @@ namespace GameServer {
 				for (int i = 0; i < s.Value.Length; i++)
 					tollgate[s.Value[i]] = Server.D("stage", s.Key, "index", S(i + 1), "name", "LevelName_" + s.Value[i], "icon", "1",
 						"elite", i == 2 ? "1" : "0", "sp", S(TgSpCost), "money", S(LevelMoney(s.Value[i])), "exp", S(LevelExp(s.Value[i])),
-						"drop", "C_TANK-T02,C_TANK-G01,P_UPART_1,TANK-G01", "times", S(LevelTimes), "land", "1", "length", "1", "anchor", "0",
+						"drop", "C_TANK-T02,C_TANK-G01,C_TANK-S01,P_UPART_1,TANK-G01", "times", S(LevelTimes), "land", "1", "length", "1", "anchor", "0",
 						"enemy", string.Join(",", Enumerable.Repeat("TANK-T01", i + 1)), "lv", S(i + 1), "hp", "1,1.5,2", "atk", "1,1.5,2");
 			}
 
