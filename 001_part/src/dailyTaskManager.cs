@@ -31,8 +31,11 @@ public class dailyTaskManager : MonoBehaviour {
 		StartCoroutine(SendAndShow("mission/random/info/", null));
 	}
 	
+	/// <summary>
+	/// Only while free redraws are left.
+	/// </summary>
 	public virtual void OnClickFree(){
-		StartCoroutine(SendAndShow("mission/random/refresh/", "1"));
+		if(freeRefresh > 0)	StartCoroutine(SendAndShow("mission/random/refresh/", "1"));
 	}
 	
 	/// <summary>
@@ -47,9 +50,11 @@ public class dailyTaskManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The award comes with the reply; the next task is shown in the same reply.
+	/// The award of a task done, while tasks are left today, comes with the reply; the next task is
+	/// shown in the same reply.
 	/// </summary>
 	public virtual IEnumerator OnClickReceive(){
+		if(curMission.missionCurNum < curMission.missionTarget || taskRemain <= 0)	yield break;
 		yield return StartCoroutine(SendAndShow("mission/random/award/", curMission.missionIndex));
 	}
 	

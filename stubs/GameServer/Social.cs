@@ -110,10 +110,10 @@ namespace GameServer {
 			return d;
 		}
 
-		/// <summary>The players transporting now, by uid (the whole reply is the list).</summary>
+		/// <summary>The players transporting now whom the player has not robbed on this run, by uid (the whole reply is the list).</summary>
 		object EscortRobList(Request r) {
 			Dictionary<string, object> d = D("rc", "0");
-			foreach (Player f in Players.Values.Where(x => x != r.Player && x.EscortStart != null)) {
+			foreach (Player f in Players.Values.Where(x => x != r.Player && x.EscortStart != null && !x.EscortRobbers.Contains(r.Player.Uid))) {
 				Dictionary<string, object> e = FriendInfo(f, r.Player);
 				e.Remove("uid");
 				e["award_money"] = S(EscortMoney / 4);
