@@ -91,7 +91,7 @@ public Vector3 GetDeviceDir() {
 
     lastAcc=curAcc;
     
-    Vector3 smothOffset=Vector3.Lerp(stroageAcc,Vector3.zero,smothRate*Time.deltaTime);
+    Vector3 smothOffset=Vector3.Lerp(Vector3.zero,stroageAcc,smothRate*Time.deltaTime);
         
     stroageAcc-=smothOffset;
     
