@@ -105,6 +105,7 @@ public partial class Bullet : MonoBehaviour {
 			Object.Destroy(gameObject);
 			return;
 		}
+		myOwner = owner;
 		playerSide = owner.playerSide;
 		myDamage = damage;
 		// Blockable shots join their side's missile list so the other side can shoot them down;
