@@ -46,9 +46,9 @@ public class CampAwardDisplayer : MonoBehaviour{
 		// 1.67, so the bars read 1, 0.67 and 0. A total of zero makes the rate NaN or infinite.
 		float statRate = campCurProgress / campTotalProgress * 3;
 		campPregressRate = new float[]{Mathf.Clamp01(statRate),Mathf.Clamp01(statRate - 1),Mathf.Clamp01(statRate - 2)};
-		// Thresholds use integer division, so for a total of 10 they are 3, 6 and 9, and the last
-		// is below the total.
-		campPregressNeed = new int[]{(int)(campTotalProgress/ 3),(int)(campTotalProgress/ 3) * 2,(int)(campTotalProgress/ 3) * 3};
+		// Thresholds round the exact thirds up, so for a total of 10 they are 4, 7 and 10, and the
+		// last equals the total.
+		campPregressNeed = new int[]{Mathf.CeilToInt(campTotalProgress / 3),Mathf.CeilToInt(campTotalProgress * 2 / 3),Mathf.CeilToInt(campTotalProgress)};
 		for (i=0; i<3; i++){
 			awardProgressBar[i].fillAmount = campPregressRate[i];
 			if(campPregressRate[i] >= 1){
