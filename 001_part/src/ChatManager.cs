@@ -131,7 +131,7 @@ public class ChatManager : MonoBehaviour
 	                msgs = msg;
 	                // Private layout: kind, sender, receiver, content, e.g.
 	                // "{n}priMsg{n}A{n}B{n}hi" gives sender A, receiver B, content "hi".
-	                if(msgStrs[1] == "priMsg")
+	                if(msgStrs[1] == "priMsg" && msgStrs.Length > 4)
 	                {
 	                    sender = msgStrs[2];
 	                    receiver = msgStrs[3];
@@ -158,12 +158,14 @@ public class ChatManager : MonoBehaviour
 	                msgs = msg;
 	                // Public layout: kind, sender, VIP level, content; a VIP level above 0 adds a
 	                // yellow [VIPn] tag.
-	                if(msgStrs[1] == "pubMsg")
+	                if(msgStrs[1] == "pubMsg" && msgStrs.Length > 4)
 	                {
 	                    sender = msgStrs[2];
 	                    vip = msgStrs[3];
 	                    content = NGUITools.StripSymbols(msgStrs[4]);
-	                    singleTon.AddChat(string.Format("{0}[8888ff]{1}:[-]{2}",(int.Parse(vip) > 0?"[ffff00][VIP" + vip+ "][-]":string.Empty),NGUITools.StripSymbols(sender),content));
+	                    int vipLevel;
+	                    int.TryParse(vip, out vipLevel);
+	                    singleTon.AddChat(string.Format("{0}[8888ff]{1}:[-]{2}",(vipLevel > 0?"[ffff00][VIP" + vip+ "][-]":string.Empty),NGUITools.StripSymbols(sender),content));
 	                }
 	            }
 	        }   

@@ -63,6 +63,9 @@ public class SocialTests : GameTest
 		// Bob speaks in the world room; the open chat window shows it with his VIP tag.
 		ChatManager chat = OpenChat();
 		Room lobby = bob.sfs.JoinedRooms[0];
+		// A line from a client that sends no VIP level still shows, and the chat goes on.
+		eve.sfs.Send(new PublicMessageRequest("{n}pubMsg{n}ChatE{n}{n}hey", null, eve.sfs.JoinedRooms[0]));
+		Assert.True(RunUntil(() => chat.myLabel.text.Contains("[8888ff]ChatE:[-]hey")));
 		bob.sfs.Send(new PublicMessageRequest("0\r\t\n{n}pubMsg{n}ChatB{n}2{n}hello pilots", null, lobby));
 		Assert.True(RunUntil(() => chat.myLabel.text.Contains("hello pilots")));
 		Assert.Contains("[ffff00][VIP2][-][8888ff]ChatB:[-]hello pilots", chat.myLabel.text);
