@@ -491,6 +491,7 @@ public class DartDeliveryManager : MonoBehaviour
             progressBarPic.fillAmount = (float)0.0f;
             transportIsFinish = false;
             PlayerPrefs.SetInt("isFinish", 0);
+            PlayerPrefs.SetFloat("jinDu", 0f);
             PlayerPrefs.Save();
         }
     }
