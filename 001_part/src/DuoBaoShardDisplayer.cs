@@ -83,9 +83,9 @@ public class DuoBaoShardDisplayer : MonoBehaviour
 		// The game object name is prefixed "0" when combinable and "1" otherwise, so sorting by
 		// name puts ready shards first, then by rarity.
 		if(netCount>=needCount)
-			name = "0" + shard.myShardType.GetRarityString(true);
+			name = "0" + (shard.myShardType == null ? string.Empty : shard.myShardType.GetRarityString(true));
 		else
-			name = "1" + shard.myShardType.GetRarityString(true);
+			name = "1" + (shard.myShardType == null ? string.Empty : shard.myShardType.GetRarityString(true));
 	}
 
 	/// <summary>
@@ -100,14 +100,14 @@ public class DuoBaoShardDisplayer : MonoBehaviour
 		if (netCount >= needCount)
 		{
 			infoLabel2.text = LocLang.GetLocString("DuoBao_xuQiu") + "\n" + needCount;
-			name = "0" + myShard.myShardType.GetRarityString(true);
+			name = "0" + (myShard.myShardType == null ? string.Empty : myShard.myShardType.GetRarityString(true));
 			heChengButtonLabel.transform.parent.collider.enabled = true;
 			heChengButtonLabel.color = Color.white;
 		}
 		else
 		{
 			infoLabel2.text = "[ff0000]" + LocLang.GetLocString("DuoBao_xuQiu") + "\n" + needCount + "[-]";
-			name = "1" + myShard.myShardType.GetRarityString(true);
+			name = "1" + (myShard.myShardType == null ? string.Empty : myShard.myShardType.GetRarityString(true));
 			// Disabling the parent collider blocks clicks on the combine button while the count is
 			// short; the grey label only shows it.
 			heChengButtonLabel.transform.parent.collider.enabled = false;
