@@ -13,12 +13,12 @@ public class DynamicFontLang : MonoBehaviour
 	public bool alwaysRefleshing;
 
 	/// <summary>
-	/// The text always comes from the "Option_help" key. Without alwaysRefleshing, the component
+	/// The text comes from the localization key configured in myText. Without alwaysRefleshing, the component
 	/// removes itself after setting it once.
 	/// </summary>
 	public virtual void Awake()
 	{
-		myTextMesh.text = LocLang.GetLocString("Option_help");
+		myTextMesh.text = LocLang.GetLocString(myText);
 		if (!alwaysRefleshing)
 		{
 			Object.Destroy(this);
@@ -29,7 +29,7 @@ public class DynamicFontLang : MonoBehaviour
 	{
 		if (alwaysRefleshing)
 		{
-			myTextMesh.text = LocLang.GetLocString("Option_help");
+			myTextMesh.text = LocLang.GetLocString(myText);
 		}
 	}
 
