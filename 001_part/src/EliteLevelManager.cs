@@ -294,8 +294,13 @@ public class EliteLevelManager : MonoBehaviour
 				// earlier one.
 				GlobalOption.selectedFriend=allie;
 			}
+			else
+			{
+				PlayerData.singleTon.AddOrConsumeEnergy(GlobalOption.selectedLevel.levelEnergyCost);
+				yield break;
+			}
 			
-			// The battle scene loads whether or not the server reply was valid.
+			// The battle scene loads only when the server reply was valid.
 			StartCoroutine(ApplicationLoader.singleTon.LoadLevel("MainGame"));
 			// Set after the load starts, so the next screen can tell the player came back from a
 			// battle.
