@@ -598,11 +598,11 @@ public class GameManager : MonoBehaviour
 		randomPos.y = (float)0;
 		randomPos = randomPos.normalized * UnityEngine.Random.Range(1.0f, 6.0f);
 		
-		this.tempVector3 = this.commanderBirthPos.position + randomPos;
+		Vector3 targetPos = this.commanderBirthPos.position + randomPos;
 		PushBall newPushBall = (PushBall)Instantiate(this.pushBallPrefab);
 		
-		yield return StartCoroutine_Auto(newPushBall.Call(this.tempVector3, newUnit.chassicSpt.myRadius));
-		newUnit.myTF.position = this.tempVector3;
+		yield return StartCoroutine_Auto(newPushBall.Call(targetPos, newUnit.chassicSpt.myRadius));
+		newUnit.myTF.position = targetPos;
 	}
 	
 	public virtual Unit SearchATarget ( Vector3 pos, bool isPlayerSide)
@@ -736,9 +736,10 @@ public class GameManager : MonoBehaviour
 		
 		centerPos /= tempList.Count;
 		
-		// With three or more targets, the strike lands on the unit nearest their centroid, not on
-		// the empty centroid itself.
-		return this.SearchATarget(centerPos, isPlayerSide).myTF.position;
+		// With three or more targets, the strike lands on the unit nearest their centroid, or on
+		// the centroid itself when no unit there can be targeted.
+		Unit nearest = this.SearchATarget(centerPos, isPlayerSide);
+		return nearest ? nearest.myTF.position : centerPos;
 	}
 	
 	public virtual Vector3 SearchBestViewPos ( bool isPlayerSide)
@@ -763,7 +764,8 @@ public class GameManager : MonoBehaviour
 			centerPos += tempList[i].myTF.position;
 		
 		centerPos /= tempList.Count;
-		return this.SearchATarget(centerPos, isPlayerSide).myTF.position;
+		Unit nearest = this.SearchATarget(centerPos, isPlayerSide);
+		return nearest ? nearest.myTF.position : centerPos;
 	}
 	
 	public virtual Base GetEnemyBase ( bool isPlayerSide)
@@ -1614,6 +1616,7 @@ public class GameManager : MonoBehaviour
 			
 			if (act3Arrow)
 			{
+				this.movingUnitIndex = -1;
 				StartCoroutine(ReleaseUnit());
 				return;
 			}
