@@ -318,6 +318,7 @@ public class GenricIcon : MonoBehaviour
             tempTag.transform.localScale = icon.transform.localScale * 0.2f;
             tempTag.material = new Material(Shader.Find("Unlit/Transparent Colored"));
             tempTag.mainTexture = tags[0];
+            tagList.Add(tempTag);
         }
         // Icons without a star anchor never get stars; an earlier star row is replaced rather than
         // stacked.
