@@ -68,7 +68,7 @@ public class HappeningsManager : MonoBehaviour {
 					if (NGUITapAndGoToAnotherScene.sceneKeyCode == tempStr[i]) firstNameStr = tempStr[i];
 				}
 			}
-			StartCoroutine(SelcetLoadPrefab(firstNameStr));
+			if (firstNameStr != null) StartCoroutine(SelcetLoadPrefab(firstNameStr));
 			TextureLight(firstNameStr);
 		}
 	}
