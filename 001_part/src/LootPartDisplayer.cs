@@ -83,7 +83,10 @@ public class LootPartDisplayer : MonoBehaviour
 				}
 			}
 		}
-		((Object)this).name = myEquip.GetRarityString(true);
+		if ((bool)myEquip)
+		{
+			((Object)this).name = myEquip.GetRarityString(true);
+		}
 	}
 
 	/// <summary>
