@@ -104,12 +104,11 @@ public class PopupManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// One button per part of buttons cut at "&lt;meow&gt;", and a cancel button unless the text
-	/// ends with "NoButton".
+	/// One button per part of buttons cut at "&lt;meow&gt;", and a cancel button unless cancel is
+	/// "NoButton".
 	/// </summary>
-	public static void CallPopupMultiButtons (string buttons) {
-		bool noCancel = buttons.EndsWith("NoButton");
-		if(noCancel) buttons = buttons.Substring(0, buttons.Length - "NoButton".Length);
+	public static void CallPopupMultiButtons (string buttons, string cancel) {
+		bool noCancel = cancel == "NoButton";
 		List<string> names = new List<string>(Regex.Split(buttons, "<meow>", RegexOptions.IgnoreCase));
 		if(!noCancel) names.Add(LocLang.GetLocString("_Cancel"));
 		Call(new PopupCall { kind = "Buttons", title = string.Empty, text = string.Empty, buttons = names.ToArray() });
