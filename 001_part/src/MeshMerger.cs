@@ -146,7 +146,8 @@ public class MeshMerger : MonoBehaviour {
 	   me.bindposes = bindPoses;
 		me.colors = colors;
 	
-	   myMF = (MeshFilter)this.gameObject.AddComponent(typeof(MeshFilter));
+	   myMF = (MeshFilter)this.gameObject.GetComponent(typeof(MeshFilter));
+	   if(!myMF) myMF = (MeshFilter)this.gameObject.AddComponent(typeof(MeshFilter));
 	   myMF.mesh = me;
 		
 		mySkinnedMeshRenderer = (SkinnedMeshRenderer)this.gameObject.AddComponent(typeof(SkinnedMeshRenderer));
