@@ -91,6 +91,9 @@ public class NoviceGift : MonoBehaviour
 					InfoList.Add(int.Parse(de.Key.ToString()),de.Value as Hashtable);
 
 				}
+			} else {
+				GetInfoList = true;
+				yield break;
 			}
 			ReceiveButton();
 			ShowSevenIcon();
