@@ -211,6 +211,7 @@ public class ShouChongLibao : MonoBehaviour
                 GenricIcon genricIcon = null;
                 if (array.length == 2) {
                     genricIcon = GenricIcon.IntiAnIcon(iconAnchor[j]);
+                    icon[j] = genricIcon;
                     genricIcon.IntiFromWebFormat(array[0].ToString(), array[1].ToString(), true);
                     genricIcon.info.gameObject.transform.localScale = new Vector3(18, 18, 1);
                 }
