@@ -896,7 +896,8 @@ public class PartManagementManager : MonoBehaviour
 		}
 		// Money is taken locally before the request. If the player cannot pay, no request is sent
 		// and nothing else changes.
-		if (PlayerData.singleTon.AddOrConsumeMoney(-k))
+		int cost = k;
+		if (PlayerData.singleTon.AddOrConsumeMoney(-cost))
 		{
 			WWWForm form = new WWWForm();
 			form.AddField("des_id", selectedUpgradeTarget.webId);
@@ -918,6 +919,10 @@ public class PartManagementManager : MonoBehaviour
 				}
 				yield return StartCoroutine_Auto(StartUpgradeResult(false, true));
 				PlayerData.singleTon.CountBattleRank();
+			}
+			else
+			{
+				PlayerData.singleTon.AddOrConsumeMoney(cost);
 			}
 		}
 	}
