@@ -189,8 +189,16 @@ public class Player : MonoBehaviour {
 		{
 			
 			targetResource = 0;
-			// Picks random valid slots until a build fails for lack of resource. If no slot is
-			// valid, this loop never ends.
+			// Picks random valid slots until a build fails for lack of resource. Skipped when no
+			// valid slot has a cost, since such a loop would never end.
+			bool canRunOut = false;
+			for(i=0; i<myUnits.Length; i++)
+			{
+				if(myUnits[i] != null && myUnits[i].isValid && myUnitBuildCost[i] > 0)
+					canRunOut = true;
+			}
+			if(!canRunOut)
+				return;
 			while(true){
 				i = Random.Range(0, myUnits.Length);
 				if(myUnits[i] != null && myUnits[i].isValid)
