@@ -404,7 +404,7 @@ public class PlayerData : MonoBehaviour {
                 
                 NewPackage.AddSetActiveTimerItem(boons_gift_name, serverPointHash[2]);
 
-                if (boons_gift_actv[1] != null)
+                if (boons_gift_actv.Length > 1 && boons_gift_actv[1] != null)
                 {
                 }
             }
