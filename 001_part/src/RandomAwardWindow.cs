@@ -68,17 +68,18 @@ public class RandomAwardWindow : MonoBehaviour
 	public virtual  IEnumerator  GetRandomAward ( int boxIndex  ){
 		// Gems are spent before the server call. With a free open the cost is zero, so it is
 		// passed as zero.
-		if(  PlayerData.singleTon.AddOrConsumeGem(-oneTimeCost[getCount])  ){
+		int index = getCount;
+		if(  PlayerData.singleTon.AddOrConsumeGem(-oneTimeCost[index])  ){
+			getCount++;
 			WWWForm form = new WWWForm();
 			NetDataHash resultHash = new NetDataHash();
 			form.AddField("recv_type",  "once");
 			yield return  StartCoroutine(NetDatatransformer.singleTon.SendData("pvp/recv_award/",form,resultHash,true) );
-			// The next award icon is moved onto the chosen box, and the count goes up only after
-			// the server reply, so the anchor index and the cost index stay in step.
-			awardIconAnchors[getCount].parent = boxIcons[boxIndex].parent;
-			awardIconAnchors[getCount].localPosition = boxIcons[boxIndex].localPosition;
-			StartCoroutine(PopupItem(boxIcons[boxIndex].GetComponent(typeof(UITexture)) as UITexture,awardIconAnchors[getCount]));
-			getCount++;
+			// The next award icon is moved onto the chosen box. The count goes up before the
+			// server call, so the anchor index and the cost index stay in step for each open.
+			awardIconAnchors[index].parent = boxIcons[boxIndex].parent;
+			awardIconAnchors[index].localPosition = boxIcons[boxIndex].localPosition;
+			StartCoroutine(PopupItem(boxIcons[boxIndex].GetComponent(typeof(UITexture)) as UITexture,awardIconAnchors[index]));
 		}
  	}
 	public virtual  IEnumerator  PopupItem (   UITexture  box  ,   Transform  icon  ){

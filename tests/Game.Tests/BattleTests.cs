@@ -214,14 +214,15 @@ public class BattleTests : GameTest
 		Assert.Equal(LocLang.GetLocString("RandomAward_FreeTimes").Replace("{amount}", "1"), window.onceCostLabel.text);
 		int money = me.Money, gem = me.Gem;
 		Tap("Box1");
-		Assert.True(RunUntil(() => window.getCount == 1));
+		Assert.True(RunUntil(() => PlayerData.singleTon.playerMoney == money + 500));
+		Assert.Equal(1, window.getCount);
 		Assert.Equal("once", server.LastRequest("pvp/recv_award/").Form["recv_type"]);
-		Assert.Equal(money + 500, PlayerData.singleTon.playerMoney);
 		Assert.Equal(gem, me.Gem);
 		Engine.Step();
 		Assert.Equal(LocLang.GetLocString("RandomAward_OnceCost").Replace("{amount}", "10"), window.onceCostLabel.text);
 		Tap("Box0");
-		Assert.True(RunUntil(() => window.getCount == 2));
+		Assert.True(RunUntil(() => PlayerData.singleTon.playerGem == gem - 10 + 5));
+		Assert.Equal(2, window.getCount);
 		Assert.Equal(gem - 10 + 5, me.Gem);
 		Assert.Equal(me.Gem, PlayerData.singleTon.playerGem);
 		Tap("TakeAllButton");
