@@ -67,8 +67,8 @@ public class RecruitsPackage : UnityEngine.MonoBehaviour
 
     public System.Collections.IEnumerator GetRecruitsPackageInfo()
     {
-        // The flag is cleared before the request, so a failed response still blocks any refetch
-        // and InfoList stays empty.
+        // The flag is cleared before the request and restored after an invalid response, so a
+        // later opening can request again.
         if (RecruitsPackage.GetInfoList)
         {
             RecruitsPackage.GetInfoList = false;
@@ -95,6 +95,12 @@ public class RecruitsPackage : UnityEngine.MonoBehaviour
                         this.InfoList.Add(int.Parse((string)key), de.Value as System.Collections.Hashtable);
                     }
                 }
+            }
+            else
+            {
+                RecruitsPackage.GetInfoList = true;
+                this.SetButton();
+                yield break;
             }
             this.SetButton();
             this.SetIcon();
