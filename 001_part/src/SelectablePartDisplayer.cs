@@ -71,12 +71,12 @@ public class SelectablePartDisplayer : MonoBehaviour
 		}
 		
 		// Because of else-if, only the first matching key configures the reporter.
-		if ((myTurtReporter != null) && (myEquip.myAdvanceType.key=="Chassic_T2"))
+		if ((myTurtReporter != null) && (myEquip != null) && (myEquip.myAdvanceType.key=="Chassic_T2"))
 		{
 			myTurtReporter.myIndex = "BuildTank_4";
 			myTurtReporter.enabled = true;
 		}
-		else if ((myTurtReporter != null) && (myEquip.myAdvanceType.key=="Turret_TB_Cannon_T1"))
+		else if ((myTurtReporter != null) && (myEquip != null) && (myEquip.myAdvanceType.key=="Turret_TB_Cannon_T1"))
 		{
 			myTurtReporter.myIndex = "BuildTank_6";
 			myTurtReporter.enabled = true;
