@@ -23,11 +23,14 @@ public UILabel serverSelectLabel1;
 public float serverSelectRootOffset;
 
 private int i;
+private float baseRootOffset;
+private List<GameObject> serverButtons=new List<GameObject>();
 private string tempStr;
 private string[] tempStrs;
 
 public void Awake() {
 	singleTon=this;
+	baseRootOffset=serverSelectRootOffset;
 }
 
 public IEnumerator Start() {
@@ -101,6 +104,10 @@ public void IntiServerList () {
 	else {
 		serverKeyList.Clear();
 		serverDic.Clear();
+		recentKeyList.Clear();
+		foreach (GameObject go in serverButtons) if (go!=null) Destroy(go);
+		serverButtons.Clear();
+		serverSelectRootOffset=baseRootOffset;
 		foreach (ServerData data in serverListForTest)
 			if (!String.IsNullOrEmpty(data.key)) {
 				serverKeyList.Add(data.key);
@@ -139,6 +146,7 @@ public void IntiServerList () {
 			for (i=0;i<recentKeyList.Count;i++) {
 				recentButton=Instantiate(serverSelectButtonPrefab) as ServerSelectButton;
 				recentButton.Inti(serverDic[recentKeyList[i]]);
+				serverButtons.Add(recentButton.gameObject);
 				recentButton.transform.parent=serverSelectRoot;
 				recentButton.transform.localPosition=Vector3.zero;
 				recentButton.transform.localScale=Vector3.one;
@@ -173,6 +181,7 @@ public void IntiServerList () {
 			for (i=0;i<serverKeyList.Count;i++) {
 				recentButton=Instantiate(serverSelectButtonPrefab) as ServerSelectButton;
 				recentButton.Inti(serverDic[serverKeyList[i]]);
+				serverButtons.Add(recentButton.gameObject);
 				recentButton.transform.parent=serverSelectRoot;
 				recentButton.transform.localPosition=Vector3.zero;
 				recentButton.transform.localScale=Vector3.one;
