@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
+using System.Globalization;
 
 /// <summary>
 /// Tax panel: shows the periodic money and fuel tax waiting to be collected and the paid forced
@@ -80,12 +81,12 @@ public class TaxManager : MonoBehaviour
 			int.TryParse(RuntimeServices.Coerce(hash["money_tax"], typeof(string)) as string, out taxMoney);
 			// Fuel arrives as a decimal string and is truncated, so "12.9" becomes 12; float.Parse
 			// throws on a missing or non-numeric value.
-			taxFuel = (int)float.Parse(RuntimeServices.Coerce(hash["sp_tax"], typeof(string)) as string);
+			taxFuel = (int)float.Parse(RuntimeServices.Coerce(hash["sp_tax"], typeof(string)) as string, CultureInfo.InvariantCulture);
 			Array massTax;
 			// "all_tax" is read as [money cap, fuel cap] and "force" as [levy amount, uses left].
 			massTax = hash["all_tax"] as Array;
 			int.TryParse(RuntimeServices.Coerce(massTax[0], typeof(string)) as string, out taxMaxMoney);
-			taxMaxFuel = (int)float.Parse(RuntimeServices.Coerce(massTax[1], typeof(string)) as string);
+			taxMaxFuel = (int)float.Parse(RuntimeServices.Coerce(massTax[1], typeof(string)) as string, CultureInfo.InvariantCulture);
 			Array forceTax;
 			forceTax = hash["force"] as Array;
 			int.TryParse(RuntimeServices.Coerce(forceTax[0], typeof(string)) as string, out watTaxMoney);
