@@ -443,7 +443,7 @@ public class TurtManager : UnityEngine.MonoBehaviour
 			if(myLessons[curLessonIndex].needPauseGame)
 			{
 				// The previous timeScale is kept so ReportTurtComplete can restore it.
-				timeScaleBeforePause = UnityEngine.Time.timeScale;
+				if(UnityEngine.Time.timeScale!=0) timeScaleBeforePause = UnityEngine.Time.timeScale;
 				UnityEngine.Time.timeScale= 0;
 			}
 			return true;
@@ -579,7 +579,7 @@ public class TurtManager : UnityEngine.MonoBehaviour
 							StartCoroutine_Auto(AutoDoSth(tempStr));
 							selfTurt.gameObject.SetActive(false);
 						}
-						if(myLessons[curLessonIndex].autoComplete)
+						else if(myLessons[curLessonIndex].autoComplete)
 						{
 							tempStr = myLessons[curLessonIndex].myIndex;
 							ReportTurtComplete(tempStr);
