@@ -473,7 +473,7 @@ public class UnityAssemblyManager : MonoBehaviour
 				if(resultHash.hash.ContainsKey(string.Empty+i))
 				{
 					EquipInstance eq=PlayerData.singleTon.GetAEquip(resultHash.hash[string.Empty+i] as string);
-					curUnitEditing.ChangePart(i,eq);
+					PlayerData.singleTon.AddEquipList(curUnitEditing.ChangePart(i,eq));
 					// Each equipped part leaves the inventory so it is not offered again as loose.
 					PlayerData.singleTon.RemoveAEquip(eq);
 				}
