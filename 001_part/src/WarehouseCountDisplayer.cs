@@ -19,6 +19,7 @@ public class WarehouseCountDisplayer : MonoBehaviour
         if (index == 0) myTextMesh.text = LocLang.GetLocString("PartManagement_Garagecapacity");
         else if (index == 1) myTextMesh.text = LocLang.GetLocString("PartManagement_warehousecapacity");
         else if (index == 2) myTextMesh.text = LocLang.GetLocString("PartManagement_Barrackcapacity");
+        else myTextMesh.text = string.Empty;
 
 
         // When the count exceeds the limit it is shown in red, for example 12/10; equal counts
