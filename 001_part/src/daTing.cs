@@ -311,11 +311,11 @@ public class daTing : MonoBehaviour
 		if (resultHash.isValid)
 		{
 			PlayerUnionData.singleTon.playerUnionAlmsCD = float.Parse(resultHash.hash["next"] as string);
-			int num2 = int.Parse((((Hashtable)PlayerUnionData.unionConfigAlms)[num.ToString()] as Hashtable)["dkp"] as string);
+			int num2 = int.Parse((((Hashtable)PlayerUnionData.unionConfigAlms)[num.ToString()] as Hashtable)["exp"] as string);
 			int playerUnionExp = PlayerUnionData.singleTon.playerUnionExp;
 			int num3 = int.Parse((((Hashtable)PlayerUnionData.unionConfigSupply)[level] as Hashtable)["guild"] as string);
-			// This predicts a level-up from the configured dkp value plus the cached experience,
-			// not from the server's "gexp". With 900 cached, 100 dkp and a threshold of 1000, the
+			// This predicts a level-up from the configured exp value plus the cached experience,
+			// not from the server's "gexp". With 900 cached, 100 exp and a threshold of 1000, the
 			// label moves to the next level.
 			if (num2 + playerUnionExp >= num3)
 			{
