@@ -67,10 +67,12 @@ public class selectMessage : UnityEngine.MonoBehaviour
         // Waits one frame before rebuilding the list.
         yield return null;
         SlaveDisplayer newingPvpDisplayer = null;
-        foreach (UnityEngine.Transform child in this.PvpRoot)
+        for (int i = this.PvpRoot.childCount - 1; i >= 0; i--)
         {
-            // Destroy is deferred, so the old rows are still children when Reposition runs later
-            // in this frame.
+            UnityEngine.Transform child = this.PvpRoot.GetChild(i);
+            // Destroy is deferred, so the old rows are detached first to keep them out of
+            // Reposition later in this frame.
+            child.parent = null;
             UnityEngine.Object.Destroy(child.gameObject);
         }
         foreach (FriendData Data in this.Datas)
