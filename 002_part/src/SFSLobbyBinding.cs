@@ -30,6 +30,8 @@ public class SFSLobbyBinding : MonoBehaviour {
 
     private static bool isLoggedIn = false;
 
+    private static bool manualDisconnect = false;
+
     private static int privateMessageSum = 100;
 
     private static List<string> needJoinRooms = new List<string>();
@@ -93,6 +95,8 @@ public class SFSLobbyBinding : MonoBehaviour {
             smartFox = null;
         }
 
+        manualDisconnect = false;
+
         smartFox = new SmartFox(true);
 
         
@@ -122,6 +126,7 @@ public class SFSLobbyBinding : MonoBehaviour {
     {
         if (smartFox != null)
         {
+            manualDisconnect = true;
             smartFox.KillConnection();
         }
     }
@@ -574,7 +579,10 @@ public class SFSLobbyBinding : MonoBehaviour {
 
         isLoggedIn = false;
 
-        Init(privateServerName, privateServerPort);
+        if (manualDisconnect == false)
+        {
+            Init(privateServerName, privateServerPort);
+        }
 
         callbackObj.SendMessage("OnConnectionLost", (String)(evt.Params["reason"]), SendMessageOptions.DontRequireReceiver);
     }
