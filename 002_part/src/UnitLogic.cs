@@ -902,6 +902,7 @@ public class UnitLogic : MonoBehaviour, IPointerClickHandler {
 		if(myAddProp.ContainsKey("FinalDamageRes")){
 			finalDamageFactor *= (1 - myAddProp["FinalDamageRes"]);
 		}
+		damagetext *= finalDamageFactor;
 
 		OnHpChange(hp, hp - damagetext, maxHp, -damagetext, data.damageTextScale);
 
@@ -1152,7 +1153,7 @@ public class UnitLogic : MonoBehaviour, IPointerClickHandler {
 	public IEnumerator ChangeTarget()
 	{
 		if(isPlane){
-			yield return null;
+			yield break;
 		}
 		while(true) {
 			myTarget = MainGameManager.FindAEnemy(this);
