@@ -183,7 +183,10 @@ public class LevelSelectManager : MonoBehaviour
 		}
 		form.AddField("tollgate_id", GlobalOption.selectedLevel.levelIndex);
 		yield return owner.StartCoroutine(NetDatatransformer.singleTon.SendData("instance/preprocess/", form, resultHash, true));
-		if(!resultHash.isValid) yield break;
+		if(!resultHash.isValid){
+			PlayerData.singleTon.AddOrConsumeEnergy(GlobalOption.selectedLevel.levelEnergyCost);
+			yield break;
+		}
 		if(allie != null && resultHash.hash["helper"] is Hashtable){
 			allie.SetSupportData((resultHash.hash["helper"] as Hashtable)["tank"] as Hashtable, resultHash.hash["helper"] as Hashtable);
 			allie.isAllie = !((resultHash.hash["helper"] as Hashtable)["is_friend"] as string).Contains("false");
