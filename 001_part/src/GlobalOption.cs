@@ -81,6 +81,8 @@ public class GlobalOption : MonoBehaviour
 		if(!singleTon)
 		{
 			singleTon=this;
+			// The server's numbers use a dot, whatever the device's locale.
+			System.Threading.Thread.CurrentThread.CurrentCulture=System.Globalization.CultureInfo.InvariantCulture;
 			
 			DontDestroyOnLoad(gameObject);
 		}
