@@ -55,10 +55,10 @@ namespace GameServer {
 		}
 
 		/// <summary>The repository's data file of that name (searched from the program's folder upwards
-		/// to the folder holding 001_part, outside bin/obj).</summary>
+		/// to the folder holding Game.csproj, outside bin/obj).</summary>
 		static string FindRepoFile(string name) {
 			DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-			while (dir != null && (!Directory.Exists(Path.Combine(dir.FullName, "001_part")) || dir.FullName.Contains(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar))) dir = dir.Parent;
+			while (dir != null && (!File.Exists(Path.Combine(dir.FullName, "Game.csproj")) || dir.FullName.Contains(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar))) dir = dir.Parent;
 			if (dir == null) return null;
 			return Directory.EnumerateFiles(dir.FullName, name, SearchOption.AllDirectories)
 				.FirstOrDefault(f => !f.Contains(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar) &&

@@ -1,5 +1,5 @@
 // Stand-in for the UC game SDK (Java class com.mmt.tksj.uc.MainActivity), which the game reaches
-// through AndroidJavaObject in 002_part/src/UCGameSDKBinding.cs. Sign-in and billing are not
+// through AndroidJavaObject in src/UCGameSDKBinding.cs. Sign-in and billing are not
 // rebuilt: sign-in answers LoginSucceeded with a session id that the server stand-in's
 // platform/uc/login_check/ accepts, kept in the device's saved settings as the SDK keeps its
 // signed-in user, so a device signs in to the same account each time; a payment stays unpaid unless a test's own call completes it.

@@ -1,5 +1,5 @@
 // Stand-in for the web view plug-in (Java class com.xl.webview.MainActivity), which the game
-// reaches through AndroidJavaObject in 002_part/src/WebViewBinding.cs. No page is rendered: it
+// reaches through AndroidJavaObject in src/WebViewBinding.cs. No page is rendered: it
 // holds the page it was asked to show, its margins and whether it is showing.
 using UnityEngine;
 
