@@ -42,7 +42,7 @@ public static partial class Scenes
 		HelpWindows();
 	}
 
-	// J21: the 28 days of the sign-in award; today's day is tapped to take it.
+	// The 28 days of the sign-in award; today's day is tapped to take it.
 	static DailyGiftManager DailyGiftWindow()
 	{
 		return Prefab<DailyGiftManager>("DailyGiftManager", null, m => {
@@ -62,7 +62,7 @@ public static partial class Scenes
 		});
 	}
 
-	// J22: the quest list and the daily missions, a page each; a row's button takes its award.
+	// The quest list and the daily missions, a page each; a row's button takes its award.
 	static MissionUIManager MissionWindow()
 	{
 		return Prefab<MissionUIManager>("MissionUIManager", null, m => {
@@ -110,7 +110,7 @@ public static partial class Scenes
 		});
 	}
 
-	// J23: the level-up awards, opened by the lobby's LevelUpAward button; it lives through the game.
+	// The level-up awards, opened by the lobby's LevelUpAward button; it lives through the game.
 	static void LevelAwardWindow()
 	{
 		Build<ChongJiJiangLiMessage>("ChongJiJiangLiMessage", m => {
@@ -131,7 +131,7 @@ public static partial class Scenes
 		});
 	}
 
-	// J25: the seven-day gifts, opened by the lobby's SevenDaysAward button; a day's button takes it.
+	// The seven-day gifts, opened by the lobby's SevenDaysAward button; a day's button takes it.
 	static void SevenDayWindow()
 	{
 		Build<RecruitsPackage>("RecruitsPackage", m => {
@@ -154,7 +154,7 @@ public static partial class Scenes
 		});
 	}
 
-	// J25: the other seven-day gift window, opened by the lobby's OpenNoviceGiftWindow button: a
+	// The other seven-day gift window, opened by the lobby's OpenNoviceGiftWindow button: a
 	// day's button shows its three gifts, the receive button takes the day shown.
 	static void NoviceGiftWindow()
 	{
@@ -177,7 +177,7 @@ public static partial class Scenes
 		});
 	}
 
-	// J26: the gift inbox; a gift's button receives it.
+	// The gift inbox; a gift's button receives it.
 	static GiftUIManager GiftWindow()
 	{
 		return Prefab<GiftUIManager>("GiftUIManager", null, m => {
@@ -195,7 +195,7 @@ public static partial class Scenes
 		});
 	}
 
-	// J38: the invite code: the player types another player's id and confirms.
+	// The invite code: the player types another player's id and confirms.
 	static InviterGroup InviterWindow()
 	{
 		return Prefab<InviterGroup>("InviterGroup", null, g => {
@@ -220,7 +220,7 @@ public static partial class Scenes
 		return displayer;
 	}
 
-	// J24: the pages the happenings hub loads from Resources/Happenings: consume and recharge.
+	// The pages the happenings hub loads from Resources/Happenings: consume and recharge.
 	static void HappeningsPages()
 	{
 		GameObject page = Off("consume");
@@ -244,7 +244,7 @@ public static partial class Scenes
 		Engine.RegisterResource("Happenings/recharge", page);
 	}
 
-	// J27: the happenings hub: a tab per listed activity (the server's actv_list) and the
+	// The happenings hub: a tab per listed activity (the server's actv_list) and the
 	// recharge page's button; leaving it goes back to the lobby.
 	static HappeningsManager HappeningsHub()
 	{
@@ -269,7 +269,7 @@ public static partial class Scenes
 		});
 	}
 
-	// J35: the reports, opened by the lobby's ReportButton; a report's button goes to its scene.
+	// The reports, opened by the lobby's ReportButton; a report's button goes to its scene.
 	static void ReportWindow()
 	{
 		Build<ReportUIManager>("ReportUIManager", m => {
@@ -291,7 +291,7 @@ public static partial class Scenes
 		});
 	}
 
-	// J37: help (the service number and the help pages) and the support conversation, opened
+	// Help (the service number and the help pages) and the support conversation, opened
 	// through the lobby's fixed UI (OpenHelp, OpenOlService).
 	static void HelpWindows()
 	{

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// J39 the game's debug screens, in the scene Test the editor opens.
+// The game's debug screens, in the scene Test the editor opens.
 public class DebugTests : GameTest
 {
 	public DebugTests(ServerFixture f) : base(f) { }

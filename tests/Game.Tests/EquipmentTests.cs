@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J11 strengthen a part, J12 parts warehouse, J13 assemble a unit, J33 shard snatch.
+// Strengthen a part, parts warehouse, assemble a unit, shard snatch.
 public class EquipmentTests : GameTest
 {
 	public EquipmentTests(ServerFixture f) : base(f) { }
@@ -28,7 +28,7 @@ public class EquipmentTests : GameTest
 		return ServerPlayer().Parts.Values.First(p => p.Type == type).Id;
 	}
 
-	// ---- J11: strengthen a part ----
+	// ---- Strengthen a part ----
 
 	// A part the player gets on the server, as the game has it after the next login.
 	EquipInstance GivePart(string type, int level = 1)
@@ -243,7 +243,7 @@ public class EquipmentTests : GameTest
 		Assert.Equal(2, ItemManager.singleTon.myItemDic["UDRV_1"].count);
 	}
 
-	// ---- J12: parts warehouse (sell, extend storage) ----
+	// ---- Parts warehouse (sell, extend storage) ----
 
 	[Fact]
 	public void SellingADriverFromTheBarracksRemovesItAndPaysItsPrice()
@@ -347,7 +347,7 @@ public class EquipmentTests : GameTest
 		Assert.Equal(30, ServerPlayer().PackageSize[0]);
 	}
 
-	// ---- J13: assemble a unit (one-key equip) ----
+	// ---- Assemble a unit (one-key equip) ----
 
 	// From the lobby to the unit list, the first unit tapped.
 	UnityAssemblyManager EditFirstUnit()
@@ -467,7 +467,7 @@ public class EquipmentTests : GameTest
 		Assert.Equal(chassis.RefleshNguiColorName(false), screen.equipingPartDisplayers[0].nameLabel.text);
 	}
 
-	// ---- J12, J33: the warehouse's shard page; shard snatch (combine shards into a part) ----
+	// ---- The warehouse's shard page; shard snatch (combine shards into a part) ----
 
 	[Fact]
 	public void UniversalChipsBoughtOnTheShardPageCompleteAChassis()

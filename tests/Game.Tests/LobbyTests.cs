@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J3 lobby status, J4 popups, J5 language, J6 options and account settings.
+// Lobby status, popups, language, options and account settings.
 public class LobbyTests : GameTest
 {
 	public LobbyTests(ServerFixture f) : base(f) { }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J14 gacha, J15 black market, J17 medal exchange shop.
+// Gacha, black market, medal exchange shop.
 
 public class MarketTests : GameTest
 {

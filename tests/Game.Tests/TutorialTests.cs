@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J36 the tutorial: a new device's cut scenes, the tutorial battle and the lobby's welcome.
+// The tutorial: a new device's cut scenes, the tutorial battle and the lobby's welcome.
 public class TutorialTests : GameTest
 {
 	public TutorialTests(ServerFixture f) : base(f) { }

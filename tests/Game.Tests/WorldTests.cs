@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J28 dart delivery, J29 tax and city map, J30 grab slave, J34 guild hall.
+// Dart delivery, tax and city map, grab slave, guild hall.
 public class WorldTests : GameTest
 {
 	public WorldTests(ServerFixture f) : base(f) { }
