@@ -161,17 +161,17 @@ public class daTing : MonoBehaviour
 			bu_topLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("yao_zongChengZhangZhi"), "  "), PlayerUnionData.singleTon.playerUnionExp.ToString()), "/"), (((Hashtable)PlayerUnionData.unionConfigSupply[level])["guild"] as string));
 		}
 		bu_paihang.text = LocLang.GetLocString("yao_paiHang");
-		bu_label1000.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("銭", (((Hashtable)PlayerUnionData.unionConfigAlms)["1"] as Hashtable)["cost"] as string), "[-]");
-		bu_label1000_Ms.text = LocLang.GetLocString("yao_build10000Lable").Replace("{1}", (((Hashtable)PlayerUnionData.unionConfigAlms)["1"] as Hashtable)["exp"] as string).Replace("{2}", (((Hashtable)PlayerUnionData.unionConfigAlms)["1"] as Hashtable)["dkp"] as string);
-		bu_label20.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("鑚 ", (((Hashtable)PlayerUnionData.unionConfigAlms)["2"] as Hashtable)["cost"] as string), "[-]");
-		bu_label20_Ms.text = LocLang.GetLocString("yao_build20Lable").Replace("{1}", (((Hashtable)PlayerUnionData.unionConfigAlms)["2"] as Hashtable)["exp"] as string).Replace("{2}", (((Hashtable)PlayerUnionData.unionConfigAlms)["2"] as Hashtable)["dkp"] as string);
-		bu_label200.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("鑚 ", (((Hashtable)PlayerUnionData.unionConfigAlms)["3"] as Hashtable)["cost"] as string), "[-]");
-		bu_label200_Ms.text = LocLang.GetLocString("yao_build200Lable").Replace("{1}", (((Hashtable)PlayerUnionData.unionConfigAlms)["3"] as Hashtable)["exp"] as string).Replace("{2}", (((Hashtable)PlayerUnionData.unionConfigAlms)["3"] as Hashtable)["dkp"] as string);
+		bu_label1000.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("銭", (PlayerUnionData.unionConfigAlms["1"] as Hashtable)["cost"] as string), "[-]");
+		bu_label1000_Ms.text = LocLang.GetLocString("yao_build10000Lable").Replace("{1}", (PlayerUnionData.unionConfigAlms["1"] as Hashtable)["exp"] as string).Replace("{2}", (PlayerUnionData.unionConfigAlms["1"] as Hashtable)["dkp"] as string);
+		bu_label20.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("鑚 ", (PlayerUnionData.unionConfigAlms["2"] as Hashtable)["cost"] as string), "[-]");
+		bu_label20_Ms.text = LocLang.GetLocString("yao_build20Lable").Replace("{1}", (PlayerUnionData.unionConfigAlms["2"] as Hashtable)["exp"] as string).Replace("{2}", (PlayerUnionData.unionConfigAlms["2"] as Hashtable)["dkp"] as string);
+		bu_label200.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("鑚 ", (PlayerUnionData.unionConfigAlms["3"] as Hashtable)["cost"] as string), "[-]");
+		bu_label200_Ms.text = LocLang.GetLocString("yao_build200Lable").Replace("{1}", (PlayerUnionData.unionConfigAlms["3"] as Hashtable)["exp"] as string).Replace("{2}", (PlayerUnionData.unionConfigAlms["3"] as Hashtable)["dkp"] as string);
 		// A negative donation cooldown means a donation is available. All three buttons then read
 		// "build", but their colliders are not re-enabled here.
 		if (!(PlayerUnionData.singleTon.playerUnionAlmsCD >= 0))
 		{
-			for (int i = 0; i < ((Array)bu_picture).Length; i++)
+			for (int i = 0; i < bu_picture.Length; i++)
 			{
 				bu_font[i].text = LocLang.GetLocString("yao_build");
 			}
@@ -190,74 +190,74 @@ public class daTing : MonoBehaviour
 	{
 		if (!yiBulid)
 		{
-			object obj = (((Hashtable)((UnityScript.Lang.Array)((Hashtable)PlayerUnionData.unionInfo)["dkp_rank"])[0])["name"]);
-			if (!(obj is string))
+			object firstNameRaw = (((Hashtable)((UnityScript.Lang.Array)PlayerUnionData.unionInfo["dkp_rank"])[0])["name"]);
+			if (!(firstNameRaw is string))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(string));
+				firstNameRaw = RuntimeServices.Coerce(firstNameRaw, typeof(string));
 			}
-			string text = (string)obj;
-			object obj2 = (((Hashtable)((UnityScript.Lang.Array)((Hashtable)PlayerUnionData.unionInfo)["dkp_rank"])[0])["dkp"]);
-			if (!(obj2 is string))
+			string firstName = (string)firstNameRaw;
+			object firstDkpRaw = (((Hashtable)((UnityScript.Lang.Array)PlayerUnionData.unionInfo["dkp_rank"])[0])["dkp"]);
+			if (!(firstDkpRaw is string))
 			{
-				obj2 = RuntimeServices.Coerce(obj2, typeof(string));
+				firstDkpRaw = RuntimeServices.Coerce(firstDkpRaw, typeof(string));
 			}
-			string text2 = (string)obj2;
-			string text3 = null;
-			string text4 = null;
-			if (((UnityScript.Lang.Array)((Hashtable)PlayerUnionData.unionInfo)["dkp_rank"]).length > 1)
+			string firstDkp = (string)firstDkpRaw;
+			string secondName = null;
+			string secondDkp = null;
+			if (((UnityScript.Lang.Array)PlayerUnionData.unionInfo["dkp_rank"]).length > 1)
 			{
-				object obj3 = (((Hashtable)((UnityScript.Lang.Array)((Hashtable)PlayerUnionData.unionInfo)["dkp_rank"])[1])["name"]);
-				if (!(obj3 is string))
+				object secondNameRaw = (((Hashtable)((UnityScript.Lang.Array)PlayerUnionData.unionInfo["dkp_rank"])[1])["name"]);
+				if (!(secondNameRaw is string))
 				{
-					obj3 = RuntimeServices.Coerce(obj3, typeof(string));
+					secondNameRaw = RuntimeServices.Coerce(secondNameRaw, typeof(string));
 				}
-				text3 = (string)obj3;
-				object obj4 = (((Hashtable)((UnityScript.Lang.Array)((Hashtable)PlayerUnionData.unionInfo)["dkp_rank"])[1])["dkp"]);
-				if (!(obj4 is string))
+				secondName = (string)secondNameRaw;
+				object secondDkpRaw = (((Hashtable)((UnityScript.Lang.Array)PlayerUnionData.unionInfo["dkp_rank"])[1])["dkp"]);
+				if (!(secondDkpRaw is string))
 				{
-					obj4 = RuntimeServices.Coerce(obj4, typeof(string));
+					secondDkpRaw = RuntimeServices.Coerce(secondDkpRaw, typeof(string));
 				}
-				text4 = (string)obj4;
+				secondDkp = (string)secondDkpRaw;
 			}
 			else
 			{
-				text3 = string.Empty;
-				text4 = string.Empty;
+				secondName = string.Empty;
+				secondDkp = string.Empty;
 			}
-			string text5 = null;
-			string text6 = null;
-			if (((UnityScript.Lang.Array)((Hashtable)PlayerUnionData.unionInfo)["dkp_rank"]).length > 2)
+			string thirdName = null;
+			string thirdDkp = null;
+			if (((UnityScript.Lang.Array)PlayerUnionData.unionInfo["dkp_rank"]).length > 2)
 			{
-				object obj5 = (((Hashtable)((UnityScript.Lang.Array)((Hashtable)PlayerUnionData.unionInfo)["dkp_rank"])[2])["name"]);
-				if (!(obj5 is string))
+				object thirdNameRaw = (((Hashtable)((UnityScript.Lang.Array)PlayerUnionData.unionInfo["dkp_rank"])[2])["name"]);
+				if (!(thirdNameRaw is string))
 				{
-					obj5 = RuntimeServices.Coerce(obj5, typeof(string));
+					thirdNameRaw = RuntimeServices.Coerce(thirdNameRaw, typeof(string));
 				}
-				text5 = (string)obj5;
-				object obj6 = (((Hashtable)((UnityScript.Lang.Array)((Hashtable)PlayerUnionData.unionInfo)["dkp_rank"])[2])["dkp"]);
-				if (!(obj6 is string))
+				thirdName = (string)thirdNameRaw;
+				object thirdDkpRaw = (((Hashtable)((UnityScript.Lang.Array)PlayerUnionData.unionInfo["dkp_rank"])[2])["dkp"]);
+				if (!(thirdDkpRaw is string))
 				{
-					obj6 = RuntimeServices.Coerce(obj6, typeof(string));
+					thirdDkpRaw = RuntimeServices.Coerce(thirdDkpRaw, typeof(string));
 				}
-				text6 = (string)obj6;
+				thirdDkp = (string)thirdDkpRaw;
 			}
 			else
 			{
-				text5 = string.Empty;
-				text6 = string.Empty;
+				thirdName = string.Empty;
+				thirdDkp = string.Empty;
 			}
-			bu_paiHangList.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("1.", text), "\n");
-			if (!string.IsNullOrEmpty(text3))
+			bu_paiHangList.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("1.", firstName), "\n");
+			if (!string.IsNullOrEmpty(secondName))
 			{
-				bu_paiHangList.text = RuntimeServices.op_Addition(bu_paiHangList.text, RuntimeServices.op_Addition(RuntimeServices.op_Addition("2.", text3), "\n"));
+				bu_paiHangList.text = RuntimeServices.op_Addition(bu_paiHangList.text, RuntimeServices.op_Addition(RuntimeServices.op_Addition("2.", secondName), "\n"));
 			}
-			if (!string.IsNullOrEmpty(text5))
+			if (!string.IsNullOrEmpty(thirdName))
 			{
-				bu_paiHangList.text = RuntimeServices.op_Addition(bu_paiHangList.text, RuntimeServices.op_Addition("3.", text5));
+				bu_paiHangList.text = RuntimeServices.op_Addition(bu_paiHangList.text, RuntimeServices.op_Addition("3.", thirdName));
 			}
 			// Values stay aligned by line with the names, and missing ranks add empty lines. Two
 			// ranks give "a\nb\n".
-			bu_paiHangListValue.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text2, "\n"), text4), "\n"), text6);
+			bu_paiHangListValue.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(firstDkp, "\n"), secondDkp), "\n"), thirdDkp);
 		}
 	}
 
@@ -269,9 +269,9 @@ public class daTing : MonoBehaviour
 	{
 		if (num == 1)
 		{
-			Hashtable hashtable = (((Hashtable)PlayerUnionData.unionConfigAlms)["1"] as Hashtable);
-			int num2 = int.Parse(hashtable["cost"] as string);
-			if (PlayerData.singleTon.AddOrConsumeMoney(-num2))
+			Hashtable almsConfig = (PlayerUnionData.unionConfigAlms["1"] as Hashtable);
+			int cost = int.Parse(almsConfig["cost"] as string);
+			if (PlayerData.singleTon.AddOrConsumeMoney(-cost))
 			{
 				StartCoroutine_Auto(almsType(num));
 			}
@@ -279,9 +279,9 @@ public class daTing : MonoBehaviour
 		}
 		if (num == 2)
 		{
-			Hashtable hashtable2 = (((Hashtable)PlayerUnionData.unionConfigAlms)["2"] as Hashtable);
-			int num3 = int.Parse(hashtable2["cost"] as string);
-			if (PlayerData.singleTon.AddOrConsumeGem(-num3))
+			Hashtable almsConfig = (PlayerUnionData.unionConfigAlms["2"] as Hashtable);
+			int cost = int.Parse(almsConfig["cost"] as string);
+			if (PlayerData.singleTon.AddOrConsumeGem(-cost))
 			{
 				StartCoroutine_Auto(almsType(num));
 			}
@@ -289,9 +289,9 @@ public class daTing : MonoBehaviour
 		}
 		if (num == 3)
 		{
-			Hashtable hashtable3 = (((Hashtable)PlayerUnionData.unionConfigAlms)["3"] as Hashtable);
-			int num4 = int.Parse(hashtable3["cost"] as string);
-			if (PlayerData.singleTon.AddOrConsumeGem(-num4))
+			Hashtable almsConfig = (PlayerUnionData.unionConfigAlms["3"] as Hashtable);
+			int cost = int.Parse(almsConfig["cost"] as string);
+			if (PlayerData.singleTon.AddOrConsumeGem(-cost))
 			{
 				StartCoroutine_Auto(almsType(num));
 			}
@@ -311,22 +311,22 @@ public class daTing : MonoBehaviour
 		if (resultHash.isValid)
 		{
 			PlayerUnionData.singleTon.playerUnionAlmsCD = float.Parse(resultHash.hash["next"] as string);
-			int num2 = int.Parse((((Hashtable)PlayerUnionData.unionConfigAlms)[num.ToString()] as Hashtable)["exp"] as string);
+			int expGain = int.Parse((PlayerUnionData.unionConfigAlms[num.ToString()] as Hashtable)["exp"] as string);
 			int playerUnionExp = PlayerUnionData.singleTon.playerUnionExp;
-			int num3 = int.Parse((((Hashtable)PlayerUnionData.unionConfigSupply)[level] as Hashtable)["guild"] as string);
+			int levelUpExp = int.Parse((PlayerUnionData.unionConfigSupply[level] as Hashtable)["guild"] as string);
 			// This predicts a level-up from the configured exp value plus the cached experience,
 			// not from the server's "gexp". With 900 cached, 100 exp and a threshold of 1000, the
 			// label moves to the next level.
-			if (num2 + playerUnionExp >= num3)
+			if (expGain + playerUnionExp >= levelUpExp)
 			{
-				int num4 = int.Parse(level);
-				num4++;
-				bu_topLabel_lv.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("[ffff00]", "LV"), num4.ToString()), "[-]");
-				bu_topLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("yao_zongChengZhangZhi"), "  "), (resultHash.hash["gexp"] as string)), "/"), (((Hashtable)PlayerUnionData.unionConfigSupply[num4.ToString()])["guild"] as string));
+				int nextLevel = int.Parse(level);
+				nextLevel++;
+				bu_topLabel_lv.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("[ffff00]", "LV"), nextLevel.ToString()), "[-]");
+				bu_topLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("yao_zongChengZhangZhi"), "  "), (resultHash.hash["gexp"] as string)), "/"), (((Hashtable)PlayerUnionData.unionConfigSupply[nextLevel.ToString()])["guild"] as string));
 				// Cached so that reopening the build tab keeps the new level instead of the older
 				// PlayerUnionData level.
-				levelUpdataLV = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("[ffff00]", "LV"), num4.ToString()), "[-]");
-				levelUpdataValue = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("yao_zongChengZhangZhi"), "  "), (resultHash.hash["gexp"] as string)), "/"), (((Hashtable)PlayerUnionData.unionConfigSupply[num4.ToString()])["guild"] as string));
+				levelUpdataLV = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("[ffff00]", "LV"), nextLevel.ToString()), "[-]");
+				levelUpdataValue = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("yao_zongChengZhangZhi"), "  "), (resultHash.hash["gexp"] as string)), "/"), (((Hashtable)PlayerUnionData.unionConfigSupply[nextLevel.ToString()])["guild"] as string));
 				levelUpdata = true;
 			}
 			else
@@ -335,77 +335,77 @@ public class daTing : MonoBehaviour
 			}
 			// Parsed as float first, so a decimal string like "1200.0" still converts to int.
 			PlayerUnionData.singleTon.playerUnionExp = (int)float.Parse(resultHash.hash["gexp"] as string);
-			string text = null;
-			string text2 = null;
+			string firstName = null;
+			string firstDkp = null;
 			if (((UnityScript.Lang.Array)resultHash.hash["dkp_rank"]).length > 0)
 			{
-				object obj = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[0])["name"]);
-				if (!(obj is string))
+				object firstNameRaw = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[0])["name"]);
+				if (!(firstNameRaw is string))
 				{
-					obj = RuntimeServices.Coerce(obj, typeof(string));
+					firstNameRaw = RuntimeServices.Coerce(firstNameRaw, typeof(string));
 				}
-				text = (string)obj;
-				object obj2 = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[0])["dkp"]);
-				if (!(obj2 is string))
+				firstName = (string)firstNameRaw;
+				object firstDkpRaw = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[0])["dkp"]);
+				if (!(firstDkpRaw is string))
 				{
-					obj2 = RuntimeServices.Coerce(obj2, typeof(string));
+					firstDkpRaw = RuntimeServices.Coerce(firstDkpRaw, typeof(string));
 				}
-				text2 = (string)obj2;
+				firstDkp = (string)firstDkpRaw;
 			}
-			string text3 = null;
-			string text4 = null;
+			string secondName = null;
+			string secondDkp = null;
 			if (((UnityScript.Lang.Array)resultHash.hash["dkp_rank"]).length > 1)
 			{
-				object obj3 = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[1])["name"]);
-				if (!(obj3 is string))
+				object secondNameRaw = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[1])["name"]);
+				if (!(secondNameRaw is string))
 				{
-					obj3 = RuntimeServices.Coerce(obj3, typeof(string));
+					secondNameRaw = RuntimeServices.Coerce(secondNameRaw, typeof(string));
 				}
-				text3 = (string)obj3;
-				object obj4 = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[1])["dkp"]);
-				if (!(obj4 is string))
+				secondName = (string)secondNameRaw;
+				object secondDkpRaw = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[1])["dkp"]);
+				if (!(secondDkpRaw is string))
 				{
-					obj4 = RuntimeServices.Coerce(obj4, typeof(string));
+					secondDkpRaw = RuntimeServices.Coerce(secondDkpRaw, typeof(string));
 				}
-				text4 = (string)obj4;
+				secondDkp = (string)secondDkpRaw;
 			}
 			else
 			{
-				text3 = string.Empty;
-				text4 = string.Empty;
+				secondName = string.Empty;
+				secondDkp = string.Empty;
 			}
-			string text5 = null;
-			string text6 = null;
+			string thirdName = null;
+			string thirdDkp = null;
 			if (((UnityScript.Lang.Array)resultHash.hash["dkp_rank"]).length > 2)
 			{
-				object obj5 = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[2])["name"]);
-				if (!(obj5 is string))
+				object thirdNameRaw = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[2])["name"]);
+				if (!(thirdNameRaw is string))
 				{
-					obj5 = RuntimeServices.Coerce(obj5, typeof(string));
+					thirdNameRaw = RuntimeServices.Coerce(thirdNameRaw, typeof(string));
 				}
-				text5 = (string)obj5;
-				object obj6 = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[2])["dkp"]);
-				if (!(obj6 is string))
+				thirdName = (string)thirdNameRaw;
+				object thirdDkpRaw = (((Hashtable)((UnityScript.Lang.Array)resultHash.hash["dkp_rank"])[2])["dkp"]);
+				if (!(thirdDkpRaw is string))
 				{
-					obj6 = RuntimeServices.Coerce(obj6, typeof(string));
+					thirdDkpRaw = RuntimeServices.Coerce(thirdDkpRaw, typeof(string));
 				}
-				text6 = (string)obj6;
+				thirdDkp = (string)thirdDkpRaw;
 			}
 			else
 			{
-				text5 = string.Empty;
-				text6 = string.Empty;
+				thirdName = string.Empty;
+				thirdDkp = string.Empty;
 			}
-			bu_paiHangList.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("1.", text), "\n");
-			if (!string.IsNullOrEmpty(text3))
+			bu_paiHangList.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("1.", firstName), "\n");
+			if (!string.IsNullOrEmpty(secondName))
 			{
-				bu_paiHangList.text = RuntimeServices.op_Addition(bu_paiHangList.text, RuntimeServices.op_Addition(RuntimeServices.op_Addition("2.", text3), "\n"));
+				bu_paiHangList.text = RuntimeServices.op_Addition(bu_paiHangList.text, RuntimeServices.op_Addition(RuntimeServices.op_Addition("2.", secondName), "\n"));
 			}
-			if (!string.IsNullOrEmpty(text5))
+			if (!string.IsNullOrEmpty(thirdName))
 			{
-				bu_paiHangList.text = RuntimeServices.op_Addition(bu_paiHangList.text, RuntimeServices.op_Addition("3.", text5));
+				bu_paiHangList.text = RuntimeServices.op_Addition(bu_paiHangList.text, RuntimeServices.op_Addition("3.", thirdName));
 			}
-			bu_paiHangListValue.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text2, "\n"), text4), "\n"), text6);
+			bu_paiHangListValue.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(firstDkp, "\n"), secondDkp), "\n"), thirdDkp);
 			// Stops BuildPaiHangLable from replacing this fresher ranking.
 			yiBulid = true;
 			// Stored 1-based and converted back to a 0-based button index in almsButtonShow.
@@ -421,7 +421,7 @@ public class daTing : MonoBehaviour
 	public virtual void almsButtonShow(int id)
 	{
 		id_value = id - 1;
-		for (int i = 0; i < ((Array)bu_picture).Length; i++)
+		for (int i = 0; i < bu_picture.Length; i++)
 		{
 			if (i == id_value)
 			{
@@ -441,14 +441,14 @@ public class daTing : MonoBehaviour
 	public virtual void buJiSetMes()
 	{
 		bj_label0.text = LocLang.GetLocString("yao_dangQianGX");
-		bj_label1.text = LocLang.GetLocString("yao_buJiTime").Replace("{1}", (((Hashtable)PlayerUnionData.unionConfigGuild)["spl_time"] as string));
+		bj_label1.text = LocLang.GetLocString("yao_buJiTime").Replace("{1}", (PlayerUnionData.unionConfigGuild["spl_time"] as string));
 		// Level 0 has no supply row, so the reward labels are left unchanged.
 		if (PlayerUnionData.singleTon.playerUnionLevel > 0)
 		{
-			bj_label2.text = (((Hashtable)PlayerUnionData.unionConfigSupply)[level] as Hashtable)["spl_badge"] as string;
-			bj_label2_1.text = (((Hashtable)PlayerUnionData.unionConfigSupply)[level] as Hashtable)["spl_sp"] as string;
+			bj_label2.text = (PlayerUnionData.unionConfigSupply[level] as Hashtable)["spl_badge"] as string;
+			bj_label2_1.text = (PlayerUnionData.unionConfigSupply[level] as Hashtable)["spl_sp"] as string;
 			bj_label3.text = LocLang.GetLocString("yao_bujiLable");
-			contribution.text = LocLang.GetLocString("yao_gongxian").Replace("{1}", (((Hashtable)PlayerUnionData.unionConfigGuild)["spl_dkp"] as string));
+			contribution.text = LocLang.GetLocString("yao_gongxian").Replace("{1}", (PlayerUnionData.unionConfigGuild["spl_dkp"] as string));
 		}
 		// A negative supply cooldown means the reward can be claimed, so the lit button is shown.
 		// Otherwise the grey one is shown.
@@ -472,8 +472,8 @@ public class daTing : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator BuJiButtonClick()
 	{
-		int num = int.Parse(((Hashtable)PlayerUnionData.unionConfigGuild)["spl_dkp"] as string);
-		if (PlayerData.singleTon.AddOrConsumeDkp(-num))
+		int dkpCost = int.Parse(PlayerUnionData.unionConfigGuild["spl_dkp"] as string);
+		if (PlayerData.singleTon.AddOrConsumeDkp(-dkpCost))
 		{
 			WWWForm form = new WWWForm();
 			NetDataHash resultHash = new NetDataHash();
