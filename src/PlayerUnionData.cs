@@ -103,23 +103,23 @@ public class PlayerUnionData : MonoBehaviour
         {
             unionRequireLevel = int.Parse(unionConfigGuild["unlock_lv"] as string);
             unionLevelMax = int.Parse(unionConfigGuild["maxlv"] as string);
-            string text = unionConfigGuild["create_cost"] as string;
-            string[] array = Regex.Split(text, ",", RegexOptions.IgnoreCase);
-            creatUnionGem = int.Parse(array[0].Replace("gem", string.Empty));
-            creatUnionMoney = int.Parse(array[1].Replace("money", string.Empty));
-            string text2 = unionConfigGuild["invest_money"] as string;
-            string[] array2 = Regex.Split(text2, ",", RegexOptions.IgnoreCase);
-            inverseUnionMoney = int.Parse(array2[0]);
-            inverseUnionMoneyDkp = int.Parse(array2[1]);
-            string text3 = unionConfigGuild["invest_gem"] as string;
-            string[] array3 = Regex.Split(text3, ",", RegexOptions.IgnoreCase);
-            inverseUnionGem = int.Parse(array3[0]);
-            inverseUnionGemDkp = int.Parse(array3[1]);
+            string createCost = unionConfigGuild["create_cost"] as string;
+            string[] createCostParts = Regex.Split(createCost, ",", RegexOptions.IgnoreCase);
+            creatUnionGem = int.Parse(createCostParts[0].Replace("gem", string.Empty));
+            creatUnionMoney = int.Parse(createCostParts[1].Replace("money", string.Empty));
+            string investMoney = unionConfigGuild["invest_money"] as string;
+            string[] investMoneyParts = Regex.Split(investMoney, ",", RegexOptions.IgnoreCase);
+            inverseUnionMoney = int.Parse(investMoneyParts[0]);
+            inverseUnionMoneyDkp = int.Parse(investMoneyParts[1]);
+            string investGem = unionConfigGuild["invest_gem"] as string;
+            string[] investGemParts = Regex.Split(investGem, ",", RegexOptions.IgnoreCase);
+            inverseUnionGem = int.Parse(investGemParts[0]);
+            inverseUnionGemDkp = int.Parse(investGemParts[1]);
         }
         if (unionConfigSupply != null)
         {
             unionMemberMax = new int[unionLevelMax + 1];
-            for (int i = 0; i < ((IList)unionMemberMax).Count; i++)
+            for (int i = 0; i < unionMemberMax.Length; i++)
             {
                 if (unionConfigSupply.Contains(String.Empty + i) && ((Hashtable)unionConfigSupply[String.Empty + i]).Contains("max_mber"))
                     unionMemberMax[i] = int.Parse(((Hashtable)unionConfigSupply[String.Empty + i])["max_mber"] as string);
