@@ -22,31 +22,31 @@ public class BossInviteWindow : MonoBehaviour
 	public virtual void Inti(Hashtable data)
 	{
 		myRoot.SetActive(true);
-		int num = 0;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(data);
-		while (enumerator.MoveNext())
+		int inviterCount = 0;
+		IEnumerator entries = UnityRuntimeServices.GetEnumerator(data);
+		while (entries.MoveNext())
 		{
-			DictionaryEntry dictionaryEntry = (DictionaryEntry)enumerator.Current;
-			if (num < myInviterDisplayer.Length)
+			DictionaryEntry entry = (DictionaryEntry)entries.Current;
+			if (inviterCount < myInviterDisplayer.Length)
 			{
 				FriendData friendData = new FriendData();
-				friendData.userID = dictionaryEntry.Key as string;
-				friendData.ImportFriendNameAndAvatar(dictionaryEntry.Value as UnityScript.Lang.Array);
-				UnityRuntimeServices.Update(enumerator, dictionaryEntry);
-				myInviterDisplayer[num].Inti(friendData);
-				num++;
+				friendData.userID = entry.Key as string;
+				friendData.ImportFriendNameAndAvatar(entry.Value as UnityScript.Lang.Array);
+				UnityRuntimeServices.Update(entries, entry);
+				myInviterDisplayer[inviterCount].Inti(friendData);
+				inviterCount++;
 				continue;
 			}
-			num++;
+			inviterCount++;
 		}
 		// {num} receives the count beyond the displayers, and {0} receives the count filled.
-		if (num > myInviterDisplayer.Length)
+		if (inviterCount > myInviterDisplayer.Length)
 		{
-			countLabel.text = LocLang.GetLocString("Boss_AboveDisplayer").Replace("{num}", RuntimeServices.op_Addition(string.Empty, num - myInviterDisplayer.Length));
+			countLabel.text = LocLang.GetLocString("Boss_AboveDisplayer").Replace("{num}", RuntimeServices.op_Addition(string.Empty, inviterCount - myInviterDisplayer.Length));
 		}
 		else
 		{
-			countLabel.text = LocLang.GetLocString("Boss_totalCount").Replace("{0}", RuntimeServices.op_Addition(string.Empty, num));
+			countLabel.text = LocLang.GetLocString("Boss_totalCount").Replace("{0}", RuntimeServices.op_Addition(string.Empty, inviterCount));
 		}
 	}
 
