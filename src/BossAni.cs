@@ -46,31 +46,23 @@ public class BossAni : MonoBehaviour
 			myAlpha = 1;
 		}
 		ApplyAlpha();
-		Vector2 vector = default(Vector2);
-		Material material = barMat;
 		Vector2 mainTextureOffset = barMat.mainTextureOffset;
-		float x = mainTextureOffset.x;
-		Vector2 val = mainTextureOffset;
 		// The bar texture scrolls 1.5 UV units per real second, and the offset is never reset.
-		float num = x + 1.5f * Timer.deltaRealTime;
-		val.x = num;
-		vector = (material.mainTextureOffset = val);
+		mainTextureOffset.x = mainTextureOffset.x + 1.5f * Timer.deltaRealTime;
+		barMat.mainTextureOffset = mainTextureOffset;
 	}
 
 	public virtual void ApplyAlpha()
 	{
-		float num = myAlpha;
-		Color color = barMat.color;
-		color.a = num;
-		barMat.color = color;
-		float num2 = myAlpha;
-		Color color2 = bgMat.color;
-		color2.a = num2;
-		bgMat.color = color2;
-		float num3 = myAlpha;
-		Color color3 = logoMat.color;
-		color3.a = num3;
-		logoMat.color = color3;
+		Color barColor = barMat.color;
+		barColor.a = myAlpha;
+		barMat.color = barColor;
+		Color bgColor = bgMat.color;
+		bgColor.a = myAlpha;
+		bgMat.color = bgColor;
+		Color logoColor = logoMat.color;
+		logoColor.a = myAlpha;
+		logoMat.color = logoColor;
 	}
 
 	public virtual void OnClick()
