@@ -71,10 +71,10 @@ public class MainGameManager : MonoBehaviour
 		if (unit.playerSide && singleTon.forceAttackEnemyUnit != null && CanAim(unit, singleTon.forceAttackEnemyUnit))
 			return singleTon.forceAttackEnemyUnit;
 
-		List<UnitLogic> list = unit.playerSide ? singleTon.enemyUnits : singleTon.playerUnits;
+		List<UnitLogic> enemies = unit.playerSide ? singleTon.enemyUnits : singleTon.playerUnits;
 		UnitLogic nearest = null;
 		float shortDis = float.PositiveInfinity;
-		foreach (UnitLogic other in list)
+		foreach (UnitLogic other in enemies)
 		{
 			if (other == null || other.stat != UnitStat.OK || !CanAim(unit, other))
 				continue;
@@ -100,13 +100,13 @@ public class MainGameManager : MonoBehaviour
 	/// </summary>
 	public virtual Vector3 FindHotPoint(UnitLogic unit)
 	{
-		List<UnitLogic> list = unit.playerSide ? enemyUnits : playerUnits;
-		if (list.Count == 0)
+		List<UnitLogic> enemies = unit.playerSide ? enemyUnits : playerUnits;
+		if (enemies.Count == 0)
 			return unit.myTF.position;
 		Vector3 center = Vector3.zero;
-		foreach (UnitLogic other in list)
+		foreach (UnitLogic other in enemies)
 			center += other.myTF.position;
-		return center / list.Count;
+		return center / enemies.Count;
 	}
 
 	/// <summary>
