@@ -85,14 +85,12 @@ public class selectMessage : UnityEngine.MonoBehaviour
         // Restores the panel position and zeroes the clip offset together. Changing only one would
         // leave the list scrolled out of view.
         this.PvpPanel.transform.localPosition = this.PvpPanelPosition;
-        int num = 0;
         UnityEngine.Vector4 clipRange = this.PvpPanel.clipRange;
-        clipRange.y = (float)num;
+        clipRange.y = 0;
         this.PvpPanel.clipRange = clipRange;
-        int num1 = 0;
-        UnityEngine.Vector4 clipRange1 = this.PvpPanel.clipRange;
-        clipRange1.x = (float)num1;
-        this.PvpPanel.clipRange = clipRange1;
+        clipRange = this.PvpPanel.clipRange;
+        clipRange.x = 0;
+        this.PvpPanel.clipRange = clipRange;
         this.PvpRootTable.Reposition();
     }
 
