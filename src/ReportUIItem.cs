@@ -132,11 +132,11 @@ public class ReportUIItem : MonoBehaviour
 		// by 18 units for every extra line. The center and the button shift down by 9 units, half
 		// of that, so the top edge stays where it is.
 		if(contentLabel.relativeSize.y > 2){
-			float num = contentLabel.relativeSize.y-2;
-			myBg.transform.localScale = new Vector3(myBg.transform.localScale.x,myBg.transform.localScale.y + 18*num,myBg.transform.localScale.z);
-			myCol.size = new Vector3(myCol.size.x,myCol.size.y + 18*num,myCol.size.z);
-			myCol.center = new Vector3(myCol.center.x,myCol.center.y - 9*num,myCol.center.z);
-			myBut.localPosition = new Vector3(myBut.localPosition.x,myBut.localPosition.y - 9*num,myBut.localPosition.z);
+			float extraLines = contentLabel.relativeSize.y-2;
+			myBg.transform.localScale = new Vector3(myBg.transform.localScale.x,myBg.transform.localScale.y + 18*extraLines,myBg.transform.localScale.z);
+			myCol.size = new Vector3(myCol.size.x,myCol.size.y + 18*extraLines,myCol.size.z);
+			myCol.center = new Vector3(myCol.center.x,myCol.center.y - 9*extraLines,myCol.center.z);
+			myBut.localPosition = new Vector3(myBut.localPosition.x,myBut.localPosition.y - 9*extraLines,myBut.localPosition.z);
 		}
 
 	}
