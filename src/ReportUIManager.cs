@@ -35,10 +35,10 @@ public class ReportUIManager : MonoBehaviour {
 			foreach(Transform child in reportRoot)
 				Destroy(child.gameObject);
 			yield return null;
-			UnityScript.Lang.Array list = resultHash.hash["list"] as UnityScript.Lang.Array;
-			for(int i = 0; i < list.length; i++){
+			UnityScript.Lang.Array reports = resultHash.hash["list"] as UnityScript.Lang.Array;
+			for(int i = 0; i < reports.length; i++){
 				ReportItem item = new ReportItem();
-				item.Inti(list[i] as UnityScript.Lang.Array);
+				item.Inti(reports[i] as UnityScript.Lang.Array);
 				if(!item.isValid)	continue;
 				item.index = i;
 				ReportUIItem newItem = Instantiate(reportPrefab) as ReportUIItem;
