@@ -92,12 +92,9 @@ public class CarBtnPrefab : MonoBehaviour
 		if (canMove)
 		{
 			// Moves along +Z at moveSpeed units per second.
-			float num = myTF.position.z + Time.deltaTime * moveSpeed;
 			Vector3 position = myTF.position;
-			float num2;
-			position.z = (num2 = num);
-			Vector3 vector;
-			myTF.position = (vector = position);
+			position.z = myTF.position.z + Time.deltaTime * moveSpeed;
+			myTF.position = position;
 		}
 	}
 
