@@ -128,7 +128,7 @@ public class DartDeliveryManager : MonoBehaviour
             if (UICamera.noFuckingControl == false)
                 UICamera.noFuckingControl = true;
 
-            ((Renderer)snowFieldPic).renderer.material.mainTextureOffset -= new Vector2(0, Time.deltaTime * snowFieldMoveSpeed);
+            snowFieldPic.renderer.material.mainTextureOffset -= new Vector2(0, Time.deltaTime * snowFieldMoveSpeed);
             progressBarPic.fillAmount += Time.deltaTime * tankMoveSpeed;
             // meetEnemyTime is sorted ascending, so index 0 is always the next ambush point. The
             // bar is clamped to it, and the point is stored under "jinDu" so that a reload resumes
@@ -293,15 +293,15 @@ public class DartDeliveryManager : MonoBehaviour
             if (bool.Parse(resultHash.hash["attack_finished"] as string) && transportIsFinish == true)
             {
                 curGroup = shabidou;
-                if (curGroup == 0)
-                    RefreshInterface(0, 0);
+                if (curGroup == (int)LocLang.DartDeliveryControl.Transport)
+                    RefreshInterface((int)LocLang.DartDeliveryControl.Transport, (int)LocLang.TransportGroup.Prepare);
                 else
                 {
-                    RefreshInterface(1, 0);
+                    RefreshInterface((int)LocLang.DartDeliveryControl.Assault, (int)LocLang.AssaultGroup.Prepare);
                     // Raiding was the remembered tab, but no raids are left, so the transport tab
                     // is shown instead.
                     if (int.Parse(surplusAssaultTimes.text.Substring(surplusAssaultTimes.text.IndexOf('/') - 1, 1)) == 0)
-                        RefreshInterface(0, 0);
+                        RefreshInterface((int)LocLang.DartDeliveryControl.Transport, (int)LocLang.TransportGroup.Prepare);
                 }
             }
             else
@@ -450,13 +450,13 @@ public class DartDeliveryManager : MonoBehaviour
             if (groupIndex == (int)LocLang.DartDeliveryControl.Transport)
             {
                 RefreshInterface((int)LocLang.DartDeliveryControl.Transport, (int)LocLang.TransportGroup.Prepare);
-                shabidou = 0;
+                shabidou = (int)LocLang.DartDeliveryControl.Transport;
                 PlayerPrefs.Save();
             }
             else if (groupIndex == (int)LocLang.DartDeliveryControl.Assault)
             {
                 RefreshInterface((int)LocLang.DartDeliveryControl.Assault, (int)LocLang.AssaultGroup.Prepare);
-                shabidou = 1;
+                shabidou = (int)LocLang.DartDeliveryControl.Assault;
                 PlayerPrefs.Save();
             }
             curGroup = groupIndex;
@@ -488,7 +488,7 @@ public class DartDeliveryManager : MonoBehaviour
             surplusTransportTimes.text = LocLang.GetLocString("DartDelivery_SurplusNum") + " " + (resultHash.hash["surplus_times"] as string);
             RefreshInterface((int)LocLang.DartDeliveryControl.Transport, (int)LocLang.TransportGroup.Enter);
             tankCanMove = true;
-            progressBarPic.fillAmount = (float)0.0f;
+            progressBarPic.fillAmount = 0.0f;
             transportIsFinish = false;
             PlayerPrefs.SetInt("isFinish", 0);
             PlayerPrefs.SetFloat("jinDu", 0f);
