@@ -31,7 +31,7 @@ public class testJS : UnityEngine.MonoBehaviour
 
     public void Start()
     {
-        this.LineShu((float)this.picShu);
+        this.LineShu(this.picShu);
     }
 
     public void Update()
@@ -43,38 +43,38 @@ public class testJS : UnityEngine.MonoBehaviour
         // The top row's y value, capped at four rows. Three rows give 40*(3-1)=80, and rows sit 80
         // apart down to -80.
         this.hight = 40f * (UnityEngine.Mathf.Min(4f, line) - 1);
-        int num = (int)line;
-        for (int index = num; index > 0; index--)
+        int rowCount = (int)line;
+        for (int row = rowCount; row > 0; row--)
         {
-            // index counts down from the last row; index equal to line is the top row.
-            if (index == line)
+            // row counts down from the last row; row equal to line is the top row.
+            if (row == line)
             {
                 // A single row holds all picShu items at y 0.
-                if (index == 1)
+                if (row == 1)
                 {
-                    int index1 = 0;
-                    for (int bound = this.picShu; index1 < bound; index1++)
+                    int column = 0;
+                    for (int bound = this.picShu; column < bound; column++)
                     {
                         UnityEngine.GameObject newItem = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.item);
                         newItem.transform.parent = this.uipanel.transform;
                         newItem.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
-                        newItem.transform.localPosition = new UnityEngine.Vector3(-120f + index1 * this.width, 0f, 0f);
+                        newItem.transform.localPosition = new UnityEngine.Vector3(-120f + column * this.width, 0f, 0f);
                     }
                 }
                 else
                 {
-                    int index2 = 0;
-                    while (index2 < 4)
+                    int column = 0;
+                    while (column < 4)
                     {
                         UnityEngine.GameObject newItem = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.item);
                         newItem.transform.parent = this.uipanel.transform;
                         newItem.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
-                        newItem.transform.localPosition = new UnityEngine.Vector3(-120f + index2 * this.width, this.hight, 0f);
-                        index2++;
+                        newItem.transform.localPosition = new UnityEngine.Vector3(-120f + column * this.width, this.hight, 0f);
+                        column++;
                     }
                 }
             }
-            else if (index == 1)
+            else if (row == 1)
             {
                 // The bottom row gets the remainder, or a full four when the count divides evenly.
                 // With 10 items: 4, 4, then 2.
@@ -86,26 +86,26 @@ public class testJS : UnityEngine.MonoBehaviour
                 {
                     this.yuShu = this.picShu % 4;
                 }
-                int index3 = 0;
-                while (index3 < this.yuShu)
+                int column = 0;
+                while (column < this.yuShu)
                 {
                     UnityEngine.GameObject newItem = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.item);
                     newItem.transform.parent = this.uipanel.transform;
                     newItem.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
-                    newItem.transform.localPosition = new UnityEngine.Vector3(-120f + index3 * this.width, this.hight - 80f * (line - 1), 0f);
-                    index3++;
+                    newItem.transform.localPosition = new UnityEngine.Vector3(-120f + column * this.width, this.hight - 80f * (line - 1), 0f);
+                    column++;
                 }
             }
             else
             {
-                int index4 = 0;
-                while (index4 < 4)
+                int column = 0;
+                while (column < 4)
                 {
                     UnityEngine.GameObject newItem = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.item);
                     newItem.transform.parent = this.uipanel.transform;
                     newItem.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
-                    newItem.transform.localPosition = new UnityEngine.Vector3(-120f + index4 * this.width, this.hight - 80f * (index - 1), 0f);
-                    index4++;
+                    newItem.transform.localPosition = new UnityEngine.Vector3(-120f + column * this.width, this.hight - 80f * (row - 1), 0f);
+                    column++;
                 }
             }
         }
