@@ -103,17 +103,17 @@ public class ChongJiJiangLiMessage : MonoBehaviour
         if (received == null) {
             return;
         }
-        int num = 0;
+        int reachedCount = 0;
         RedPoidInit();
         for (int i = 0; i < showLevelInt.Count; i++) {
             if (showLevelInt[i] <= PlayerData.singleTon.playerLevel) {
-                num++;
+                reachedCount++;
             }
         }
         // Assumes every claimed level is also a reached level and appears once in received plus
         // the session list; duplicates would hide the dot early.
-        if (num > received.length + myTempShowLevelInt.Count) {
-            WarningManager.AddWarning("levelupgift", string.Empty, 0, (double)0, (object)string.Empty);
+        if (reachedCount > received.length + myTempShowLevelInt.Count) {
+            WarningManager.AddWarning("levelupgift", string.Empty, 0, 0, string.Empty);
         }
         else {
             WarningManager.RemoveWarning("levelupgift");
@@ -176,37 +176,24 @@ public class ChongJiJiangLiMessage : MonoBehaviour
         // Destroy takes effect at end of frame, so the yield below lets old rows disappear before
         // new ones join the table.
         foreach (Transform item in levelAwardRoot) {
-            object obj = item;
-            if (!(obj is Transform))
-            {
-                obj = RuntimeServices.Coerce(obj, typeof(Transform));
-            }
-            Transform transform = (Transform)obj;
-            UnityEngine.Object.Destroy(transform.gameObject);
+            UnityEngine.Object.Destroy(item.gameObject);
         }
         yield return null;
         foreach (LevelAward levelAwardData in levelAwardDatas) {
-            object obj2 = levelAwardData;
-            if (!(obj2 is LevelAward))
-            {
-                obj2 = RuntimeServices.Coerce(obj2, typeof(LevelAward));
-            }
-            LevelAward levelAward = (LevelAward)obj2;
-            LevelAwardDisplayer levelAwardDisplayer = (LevelAwardDisplayer)UnityEngine.Object.Instantiate(levelAwardPrefab);
-            newDisplay = levelAwardDisplayer;
-            levelAwardDisplayer.transform.parent = levelAwardRoot;
-            newDisplay.Inti(levelAward);
+            newDisplay = (LevelAwardDisplayer)UnityEngine.Object.Instantiate(levelAwardPrefab);
+            newDisplay.transform.parent = levelAwardRoot;
+            newDisplay.Inti(levelAwardData);
             newDisplay.gameObject.SetActive(true);
         }
         // Resets the scroll panel position and clip offset so a reopened list starts at the top
         // before the table lays out the new rows.
         levelAwardPanel.transform.localPosition = levelAwardPanelPosition;
-        Vector4 vector2 = levelAwardPanel.clipRange;
-        vector2.y = 0;
-        levelAwardPanel.clipRange = vector2;
-        Vector4 vector4 = levelAwardPanel.clipRange;
-        vector4.x = 0;
-        levelAwardPanel.clipRange = vector4;
+        Vector4 clipYReset = levelAwardPanel.clipRange;
+        clipYReset.y = 0;
+        levelAwardPanel.clipRange = clipYReset;
+        Vector4 clipXReset = levelAwardPanel.clipRange;
+        clipXReset.x = 0;
+        levelAwardPanel.clipRange = clipXReset;
         levelAwardTable.Reposition();
     }
 
