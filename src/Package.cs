@@ -17,13 +17,13 @@ public class SetActiveTimer
 
     public virtual void Init(string data)
     {
-        string[] array = System.Text.RegularExpressions.Regex.Split(data, "/", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        string[] dates = System.Text.RegularExpressions.Regex.Split(data, "/", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
         // With fewer than two parts both times stay at DateTime default, so IsEnable returns
         // false.
-        if (array.Length >= 2)
+        if (dates.Length >= 2)
         {
-            startTime = DateTime.ParseExact(array[0], "yyyy-MM-dd", null);
-            endTime = DateTime.ParseExact(array[1], "yyyy-MM-dd", null);
+            startTime = DateTime.ParseExact(dates[0], "yyyy-MM-dd", null);
+            endTime = DateTime.ParseExact(dates[1], "yyyy-MM-dd", null);
         }
     }
 
@@ -34,11 +34,11 @@ public class SetActiveTimer
     /// </summary>
     public virtual bool IsEnable()
     {
-        bool flag = (Timer.serverTime - startTime).TotalSeconds > 0;
-        if (flag) {
-            flag = (Timer.serverTime - endTime).TotalSeconds < 0;
+        bool isEnabled = (Timer.serverTime - startTime).TotalSeconds > 0;
+        if (isEnabled) {
+            isEnabled = (Timer.serverTime - endTime).TotalSeconds < 0;
         }
-        return flag;
+        return isEnabled;
     }
 }
 
@@ -104,18 +104,18 @@ public class NewPackage : MonoBehaviour
         btnLabel.text = IapManager.singleTon.iapItemDic[myKey].priceAmount * IapManager.MoneyDisplayMutiply + " " + GlobalFormulaForEquipSystem.GetACutFormString(IapManager.CSRealMoney);
         // Clears icons from an earlier call so repeated opens do not stack them.
         for (int i = 0; i < icon.Length; i++) {
-            if ((bool)icon[i]) {
+            if (icon[i]) {
                 UnityEngine.Object.Destroy(icon[i].gameObject);
             }
         }
         for (int j = 0; j < _package.length; j++) {
-            UnityScript.Lang.Array array = _package[j] as UnityScript.Lang.Array;
+            UnityScript.Lang.Array reward = _package[j] as UnityScript.Lang.Array;
             GenricIcon genricIcon = null;
-            if (array.length == 2) {
+            if (reward.length == 2) {
                 genricIcon = GenricIcon.IntiAnIcon(iconAnchor[j]);
                 icon[j] = genricIcon;
                 genricIcon.transform.localScale *= 0.8f;      // 缩小图标
-                genricIcon.IntiFromWebFormat(array[0].ToString(), array[1].ToString(), true);
+                genricIcon.IntiFromWebFormat(reward[0].ToString(), reward[1].ToString(), true);
                 // Hides the count label when its text is longer than four characters.
                 if (genricIcon.info.text.ToString().Length > 4) {
                     genricIcon.info.gameObject.SetActive(false);
@@ -193,7 +193,7 @@ public class ShouChongLibao : MonoBehaviour
             titleLabel.text = LocLang.GetLocString("ShouChong_title");
             chongzhi.text = LocLang.GetLocString("ShouChong_btn");
             for (int i = 0; i < icon.Length; i++) {
-                if ((bool)icon[i]) {
+                if (icon[i]) {
                     UnityEngine.Object.Destroy(icon[i].gameObject);
                 }
             }
@@ -207,12 +207,12 @@ public class ShouChongLibao : MonoBehaviour
                 }
             }
             for (int j = 0; j < res.length; j++) {
-                UnityScript.Lang.Array array = res[j] as UnityScript.Lang.Array;
+                UnityScript.Lang.Array reward = res[j] as UnityScript.Lang.Array;
                 GenricIcon genricIcon = null;
-                if (array.length == 2) {
+                if (reward.length == 2) {
                     genricIcon = GenricIcon.IntiAnIcon(iconAnchor[j]);
                     icon[j] = genricIcon;
-                    genricIcon.IntiFromWebFormat(array[0].ToString(), array[1].ToString(), true);
+                    genricIcon.IntiFromWebFormat(reward[0].ToString(), reward[1].ToString(), true);
                     genricIcon.info.gameObject.transform.localScale = new Vector3(18, 18, 1);
                 }
             }
