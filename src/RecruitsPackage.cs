@@ -77,10 +77,10 @@ public class RecruitsPackage : UnityEngine.MonoBehaviour
             yield return this.StartCoroutine(NetDatatransformer.singleTon.SendData("activity/novice_gift_info/", form, resultHash, true));
             if (resultHash.isValid)
             {
-                System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(resultHash.hash);
-                while (enumerator.MoveNext())
+                System.Collections.IEnumerator entries = UnityRuntimeServices.GetEnumerator(resultHash.hash);
+                while (entries.MoveNext())
                 {
-                    System.Collections.DictionaryEntry de = (System.Collections.DictionaryEntry)enumerator.Current;
+                    System.Collections.DictionaryEntry de = (System.Collections.DictionaryEntry)entries.Current;
                     // Only table-valued entries are day rewards. Other top-level fields in the
                     // response are skipped.
                     if (RuntimeServices.EqualityOperator(de.Value.GetType(), typeof (System.Collections.Hashtable)))
@@ -160,29 +160,29 @@ public class RecruitsPackage : UnityEngine.MonoBehaviour
         {
             // Icon slot 0 shows day 1, so InfoList must hold every day from 1 to IconList.Count,
             // or the lookup throws.
-            System.Collections.Hashtable hashtable = this.InfoList[index + 1];
-            int num = 0;
+            System.Collections.Hashtable dayRewards = this.InfoList[index + 1];
+            int slot = 0;
             GenricIcon thisIcon = null;
             // A day has up to four rewards stored as tpN and vN pairs. Missing pairs are skipped,
-            // and num packs the present ones into consecutive afm slots.
+            // and slot packs the present ones into consecutive afm slots.
             for (int i = 1; i <= 4; i++)
             {
-                if (hashtable.Contains("tp" + i))
+                if (dayRewards.Contains("tp" + i))
                 {
-                    thisIcon = GenricIcon.IntiAnIcon(this.IconList[index].afm[num]);
-                    object typeValue = hashtable["tp" + i];
+                    thisIcon = GenricIcon.IntiAnIcon(this.IconList[index].afm[slot]);
+                    object typeValue = dayRewards["tp" + i];
                     if (!(typeValue is string))
                     {
                         typeValue = RuntimeServices.Coerce(typeValue, typeof (string));
                     }
-                    object amountValue = hashtable["v" + i];
+                    object amountValue = dayRewards["v" + i];
                     if (!(amountValue is string))
                     {
                         amountValue = RuntimeServices.Coerce(amountValue, typeof (string));
                     }
                     thisIcon.IntiFromWebFormat((string)typeValue, (string)amountValue, true);
                     thisIcon.info.gameObject.transform.localScale = new UnityEngine.Vector3(18f, 18f, 1f);
-                    num++;
+                    slot++;
                 }
             }
         }
@@ -214,7 +214,7 @@ public class RecruitsPackage : UnityEngine.MonoBehaviour
         if (resultHash.isValid)
         {
             // "2" marks the day claimed, so a later SetButton shows it as already received.
-            RecruitsPackage.novice_gift_status[dayValue - 1] = (System.Object)"2";
+            RecruitsPackage.novice_gift_status[dayValue - 1] = "2";
             this.buttonBG[dayValue - 1].spriteName = "smallbutton_blue";
             this.buttonBG[dayValue - 1].gameObject.collider.enabled = false;
             this.buttonLabel[dayValue - 1].text = LocLang.GetLocString("yao_7DayYiLingQu");
