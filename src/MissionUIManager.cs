@@ -96,13 +96,13 @@ public class  MissionUIManager : UnityEngine.MonoBehaviour
         missionPanel.transform.localPosition = missionPanelPosition;
         // The clip range is reset to x = 0, y = 0 and the panel is moved back to the position
         // saved in Awake, so the list opens scrolled to the top.
-        var list = missionPanel.clipRange;
-        list.y = 0;
-        missionPanel.clipRange = list;
+        var clipRange = missionPanel.clipRange;
+        clipRange.y = 0;
+        missionPanel.clipRange = clipRange;
 
-        list = missionPanel.clipRange;
-        list.x = 0;
-        missionPanel.clipRange = list;
+        clipRange = missionPanel.clipRange;
+        clipRange.x = 0;
+        missionPanel.clipRange = clipRange;
 
         missionRootTable.Reposition();
     }
