@@ -69,11 +69,11 @@ public class LevelAwardDisplayer : MonoBehaviour
         // Each icon entry must be a two-element array; other entries are skipped. Index k must
         // stay within iconShowTF.
         for (int k = 0; k < iconArray.length; k++) {
-            UnityScript.Lang.Array array = iconArray[k] as UnityScript.Lang.Array;
+            UnityScript.Lang.Array reward = iconArray[k] as UnityScript.Lang.Array;
             GenricIcon genricIcon = null;
-            if (array.length == 2) {
+            if (reward.length == 2) {
                 genricIcon = GenricIcon.IntiAnIcon(iconShowTF[k]);
-                genricIcon.IntiFromWebFormat(array[0].ToString(), array[1].ToString(), true);
+                genricIcon.IntiFromWebFormat(reward[0].ToString(), reward[1].ToString(), true);
                 genricIcon.info.gameObject.transform.localScale = new Vector3(18, 18, 1);
             }
         }
