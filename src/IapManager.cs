@@ -23,14 +23,14 @@ public class NewIapItem
     /// </summary>
     public virtual void Inti(Hashtable hash)
     {
-        myKey = hash[(object) "id"] as string;
-        int.TryParse(hash[(object) "goods"] as string, out gemAmount);
-        gift = (hash[(object) "give"] as string).Replace(" ", string.Empty);
-        float.TryParse(hash[(object) "price"] as string, out priceAmount);
-        discript = hash[(object) "info"] as string;
-        tag = hash[(object) "tag"] as string;
-        firstPurchaseGift = hash[(object) "first"] as string;
-        type = hash[(object) "rtype"] as string;
+        myKey = hash["id"] as string;
+        int.TryParse(hash["goods"] as string, out gemAmount);
+        gift = (hash["give"] as string).Replace(" ", string.Empty);
+        float.TryParse(hash["price"] as string, out priceAmount);
+        discript = hash["info"] as string;
+        tag = hash["tag"] as string;
+        firstPurchaseGift = hash["first"] as string;
+        type = hash["rtype"] as string;
     }
 }
 
@@ -83,13 +83,13 @@ public class IapManager : MonoBehaviour
         if (!singleTon)
         {
             singleTon = this;
-            Object.DontDestroyOnLoad(((Component) this).gameObject);
+            Object.DontDestroyOnLoad(gameObject);
         }
         else if (singleTon != this)
-        Object.Destroy(((Component) this).gameObject);
+        Object.Destroy(gameObject);
         CSRealMoney = "元";
-        iapPanelPosition = ((Component) iapPanel).transform.localPosition;
-        iapTablePosition = ((Component) iapRootTable).transform.localPosition;
+        iapPanelPosition = iapPanel.transform.localPosition;
+        iapTablePosition = iapRootTable.transform.localPosition;
     }
 
     public virtual void Update()
@@ -114,18 +114,18 @@ public class IapManager : MonoBehaviour
         iapItemList.Clear();
         iapItemDic.Clear();
         {
-            IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(iapRoot);
-            while (enumerator.MoveNext())
+            IEnumerator children = UnityRuntimeServices.GetEnumerator(iapRoot);
+            while (children.MoveNext())
             {
-                object o = enumerator.Current;
-                if (!(o is Transform)) o = Boo.Lang.Runtime.RuntimeServices.Coerce(o, typeof(Transform));
-                Transform child = (Transform)o;
+                object current = children.Current;
+                if (!(current is Transform)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Transform));
+                Transform child = (Transform)current;
                 // Active children are the buttons from the last load; the inactive template is
                 // kept.
-                if (((Component) child).gameObject.activeSelf)
+                if (child.gameObject.activeSelf)
                 {
-                    Object.Destroy(((Component) child).gameObject);
-                    UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
+                    Object.Destroy(child.gameObject);
+                    UnityScript.Lang.UnityRuntimeServices.Update(children, child);
                 }
             }
         }
@@ -135,8 +135,8 @@ public class IapManager : MonoBehaviour
         yield return StartCoroutine_Auto(NetDatatransformer.singleTon.SendData("platform/pay/goods/", form, resultHash, true));
         if (resultHash.isValid)
         {
-            Array iapList = resultHash.hash[(object) "iap_list"] as Array;
-            for (int i = 0; i < ((System.Collections.CollectionBase) iapList).Count; i++)
+            Array iapList = resultHash.hash["iap_list"] as Array;
+            for (int i = 0; i < iapList.Count; i++)
             if (iapList[i] is Hashtable)
             {
                 NewIapItem tempItem = new NewIapItem();
@@ -151,12 +151,12 @@ public class IapManager : MonoBehaviour
                     tempItem.myIndex = i.ToString("00000");
                     iapItemList.Add(tempItem);
                     IapButton newIapButton = (IapButton) Object.Instantiate(iapPrefab);
-                    ((Component) newIapButton).transform.parent = iapRoot;
-                    Vector3 position = ((Component)newIapButton).transform.localPosition;
-                    position.z = ((Component)iapPrefab).transform.localPosition.z;
-                    ((Component)newIapButton).transform.localPosition = position;
+                    newIapButton.transform.parent = iapRoot;
+                    Vector3 position = newIapButton.transform.localPosition;
+                    position.z = iapPrefab.transform.localPosition.z;
+                    newIapButton.transform.localPosition = position;
                     newIapButton.Inti(tempItem);
-                    ((Component) newIapButton).gameObject.SetActive(true);
+                    newIapButton.gameObject.SetActive(true);
                 }
             }
         }
@@ -174,7 +174,7 @@ public class IapManager : MonoBehaviour
         productName = "月卡";
         else if (item.type == "gifts")
         productName = "超值礼包";
-        else productName = Boo.Lang.Runtime.RuntimeServices.op_Addition((object) item.gemAmount, "个金条");
+        else productName = Boo.Lang.Runtime.RuntimeServices.op_Addition(item.gemAmount, "个金条");
         WWWForm form = new WWWForm();
         NetDataHash resultHash = new NetDataHash();
         form.AddField("platform", "UC");
@@ -187,7 +187,7 @@ public class IapManager : MonoBehaviour
         // Payment starts only after the server has created an order id; the callback URL is built
         // from the master server address.
         if (resultHash.isValid)
-        UCGameSDKBinding.Pay(item.priceAmount, PlayerData.singleTon.playerId, PlayerData.singleTon.playerName, PlayerData.singleTon.playerLevel.ToString(), resultHash.hash[(object) "order_id"] as string, Boo.Lang.Runtime.RuntimeServices.op_Addition(GlobalOption.masterServerAd, "platform/uc/callback/"));
+        UCGameSDKBinding.Pay(item.priceAmount, PlayerData.singleTon.playerId, PlayerData.singleTon.playerName, PlayerData.singleTon.playerLevel.ToString(), resultHash.hash["order_id"] as string, Boo.Lang.Runtime.RuntimeServices.op_Addition(GlobalOption.masterServerAd, "platform/uc/callback/"));
     }
 
     public virtual IEnumerator OpenIapMenu()
@@ -198,8 +198,8 @@ public class IapManager : MonoBehaviour
         iapRootTable.Reposition();
         // Waits a frame for the table layout before restoring the saved panel and table positions.
         yield return null;
-        ((Component) iapPanel).transform.localPosition = iapPanelPosition;
-        ((Component) iapRootTable).transform.localPosition = iapTablePosition;
+        iapPanel.transform.localPosition = iapPanelPosition;
+        iapRootTable.transform.localPosition = iapTablePosition;
         // Clip x and y are zeroed so the scroll view starts at its origin each time the menu
         // opens.
         Vector4 clip = iapPanel.clipRange;
@@ -242,7 +242,7 @@ public class IapManager : MonoBehaviour
             i = 0;
             for (; i < normalIcon.Length; i++)
             if (normalIcon[i])
-            Object.Destroy(((Component) normalIcon[i]).gameObject);
+            Object.Destroy(normalIcon[i].gameObject);
             // Rewards shown are those of the next VIP level.
             j = PlayerData.singleTon.playerVipLevel+1;
             i = 0;
