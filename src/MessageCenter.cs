@@ -306,7 +306,7 @@ public class Timer : MonoBehaviour
         // cancelled either way.
         if (string.IsNullOrEmpty(w.error))//有网络
         {
-            Hashtable hash = (Hashtable)JSON.ParseJSON(w.text);
+            Hashtable hash = JSON.ParseJSON(w.text);
 
             var netTime = hash["result"] as string;
 			
@@ -384,7 +384,7 @@ public class Timer : MonoBehaviour
             try
             {
                 // If the reply can't be parsed, buyPvpGemCount keeps its previous value.
-                Hashtable hash = (Hashtable)JSON.ParseJSON(w.text);
+                Hashtable hash = JSON.ParseJSON(w.text);
                 buyPvpGemCount = int.Parse((string)hash["data"]);
             }
             catch (Exception)
