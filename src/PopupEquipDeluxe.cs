@@ -164,8 +164,8 @@ public class PopupEquipDeluxe : MonoBehaviour {
 			// The bar fills only while the item is below the player's level, e.g. 30 of 120 exp
 			// shows 0.25 and "25%". At or above that level it shows full with "--%".
 			if(myEquip.myLevel < PlayerData.singleTon.playerLevel) {
-				singleExp = (float)myEquip.myExp;
-				nextExp = (float)myEquip.myNextExp;
+				singleExp = myEquip.myExp;
+				nextExp = myEquip.myNextExp;
 				levelBar.fillAmount = singleExp/nextExp;	
 				levelRateLabel.text = string.Empty + Mathf.Floor(singleExp/nextExp * 100f) + "%";
 			} else {
@@ -181,8 +181,8 @@ public class PopupEquipDeluxe : MonoBehaviour {
 			starBarObj.SetActive(true);
 			// No exp to the next star shows a full bar with "--%".
 			if(myEquip.starExpToNext > 0) {
-				singleExp = (float)myEquip.starExp;
-				nextExp = (float)myEquip.starExpToNext;
+				singleExp = myEquip.starExp;
+				nextExp = myEquip.starExpToNext;
 				starBar.fillAmount = singleExp/nextExp;	
 				starRateLabel.text = string.Empty + Mathf.Floor(singleExp/nextExp * 100f) + "%";
 			} else {
@@ -228,7 +228,7 @@ public class PopupEquipDeluxe : MonoBehaviour {
 			flagIcon.SetFlag(myEquip.flag);
 			
 			if(!meshBG) meshBG = UnitMeshBG.CreateMeshBg(meshBGAnchor);
-			meshBG.SetMeshBG((float)myEquip.myRarity);
+			meshBG.SetMeshBG(myEquip.myRarity);
 			
 			// Glow is on unless the prop "maskColorEnable" is exactly "Y".
 			if(!myEquip.propDic.ContainsKey("maskColorEnable") || myEquip.propDic["maskColorEnable"] != "Y")
@@ -313,7 +313,7 @@ public class PopupEquipDeluxe : MonoBehaviour {
 					tmpDL = (PopupEquipDeluxeLevelDrop)Object.Instantiate(gotoLevelPrefab);
 					tmpDL.transform.parent = gotoLevelPrefab.transform.parent;
 					tmpDL.transform.localScale = gotoLevelPrefab.transform.localScale;
-					tmpDL.transform.localPosition = gotoLevelPrefab.transform.localPosition - new Vector3(0,60f,0f) * (float)(supportLevelCount - 1);
+					tmpDL.transform.localPosition = gotoLevelPrefab.transform.localPosition - new Vector3(0,60f,0f) * (supportLevelCount - 1);
 					tmpDL.Inti(canFound[i]);
 					tmpDL.gameObject.SetActive(true);
 				}
@@ -324,7 +324,7 @@ public class PopupEquipDeluxe : MonoBehaviour {
 					tmpDL = (PopupEquipDeluxeLevelDrop)Object.Instantiate(gotoLevelPrefab);
 					tmpDL.transform.parent = gotoLevelPrefab.transform.parent;
 					tmpDL.transform.localScale = gotoLevelPrefab.transform.localScale;
-					tmpDL.transform.localPosition = gotoLevelPrefab.transform.localPosition - new Vector3(0,60f,0f) * (float)(supportLevelCount - 1);
+					tmpDL.transform.localPosition = gotoLevelPrefab.transform.localPosition - new Vector3(0,60f,0f) * (supportLevelCount - 1);
 					tmpDL.Inti(canFound[i]);
 					tmpDL.gameObject.SetActive(true);
 				}
@@ -336,7 +336,7 @@ public class PopupEquipDeluxe : MonoBehaviour {
 					tmpDL = (PopupEquipDeluxeLevelDrop)Object.Instantiate(gotoLevelPrefab);
 					tmpDL.transform.parent = gotoLevelPrefab.transform.parent;
 					tmpDL.transform.localScale = gotoLevelPrefab.transform.localScale;
-					tmpDL.transform.localPosition = gotoLevelPrefab.transform.localPosition - new Vector3(0,60f,0f) * (float)(supportLevelCount - 1);
+					tmpDL.transform.localPosition = gotoLevelPrefab.transform.localPosition - new Vector3(0,60f,0f) * (supportLevelCount - 1);
 					tmpDL.Inti("muni");
 					tmpDL.gameObject.SetActive(true);
 				}
@@ -345,7 +345,7 @@ public class PopupEquipDeluxe : MonoBehaviour {
 					tmpDL = (PopupEquipDeluxeLevelDrop)Object.Instantiate(gotoLevelPrefab);
 					tmpDL.transform.parent = gotoLevelPrefab.transform.parent;
 					tmpDL.transform.localScale = gotoLevelPrefab.transform.localScale;
-					tmpDL.transform.localPosition = gotoLevelPrefab.transform.localPosition - new Vector3(0,60f,0f) * (float)(supportLevelCount - 1);
+					tmpDL.transform.localPosition = gotoLevelPrefab.transform.localPosition - new Vector3(0,60f,0f) * (supportLevelCount - 1);
 					tmpDL.Inti("mshop");
 					tmpDL.gameObject.SetActive(true);
 				}
@@ -354,7 +354,7 @@ public class PopupEquipDeluxe : MonoBehaviour {
 					tmpDL = (PopupEquipDeluxeLevelDrop)Object.Instantiate(gotoLevelPrefab);
 					tmpDL.transform.parent = gotoLevelPrefab.transform.parent;
 					tmpDL.transform.localScale = gotoLevelPrefab.transform.localScale;
-					tmpDL.transform.localPosition = gotoLevelPrefab.transform.localPosition - new Vector3(0,60f,0f) * (float)(supportLevelCount - 1);
+					tmpDL.transform.localPosition = gotoLevelPrefab.transform.localPosition - new Vector3(0,60f,0f) * (supportLevelCount - 1);
 					tmpDL.Inti("lucky");
 					tmpDL.gameObject.SetActive(true);
 				}
