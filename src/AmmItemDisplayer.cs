@@ -21,7 +21,7 @@ public class AmmItemDisplayer : MonoBehaviour
     public virtual void Inti(AmmItem item)
     {
         myAmmItem = item;
-        if ((bool)myIcon)
+        if (myIcon)
             Destroy(myIcon.gameObject);
         myIcon = GenricIcon.IntiAnIcon(myIconAnchor);
         myIcon.IntiFromWebFormat(myAmmItem.type, myAmmItem.content, true);
