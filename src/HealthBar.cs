@@ -40,42 +40,42 @@ public class HealthBar : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		if ((bool)followTF)
+		if (followTF)
 		{
 			myTF.position = followTF.position + followTFOffset;
 		}
 		else
 		{
-			Object.Destroy(((Component)this).gameObject);
+			Object.Destroy(gameObject);
 		}
-		float num = backBar.sliderValue;
-		float num2 = frontBar.sliderValue;
-		if (num == 0f && num2 == 0f)
+		float backValue = backBar.sliderValue;
+		float frontValue = frontBar.sliderValue;
+		if (backValue == 0f && frontValue == 0f)
 		{
-			Object.Destroy(((Component)this).gameObject);
+			Object.Destroy(gameObject);
 		}
-		if (num != realValue)
+		if (backValue != realValue)
 		{
 			// Within 5% of the target the bar snaps, since the lerp alone only approaches it; 0.96
 			// moving toward 1.0 snaps.
-			if (!(num / realValue <= 0.95f) && !(num / realValue >= 1.05f))
+			if (!(backValue / realValue <= 0.95f) && !(backValue / realValue >= 1.05f))
 			{
 				backBar.sliderValue = realValue;
 			}
 			else
 			{
-				backBar.sliderValue = Mathf.Lerp(num, realValue, lerpSpeed * Time.deltaTime);
+				backBar.sliderValue = Mathf.Lerp(backValue, realValue, lerpSpeed * Time.deltaTime);
 			}
 		}
-		if (num2 != realValue)
+		if (frontValue != realValue)
 		{
-			if (!(num2 / realValue <= 0.95f) && !(num2 / realValue >= 1.05f))
+			if (!(frontValue / realValue <= 0.95f) && !(frontValue / realValue >= 1.05f))
 			{
 				frontBar.sliderValue = realValue;
 			}
 			else
 			{
-				frontBar.sliderValue = Mathf.Lerp(num2, realValue, lerpSpeed * Time.deltaTime);
+				frontBar.sliderValue = Mathf.Lerp(frontValue, realValue, lerpSpeed * Time.deltaTime);
 			}
 		}
 	}
@@ -86,26 +86,25 @@ public class HealthBar : MonoBehaviour
 	/// </summary>
 	public virtual void ChangeValue(float cur, float max)
 	{
-		if (!((Component)this).gameObject.activeInHierarchy)
+		if (!gameObject.activeInHierarchy)
 		{
-			((Component)this).gameObject.SetActive(true);
+			gameObject.SetActive(true);
 			myTF.position = followTF.position;
 		}
 		if (!(max == 0f))
 		{
-			float num = default(float);
-			num = cur / max;
-			if (!(realValue == num))
+			float ratio = cur / max;
+			if (!(realValue == ratio))
 			{
-				if (!(realValue <= num))
+				if (!(realValue <= ratio))
 				{
-					frontBar.sliderValue = num;
+					frontBar.sliderValue = ratio;
 				}
 				else
 				{
-					backBar.sliderValue = num;
+					backBar.sliderValue = ratio;
 				}
-				realValue = num;
+				realValue = ratio;
 			}
 		}
 	}
