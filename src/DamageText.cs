@@ -47,31 +47,31 @@ public class DamageText : MonoBehaviour
 	{
 		curNoUpdateTime += Time.deltaTime;
 		curForceReleaseTime += Time.deltaTime;
-		if (!(curNoUpdateTime < timeToReleaseIfNoUpdate) && (bool)myUnit)
+		if (!(curNoUpdateTime < timeToReleaseIfNoUpdate) && myUnit)
 		{
 			Release();
 		}
-		if (!(curForceReleaseTime < timeToForceReleash) && (bool)myUnit)
+		if (!(curForceReleaseTime < timeToForceReleash) && myUnit)
 		{
 			Release();
 		}
 		textAlpha -= Time.deltaTime * 4;
 		if (!(textAlpha >= 0))
 		{
-			Object.Destroy(((Component)this).gameObject);
+			Object.Destroy(gameObject);
 		}
-		float num = Mathf.Clamp01(textAlpha);
+		float alpha = Mathf.Clamp01(textAlpha);
 		Color color = myLabel.color;
-		color.a = num;
+		color.a = alpha;
 		myLabel.color = color;
 	}
 
 	public virtual void Inti(int damageAmount, Unit unit)
 	{
-		((Component)this).gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		totalDamage = damageAmount;
 		myUnit = unit;
-		if ((bool)myUnit)
+		if (myUnit)
 		{
 			myUnit.myDamageText = this;
 		}
@@ -112,7 +112,7 @@ public class DamageText : MonoBehaviour
 
 	public virtual void Release()
 	{
-		if ((bool)myUnit)
+		if (myUnit)
 		{
 			myUnit.myDamageText = null;
 		}
@@ -121,7 +121,7 @@ public class DamageText : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if ((bool)myLifeBar) myLifeBar.myTexts.Remove(this);
+		if (myLifeBar) myLifeBar.myTexts.Remove(this);
 	}
 
 	public virtual void Main()
