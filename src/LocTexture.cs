@@ -20,31 +20,31 @@ public class LocTexture : MonoBehaviour
 	{
 		if (!myTexture)
 		{
-			myTexture = ((Renderer)(object)((Component)this).GetComponent(typeof(Renderer))).material;
+			myTexture = ((Renderer)GetComponent(typeof(Renderer))).material;
 		}
 		if (!myTexture)
 		{
 			Object.Destroy(this);
 			return;
 		}
-		if (!LocLang.langChangeCbs.Contains(((Component)this).gameObject))
+		if (!LocLang.langChangeCbs.Contains(gameObject))
 		{
-			LocLang.langChangeCbs.Add(((Component)this).gameObject);
+			LocLang.langChangeCbs.Add(gameObject);
 		}
-		myTexture.mainTexture = (Texture)LocLang.GetLocPic(myPicKey);
+		myTexture.mainTexture = LocLang.GetLocPic(myPicKey);
 	}
 
 	public virtual void OnDestroy()
 	{
-		if (LocLang.langChangeCbs.Contains(((Component)this).gameObject))
+		if (LocLang.langChangeCbs.Contains(gameObject))
 		{
-			LocLang.langChangeCbs.Remove(((Component)this).gameObject);
+			LocLang.langChangeCbs.Remove(gameObject);
 		}
 	}
 
 	public virtual void OnLangChange()
 	{
-		myTexture.mainTexture = (Texture)LocLang.GetLocPic(myPicKey);
+		myTexture.mainTexture = LocLang.GetLocPic(myPicKey);
 	}
 
 	public virtual void Update()
