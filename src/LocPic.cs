@@ -21,31 +21,31 @@ public class LocPic : MonoBehaviour
 	{
 		if (!myTexture)
 		{
-			myTexture = (UITexture)(object)((Component)this).GetComponent(typeof(UITexture));
+			myTexture = (UITexture)GetComponent(typeof(UITexture));
 		}
 		if (!myTexture)
 		{
 			Object.Destroy(this);
 			return;
 		}
-		if (!LocLang.langChangeCbs.Contains(((Component)this).gameObject))
+		if (!LocLang.langChangeCbs.Contains(gameObject))
 		{
-			LocLang.langChangeCbs.Add(((Component)this).gameObject);
+			LocLang.langChangeCbs.Add(gameObject);
 		}
-		myTexture.mainTexture = (Texture)LocLang.GetLocPic(myPicKey);
+		myTexture.mainTexture = LocLang.GetLocPic(myPicKey);
 	}
 
 	public virtual void OnDestroy()
 	{
-		if (LocLang.langChangeCbs.Contains(((Component)this).gameObject))
+		if (LocLang.langChangeCbs.Contains(gameObject))
 		{
-			LocLang.langChangeCbs.Remove(((Component)this).gameObject);
+			LocLang.langChangeCbs.Remove(gameObject);
 		}
 	}
 
 	public virtual void OnLangChange()
 	{
-		myTexture.mainTexture = (Texture)LocLang.GetLocPic(myPicKey);
+		myTexture.mainTexture = LocLang.GetLocPic(myPicKey);
 	}
 
 	public virtual void Update()
