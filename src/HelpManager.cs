@@ -32,18 +32,18 @@ public class HelpManager : MonoBehaviour
         // Init runs before the old rows are cleared, so myItems is ready before the loop reads it.
         helpClass.Init();
         {
-            IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(((Component) myTable).transform);
-            while (enumerator.MoveNext())
+            IEnumerator children = UnityRuntimeServices.GetEnumerator(myTable.transform);
+            while (children.MoveNext())
             {
-                object o = enumerator.Current;
+                object o = children.Current;
                 if (!(o is Transform)) o = Boo.Lang.Runtime.RuntimeServices.Coerce(o, typeof(Transform));
                 Transform child = (Transform)o;
                 // Only active children are removed; the inactive templates stay under the table
                 // for cloning.
-                if (((Component) child).gameObject.activeSelf)
+                if (child.gameObject.activeSelf)
                 {
-                    Object.Destroy(((Component) child).gameObject);
-                    UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
+                    Object.Destroy(child.gameObject);
+                    UnityScript.Lang.UnityRuntimeServices.Update(children, child);
                 }
             }
         }
@@ -61,29 +61,29 @@ public class HelpManager : MonoBehaviour
             // template or other pictures.
             newpPicPrefab.material = new Material(Shader.Find("Unlit/Transparent Colored (SoftClip)"));
             newpPicPrefab.material.mainTexture = helpClass.myItems[i].myPic;
-            ((Component) newpPicPrefab).transform.parent = ((Component) picPrefab).transform.parent;
-            ((Component) newpPicPrefab).transform.localPosition = ((Component) picPrefab).transform.localPosition;
-            ((Component) newpPicPrefab).transform.localScale = ((Component) picPrefab).transform.localScale;
+            newpPicPrefab.transform.parent = picPrefab.transform.parent;
+            newpPicPrefab.transform.localPosition = picPrefab.transform.localPosition;
+            newpPicPrefab.transform.localScale = picPrefab.transform.localScale;
             // A Y scale of zero means keep the template aspect; otherwise height is width times
             // it, e.g. x 200 and 0.5 gives y 100.
             if (helpClass.myItems[i].myPicYScale != 0)
             {
-                Vector3 scale = ((Component)newpPicPrefab).transform.localScale;
+                Vector3 scale = newpPicPrefab.transform.localScale;
                 scale.y = scale.x * helpClass.myItems[i].myPicYScale;
-                ((Component)newpPicPrefab).transform.localScale = scale;
+                newpPicPrefab.transform.localScale = scale;
             }
-            ((Component) newpPicPrefab).gameObject.SetActive(true);
-            ((Object) ((Component) newpPicPrefab).gameObject).name = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, i.ToString("000"));
+            newpPicPrefab.gameObject.SetActive(true);
+            newpPicPrefab.gameObject.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, i.ToString("000"));
         }
         else
         {
             Transform newTextPrefab = (Transform) Object.Instantiate(textPrefab);
-            ((UILabel) ((Component) newTextPrefab.GetChild(0)).GetComponent(typeof(UILabel))).text = helpClass.myItems[i].myString.Replace("【", "[ffff00]【").Replace("】", "】[-]");
-            ((Component) newTextPrefab).transform.parent = ((Component) textPrefab).transform.parent;
-            ((Component) newTextPrefab).transform.localPosition = ((Component) textPrefab).transform.localPosition;
-            ((Component) newTextPrefab).transform.localScale = ((Component) textPrefab).transform.localScale;
-            ((Component) newTextPrefab).gameObject.SetActive(true);
-            ((Object) ((Component) newTextPrefab).gameObject).name = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, i.ToString("000"));
+            ((UILabel) newTextPrefab.GetChild(0).GetComponent(typeof(UILabel))).text = helpClass.myItems[i].myString.Replace("【", "[ffff00]【").Replace("】", "】[-]");
+            newTextPrefab.transform.parent = textPrefab.transform.parent;
+            newTextPrefab.transform.localPosition = textPrefab.transform.localPosition;
+            newTextPrefab.transform.localScale = textPrefab.transform.localScale;
+            newTextPrefab.gameObject.SetActive(true);
+            newTextPrefab.gameObject.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, i.ToString("000"));
         }
         // Reposition lays out the new rows and ResetPosition scrolls back to the top.
         myTable.Reposition();
