@@ -16,13 +16,13 @@ public class NGUIChangePosAndSizeWithFunction1 : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		if (((Array)(object)myPos).Length > GlobalOption.playerFaction)
+		if (myPos.Length > GlobalOption.playerFaction)
 		{
-			((Component)this).transform.localPosition = myPos[GlobalOption.playerFaction];
+			transform.localPosition = myPos[GlobalOption.playerFaction];
 		}
-		if (((Array)(object)mySize).Length > GlobalOption.playerFaction)
+		if (mySize.Length > GlobalOption.playerFaction)
 		{
-			((Component)this).transform.localScale = mySize[GlobalOption.playerFaction];
+			transform.localScale = mySize[GlobalOption.playerFaction];
 		}
 		Object.Destroy(this);
 	}
