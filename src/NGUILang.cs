@@ -25,7 +25,7 @@ public class NGUILang : MonoBehaviour
 	{
 		if (!myTextMesh)
 		{
-			myTextMesh = (UILabel)(object)((Component)this).GetComponent(typeof(UILabel));
+			myTextMesh = (UILabel)GetComponent(typeof(UILabel));
 			if (!myTextMesh)
 			{
 				Object.Destroy(this);
