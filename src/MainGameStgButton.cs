@@ -113,7 +113,7 @@ public class MainGameStgButton : MonoBehaviour
 	public virtual void OnClick()
 	{
 		NGUIFixer.singleTon.ForceLock(true);
-		PopupManager.SetCallBack(((Component)this).gameObject, "SetPlayerStrategy");
+		PopupManager.SetCallBack(gameObject, "SetPlayerStrategy");
 		PopupManager.CallPopupMultiButtons(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("MainGame_Promotingpositive"), "<meow>"), LocLang.GetLocString("MainGame_Leftistadvance")), "<meow>"), LocLang.GetLocString("MainGame_Rightwingadvance")), "<meow>"), LocLang.GetLocString("MainGame_Promotingwings")), "<meow>"), LocLang.GetLocString("MainGame_LeftWingAssault")), "<meow>"), LocLang.GetLocString("MainGame_RightWingAssault")), "<meow>"), LocLang.GetLocString("MainGame_Assaultwings")), "NoButton");
 	}
 
