@@ -22,16 +22,12 @@ public class FriendUnitIcon : MonoBehaviour
 	/// </summary>
 	public virtual void LateUpdate()
 	{
-		if ((bool)UnitLogic.friendUnit && (bool)GameManager.singleTon && GameManager.singleTon.arrangePhase)
+		if (UnitLogic.friendUnit && GameManager.singleTon && GameManager.singleTon.arrangePhase)
 		{
 			myTF.position = UnitLogic.friendUnit.myTF.position;
 			return;
 		}
-		int x = 0;
-		int y = -1000;
-		int z = 0;
-		Vector3 vector = new Vector3(x, y, z);
-		myTF.position = vector;
+		myTF.position = new Vector3(0, -1000, 0);
 	}
 
 	public virtual void Main()
