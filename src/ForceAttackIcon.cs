@@ -22,14 +22,13 @@ public class ForceAttackIcon : MonoBehaviour
 	/// </summary>
 	public virtual void LateUpdate()
 	{
-		if ((bool)GameManager.singleTon.forceEnemyUnit && GameManager.singleTon.forceEnemyUnit.myStat != UnitStat.waitForExplod)
+		if (GameManager.singleTon.forceEnemyUnit && GameManager.singleTon.forceEnemyUnit.myStat != UnitStat.waitForExplod)
 		{
 			myTF.position = new Vector3(GameManager.singleTon.forceEnemyUnit.myTF.position.x, myTF.position.y, GameManager.singleTon.forceEnemyUnit.myTF.position.z);
 			return;
 		}
-		int num = 999;
 		Vector3 position = myTF.position;
-		position.x = num;
+		position.x = 999;
 		myTF.position = position;
 	}
 
