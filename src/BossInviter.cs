@@ -24,7 +24,7 @@ public class BossInviter : MonoBehaviour
 	/// </summary>
 	public virtual void Inti(FriendData rd)
 	{
-		((Component)this).gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		myFriend = rd;
 		nameMesh.text = myFriend.nickName;
 		avatarSprite.spriteName = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, myFriend.faction), myFriend.avatar + 1);
