@@ -51,7 +51,7 @@ public class AssaultScope : MonoBehaviour
 	{
 		myCountDown = 2;
 		target = tf;
-		if ((bool)singleTon)
+		if (singleTon)
 		{
 			// When the scope first appears it snaps to the target so it doesn't slide in from an
 			// old spot.
