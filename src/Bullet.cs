@@ -274,7 +274,6 @@ public partial class Bullet : MonoBehaviour {
 
 	public virtual bool MoveToward(Vector3 pos) {
 		float foo;
-		foo = default(float);
 		pos.y = myTF.position.y;
 		foo = (pos - myTF.position).magnitude;
 		int k;
