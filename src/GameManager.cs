@@ -515,14 +515,14 @@ public class GameManager : MonoBehaviour
 			if (this.enemyUnitList.Count > 0)
 			{
 				for (i = this.enemyUnitList.Count - 1; i >= 0; i--)
-				if (!(bool)this.enemyUnitList[i])
+				if (!this.enemyUnitList[i])
 					this.enemyUnitList.RemoveAt(i);
 			}
 			
 			if (this.playerUnitList.Count > 0)
 			{
 				for (i = this.playerUnitList.Count - 1; i >= 0; i--)
-				if (!(bool)this.playerUnitList[i])
+				if (!this.playerUnitList[i])
 					this.playerUnitList.RemoveAt(i);
 			}
 		}
@@ -595,7 +595,7 @@ public class GameManager : MonoBehaviour
 	public virtual IEnumerator TryMoveAUnitNearToPlayer (Unit newUnit)
 	{
 		Vector3 randomPos = UnityEngine.Random.onUnitSphere;
-		randomPos.y = (float)0;
+		randomPos.y = 0;
 		randomPos = randomPos.normalized * UnityEngine.Random.Range(1.0f, 6.0f);
 		
 		Vector3 targetPos = this.commanderBirthPos.position + randomPos;
@@ -1741,7 +1741,7 @@ public class GameManager : MonoBehaviour
 			// Applies saved hp only by slot index, up to the shorter of the backup list and the
 			// string. A string with no "{n}" separator is ignored.
 			for ( i = 0; i < Mathf.Min(this.enemyUnitListBackUp.Count, this.tempStrs.Length); i++)
-				if ((bool)this.enemyUnitListBackUp[i])
+				if (this.enemyUnitListBackUp[i])
 					this.enemyUnitListBackUp[i].ApplyHp(this.tempStrs[i]);			
 		}
 	}
