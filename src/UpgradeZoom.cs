@@ -36,12 +36,10 @@ public class UpgradeZoom : MonoBehaviour
 		{
 			// Bobs around the starting Y by scalY * zoomRange; with scale 1 and the defaults, ±0.1
 			// units, at 10 radians per second.
-			float num = posY + scalY * zoomRange * Mathf.Sin(Time.timeSinceLevelLoad * zoomSpeed);
+			float zoomY = posY + scalY * zoomRange * Mathf.Sin(Time.timeSinceLevelLoad * zoomSpeed);
 			Vector3 localPosition = myTF.localPosition;
-			float num2;
-			localPosition.y = (num2 = num);
-			Vector3 vector;
-			myTF.localPosition = (vector = localPosition);
+			localPosition.y = zoomY;
+			myTF.localPosition = localPosition;
 		}
 	}
 
