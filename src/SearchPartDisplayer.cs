@@ -48,13 +48,13 @@ public class SearchPartDisplayer : MonoBehaviour
                     infoLabel2.text = LocLang.GetLocString("PartPorp_Dps") + "\n" + equip.GetProp("Dps").ToString("f1");
             }
         }
-        if ((bool)myEquip)
+        if (myEquip)
             name = myEquip.GetRarityString(true);
     }
 
     public virtual void LookDetail()
     {
-        if ((bool)myEquip)
+        if (myEquip)
         {
             PopupManager.SetCallBack(null, string.Empty);
             PopupManager.CallEquipDisplayer(myEquip, "OK");
