@@ -13,14 +13,14 @@ public class ItemUpgradeWindow : MonoBehaviour
 	{
 		// maxCount starts as the number of UPART_1 items held.
 		maxCount = ItemManager.singleTon.myItemDic["UPART_1"].count;
-		if ((((UnityEngine.Object)StrengthenManager.singleTon.selectedUpgradeTarget))!=null)
+		if (StrengthenManager.singleTon.selectedUpgradeTarget!=null)
 		{
 			float maxExpInSingle = StrengthenManager.singleTon.equipMaxExp;
 			float singleProvide = ItemManager.singleTon.myItemDic["UPART_1"].effect;
 			// With an upgrade target, the cap becomes the fewest items that reach equipMaxExp: 950
 			// exp at 100 per item gives Ceil(9.5) = 10, limited by the stock held.
 			float singleProvideNeed = maxExpInSingle / singleProvide;
-			maxCount = (int)Mathf.Min(Mathf.Ceil(singleProvideNeed), (float)maxCount);
+			maxCount = (int)Mathf.Min(Mathf.Ceil(singleProvideNeed), maxCount);
 		}
 		// Min(1, maxCount) lets the count be 0 when no items are held, instead of a minimum of 1
 		// that cannot be met.
@@ -31,16 +31,16 @@ public class ItemUpgradeWindow : MonoBehaviour
 
 	public virtual void Update()
 	{
-		this.curCountLabel.text = RuntimeServices.op_Addition(string.Empty, (System.Object)curCount);
+		this.curCountLabel.text = RuntimeServices.op_Addition(string.Empty, curCount);
 		if (curCount * singlePrice > PlayerData.singleTon.playerMoney)
 		{
-			this.totalPriceLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("[ff0000]", (System.Object)(curCount * singlePrice)), "[-]");
+			this.totalPriceLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("[ff0000]", curCount * singlePrice), "[-]");
 		}
 		else
 		{
-			this.totalPriceLabel.text = RuntimeServices.op_Addition(string.Empty, (System.Object)(curCount * singlePrice));
+			this.totalPriceLabel.text = RuntimeServices.op_Addition(string.Empty, curCount * singlePrice);
 		}
-		this.totalExpLabel.text = RuntimeServices.op_Addition(string.Empty, (System.Object)(curCount * singleExp));
+		this.totalExpLabel.text = RuntimeServices.op_Addition(string.Empty, curCount * singleExp);
 	}
 
 	public virtual void Add()
