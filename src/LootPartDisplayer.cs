@@ -37,7 +37,7 @@ public class LootPartDisplayer : MonoBehaviour
 		myEquip = equip;
 		iconBG.material = new Material(Shader.Find("Unlit/Transparent Colored"));
 		icon.material = new Material(Shader.Find("Unlit/Transparent Colored"));
-		if (!(bool)equip || !equip.isValid)
+		if (!equip || !equip.isValid)
 		{
 			iconBG.material.mainTexture = iconBGNull;
 			icon.material.mainTexture = iconNull;
@@ -83,9 +83,9 @@ public class LootPartDisplayer : MonoBehaviour
 				}
 			}
 		}
-		if ((bool)myEquip)
+		if (myEquip)
 		{
-			((Object)this).name = myEquip.GetRarityString(true);
+			name = myEquip.GetRarityString(true);
 		}
 	}
 
@@ -94,7 +94,7 @@ public class LootPartDisplayer : MonoBehaviour
 	/// </summary>
 	public virtual void LookDetail()
 	{
-		if ((bool)myEquip)
+		if (myEquip)
 		{
 			PopupManager.SetCallBack(null, string.Empty);
 			PopupManager.CallEquipDisplayer(myEquip, "OK");
