@@ -104,29 +104,29 @@ public class RandomEquipManager : MonoBehaviour
 	/// A server part table, web id -> part; parts whose template is unknown are left out.
 	/// </summary>
 	public static List<EquipInstance> ImportEquips (Hashtable hash){
-		List<EquipInstance> list = new List<EquipInstance>();
-		if(hash == null) return list;
+		List<EquipInstance> equips = new List<EquipInstance>();
+		if(hash == null) return equips;
 		foreach(DictionaryEntry de in hash){
 			EquipInstance equip = (EquipInstance)ScriptableObject.CreateInstance(typeof(EquipInstance));
 			equip.IntiDataFromWeb(de.Key as string, de.Value as Hashtable);
-			if(equip.isValid) list.Add(equip);
+			if(equip.isValid) equips.Add(equip);
 		}
-		return list;
+		return equips;
 	}
 	
 	/// <summary>
 	/// The local form: one part string per part, split by "{n}".
 	/// </summary>
 	public static List<EquipInstance> ImportEquips (string str){
-		List<EquipInstance> list = new List<EquipInstance>();
-		if(string.IsNullOrEmpty(str)) return list;
+		List<EquipInstance> equips = new List<EquipInstance>();
+		if(string.IsNullOrEmpty(str)) return equips;
 		string[] strs = Regex.Split(str, "{n}", RegexOptions.IgnoreCase);
 		for(int i = 0; i < strs.Length; i++){
 			EquipInstance equip = (EquipInstance)ScriptableObject.CreateInstance(typeof(EquipInstance));
 			equip.IntiDataFromString(strs[i]);
-			if(equip.isValid) list.Add(equip);
+			if(equip.isValid) equips.Add(equip);
 		}
-		return list;
+		return equips;
 	}
 	
 	/// <summary>
