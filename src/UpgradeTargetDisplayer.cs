@@ -141,8 +141,8 @@ public class UpgradeTargetDisplayer : MonoBehaviour
         }
         else
         {
-            System.Collections.Generic.List<string> list = _equip.GetPorpStrListForPopupDisplay();
-            for (int i = 0; i < Mathf.Min(infoLabel.Length, list.Count); i++) infoLabel[i].text = list[i].Replace("[00ff00]", string.Empty).Replace("  ", "\n");
+            System.Collections.Generic.List<string> propStrList = _equip.GetPorpStrListForPopupDisplay();
+            for (int i = 0; i < Mathf.Min(infoLabel.Length, propStrList.Count); i++) infoLabel[i].text = propStrList[i].Replace("[00ff00]", string.Empty).Replace("  ", "\n");
             // With the evolve button hidden, the upgrade button moves into its place.
             upgradeButton.transform.position = evolutionButton.transform.position;
             upgradeButton.SetActive(true);
