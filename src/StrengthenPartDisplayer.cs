@@ -47,7 +47,7 @@ public class StrengthenPartDisplayer : MonoBehaviour
 	{
 		// Only a change in world Y re-runs the visibility check, so a still list costs one compare
 		// per frame.
-		if ((double)myTF.position.y != (double)lastY)
+		if (myTF.position.y != lastY)
 		{
 			CheckDisplay();
 			lastY = myTF.position.y;
@@ -69,7 +69,7 @@ public class StrengthenPartDisplayer : MonoBehaviour
 		else
 		{
 			// Both bounds are strict, so a row exactly on either border counts as hidden.
-			if (((double)myTF.position.y < (double)StaticUIManager.widgetUpBorder && (double)myTF.position.y > (double)StaticUIManager.widgetDownBorder))
+			if ((myTF.position.y < StaticUIManager.widgetUpBorder && myTF.position.y > StaticUIManager.widgetDownBorder))
 			{
 				tempBol = true;
 			}
@@ -120,23 +120,23 @@ public class StrengthenPartDisplayer : MonoBehaviour
 	public void TrueInti()
 	{
 		intied = true;
-		EquipInstance equipInstance = myEquip;
+		EquipInstance equip = myEquip;
 		// Any earlier icon is destroyed first so the anchor never holds two icons.
-		if ((bool)myIcon)
+		if (myIcon)
 		{
 			UnityEngine.Object.Destroy(myIcon.gameObject);
 		}
 		myIcon = GenricIcon.IntiAnIcon(myIconAnchor);
-		myIcon.Inti(equipInstance, true);
-		nameLabel.text = equipInstance.RefleshNguiColorName(false);
-		infoLabel1.text = LocLang.GetLocString("yao_level") + "\n" + equipInstance.myLevel;
-		infoLabel2.text = LocLang.GetLocString("_Exp") + "\n" + equipInstance.GetExpProvide();
-		infoLabel3.text = LocLang.GetLocString("Add_Dou_spend") + "\n" + equipInstance.myDisPrice;
+		myIcon.Inti(equip, true);
+		nameLabel.text = equip.RefleshNguiColorName(false);
+		infoLabel1.text = LocLang.GetLocString("yao_level") + "\n" + equip.myLevel;
+		infoLabel2.text = LocLang.GetLocString("_Exp") + "\n" + equip.GetExpProvide();
+		infoLabel3.text = LocLang.GetLocString("Add_Dou_spend") + "\n" + equip.myDisPrice;
 	}
 
 	public void LookDetail()
 	{
-		if ((bool)myEquip)
+		if (myEquip)
 		{
 			PopupManager.SetCallBack(null, string.Empty);
 			PopupManager.CallEquipDisplayer(myEquip, "OK");
