@@ -41,7 +41,7 @@ public class StrengthenResultDisplayer : MonoBehaviour
 
 	public void Update()
 	{
-		if ((double)myTF.position.y != (double)lastY)
+		if (myTF.position.y != lastY)
 		{
 			CheckDisplay();
 			lastY = myTF.position.y;
@@ -62,7 +62,7 @@ public class StrengthenResultDisplayer : MonoBehaviour
 		else
 		{
 			// Strict bounds: a row exactly on either border is hidden.
-			if (((double)myTF.position.y < (double)StaticUIManager.widgetUpBorder && (double)myTF.position.y > (double)StaticUIManager.widgetDownBorder))
+			if ((myTF.position.y < StaticUIManager.widgetUpBorder && myTF.position.y > StaticUIManager.widgetDownBorder))
 			{
 				tempBol = true;
 			}
@@ -110,22 +110,22 @@ public class StrengthenResultDisplayer : MonoBehaviour
 	public void TrueInti()
 	{
 		intied = true;
-		EquipInstance equipInstance = myEquip;
-		if ((bool)myIcon)
+		EquipInstance equip = myEquip;
+		if (myIcon)
 		{
 			UnityEngine.Object.Destroy(myIcon.gameObject);
 		}
 		myIcon = GenricIcon.IntiAnIcon(myIconAnchor);
-		myIcon.Inti(equipInstance, true);
-		nameLabel.text = equipInstance.RefleshNguiColorName(false);
-		infoLabel1.text = LocLang.GetLocString("yao_level") + "\n" + equipInstance.myLevel;
-		infoLabel2.text = LocLang.GetLocString("_Exp") + "\n" + equipInstance.GetExpProvide();
-		infoLabel3.text = LocLang.GetLocString("Add_Dou_spend") + "\n" + equipInstance.myDisPrice;
+		myIcon.Inti(equip, true);
+		nameLabel.text = equip.RefleshNguiColorName(false);
+		infoLabel1.text = LocLang.GetLocString("yao_level") + "\n" + equip.myLevel;
+		infoLabel2.text = LocLang.GetLocString("_Exp") + "\n" + equip.GetExpProvide();
+		infoLabel3.text = LocLang.GetLocString("Add_Dou_spend") + "\n" + equip.myDisPrice;
 	}
 
 	public void LookDetail()
 	{
-		if ((bool)myEquip)
+		if (myEquip)
 		{
 			PopupManager.SetCallBack(null, string.Empty);
 			PopupManager.CallEquipDisplayer(myEquip, "OK");
