@@ -17,7 +17,7 @@ public class ExchangeShardDisplayer : MonoBehaviour
 	{
 		myShard = shard;
 		myEquip = shard.CreatAnEquipForDisplay();
-		if ((((UnityEngine.Object)myIcon))!=null)
+		if (myIcon!=null)
 		{
             UnityEngine.Object.Destroy(myIcon.gameObject);
 		}
@@ -64,30 +64,30 @@ public class ExchangeShardDisplayer : MonoBehaviour
 			// For Chassic, universal chips count toward the total: 3 shards plus 4 chips gives 7
 			// against a need of 7.
 			totalCount = myShard.myShardCount + ItemManager.singleTon.myItemDic["SUPERCHIP"].count;
-            buyChipLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("PartManagement_UniversalDebris"), "\n"), (System.Object)ItemManager.singleTon.myItemDic["SUPERCHIP"].count);
+            buyChipLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("PartManagement_UniversalDebris"), "\n"), ItemManager.singleTon.myItemDic["SUPERCHIP"].count);
 		}
 		else
 		{
 			totalCount = myShard.myShardCount;
 		}
-		this.infoLabel1.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("DuoBao_shuLiang"), "\n"), (System.Object)myShard.myShardCount);
+		this.infoLabel1.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("DuoBao_shuLiang"), "\n"), myShard.myShardCount);
 		if (totalCount >= needCount)
 		{
-			this.infoLabel2.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("DuoBao_xuQiu"), "\n"), (System.Object)needCount);
-			((Component)combineButtonLabel.transform.parent).collider.enabled = true;
+			this.infoLabel2.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("DuoBao_xuQiu"), "\n"), needCount);
+			combineButtonLabel.transform.parent.collider.enabled = true;
 			combineButtonLabel.color = Color.white;
 		}
 		else
 		{
-			this.infoLabel2.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("[ff0000]", LocLang.GetLocString("DuoBao_xuQiu")), "\n"), (System.Object)needCount), "[-]");
-			((Component)combineButtonLabel.transform.parent).collider.enabled = false;
+			this.infoLabel2.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("[ff0000]", LocLang.GetLocString("DuoBao_xuQiu")), "\n"), needCount), "[-]");
+			combineButtonLabel.transform.parent.collider.enabled = false;
 			combineButtonLabel.color = Color.grey;
 		}
 	}
 
 	public virtual void LookDetail()
 	{
-		if ((((UnityEngine.Object)myEquip))!=null)
+		if (myEquip!=null)
 		{
 			PopupManager.SetCallBack(null, string.Empty);
 			PopupManager.CallEquipDisplayer(myEquip, "OK");
@@ -121,8 +121,8 @@ public class ExchangeShardDisplayer : MonoBehaviour
 		}
 		else if (totalCount >= needCount)
 		{
-			PopupManager.SetCallBack(((UnityEngine.Component)this).gameObject, "AskChange");
-            PopupManager.CallPopupTwoButtons(string.Empty, LocLang.GetLocString("ChangeShard_Ask").Replace("{num}", RuntimeServices.op_Addition(string.Empty, (System.Object)(needCount - netCount))), LocLang.GetLocString("_Yes"), LocLang.GetLocString("_No"));
+			PopupManager.SetCallBack(gameObject, "AskChange");
+            PopupManager.CallPopupTwoButtons(string.Empty, LocLang.GetLocString("ChangeShard_Ask").Replace("{num}", RuntimeServices.op_Addition(string.Empty, needCount - netCount)), LocLang.GetLocString("_Yes"), LocLang.GetLocString("_No"));
 		}
 	}
 
