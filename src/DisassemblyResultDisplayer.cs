@@ -54,7 +54,7 @@ public class DisassemblyResultDisplayer : MonoBehaviour
 			// i and tempBol are static and shared across all rows, which works only because this
 			// loop never yields.
 			i = 0;
-			while (i < ((System.Array)myHideWidgets).Length)
+			while (i < myHideWidgets.Length)
 			{
 				myHideWidgets[i].enabled = displaying;
 				i++;
@@ -93,15 +93,15 @@ public class DisassemblyResultDisplayer : MonoBehaviour
 			icon.material = myEquip.GetMatClip();
 			this.nameLabel.text = GlobalFormulaForEquipSystem.ColorToHexForNgui(equip.myColor);
             this.nameLabel.text = RuntimeServices.op_Addition(this.nameLabel.text, RuntimeServices.op_Addition(equip.RefleshName(), "[-]"));
-            this.infoLabel1.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("yao_dengJi"), "\n"), (System.Object)equip.myLevel);
-            this.infoLabel2.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("_Exp"), "\n"), (System.Object)equip.GetExpProvide());
-            this.infoLabel3.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("Add_Dou_spend"), "\n"), (System.Object)equip.myDisPrice);
+            this.infoLabel1.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("yao_dengJi"), "\n"), equip.myLevel);
+            this.infoLabel2.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("_Exp"), "\n"), equip.GetExpProvide());
+            this.infoLabel3.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("Add_Dou_spend"), "\n"), equip.myDisPrice);
 		}
 	}
 
 	public virtual void LookDetail()
 	{
-		if ((((UnityEngine.Object)myEquip))!=null)
+		if (myEquip!=null)
 		{
 			PopupManager.SetCallBack(null, string.Empty);
 			PopupManager.CallEquipDisplayer(myEquip, "OK");
