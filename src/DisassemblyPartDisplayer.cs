@@ -60,7 +60,7 @@ public class DisassemblyPartDisplayer : MonoBehaviour
 			// i and tempBol are static and shared by every row; this is only sound because each
 			// call finishes without yielding.
 			i = 0;
-			while (i < ((Array)myHideWidgets).Length)
+			while (i < myHideWidgets.Length)
 			{
 				myHideWidgets[i].enabled = displaying;
 				i++;
@@ -72,7 +72,7 @@ public class DisassemblyPartDisplayer : MonoBehaviour
 	{
 		myEquip = equip;
 		base.name = myEquip.GetRarityString(false);
-		if ((((UnityEngine.Object)myTurtReporter))!=null && myEquip.myAdvanceType.key == "Turret_TS_MG_T1")
+		if (myTurtReporter!=null && myEquip.myAdvanceType.key == "Turret_TS_MG_T1")
 		{
 			myTurtReporter.myIndex = "Upgrade_5";
 			myTurtReporter.enabled = true;
@@ -105,9 +105,9 @@ public class DisassemblyPartDisplayer : MonoBehaviour
 			icon.material = myEquip.GetMatClip();
 			this.nameLabel.text = GlobalFormulaForEquipSystem.ColorToHexForNgui(equip.myColor);
             this.nameLabel.text = RuntimeServices.op_Addition(this.nameLabel.text, RuntimeServices.op_Addition(equip.RefleshName(), "[-]"));
-            this.infoLabel1.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("yao_dengJi"), "\n"), (System.Object)equip.myLevel);
-            this.infoLabel2.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("_Exp"), "\n"), (System.Object)equip.GetExpProvide());
-            this.infoLabel3.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("Add_Dou_spend"), "\n"), (System.Object)equip.myDisPrice);
+            this.infoLabel1.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("yao_dengJi"), "\n"), equip.myLevel);
+            this.infoLabel2.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("_Exp"), "\n"), equip.GetExpProvide());
+            this.infoLabel3.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(LocLang.GetLocString("Add_Dou_spend"), "\n"), equip.myDisPrice);
 		}
 	}
 
