@@ -34,30 +34,30 @@ public class UnitData
         isValid = false;
         if (string.IsNullOrEmpty(str))
             return;
-        string[] strArray = null;
+        string[] pieces = null;
         // The "{part}" pattern has no valid quantifier, so it is matched literally and
         // case-insensitively. Piece 0 is the unit name and each later piece is one part slot, so a
         // name containing "{part}" would shift every slot.
-        strArray = Regex.Split(str, "{part}", RegexOptions.IgnoreCase);
-        if (strArray.Length < 2)
+        pieces = Regex.Split(str, "{part}", RegexOptions.IgnoreCase);
+        if (pieces.Length < 2)
             return;
-        myName = strArray[0];
+        myName = pieces[0];
         int index = default(int);
-        EquipInstance equipInstance = null;
+        EquipInstance part = null;
         try
         {
             index = 1;
-            while (index < strArray.Length)
+            while (index < pieces.Length)
             {
-                equipInstance = (EquipInstance)ScriptableObject.CreateInstance(typeof(EquipInstance));
-                equipInstance.IntiDataFromString(strArray[index]);
-                if (equipInstance.isValid)
+                part = (EquipInstance)ScriptableObject.CreateInstance(typeof(EquipInstance));
+                part.IntiDataFromString(pieces[index]);
+                if (part.isValid)
                 {
-                    equipInstance.SetUnit(this);
-                    myParts.Add(equipInstance);
+                    part.SetUnit(this);
+                    myParts.Add(part);
                 }
                 else
-                    myParts.Add((EquipInstance)null);
+                    myParts.Add(null);
                 ++index;
             }
         }
@@ -85,63 +85,63 @@ public class UnitData
         if (hash == null)
             return;
         myParts.Clear();
-        int index1 = default(int);
-        index1 = 0;
+        int nullSlot = default(int);
+        nullSlot = 0;
         // Seven null slots are created, but only slots 0 to 5 are filled below. Slot 6 stays null
         // here.
-        while (index1 < 7)
+        while (nullSlot < 7)
         {
-            myParts.Add((EquipInstance)null);
-            ++index1;
+            myParts.Add(null);
+            ++nullSlot;
         }
         if (partList != null)
         {
             if (hash.Contains("c"))
                 myParts[0] = ExtractAPartFromPartList(hash["c"] as string, partList);
-            int index2 = 1;
-            while (index2 < 6)
+            int slot = 1;
+            while (slot < 6)
             {
                 // Part slots 1 to 5 are keyed by their index as a string, while slot 0 uses "c".
-                if (hash.Contains(string.Empty + index2))
-                    myParts[index2] = ExtractAPartFromPartList(hash[string.Empty + index2] as string, partList);
-                ++index2;
+                if (hash.Contains(string.Empty + slot))
+                    myParts[slot] = ExtractAPartFromPartList(hash[string.Empty + slot] as string, partList);
+                ++slot;
             }
         }
         else
         {
-            EquipInstance equipInstance = null;
+            EquipInstance part = null;
             if (hash.Contains("c"))
             {
-                equipInstance = (EquipInstance)ScriptableObject.CreateInstance(typeof(EquipInstance));
+                part = (EquipInstance)ScriptableObject.CreateInstance(typeof(EquipInstance));
                 // A slot value is either an embedded Hashtable or a key into the equip library.
                 if (hash["c"].GetType() == typeof(Hashtable))
-                    equipInstance.IntiDataFromWeb((string)null, hash["c"] as Hashtable);
+                    part.IntiDataFromWeb(null, hash["c"] as Hashtable);
                 else
-                    equipInstance.IntiDataFromWeb((string)null, RandomEquipManager.singleTon.equipLibrary[hash["c"] as string] as Hashtable, true);
-                myParts[0] = equipInstance;
+                    part.IntiDataFromWeb(null, RandomEquipManager.singleTon.equipLibrary[hash["c"] as string] as Hashtable, true);
+                myParts[0] = part;
             }
-            int index = 1;
-            while (index < 6)
+            int slot = 1;
+            while (slot < 6)
             {
-                if (hash.Contains(string.Empty + index))
+                if (hash.Contains(string.Empty + slot))
                 {
-                    equipInstance = (EquipInstance)ScriptableObject.CreateInstance(typeof(EquipInstance));
-                    if (hash[string.Empty + index].GetType() == typeof(Hashtable))
-                        equipInstance.IntiDataFromWeb((string)null, hash[string.Empty + index] as Hashtable);
+                    part = (EquipInstance)ScriptableObject.CreateInstance(typeof(EquipInstance));
+                    if (hash[string.Empty + slot].GetType() == typeof(Hashtable))
+                        part.IntiDataFromWeb(null, hash[string.Empty + slot] as Hashtable);
                     else
-                        equipInstance.IntiDataFromWeb((string)null, RandomEquipManager.singleTon.equipLibrary[hash[string.Empty + index] as string] as Hashtable, true);
-                    myParts[index] = equipInstance;
+                        part.IntiDataFromWeb(null, RandomEquipManager.singleTon.equipLibrary[hash[string.Empty + slot] as string] as Hashtable, true);
+                    myParts[slot] = part;
                 }
-                ++index;
+                ++slot;
             }
         }
         isValid = true;
-        int index3 = 0;
-        while (index3 < myParts.Count)
+        int partIndex = 0;
+        while (partIndex < myParts.Count)
         {
-            if (((UnityEngine.Object)myParts[index3]))
-                myParts[index3].SetUnit(this);
-            ++index3;
+            if (myParts[partIndex])
+                myParts[partIndex].SetUnit(this);
+            ++partIndex;
         }
     }
     public virtual EquipInstance ExtractAPartFromPartList(string partID, List<EquipInstance> partList)
@@ -152,11 +152,11 @@ public class UnitData
         {
             if (partList[index].webId == partID)
             {
-                EquipInstance equipInstance2 = partList[index];
+                EquipInstance part = partList[index];
                 // The matched part is removed so it cannot be given to a second slot. The first
                 // match wins, and null comes back when no webId matches.
                 partList.RemoveAt(index);
-                return equipInstance2;
+                return part;
             }
             ++index;
         }
@@ -164,22 +164,22 @@ public class UnitData
     }
     public virtual void ReCountUnitRawData()
     {
-        int index1 = default(int);
+        int buffIndex = default(int);
         rawHP = 0;
         rawDPS = 0;
         myAddProp.Clear();
         // Only slot 0 supplies the vehicle type, evolution buffs and the HP/Dps base. When it is
         // empty, rawHP and rawDPS stay 0 and myType keeps its previous value.
-        if (myParts.Count > 0 && (UnityEngine.Object)myParts[0])
+        if (myParts.Count > 0 && myParts[0])
         {
             myType = myParts[0].GetPropStr("VehicleType");
             List<EvolutionBuff> ebuffs = myParts[0].GetEBuff();
             if (ebuffs != null)
             {
-                index1 = 0;
-                while (index1 < ebuffs.Count)
+                buffIndex = 0;
+                while (buffIndex < ebuffs.Count)
                 {
-                    EvolutionBuff evolutionBuff = ebuffs[index1];
+                    EvolutionBuff evolutionBuff = ebuffs[buffIndex];
                     // Checks run in order and the first substring match wins. A key containing
                     // "DmgUp" never reaches the "DmgAdd" branch.
                     if (evolutionBuff.key.Contains("DmgUp"))
@@ -216,24 +216,24 @@ public class UnitData
                         myAddProp.Push("VsHighHpDamageAdd", evolutionBuff.amount);
                     else if (evolutionBuff.key.Contains("SupAmr"))
                         myAddProp.Push("FinalDamageRes", evolutionBuff.amount);
-                    ++index1;
+                    ++buffIndex;
                 }
             }
             // Slot 0 is skipped here because its own values come through GetProp on slot 0 below.
-            int index2 = 1;
-            while (index2 < myParts.Count)
+            int slot = 1;
+            while (slot < myParts.Count)
             {
-                if (((UnityEngine.Object)myParts[index2]))
+                if (myParts[slot])
                 {
-                    KeyValuePair<string, string> keyValuePair = default(KeyValuePair<string, string>);
-                    IEnumerator enumerator = UnityRuntimeServices.GetEnumerator((object)myParts[index2].propDic);
-                    while (enumerator.MoveNext())
+                    KeyValuePair<string, string> prop = default(KeyValuePair<string, string>);
+                    IEnumerator propEnumerator = UnityRuntimeServices.GetEnumerator(myParts[slot].propDic);
+                    while (propEnumerator.MoveNext())
                     {
-                        keyValuePair = ((KeyValuePair<string, string>)enumerator.Current);
-                        myAddProp.Push(keyValuePair.Key, keyValuePair.Value);
+                        prop = ((KeyValuePair<string, string>)propEnumerator.Current);
+                        myAddProp.Push(prop.Key, prop.Value);
                     }
                 }
-                ++index2;
+                ++slot;
             }
             // The type must be set on myAddProp before the GetProp calls that read it.
             myAddProp.prop = myType;
@@ -251,7 +251,7 @@ public class UnitData
             // Every slot writes a marker, even an empty one, so re-import restores each part to
             // its original index.
             str = str + "{part}";
-            if (((UnityEngine.Object)myParts[index]))
+            if (myParts[index])
                 str = str + myParts[index].OutPutDataToString();
             ++index;
         }
@@ -261,123 +261,120 @@ public class UnitData
     {
         // Only slot 0's webId is returned. The result is an empty string when slot 0 is missing or
         // invalid.
-        return myParts.Count > 0 && (UnityEngine.Object)myParts[0] && myParts[0].isValid ? myParts[0].webId : string.Empty;
+        return myParts.Count > 0 && myParts[0] && myParts[0].isValid ? myParts[0].webId : string.Empty;
     }
     public virtual List<EquipInstance> ChangePart(int partIndex, EquipInstance part)
     {
-        int index1 = default(int);
-        System.Collections.Generic.List<EquipInstance> equipInstanceList = new System.Collections.Generic.List<EquipInstance>();
-        List<EquipInstance> list;
+        int removedIndex = default(int);
+        System.Collections.Generic.List<EquipInstance> removedParts = new System.Collections.Generic.List<EquipInstance>();
         // Clearing slot 0 dismantles the whole unit. All former parts are detached and returned,
         // and the unit is marked invalid.
-        if (partIndex == 0 && !(UnityEngine.Object)part)
+        if (partIndex == 0 && !part)
         {
             isValid = false;
-            equipInstanceList.AddRange((IEnumerable<EquipInstance>)myParts);
+            removedParts.AddRange(myParts);
             myParts.Clear();
-            index1 = 0;
-            while (index1 < equipInstanceList.Count)
+            removedIndex = 0;
+            while (removedIndex < removedParts.Count)
             {
-                if (((UnityEngine.Object)equipInstanceList[index1]))
-                    equipInstanceList[index1].SetUnit((UnitData)null);
-                ++index1;
+                if (removedParts[removedIndex])
+                    removedParts[removedIndex].SetUnit(null);
+                ++removedIndex;
             }
-            list = equipInstanceList;
         }
         else
         {
             // The list is padded with nulls so partIndex is addressable.
             while (myParts.Count < partIndex + 1)
-                myParts.Add((EquipInstance)null);
+                myParts.Add(null);
             // The replaced occupant, possibly null, is returned detached from this unit.
-            equipInstanceList.Add(myParts[partIndex]);
-            if (((UnityEngine.Object)part))
+            removedParts.Add(myParts[partIndex]);
+            if (part)
                 part.SetUnit(this);
             myParts[partIndex] = part;
-            index1 = 0;
-            while (index1 < equipInstanceList.Count)
+            removedIndex = 0;
+            while (removedIndex < removedParts.Count)
             {
-                if (((UnityEngine.Object)equipInstanceList[index1]))
-                    equipInstanceList[index1].SetUnit((UnitData)null);
-                ++index1;
+                if (removedParts[removedIndex])
+                    removedParts[removedIndex].SetUnit(null);
+                ++removedIndex;
             }
-            list = equipInstanceList;
         }
-        return list;
+        return removedParts;
     }
     public virtual bool CheckValidForUse()
     {
-        int num = default(int);
+        int usable = default(int);
         isValid = false;
         // Usable exactly when slot 0 holds a live part. The other slots do not matter.
-        num = myParts.Count == 0 || !(UnityEngine.Object)myParts[0] ? 0 : 1;
-        isValid = num > 0;
-        return num != 0;
+        usable = myParts.Count == 0 || !myParts[0] ? 0 : 1;
+        isValid = usable > 0;
+        return usable != 0;
     }
     public virtual string CalPropLite()
     {
-        int num1 = 0;
-        int num2 = 0;
-        int num3 = 0;
-        float num4 = 0;
-        int num5 = 0;
+        int totalHP = 0;
+        int totalDps = 0;
+        int totalCost = 0;
+        float totalTime = 0;
+        int battleRank = 0;
         int index = default(int);
         string str = null;
         index = 0;
         while (index < myParts.Count)
         {
             // The bool conversion also treats destroyed Unity objects as absent.
-            if (myParts.Count > index && (bool)myParts[index])
+            if (myParts.Count > index && myParts[index])
             {
                 // HP counts only from "Chassic" parts and Dps only from turrets with positive Dps.
                 // These are plain part values without myAddProp, unlike ReCountUnitRawData.
                 if (myParts[index].myBaseType.key == "Chassic")
-                    num1 = (int)(num1 + myParts[index].GetProp("HP"));
+                    totalHP = (int)(totalHP + myParts[index].GetProp("HP"));
                 else if (myParts[index].myBaseType.key == "Turret" && !(myParts[index].GetProp("Dps") <= 0))
-                    num2 = (int)(num2 + myParts[index].GetProp("Dps"));
-                num3 = (int)(num3 + myParts[index].GetProp("BuildCost"));
-                num4 += myParts[index].GetProp("BuildTime");
+                    totalDps = (int)(totalDps + myParts[index].GetProp("Dps"));
+                totalCost = (int)(totalCost + myParts[index].GetProp("BuildCost"));
+                totalTime += myParts[index].GetProp("BuildTime");
             }
             ++index;
         }
         // This call re-attaches every part and recomputes rawHP, rawDPS and myAddProp as a side
         // effect.
-        num5 = ForceCalBattleRank();
-        str = LocLang.GetLocString("Unit_Hp") + "\n" + num1 + "{para}";
-        str = str + (LocLang.GetLocString("Unit_Dps") + "\n" + num2 + "{para}");
-        str = str + (LocLang.GetLocString("Unit_BattlePower") + "\n" + num5 + "{para}");
-        str = str + (LocLang.GetLocString("Unit_Ip") + "\n" + num3);
+        battleRank = ForceCalBattleRank();
+        str = LocLang.GetLocString("Unit_Hp") + "\n" + totalHP + "{para}";
+        str = str + (LocLang.GetLocString("Unit_Dps") + "\n" + totalDps + "{para}");
+        str = str + (LocLang.GetLocString("Unit_BattlePower") + "\n" + battleRank + "{para}");
+        str = str + (LocLang.GetLocString("Unit_Ip") + "\n" + totalCost);
         return str;
     }
     public virtual string GetAPorpStrForPopupDisplay(string key)
     {
-        return !(myParts.Count > 0 && (UnityEngine.Object)myParts[0]) ? string.Empty : myParts[0].GetAPorpStrForPopupDisplay(key, myAddProp);
+        return !(myParts.Count > 0 && myParts[0]) ? string.Empty : myParts[0].GetAPorpStrForPopupDisplay(key, myAddProp);
     }
     public virtual List<string> GetEBuffForDisplay(bool needDisc)
     {
-        return !(myParts.Count > 0 && (UnityEngine.Object)myParts[0]) ? (List<string>)null : myParts[0].GetEBuffDisc(needDisc);
+        return !(myParts.Count > 0 && myParts[0]) ? null : myParts[0].GetEBuffDisc(needDisc);
     }
     public virtual int CalCost()
     {
         int index = default(int);
-        int num = default(int);
+        int cost = default(int);
         index = 0;
         while (index < myParts.Count)
         {
-            if (myParts.Count > index && (bool)myParts[index])
-                num = (int)(num + myParts[index].GetProp("BuildCost"));
+            if (myParts.Count > index && myParts[index])
+                cost = (int)(cost + myParts[index].GetProp("BuildCost"));
             ++index;
         }
-        return num;
+        return cost;
     }
     public virtual int CalBattleRank()
     {
         int index = 0;
-        int num;
+        int rank;
         // An invalid unit reports 0 without recomputing. ForceCalBattleRank skips this check.
         if (!isValid)
         {
-            num = 0;
+            rank = 0;
         }
         else
         {
@@ -385,19 +382,19 @@ public class UnitData
             // Parts are re-pointed to this unit before the recount.
             while (index < myParts.Count)
             {
-                if (((UnityEngine.Object)myParts[index]))
+                if (myParts[index])
                     myParts[index].SetUnit(this);
                 ++index;
             }
             ReCountUnitRawData();
-            float num1 = 1 + SupportManager.singleTon.GetPower(5);
-            float num2 = 1 + SupportManager.singleTon.GetPower(6);
+            float dpsPower = 1 + SupportManager.singleTon.GetPower(5);
+            float hpPower = 1 + SupportManager.singleTon.GetPower(6);
             // GetPower(6) scales the HP term and GetPower(5) the DPS term. For example, rawHP
             // 1000, rawDPS 40 and powers 0.1 and 0.2 give 1000*0.5*1.2 + 40*2.5*1.1 = 710.
-            index = (int)(rawHP * UnitData.bpValueHP * num2 + rawDPS * UnitData.bpValueDPS * num1);
-            num = index;
+            index = (int)(rawHP * UnitData.bpValueHP * hpPower + rawDPS * UnitData.bpValueDPS * dpsPower);
+            rank = index;
         }
-        return num;
+        return rank;
     }
     public virtual int ForceCalBattleRank()
     {
@@ -405,24 +402,24 @@ public class UnitData
         index = 0;
         while (index < myParts.Count)
         {
-            if (((UnityEngine.Object)myParts[index]))
+            if (myParts[index])
                 myParts[index].SetUnit(this);
             ++index;
         }
         ReCountUnitRawData();
-        float num1 = 1 + SupportManager.singleTon.GetPower(5);
-        float num2 = 1 + SupportManager.singleTon.GetPower(6);
-        index = (int)(rawHP * UnitData.bpValueHP * num2 + rawDPS * UnitData.bpValueDPS * num1);
+        float dpsPower = 1 + SupportManager.singleTon.GetPower(5);
+        float hpPower = 1 + SupportManager.singleTon.GetPower(6);
+        index = (int)(rawHP * UnitData.bpValueHP * hpPower + rawDPS * UnitData.bpValueDPS * dpsPower);
         return index;
     }
     public virtual int GetRarity()
     {
         // Returns 0 unless the unit is valid and slot 0 holds a valid part.
-        return !isValid || myParts.Count == 0 || !(UnityEngine.Object)myParts[0] || !myParts[0].isValid ? 0 : myParts[0].myRarity;
+        return !isValid || myParts.Count == 0 || !myParts[0] || !myParts[0].isValid ? 0 : myParts[0].myRarity;
     }
     public virtual List<Texture2D> GetTagTextures()
     {
-        return myParts.Count > 0 && (UnityEngine.Object)myParts[0] && myParts[0].myAdvanceType != null ? myParts[0].myAdvanceType.GetTagTextures() : (System.Collections.Generic.List<Texture2D>)null;
+        return myParts.Count > 0 && myParts[0] && myParts[0].myAdvanceType != null ? myParts[0].myAdvanceType.GetTagTextures() : null;
     }
     public virtual void RemoveAPart(EquipInstance part)
     {
@@ -431,6 +428,6 @@ public class UnitData
             return;
         // The slot is nulled rather than removed, so later indices keep their positions. Only the
         // first occurrence is cleared, and stored totals are not recomputed.
-        myParts[index] = (EquipInstance)null;
+        myParts[index] = null;
     }
 }
