@@ -268,18 +268,16 @@ public class UnityAssemblyManager : MonoBehaviour
 		// scrolled earlier opens at its top.
 		SelectablePartRootPanel.transform.localPosition=SelectablePartRootPanelPosition;
 
-		int yy= 0;
-		Vector4 x=SelectablePartRootPanel.clipRange;
+		Vector4 clipRangeForY=SelectablePartRootPanel.clipRange;
 		
-		x.y=yy;
-		SelectablePartRootPanel.clipRange=x;
+		clipRangeForY.y=0;
+		SelectablePartRootPanel.clipRange=clipRangeForY;
 		
-		int xx=0;
-		Vector4 y=SelectablePartRootPanel.clipRange;
+		Vector4 clipRangeForX=SelectablePartRootPanel.clipRange;
 
-		y.x=xx;
+		clipRangeForX.x=0;
 		
-		SelectablePartRootPanel.clipRange=y;
+		SelectablePartRootPanel.clipRange=clipRangeForX;
 
 		selectablePartRootTable.Reposition();
 		StartCoroutine(ApplicationLoader.singleTon.FinishLoadingAnim());
