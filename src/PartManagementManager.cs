@@ -127,9 +127,9 @@ public class PartManagementManager : MonoBehaviour
 		singleTon = this;
 		// The panels' starting offsets are captured once, so each rebuild can scroll back to the
 		// top by restoring them.
-		SellRootPanelPosition = ((Component)SellRootPanel).transform.localPosition;
-		upgradeTargetPanelPosition = ((Component)upgradeTargetPanel).transform.localPosition;
-		exchangeRootPosition = ((Component)exchangeRootPanel).transform.localPosition;
+		SellRootPanelPosition = SellRootPanel.transform.localPosition;
+		upgradeTargetPanelPosition = upgradeTargetPanel.transform.localPosition;
+		exchangeRootPosition = exchangeRootPanel.transform.localPosition;
 		if (spOrder == 1)
 		{
 			StartCoroutine_Auto(StartSell());
@@ -138,7 +138,7 @@ public class PartManagementManager : MonoBehaviour
 		}
 		else if (spOrder == 2)
 		{
-			if ((bool)(EquipInstance)spEquip)
+			if (spEquip)
 			{
 				selectedUpgradeTarget = spEquip;
 				spEquip = null;
@@ -158,11 +158,11 @@ public class PartManagementManager : MonoBehaviour
 				// The scene key can carry a storage suffix. For example, "Factory_Sell{st}2"
 				// becomes key "Factory_Sell" with stroageType 2. If the suffix does not parse,
 				// TryParse writes 0.
-				string[] array = System.Text.RegularExpressions.Regex.Split(NGUITapAndGoToAnotherScene.sceneKeyCode, "{st}", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-				if (array.Length > 1)
+				string[] sceneKeyParts = System.Text.RegularExpressions.Regex.Split(NGUITapAndGoToAnotherScene.sceneKeyCode, "{st}", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+				if (sceneKeyParts.Length > 1)
 				{
-					NGUITapAndGoToAnotherScene.sceneKeyCode = array[0];
-					int.TryParse(array[1], out stroageType);
+					NGUITapAndGoToAnotherScene.sceneKeyCode = sceneKeyParts[0];
+					int.TryParse(sceneKeyParts[1], out stroageType);
 				}
 			}
 			// Any other key leaves every view as authored in the scene.
@@ -273,9 +273,9 @@ public class PartManagementManager : MonoBehaviour
 				}
 				else
 				{
-					NGUITapAndGoToAnotherScene nGUITapAndGoToAnotherScene = new NGUITapAndGoToAnotherScene();
-					nGUITapAndGoToAnotherScene.levelRequire = 0 - 1;
-					nGUITapAndGoToAnotherScene.OnClick();
+					NGUITapAndGoToAnotherScene leaveSceneTap = new NGUITapAndGoToAnotherScene();
+					leaveSceneTap.levelRequire = 0 - 1;
+					leaveSceneTap.OnClick();
 					// Leaving the scene is not a real tab, so the current tab index is kept.
 					groupIndex = curGroupIndex;
 				}
@@ -314,17 +314,17 @@ public class PartManagementManager : MonoBehaviour
 		SellConfirmGroup.SetActive(false);
 		SellConfirmButtonLabel.color = Color.grey;
 		SellPartDisplayer newSellPart = null;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(sellPartRoot);
-		while (enumerator.MoveNext())
+		IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(sellPartRoot);
+		while (childEnumerator.MoveNext())
 		{
-			object current = enumerator.Current;
+			object current = childEnumerator.Current;
 			if (!(current is Transform))
 			{
 				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
 			Transform child = (Transform)current;
-			UnityEngine.Object.Destroy(((Component)child).gameObject);
-			UnityRuntimeServices.Update(enumerator, child);
+			UnityEngine.Object.Destroy(child.gameObject);
+			UnityRuntimeServices.Update(childEnumerator, child);
 		}
 		// Destroy only takes effect at the end of the frame. Waiting one frame keeps the old rows
 		// out of the new table layout.
@@ -335,10 +335,10 @@ public class PartManagementManager : MonoBehaviour
 			newSellPart = UnityEngine.Object.Instantiate(SellPartPrefab) as SellPartDisplayer;
 			newSellPart.myTF.parent = sellPartRoot;
 			StartCoroutine_Auto(newSellPart.Inti(allParts[i]));
-			((Component)newSellPart).gameObject.SetActive(true);
+			newSellPart.gameObject.SetActive(true);
 			i++;
 		}
-		((Component)SellRootPanel).transform.localPosition = SellRootPanelPosition;
+		SellRootPanel.transform.localPosition = SellRootPanelPosition;
 		// Zeroing the clip offset together with restoring the position scrolls the list back to
 		// the top.
 		Vector4 clipRange = SellRootPanel.clipRange;
@@ -398,17 +398,17 @@ public class PartManagementManager : MonoBehaviour
 			i++;
 		}
 		UpgradeTargetDisplayer newUpgradeTargetPart = null;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(upgradeTargetRoot);
-		while (enumerator.MoveNext())
+		IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(upgradeTargetRoot);
+		while (childEnumerator.MoveNext())
 		{
-			object current = enumerator.Current;
+			object current = childEnumerator.Current;
 			if (!(current is Transform))
 			{
 				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
 			Transform child = (Transform)current;
-			UnityEngine.Object.Destroy(((Component)child).gameObject);
-			UnityRuntimeServices.Update(enumerator, child);
+			UnityEngine.Object.Destroy(child.gameObject);
+			UnityRuntimeServices.Update(childEnumerator, child);
 		}
 		yield return null;
 		i = 0;
@@ -420,11 +420,11 @@ public class PartManagementManager : MonoBehaviour
 				newUpgradeTargetPart = UnityEngine.Object.Instantiate(upgradeTargetPrefab) as UpgradeTargetDisplayer;
 				newUpgradeTargetPart.myTF.parent = upgradeTargetRoot;
 				StartCoroutine_Auto(newUpgradeTargetPart.Inti(allParts[i]));
-				((Component)newUpgradeTargetPart).gameObject.SetActive(true);
+				newUpgradeTargetPart.gameObject.SetActive(true);
 			}
 			i++;
 		}
-		((Component)upgradeTargetPanel).transform.localPosition = upgradeTargetPanelPosition;
+		upgradeTargetPanel.transform.localPosition = upgradeTargetPanelPosition;
 		Vector4 clipRange = upgradeTargetPanel.clipRange;
 		clipRange.y = 0f;
 		upgradeTargetPanel.clipRange = clipRange;
@@ -440,7 +440,7 @@ public class PartManagementManager : MonoBehaviour
 	public virtual IEnumerator StartUpgradDisassemble()
 	{
 		// A maxed-out target cannot take more experience, so the picker is not opened.
-		if ((bool)(EquipInstance)selectedUpgradeTarget && selectedUpgradeTarget.myLevel >= selectedUpgradeTarget.myMaxLevel)
+		if (selectedUpgradeTarget && selectedUpgradeTarget.myLevel >= selectedUpgradeTarget.myMaxLevel)
 		{
 			PopupManager.SetCallBack(null, string.Empty);
 			PopupManager.CallPopupOneButton(string.Empty, LocLang.GetLocString("Upgrade_LevelMaxedOut"), "OK");
@@ -473,17 +473,17 @@ public class PartManagementManager : MonoBehaviour
 				allParts.Remove(selectedUpgradeTarget);
 			}
 			DisassemblyPartDisplayer newDisPart = null;
-			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(upgradeDisassembleRoot);
-			while (enumerator.MoveNext())
+			IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(upgradeDisassembleRoot);
+			while (childEnumerator.MoveNext())
 			{
-				object current = enumerator.Current;
+				object current = childEnumerator.Current;
 				if (!(current is Transform))
 				{
 					current = RuntimeServices.Coerce(current, typeof(Transform));
 				}
 				Transform child = (Transform)current;
-				UnityEngine.Object.Destroy(((Component)child).gameObject);
-				UnityRuntimeServices.Update(enumerator, child);
+				UnityEngine.Object.Destroy(child.gameObject);
+				UnityRuntimeServices.Update(childEnumerator, child);
 			}
 			yield return null;
 			i = 0;
@@ -492,7 +492,7 @@ public class PartManagementManager : MonoBehaviour
 				newDisPart = UnityEngine.Object.Instantiate(upgradeDisassemblePrefab) as DisassemblyPartDisplayer;
 				newDisPart.myTF.parent = upgradeDisassembleRoot;
 				StartCoroutine_Auto(newDisPart.Inti(allParts[i]));
-				((Component)newDisPart).gameObject.SetActive(true);
+				newDisPart.gameObject.SetActive(true);
 				// Rows for parts chosen earlier start out checked, matching disassembleParts.
 				if (disassembleParts.Contains(allParts[i]))
 				{
@@ -500,7 +500,7 @@ public class PartManagementManager : MonoBehaviour
 				}
 				i++;
 			}
-			((Component)upgradeDisassemblePanel).transform.localPosition = upgradeDisassemblePosition;
+			upgradeDisassemblePanel.transform.localPosition = upgradeDisassemblePosition;
 			Vector4 clipRange = upgradeDisassemblePanel.clipRange;
 			clipRange.y = 0f;
 			upgradeDisassemblePanel.clipRange = clipRange;
@@ -554,33 +554,33 @@ public class PartManagementManager : MonoBehaviour
 			disassembleParts.Clear();
 			selectedUpgradeTarget = null;
 		}
-		haveUpgradeTargetGroup.SetActive(selectedUpgradeTarget != (UnityEngine.Object)null);
-		haveNoUpgradeTargetGroup.SetActive(selectedUpgradeTarget == (UnityEngine.Object)null);
+		haveUpgradeTargetGroup.SetActive(selectedUpgradeTarget != null);
+		haveNoUpgradeTargetGroup.SetActive(selectedUpgradeTarget == null);
 		// The mode choice between item and parts only shows while no materials are picked. Once
 		// any are picked, the parts-upgrade panel replaces it.
 		upgradeModeSelectGroup.SetActive(disassembleParts.Count == 0);
 		partUpgradeGroup.SetActive(disassembleParts.Count > 0);
-		if (!(EquipInstance)selectedUpgradeTarget)
+		if (!selectedUpgradeTarget)
 		{
 			upgradeEmulatior.HaveDisplayPart(false);
 		}
 		RefleshDisInfo();
 		DisassemblyResultDisplayer newResult = null;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(upgradeResultRoot);
-		while (enumerator.MoveNext())
+		IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(upgradeResultRoot);
+		while (childEnumerator.MoveNext())
 		{
-			object current = enumerator.Current;
+			object current = childEnumerator.Current;
 			if (!(current is Transform))
 			{
 				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
 			Transform child = (Transform)current;
-			UnityEngine.Object.Destroy(((Component)child).gameObject);
-			UnityRuntimeServices.Update(enumerator, child);
+			UnityEngine.Object.Destroy(child.gameObject);
+			UnityRuntimeServices.Update(childEnumerator, child);
 		}
 		// The server preview needs both a target and at least one material. A bad or failed reply
 		// leaves the emulator with what RefleshDisInfo set just above.
-		if ((bool)(EquipInstance)selectedUpgradeTarget && disassembleParts.Count > 0)
+		if (selectedUpgradeTarget && disassembleParts.Count > 0)
 		{
 			WWWForm form = new WWWForm();
 			form.AddField("des_id", selectedUpgradeTarget.webId);
@@ -613,10 +613,10 @@ public class PartManagementManager : MonoBehaviour
 			newResult = UnityEngine.Object.Instantiate(upgradeResultPrefab) as DisassemblyResultDisplayer;
 			newResult.myTF.parent = upgradeResultRoot;
 			StartCoroutine_Auto(newResult.Inti(disassembleParts[i]));
-			((Component)newResult).gameObject.SetActive(true);
+			newResult.gameObject.SetActive(true);
 			i++;
 		}
-		((Component)upgradeResultPanel).transform.localPosition = upgradeResultPosition;
+		upgradeResultPanel.transform.localPosition = upgradeResultPosition;
 		Vector4 clipRange = upgradeResultPanel.clipRange;
 		clipRange.y = 0f;
 		upgradeResultPanel.clipRange = clipRange;
@@ -647,7 +647,7 @@ public class PartManagementManager : MonoBehaviour
 	{
 		// Same max-level guard as the materials picker. The item panel opens only if the player
 		// holds at least one "UPART_1".
-		if ((bool)(EquipInstance)selectedUpgradeTarget && selectedUpgradeTarget.myLevel >= selectedUpgradeTarget.myMaxLevel)
+		if (selectedUpgradeTarget && selectedUpgradeTarget.myLevel >= selectedUpgradeTarget.myMaxLevel)
 		{
 			PopupManager.SetCallBack(null, string.Empty);
 			PopupManager.CallPopupOneButton(string.Empty, LocLang.GetLocString("Upgrade_LevelMaxedOut"), "OK");
@@ -742,7 +742,7 @@ public class PartManagementManager : MonoBehaviour
 		// selling.
 		if (CheckEquipListValue(sellParts) || CheckEquipListValue(sellParts))
 		{
-			PopupManager.SetCallBack(((Component)this).gameObject, "ConfirmSellListener");
+			PopupManager.SetCallBack(gameObject, "ConfirmSellListener");
 			PopupManager.CallPopupTwoButtons(string.Empty, LocLang.GetLocString("PartManagement_Confirm"), LocLang.GetLocString("_Yes"), LocLang.GetLocString("_Cancel"));
 		}
 		else
@@ -790,7 +790,7 @@ public class PartManagementManager : MonoBehaviour
 	}
 	public virtual void UpgradeTargetSelected(EquipInstance equip)
 	{
-		if ((bool)(EquipInstance)equip)
+		if (equip)
 		{
 			selectedUpgradeTarget = equip;
 			// A new target starts the emulator at zero added experience. The real total is applied
@@ -823,7 +823,7 @@ public class PartManagementManager : MonoBehaviour
 			i++;
 		}
 		disassembleConformInfo.text = string.Empty;
-		if (selectedUpgradeTarget != (UnityEngine.Object)null && selectedUpgradeTarget.isValid && disassembleParts.Count > 0)
+		if (selectedUpgradeTarget != null && selectedUpgradeTarget.isValid && disassembleParts.Count > 0)
 		{
 			canUpgradeGroup.SetActive(true);
 			cantUpgradeGroup.SetActive(false);
@@ -868,7 +868,7 @@ public class PartManagementManager : MonoBehaviour
 		// Same value rule as selling: valuable materials ask for confirmation first.
 		if (CheckEquipListValue(disassembleParts))
 		{
-			PopupManager.SetCallBack(((Component)this).gameObject, "ConfirmDisListener");
+			PopupManager.SetCallBack(gameObject, "ConfirmDisListener");
 			PopupManager.CallPopupTwoButtons(string.Empty, LocLang.GetLocString("PartManagement_ContainsValue"), LocLang.GetLocString("_Yes"), LocLang.GetLocString("_Cancel"));
 		}
 		else
@@ -956,18 +956,18 @@ public class PartManagementManager : MonoBehaviour
 	{
 		DisassemblyPartDisplayer disPart = null;
 		Transform child;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(upgradeDisassembleRoot);
-		while (enumerator.MoveNext())
+		IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(upgradeDisassembleRoot);
+		while (childEnumerator.MoveNext())
 		{
-			object objectToCoerce = enumerator.Current;
+			object objectToCoerce = childEnumerator.Current;
 			if (!(objectToCoerce is Transform))
 			{
 				objectToCoerce = RuntimeServices.Coerce(objectToCoerce, typeof(Transform));
 			}
 			child = (Transform)objectToCoerce;
-			disPart = (DisassemblyPartDisplayer)((Component)child).GetComponent(typeof(DisassemblyPartDisplayer));
-			UnityRuntimeServices.Update(enumerator, child);
-			if ((bool)(DisassemblyPartDisplayer)disPart)
+			disPart = (DisassemblyPartDisplayer)child.GetComponent(typeof(DisassemblyPartDisplayer));
+			UnityRuntimeServices.Update(childEnumerator, child);
+			if (disPart)
 			{
 				disPart.ForceCheck(rarityLevel, isCheck);
 			}
@@ -980,18 +980,18 @@ public class PartManagementManager : MonoBehaviour
 	{
 		SellPartDisplayer sellPart = null;
 		Transform child;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(sellPartRoot);
-		while (enumerator.MoveNext())
+		IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(sellPartRoot);
+		while (childEnumerator.MoveNext())
 		{
-			object objectToCoerce = enumerator.Current;
+			object objectToCoerce = childEnumerator.Current;
 			if (!(objectToCoerce is Transform))
 			{
 				objectToCoerce = RuntimeServices.Coerce(objectToCoerce, typeof(Transform));
 			}
 			child = (Transform)objectToCoerce;
-			sellPart = (SellPartDisplayer)((Component)child).GetComponent(typeof(SellPartDisplayer));
-			UnityRuntimeServices.Update(enumerator, child);
-			if ((bool)(SellPartDisplayer)sellPart)
+			sellPart = (SellPartDisplayer)child.GetComponent(typeof(SellPartDisplayer));
+			UnityRuntimeServices.Update(childEnumerator, child);
+			if (sellPart)
 			{
 				sellPart.ForceCheck(rarityLevel, isCheck);
 			}
@@ -1014,17 +1014,17 @@ public class PartManagementManager : MonoBehaviour
 		labelObj.SetActive(!isHeCheng);
 		if (isHeCheng)
 		{
-			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(exchangeRootRoot);
-			while (enumerator.MoveNext())
+			IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(exchangeRootRoot);
+			while (childEnumerator.MoveNext())
 			{
-				object current = enumerator.Current;
+				object current = childEnumerator.Current;
 				if (!(current is Transform))
 				{
 					current = RuntimeServices.Coerce(current, typeof(Transform));
 				}
 				Transform child = (Transform)current;
-				UnityEngine.Object.Destroy(((Component)child).gameObject);
-				UnityRuntimeServices.Update(enumerator, child);
+				UnityEngine.Object.Destroy(child.gameObject);
+				UnityRuntimeServices.Update(childEnumerator, child);
 			}
 		}
 		else
@@ -1041,17 +1041,17 @@ public class PartManagementManager : MonoBehaviour
 		exchangeRootGO.SetActive(true);
 		sellRoot.SetActive(false);
 		ExchangeShardDisplayer newShardDisplayer = null;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(exchangeRootRoot);
-		while (enumerator.MoveNext())
+		IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(exchangeRootRoot);
+		while (childEnumerator.MoveNext())
 		{
-			object current = enumerator.Current;
+			object current = childEnumerator.Current;
 			if (!(current is Transform))
 			{
 				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
 			Transform child = (Transform)current;
-			UnityEngine.Object.Destroy(((Component)child).gameObject);
-			UnityRuntimeServices.Update(enumerator, child);
+			UnityEngine.Object.Destroy(child.gameObject);
+			UnityRuntimeServices.Update(childEnumerator, child);
 		}
 		yield return null;
 		i = 0;
@@ -1061,10 +1061,10 @@ public class PartManagementManager : MonoBehaviour
 			newShardDisplayer = UnityEngine.Object.Instantiate(exchangeRootPrefab) as ExchangeShardDisplayer;
 			newShardDisplayer.myTF.parent = exchangeRootRoot;
 			newShardDisplayer.Inti_tmp(iconBGTex, iconTex);
-			((Component)newShardDisplayer).gameObject.SetActive(true);
+			newShardDisplayer.gameObject.SetActive(true);
 			i++;
 		}
-		((Component)exchangeRootPanel).transform.localPosition = exchangeRootPosition;
+		exchangeRootPanel.transform.localPosition = exchangeRootPosition;
 		Vector4 clipRange = exchangeRootPanel.clipRange;
 		clipRange.y = 0f;
 		exchangeRootPanel.clipRange = clipRange;
@@ -1085,17 +1085,17 @@ public class PartManagementManager : MonoBehaviour
 		labelGroup.SetActive(true);
 		sellBtnObj.SetActive(false);
 		ExchangeShardDisplayer newShardDisplayer = null;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(exchangeRootRoot);
-		while (enumerator.MoveNext())
+		IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(exchangeRootRoot);
+		while (childEnumerator.MoveNext())
 		{
-			object current = enumerator.Current;
+			object current = childEnumerator.Current;
 			if (!(current is Transform))
 			{
 				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
 			Transform child = (Transform)current;
-			UnityEngine.Object.Destroy(((Component)child).gameObject);
-			UnityRuntimeServices.Update(enumerator, child);
+			UnityEngine.Object.Destroy(child.gameObject);
+			UnityRuntimeServices.Update(childEnumerator, child);
 		}
 		yield return null;
 		i = 0;
@@ -1119,20 +1119,20 @@ public class PartManagementManager : MonoBehaviour
 				newShardDisplayer = UnityEngine.Object.Instantiate(exchangeRootPrefab) as ExchangeShardDisplayer;
 				newShardDisplayer.myTF.parent = exchangeRootRoot;
 				newShardDisplayer.Inti(PlayerData.singleTon.partShards[i]);
-				((Component)newShardDisplayer).gameObject.SetActive(true);
+				newShardDisplayer.gameObject.SetActive(true);
 				if (stroageType == 0 || stroageType == 1)
 				{
 					// The "000" prefix changes the object's name so chassis shards come first when
 					// the table orders its children by name.
 					if (PlayerData.singleTon.partShards[i].myShardType.myBaseEquipType == "Chassic")
 					{
-						((Component)newShardDisplayer).gameObject.name = (RuntimeServices.op_Addition("000", ((Component)newShardDisplayer).gameObject.name));
+						newShardDisplayer.gameObject.name = (RuntimeServices.op_Addition("000", newShardDisplayer.gameObject.name));
 					}
 				}
 			}
 			i++;
 		}
-		((Component)exchangeRootPanel).transform.localPosition = exchangeRootPosition;
+		exchangeRootPanel.transform.localPosition = exchangeRootPosition;
 		Vector4 clipRange = exchangeRootPanel.clipRange;
 		clipRange.y = 0f;
 		exchangeRootPanel.clipRange = clipRange;
