@@ -381,7 +381,7 @@ public class StrengthenManager : MonoBehaviour
                 {
                     meshBG = UnitMeshBG.CreateMeshBg(meshBGAnchor);
                 }
-                meshBG.SetMeshBG((float)selectedUpgradeTarget.myRarity);
+                meshBG.SetMeshBG(selectedUpgradeTarget.myRarity);
                 
                 
                 
@@ -526,7 +526,7 @@ public class StrengthenManager : MonoBehaviour
                 {
                     meshBG = UnitMeshBG.CreateMeshBg(meshBGAnchor);
                 }
-                meshBG.SetMeshBG((float)selectedUpgradeTarget.myRarity);
+                meshBG.SetMeshBG(selectedUpgradeTarget.myRarity);
                 
                 
                 
@@ -909,11 +909,11 @@ public class StrengthenManager : MonoBehaviour
     public virtual  void RefleshDriverResultInfo()
     {
         countAutoCheckType=-1;
-        float num=driverBookCurCount*ItemManager.singleTon.myItemDic["UDRV_1"].effect;
+        float bookExp=driverBookCurCount*ItemManager.singleTon.myItemDic["UDRV_1"].effect;
 
         // Local copy that shadows the field of the same name; it holds the experience left after
         // each level-up.
-        float tmpNum = selectedUpgradeTarget.myExp + num;
+        float tmpNum = selectedUpgradeTarget.myExp + bookExp;
         int addLevel=0;
 		// Experience for the next level is (rarity+1)*10*(level-1)^2 + (rarity+1)*200, using the
 		// level reached so far. Example: rarity 1 at level 5 needs 2*10*16+400 = 720. With 100
@@ -1098,7 +1098,7 @@ public class StrengthenManager : MonoBehaviour
                 {
                     upstarMeshBG[0] = UnitMeshBG.CreateMeshBg(upstarMeshBGAnchor[0]);
                 }
-                upstarMeshBG[0].SetMeshBG((float)selectedUpgradeTarget.myRarity);
+                upstarMeshBG[0].SetMeshBG(selectedUpgradeTarget.myRarity);
 
                 WWWForm form = new WWWForm();
                 NetDataHash resultHash = new NetDataHash();
@@ -1166,7 +1166,7 @@ public class StrengthenManager : MonoBehaviour
                 {
                     upstarMeshBG[1] = UnitMeshBG.CreateMeshBg(upstarMeshBGAnchor[1]);
                 }
-                upstarMeshBG[1].SetMeshBG((float)selectedUpgradeTarget.myRarity);
+                upstarMeshBG[1].SetMeshBG(selectedUpgradeTarget.myRarity);
                 
                 // The result page copies the arrows left by the last preview, so it shows which
                 // stats went up.
@@ -1263,7 +1263,7 @@ public class StrengthenManager : MonoBehaviour
                 {
                     upgradeMeshBG[0] = UnitMeshBG.CreateMeshBg(upgradeMeshBGAnchor[0]);
                 }
-                upgradeMeshBG[0].SetMeshBG((float)selectedUpgradeTarget.myRarity);
+                upgradeMeshBG[0].SetMeshBG(selectedUpgradeTarget.myRarity);
                 
                 
                 
@@ -1397,7 +1397,7 @@ public class StrengthenManager : MonoBehaviour
                 {
                     upgradeMeshBG[1] = UnitMeshBG.CreateMeshBg(upgradeMeshBGAnchor[1]);
                 }
-                upgradeMeshBG[1].SetMeshBG((float)selectedUpgradeTarget.myRarity);
+                upgradeMeshBG[1].SetMeshBG(selectedUpgradeTarget.myRarity);
                 
                 // As with star-up, the result arrows copy those set by the last preview.
                 for (i = 0; i < upgradeJiantou1.Length; i++)
