@@ -43,16 +43,16 @@ public class NetDatatransformer  : MonoBehaviour {
 		form.AddField("v", GlobalOption.playerVersion);
 		Hashtable headers = form.headers;
 		byte[] rawData = form.data;
-		((Hashtable)headers)[(object)"enctype"] = (object)"multipart/form-data";
+		headers["enctype"] = "multipart/form-data";
 		WWW w = null;
-		w = new WWW(((string)((string)GlobalOption.masterServerAd+(string)address)), rawData, headers);
+		w = new WWW(GlobalOption.masterServerAd+address, rawData, headers);
 		PopupManager.SetCallBack(null, String.Empty);
 		PopupManager.CallAsshole(String.Empty);
 		yield return w;
 		PopupManager.CancelAsshole();
 		if (returnHash == null) returnHash = new NetDataHash();
 		if (!(String.IsNullOrEmpty(w.error))) {
-			print(((string)((string)((string)w.error+"\n")+(string)address)));
+			print(w.error+"\n"+address);
 			PlayerData.singleTon.NetSuck(true);
 			returnHash.isValid = false;
 			yield break;
@@ -102,14 +102,14 @@ public class NetDatatransformer  : MonoBehaviour {
 			}
 			Hashtable headers = form.headers;
 			byte[] rawData = form.data;
-			((Hashtable)headers)[(object)"enctype"] = (object)"multipart/form-data";
+			headers["enctype"] = "multipart/form-data";
 			WWW w = null;
 			if (address.Contains("http://"))
 				w = new WWW(address, rawData, headers);
 			else if (needSec)
-				w = new WWW(((string)((string)GlobalOption.serviceSecAd+(string)address)), rawData, headers);
+				w = new WWW(GlobalOption.serviceSecAd+address, rawData, headers);
 			else
-				w = new WWW(((string)((string)GlobalOption.serviceAd+(string)address)), rawData, headers);
+				w = new WWW(GlobalOption.serviceAd+address, rawData, headers);
 			if (needAsshole) {
 				PopupManager.SetCallBack(null, String.Empty);
 				PopupManager.CallAsshole(String.Empty);
@@ -125,7 +125,7 @@ public class NetDatatransformer  : MonoBehaviour {
 					retry--;
 					continue;
 				} else {
-					print(((string)((string)((string)w.error+"\n")+(string)address)));
+					print(w.error+"\n"+address);
 					PlayerData.singleTon.NetSuck(true);
 					returnHash.isValid = false;
 					yield break;
@@ -133,7 +133,7 @@ public class NetDatatransformer  : MonoBehaviour {
 			}
 			try {
 				if (debug)
-					Debug.Log(((string)((string)w.text+"\nform: ")+(string)address));
+					Debug.Log(w.text+"\nform: "+address);
 				returnHash.rawData = w.text;
 				returnHash.hash = JSON.ParseJSON(w.text);
 				returnHash.isValid = DealDataValid(returnHash.hash);
@@ -196,10 +196,10 @@ public class NetDatatransformer  : MonoBehaviour {
 				if (returnHash.hash.Contains("teqps")) {
 					if (returnHash.hash.Contains("parts")) {
 						foreach (DictionaryEntry de in returnHash.hash["teqps"] as Hashtable) {
-							(returnHash.hash["parts"] as Hashtable)[(object)(de.Key as string)] = (object)(de.Value as Hashtable);
+							(returnHash.hash["parts"] as Hashtable)[de.Key as string] = de.Value as Hashtable;
 						}
 					} else
-						returnHash.hash["parts"] = (object)(returnHash.hash["teqps"] as Hashtable);
+						returnHash.hash["parts"] = returnHash.hash["teqps"] as Hashtable;
 					returnHash.hash.Remove("teqps");
 				}
 				if (returnHash.hash.Contains("parts")) {
@@ -207,7 +207,7 @@ public class NetDatatransformer  : MonoBehaviour {
 					PlayerData.singleTon.AddEquipList(newEqArray);
 				}
 				if (returnHash.hash.Contains("new_msg") && (returnHash.hash["new_msg"] as string).Contains("true"))
-					WarningManager.AddWarning("new_msg", String.Empty, 0, (double)0, (object)String.Empty);
+					WarningManager.AddWarning("new_msg", String.Empty, 0, 0, String.Empty);
 				// oldLevel must be taken before the exp, upexp and level fields are read, and
 				// newLevel after them. AwardDisplayer receives both values, so moving these reads
 				// reorders the before and after snapshot.
@@ -241,7 +241,7 @@ public class NetDatatransformer  : MonoBehaviour {
 					object temp = returnHash.hash["level"];
 					if (!(temp is string)) temp = (string)RuntimeServices.Coerce(temp, typeof(string));
 					int.TryParse((string)temp, out PlayerData.singleTon.playerLevel);
-					PlayerData.singleTon.playerLevelString = (string)((string)string.Empty+(int)PlayerData.singleTon.playerLevel);
+					PlayerData.singleTon.playerLevelString = string.Empty+PlayerData.singleTon.playerLevel;
 				}
 				if (PlayerData.singleTon.playerExpToNext <= 0)
 					newLevel = PlayerData.singleTon.playerLevel+0.999f;
@@ -266,7 +266,7 @@ public class NetDatatransformer  : MonoBehaviour {
 					object temp = returnHash.hash["pvp_level"];
 					if (!(temp is string)) temp = (string)RuntimeServices.Coerce(temp, typeof(string));
 					int.TryParse((string)temp, out PlayerData.singleTon.playerPvpLevel);
-					PlayerData.singleTon.playerPvpLevelString = (string)((string)string.Empty+(int)PlayerData.singleTon.playerPvpLevel);
+					PlayerData.singleTon.playerPvpLevelString = string.Empty+PlayerData.singleTon.playerPvpLevel;
 				}
 				if (returnHash.hash.Contains("pvp_exp")) {
 					object temp = returnHash.hash["pvp_exp"];
@@ -286,7 +286,7 @@ public class NetDatatransformer  : MonoBehaviour {
 					double.TryParse((string)temp, out Timer.freewar);
 				}
 				if (returnHash.hash.Contains("task"))
-					WarningManager.AddWarning("MissionManager", String.Empty, 0, (double)0, (object)"MissionManager");
+					WarningManager.AddWarning("MissionManager", String.Empty, 0, 0, "MissionManager");
 				// rank and elo are read only when they are strings. A value of any other JSON type
 				// is ignored instead of coerced.
 				if (returnHash.hash.Contains("rank") && RuntimeServices.EqualityOperator(returnHash.hash["rank"].GetType(), typeof(string))) {
@@ -300,7 +300,7 @@ public class NetDatatransformer  : MonoBehaviour {
 					int.TryParse((string)temp, out PlayerData.singleTon.playerPvpScore);
 				}
 				if (returnHash.hash.Contains("has_frd_apply") && (returnHash.hash["has_frd_apply"] as string).Contains("true"))
-					WarningManager.AddWarning("friend", String.Empty, 0, (double)0, (object)String.Empty);
+					WarningManager.AddWarning("friend", String.Empty, 0, 0, String.Empty);
 				if (returnHash.hash.Contains("sp_cost")) {
 					// sp_cost is expected to be an array with at least two entries: the first is
 					// the half-fuel price and the second the full fuel price.
@@ -321,10 +321,10 @@ public class NetDatatransformer  : MonoBehaviour {
 				if (returnHash.hash.Contains("tchips")) {
 					if (returnHash.hash.Contains("chips")) {
 						foreach (DictionaryEntry de in returnHash.hash["tchips"] as Hashtable) {
-							(returnHash.hash["chips"] as Hashtable)[(object)(de.Key as string)] = (object)(de.Value as string);
+							(returnHash.hash["chips"] as Hashtable)[de.Key as string] = de.Value as string;
 						}
 					} else
-						returnHash.hash["chips"] = (object)(returnHash.hash["tchips"] as Hashtable);
+						returnHash.hash["chips"] = returnHash.hash["tchips"] as Hashtable;
 					returnHash.hash.Remove("tchips");
 				}
 				if (returnHash.hash.Contains("chips"))
@@ -368,7 +368,7 @@ public class NetDatatransformer  : MonoBehaviour {
 			} catch (Exception e) {
 				returnHash.isValid = false;
 				returnHash.error = Convert.ToString(e);
-				Debug.Log(((string)((string)((string)"Parse error: "+Convert.ToString(e))+" ")+returnHash.rawData));
+				Debug.Log("Parse error: "+Convert.ToString(e)+" "+returnHash.rawData);
 			}
 			// A reply that reaches here, valid or failed in parsing, ends the loop without a
 			// retry.
@@ -490,7 +490,7 @@ public class NetDatatransformer  : MonoBehaviour {
 			}
 			// Any rc that is not recognized is reported through DataSuck and rejects the reply.
 			PlayerData.singleTon.DataSuck(true);
-			Debug.Log(((string)"Server report error: "+(string)rcStr));
+			Debug.Log("Server report error: "+rcStr);
 			return false;
 		}
 		return true;
