@@ -17,7 +17,7 @@ public class BadgeDisplayer : MonoBehaviour
 	{
         // The label is rewritten every frame, so it follows badge changes without any event
         // hookup.
-        myTextMesh.text = RuntimeServices.op_Addition("勛  ", (System.Object)PlayerData.singleTon.playerBadge);
+        myTextMesh.text = RuntimeServices.op_Addition("勛  ", PlayerData.singleTon.playerBadge);
 	}
 
 	public virtual void Main()
