@@ -16,7 +16,7 @@ public class ChangeTextureWithFaction : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		if (((Array)(object)myTextures).Length > GlobalOption.playerFaction)
+		if (myTextures.Length > GlobalOption.playerFaction)
 		{
 			myUI.material.mainTexture = myTextures[GlobalOption.playerFaction];
 		}
