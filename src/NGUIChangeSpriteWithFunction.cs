@@ -17,7 +17,7 @@ public class NGUIChangeSpriteWithFunction : MonoBehaviour
 	/// </summary>
 	public virtual void OnEnable()
 	{
-		if (((Array)(object)spriteNames).Length > GlobalOption.playerFaction)
+		if (spriteNames.Length > GlobalOption.playerFaction)
 		{
 			mySprite.spriteName = spriteNames[GlobalOption.playerFaction];
 		}
