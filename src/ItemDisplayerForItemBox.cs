@@ -13,7 +13,7 @@ public class ItemDisplayerForItemBox : MonoBehaviour
     {
         myItem = ItemManager.singleTon.myItemDic[myKey];
         myTexture.mainTexture = myItem.GetAutoColorIcon();
-        myTF = ((Component) this).transform;
+        myTF = transform;
     }
 
     public virtual void Update()
