@@ -235,21 +235,21 @@ public class BlackMarketManager : MonoBehaviour
 			if(newEqArray.Count==1)
 			{
 				oneCreatGroup.SetActive(true);
-				StartCoroutine(oneCreatDisplayer.Inti((object)newEqArray[0],0));
+				StartCoroutine(oneCreatDisplayer.Inti(newEqArray[0],0));
 			}
 			else if(newEqArray.Count==6)
 			{
 				sixCreatGroup.SetActive(true);
 				
 				for(int index=0;index<Mathf.Min(newEqArray.Count,sixCreatDisplayer.Length);index++)
-				StartCoroutine(sixCreatDisplayer[index].Inti((object)newEqArray[index],0.15f*index));
+				StartCoroutine(sixCreatDisplayer[index].Inti(newEqArray[index],0.15f*index));
 			}
 			else
 			{
 				mutiCreatGroup.SetActive(true);
 				
 				for(int index=0;index<Mathf.Min(newEqArray.Count,mutiCreatDisplayer.Length);index++)
-				StartCoroutine(mutiCreatDisplayer[index].Inti((object)newEqArray[index],0.15f*index));
+				StartCoroutine(mutiCreatDisplayer[index].Inti(newEqArray[index],0.15f*index));
 			}
 		}
 		else
