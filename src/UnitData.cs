@@ -85,8 +85,7 @@ public class UnitData
         if (hash == null)
             return;
         myParts.Clear();
-        int nullSlot = default(int);
-        nullSlot = 0;
+        int nullSlot = 0;
         // Seven null slots are created, but only slots 0 to 5 are filled below. Slot 6 stays null
         // here.
         while (nullSlot < 7)
@@ -146,8 +145,7 @@ public class UnitData
     }
     public virtual EquipInstance ExtractAPartFromPartList(string partID, List<EquipInstance> partList)
     {
-        int index = default(int);
-        index = 0;
+        int index = 0;
         while (index < partList.Count)
         {
             if (partList[index].webId == partID)
@@ -244,8 +242,7 @@ public class UnitData
     public virtual string ExportUnitData()
     {
         string str = myName;
-        int index = default(int);
-        index = 0;
+        int index = 0;
         while (index < myParts.Count)
         {
             // Every slot writes a marker, even an empty one, so re-import restores each part to
