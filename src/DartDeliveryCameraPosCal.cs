@@ -14,10 +14,8 @@ public class DartDeliveryCameraPosCal : MonoBehaviour
 
 	public void Reflesh()
 	{
-		Vector2 leftDown = default(Vector2);
-		Vector2 rightUp = default(Vector2);
-		leftDown = mainCam.WorldToViewportPoint(pointLeftDown.position);
-		rightUp = mainCam.WorldToViewportPoint(pointRightUp.position);
+		Vector2 leftDown = mainCam.WorldToViewportPoint(pointLeftDown.position);
+		Vector2 rightUp = mainCam.WorldToViewportPoint(pointRightUp.position);
 		// Viewport space runs 0 to 1, so a box from (0.2,0.3) to (0.8,0.9) gives x 0.2, y 0.3,
 		// width 0.6, height 0.6.
 		Rect rect = threeDCam.rect;
