@@ -251,7 +251,7 @@ public class GlobalOption : MonoBehaviour
 		usingPlayerAccount = true;
 		playerEmail = email;
 		PlayerPrefs.SetString ("playerAccount",acc);
-		PlayerPrefs.SetString ("playerPassword",psd);
+		PlayerPrefSec.SetString ("playerPassword",psd);
 		PlayerPrefs.SetString ("playerEmail",email);
 	}
 	

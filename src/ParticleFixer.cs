@@ -11,8 +11,9 @@ public class ParticleFixer : MonoBehaviour
 
 	public virtual  void  Update (){
 		// Dividing by the time scale keeps the particles playing at real-time speed, e.g. a scale
-		// of 0.5 gives playback speed 2. A time scale of zero gives an infinite speed.
-		myPat.playbackSpeed = 1/Time.timeScale; 
+		// of 0.5 gives playback speed 2. At a time scale of zero the last speed is kept.
+		if(Time.timeScale > 0)
+			myPat.playbackSpeed = 1/Time.timeScale; 
 	}
 
 	public virtual  void  Main (){}

@@ -66,8 +66,8 @@ public class RandomAwardWindow : MonoBehaviour
 	}
 
 	public virtual  IEnumerator  GetRandomAward ( int boxIndex  ){
-		// Gems are spent before the server call. With a free open the cost is zero, so it is
-		// passed as zero.
+		// The gems are checked before the server call, which spends them. With a free open the
+		// cost is zero, so it is passed as zero.
 		int index = getCount;
 		if(  PlayerData.singleTon.AddOrConsumeGem(-oneTimeCost[index])  ){
 			getCount++;
@@ -75,6 +75,11 @@ public class RandomAwardWindow : MonoBehaviour
 			NetDataHash resultHash = new NetDataHash();
 			form.AddField("recv_type",  "once");
 			yield return  StartCoroutine(NetDatatransformer.singleTon.SendData("pvp/recv_award/",form,resultHash,true) );
+			// A refused open is taken back, so the box stays closed and the cost index stays put.
+			if(!resultHash.isValid){
+				getCount--;
+				yield break;
+			}
 			// The next award icon is moved onto the chosen box. The count goes up before the
 			// server call, so the anchor index and the cost index stay in step for each open.
 			awardIconAnchors[index].parent = boxIcons[boxIndex].parent;
@@ -104,7 +109,8 @@ public class RandomAwardWindow : MonoBehaviour
 			NetDataHash resultHash = new NetDataHash();
 			form.AddField("recv_type",  "all");
 			yield return  StartCoroutine(NetDatatransformer.singleTon.SendData("pvp/recv_award/",form,resultHash,true) );
-			AwardDisplayer.singleTon.CloseRandomAwardWindow();
+			if(resultHash.isValid)
+				AwardDisplayer.singleTon.CloseRandomAwardWindow();
 		}
 	}
 	

@@ -220,6 +220,20 @@ public class BattleTests : GameTest
 		Assert.Equal(gem, me.Gem);
 		Engine.Step();
 		Assert.Equal(LocLang.GetLocString("RandomAward_OnceCost").Replace("{amount}", "10"), window.onceCostLabel.text);
+		// A box or a take-all the server refuses (the gems went on another device) is neither shown,
+		// counted nor closed, so the player can take it later.
+		me.Gem = 0;
+		Tap("Box0");
+		Assert.True(RunUntil(() => (Scenes.PopupText() ?? "").Contains(LocLang.GetLocString("Iap_GemLowInfo"))));
+		TapPopupButton(LocLang.GetLocString("_No"));
+		Assert.Equal(1, window.getCount);
+		Assert.True(GameObject.Find("Box0").activeSelf);
+		Tap("TakeAllButton");
+		Assert.True(RunUntil(() => (Scenes.PopupText() ?? "").Contains(LocLang.GetLocString("Iap_GemLowInfo"))));
+		TapPopupButton(LocLang.GetLocString("_No"));
+		Assert.Same(window, AwardDisplayer.singleTon.curRandomAwardWindow);
+		Assert.Equal(2, me.PvpAwards.Count);
+		me.Gem = gem;
 		Tap("Box0");
 		Assert.True(RunUntil(() => PlayerData.singleTon.playerGem == gem - 10 + 5));
 		Assert.Equal(2, window.getCount);
